@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CombineMesh : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+
+	}
+}

@@ -1,0 +1,62 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class MGVoltageStabilizationPreferences : Singleton<MGVoltageStabilizationPreferences>
+{
+    public List<Settings> settings = new List<Settings>();
+    List<int> generatedSettings;
+
+    [Serializable]
+    public class Settings
+    {
+        public float barSpeedUp;
+        public float barSpeedDown;
+        public int time;
+        public bool tutorial;
+        public VoltageMeterSettings[] voltageMeters;
+        public MiniGame.Reward[] rewards;
+    }
+
+    [Serializable]
+    public class VoltageMeterSettings
+    {
+        public float barSize;
+        public float pointerSpeedUp;
+        public float pointerSpeedDown;
+    }
+
+    public Settings GenerateSettings()
+    {
+        int tutorialWatched = 0;
+        for (int i = 0; i < settings.Count; i++)
+        {
+            if (settings[i].tutorial)
+            {
+                if (Singleton<GameSettings>.Instance.data.miniGames.tutorialPlayedVoltageStabilization == tutorialWatched)
+                {
+                    Singleton<GameSettings>.Instance.data.miniGames.tutorialPlayedVoltageStabilization++;
+                    Singleton<MiniGameManager>.Instance.currentDifficulty = i;
+                    return settings[i];
+                }
+                tutorialWatched++;
+            }
+        }
+
+        if (generatedSettings == null || (generatedSettings != null && generatedSettings.Count == 0))
+        {
+            generatedSettings = new List<int>();
+            for (int i = 0; i < settings.Count; i++)
+            {
+                if (settings[i].tutorial) continue;
+                generatedSettings.Add(i);
+            }
+        }
+        int rnd = UnityEngine.Random.Range(0, generatedSettings.Count);
+        Debug.Log("Generated minigame difficulty:" + generatedSettings[rnd]);
+        Settings setting = settings[generatedSettings[rnd]];
+        Singleton<MiniGameManager>.Instance.currentDifficulty = generatedSettings[rnd];
+        generatedSettings.RemoveAt(rnd);
+        return setting;
+    }
+}

@@ -1,0 +1,21 @@
+public class MeshFix : UnityEngine.MonoBehaviour
+{
+	public UnityEngine.MeshFilter mesh;
+
+	public int multiplier=5;
+
+	private void Start()
+	{
+		UnityEngine.Mesh sharedMesh=mesh.mesh;
+		UnityEngine.Bounds bounds=sharedMesh.bounds;
+		UnityEngine.Bounds bounds2=sharedMesh.bounds;
+		UnityEngine.Vector3 size=bounds2.size;
+		bounds.size=new UnityEngine.Vector3(size.x*(float)multiplier,sharedMesh.bounds.size.y*(float)multiplier,sharedMesh.bounds.size.z);
+		sharedMesh.bounds=bounds;
+	}
+	[UnityEngine.ContextMenu("SetMeshFilter")]
+	public void SetMeshFilter()
+	{
+		mesh=base.GetComponent<UnityEngine.MeshFilter>();
+	}
+}

@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+
+
+public class MGCutWirePreferences : Singleton<MGCutWirePreferences>
+{
+    public const int WIRE_MAX = 8;
+    [System.Serializable]
+    public class Settings
+    {
+        public int wireCount;
+        public float time;
+        public bool tutorial;
+        public MiniGame.Reward[] rewards;
+    }
+
+    public List<Settings> settings = new List<Settings>();
+    private List<int> generatedSettings;
+
+    public Settings GenerateSettings()
+    {
+        int tutorialCounter = 0;
+        for (int i = 0; i < settings.Count; i++)
+        {
+            if (settings[i].tutorial)
+            {
+                if ((int)Singleton<GameSettings>.Instance.data.miniGames.tutorialPlayedCutWire == tutorialCounter)
+                {
+                    Singleton<GameSettings>.Instance.data.miniGames.tutorialPlayedCutWire++;
+                    Singleton<MiniGameManager>.Instance.currentDifficulty = i;
+                    return settings[i];
+                }
+                tutorialCounter++;
+            }
+        }
+
+        if (generatedSettings == null || (generatedSettings != null && generatedSettings.Count == 0))
+        {
+            generatedSettings = new List<int>();
+            for (int i = 0; i < settings.Count; i++)
+            {
+                if (!settings[i].tutorial)
+                    generatedSettings.Add(i);
+            }
+        }
+
+        int randomIndex = UnityEngine.Random.Range(0, generatedSettings.Count);
+        Debug.Log("Generated minigame difficulty:" + generatedSettings[randomIndex]);
+
+        Settings sett = settings[generatedSettings[randomIndex]];
+        Singleton<MiniGameManager>.Instance.currentDifficulty = generatedSettings[randomIndex];
+
+        generatedSettings.RemoveAt(randomIndex);
+        return sett;
+    }
+}
