@@ -25,13 +25,28 @@ public static class SceneKit
 		return Object(name, parent).AddComponent<T>();
 	}
 
-	// A new inactive object with component T: a prefab kept out of play for Instantiate and pools.
-	public static T Prefab<T>(string name, Transform parent = null) where T : Component
+	// A prefab: an active object under an inactive "Prefabs" holder, so it neither wakes nor updates, while
+	// Instantiate copies it as an active object (Awake runs on the copy, as for a prefab asset). ui: with a RectTransform.
+	public static GameObject Prefab(string name, bool ui = false)
 	{
-		var go = Object(name, parent);
-		go.SetActive(false);
-		return go.AddComponent<T>();
+		if (prefabs == null)
+		{
+			prefabs = new GameObject("Prefabs");
+			prefabs.SetActive(false);
+		}
+		var go = new GameObject(name);
+		if (ui)
+			go.AddComponent<RectTransform>();
+		go.transform.SetParent(prefabs.transform, false);
+		return go;
 	}
+
+	public static T Prefab<T>(string name, bool ui = false) where T : Component
+	{
+		return Prefab(name, ui).AddComponent<T>();
+	}
+
+	static GameObject prefabs;
 
 	// A UI object (RectTransform) under parent.
 	public static GameObject UI(string name, Transform parent)
