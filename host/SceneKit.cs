@@ -96,7 +96,7 @@ public static class SceneKit
 	{
 		if (ft == typeof(GameObject) || ft == typeof(Transform) || ft == typeof(RectTransform))
 			return true;
-		if (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract || ft == typeof(Camera))
+		if (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract || ft == typeof(Camera) || ft == typeof(Rigidbody) || typeof(Collider).IsAssignableFrom(ft))
 			return false;
 		return ft.Namespace == "UnityEngine.UI" || ft.Namespace == "UnityEngine" && ft.Assembly == typeof(GameObject).Assembly;
 	}
