@@ -25,6 +25,15 @@ public static class SceneKit
 		return Object(name, parent).AddComponent<T>();
 	}
 
+	// A tween as the editor adds one: its Reset() fills the current object and the start values from the object's
+	// state now, so add the tween after what it animates (Image, Text, CanvasGroup, Light, MeshRenderer).
+	public static T Tween<T>(GameObject go) where T : Tween
+	{
+		var tween = go.AddComponent<T>();
+		tween.Reset();
+		return tween;
+	}
+
 	// A prefab: an active object under an inactive "Prefabs" holder, so it neither wakes nor updates, while
 	// Instantiate copies it as an active object (Awake runs on the copy, as for a prefab asset). ui: with a RectTransform.
 	public static GameObject Prefab(string name, bool ui = false)
