@@ -118,7 +118,7 @@ public static class GameScene
 		ground.playerPosition = bounce.transform;
 		ground.ac = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
 		ground.levels = Levels();
-		var lines = new GameLines(pools);
+		var lines = new GameLines(pools, prefabs.Barrel("Barrel"));
 		ground.initLines = new List<GameObject> { lines.Init(0), lines.Init(1) };
 		ground.lines = new List<GameObject>();
 		for (int i = 0; i < 56; i++)
