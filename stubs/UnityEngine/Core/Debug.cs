@@ -1,0 +1,35 @@
+// Stands in for UnityEngine.Debug: logging to standard output.
+using System;
+
+namespace UnityEngine
+{
+	public partial class Logger
+	{
+		public bool logEnabled = true;
+	}
+
+	public static partial class Debug
+	{
+		public static Logger logger = new Logger();
+		public static bool isDebugBuild { get { return true; } }
+
+		static void Write(string kind, object message)
+		{
+			if (!logger.logEnabled) return;
+			Console.WriteLine(kind == null ? Convert.ToString(message) : kind + ": " + message);
+		}
+
+		public static void Log(object message) { Write(null, message); }
+		public static void Log(object message, Object context) { Write(null, message); }
+		public static void LogFormat(string format, params object[] args) { Write(null, string.Format(format, args)); }
+		public static void LogWarning(object message) { Write("Warning", message); }
+		public static void LogWarning(object message, Object context) { Write("Warning", message); }
+		public static void LogError(object message) { Write("Error", message); }
+		public static void LogError(object message, Object context) { Write("Error", message); }
+		public static void LogException(Exception e) { Write("Exception", e); }
+		public static void DrawLine(Vector3 start, Vector3 end) { }
+		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+		public static void DrawRay(Vector3 start, Vector3 dir) { }
+		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
+	}
+}

@@ -1,0 +1,190 @@
+// Stands in for UnityEngine.GameObject: components, active state, tags, Find.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public sealed partial class GameObject : Object
+	{
+		internal readonly List<Component> components = new List<Component>();
+		internal Transform transformRef;
+		bool activeSelfField = true;
+		internal string sceneName;
+		internal bool dontDestroyOnLoad;
+		internal bool isPrefab;
+
+		public GameObject() : this("New Game Object") { }
+		public GameObject(string name) : this(name, new Type[0]) { }
+		public GameObject(string name, params Type[] components)
+		{
+			this.name = name;
+			transformRef = new Transform();
+			transformRef.go = this;
+			this.components.Add(transformRef);
+			Engine.Register(this);
+			foreach (Type t in components) AddComponent(t);
+		}
+
+		// for Instantiate: a GameObject with the given transform, not yet registered
+		internal GameObject(string name, Transform transform)
+		{
+			this.name = name;
+			transformRef = transform;
+			transform.go = this;
+			components.Add(transform);
+		}
+
+		public Transform transform { get { return transformRef; } }
+		public GameObject gameObject { get { return this; } }
+		public string tag { get; set; } = "Untagged";
+		public int layer { get; set; }
+
+		public bool activeSelf { get { return activeSelfField; } }
+		public bool activeInHierarchy
+		{
+			get
+			{
+				if (destroyed || !activeSelfField || isPrefab) return false;
+				Transform p = transformRef.parent;
+				return p == null || p.gameObject.activeInHierarchy;
+			}
+		}
+
+		public void SetActive(bool value)
+		{
+			if (activeSelfField == value || destroyed) return;
+			bool was = activeInHierarchy;
+			activeSelfField = value;
+			Engine.ActiveChanged(this, was);
+		}
+		internal void SetActiveSilently(bool value) { activeSelfField = value; }
+
+		public bool CompareTag(string tag) { return this.tag == tag; }
+
+		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+		public Component AddComponent(Type type)
+		{
+			if (type == typeof(Transform)) return transformRef;
+			if (type == typeof(RectTransform))
+			{
+				if (!(transformRef is RectTransform)) transformRef.ReplaceWith(new RectTransform());
+				return transformRef;
+			}
+			Component c = (Component)Activator.CreateInstance(type, true);
+			c.go = this;
+			components.Add(c);
+			Engine.ComponentAdded(c);
+			return c;
+		}
+
+		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+		public Component GetComponent(Type type)
+		{
+			foreach (Component c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
+			return null;
+		}
+		public Component GetComponent(string type)
+		{
+			foreach (Component c in components) if (!c.destroyed && c.GetType().Name == type) return c;
+			return null;
+		}
+		public T[] GetComponents<T>()
+		{
+			List<T> list = new List<T>();
+			Collect(this, typeof(T), list, false, false);
+			return list.ToArray();
+		}
+		public Component[] GetComponents(Type type)
+		{
+			List<Component> list = new List<Component>();
+			Collect(this, type, list, false, false);
+			return list.ToArray();
+		}
+
+		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+		public T GetComponentInChildren<T>(bool includeInactive)
+		{
+			T[] all = GetComponentsInChildren<T>(includeInactive);
+			return all.Length > 0 ? all[0] : default(T);
+		}
+		public Component GetComponentInChildren(Type type)
+		{
+			List<Component> list = new List<Component>();
+			Collect(this, type, list, true, false);
+			return list.Count > 0 ? list[0] : null;
+		}
+		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		{
+			List<T> list = new List<T>();
+			Collect(this, typeof(T), list, true, includeInactive);
+			return list.ToArray();
+		}
+
+		public T GetComponentInParent<T>()
+		{
+			for (Transform t = transformRef; t != null; t = t.parent)
+			{
+				if (!t.gameObject.activeInHierarchy) continue;
+				object c = t.gameObject.GetComponent(typeof(T));
+				if (c != null) return (T)c;
+			}
+			return default(T);
+		}
+		public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
+		public T[] GetComponentsInParent<T>(bool includeInactive)
+		{
+			List<T> list = new List<T>();
+			for (Transform t = transformRef; t != null; t = t.parent)
+				if (includeInactive || t.gameObject.activeInHierarchy) Collect(t.gameObject, typeof(T), list, false, true);
+			return list.ToArray();
+		}
+
+		static void Collect<T>(GameObject go, Type type, List<T> list, bool children, bool includeInactive)
+		{
+			if (children && !includeInactive && !go.activeInHierarchy) return;
+			foreach (Component c in go.components)
+				if (!c.destroyed && type.IsInstanceOfType(c)) list.Add((T)(object)c);
+			if (!children) return;
+			foreach (Transform child in go.transformRef.children) Collect(child.gameObject, type, list, true, includeInactive);
+		}
+
+		public void SendMessage(string methodName) { SendMessage(methodName, null); }
+		public void SendMessage(string methodName, object value) { if (activeInHierarchy) Messages.Send(this, methodName, value); }
+
+		// active objects only, by name or by path from a root ("Canvas/Panel")
+		public static GameObject Find(string name)
+		{
+			if (name.Contains("/"))
+			{
+				string[] parts = name.Trim('/').Split('/');
+				foreach (GameObject root in Engine.LiveObjects())
+				{
+					if (root.transformRef.parent != null || root.name != parts[0] || !root.activeInHierarchy) continue;
+					Transform t = root.transformRef;
+					for (int i = 1; i < parts.Length && t != null; i++) t = t.FindActiveChild(parts[i]);
+					if (t != null) return t.gameObject;
+				}
+				return null;
+			}
+			foreach (GameObject go in Engine.LiveObjects())
+				if (go.name == name && go.activeInHierarchy) return go;
+			return null;
+		}
+
+		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
+		public static GameObject FindGameObjectWithTag(string tag)
+		{
+			foreach (GameObject go in Engine.LiveObjects())
+				if (go.tag == tag && go.activeInHierarchy) return go;
+			return null;
+		}
+		public static GameObject[] FindGameObjectsWithTag(string tag)
+		{
+			List<GameObject> list = new List<GameObject>();
+			foreach (GameObject go in Engine.LiveObjects())
+				if (go.tag == tag && go.activeInHierarchy) list.Add(go);
+			return list.ToArray();
+		}
+	}
+}

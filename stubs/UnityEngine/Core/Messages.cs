@@ -1,0 +1,70 @@
+// Stands in for Unity's messaging: methods found by name at any access level, walking base types.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	internal static class Messages
+	{
+		const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+		static readonly Dictionary<(Type, string), MethodInfo[]> cache = new Dictionary<(Type, string), MethodInfo[]>();
+
+		// the methods of that name with at most one parameter, most derived first
+		static MethodInfo[] Find(Type type, string name)
+		{
+			if (cache.TryGetValue((type, name), out MethodInfo[] found)) return found;
+			List<MethodInfo> list = new List<MethodInfo>();
+			for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
+				foreach (MethodInfo m in t.GetMethods(Flags))
+					if (m.Name == name && m.GetParameters().Length <= 1 && !m.ContainsGenericParameters) list.Add(m);
+			found = list.ToArray();
+			cache[(type, name)] = found;
+			return found;
+		}
+
+		internal static bool Has(object target, string method) { return Find(target.GetType(), method).Length > 0; }
+
+		// calls the method on this one component; found tells whether it has one
+		internal static object Call(Component target, string method, object arg, out bool found)
+		{
+			MethodInfo[] ms = Find(target.GetType(), method);
+			found = false;
+			MethodInfo pick = null;
+			foreach (MethodInfo m in ms)
+			{
+				ParameterInfo[] ps = m.GetParameters();
+				if (ps.Length == 1 && (arg == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(arg))) { pick = m; break; }
+				if (ps.Length == 0 && pick == null) pick = m;
+			}
+			if (pick == null) return null;
+			found = true;
+			try
+			{
+				return pick.Invoke(target, pick.GetParameters().Length == 1 ? new[] { arg } : null);
+			}
+			catch (TargetInvocationException e)
+			{
+				Engine.Report(e.InnerException ?? e);
+				return null;
+			}
+		}
+
+		internal static bool Send(Component target, string method, object arg)
+		{
+			if (target == null) return false;
+			object result = Call(target, method, arg, out bool found);
+			if (result is System.Collections.IEnumerator routine && target is MonoBehaviour mb) Coroutines.Start(mb, routine, null);
+			return found;
+		}
+
+		internal static bool Send(GameObject target, string method, object arg)
+		{
+			if (target == null) return false;
+			bool any = false;
+			foreach (Component c in target.components.ToArray())
+				if (c is MonoBehaviour && !c.destroyed) any |= Send(c, method, arg);
+			return any;
+		}
+	}
+}

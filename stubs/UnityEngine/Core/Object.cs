@@ -1,0 +1,73 @@
+// Stands in for UnityEngine.Object: names, null-on-destroy equality, Instantiate, Destroy, DontDestroyOnLoad, FindObjectOfType(s).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public partial class Object
+	{
+		static int nextId;
+		readonly int id = ++nextId;
+		string objectName = "";
+		internal bool destroyed;
+
+		public virtual string name { get { return objectName; } set { objectName = value; } }
+
+		public int GetInstanceID() { return id; }
+
+		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
+		public override bool Equals(object other) { return ReferenceEquals(this, other) || (other == null && destroyed); }
+		public override int GetHashCode() { return id; }
+
+		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
+		public static bool operator ==(Object a, Object b)
+		{
+			bool an = IsNull(a), bn = IsNull(b);
+			if (an || bn) return an && bn;
+			return ReferenceEquals(a, b);
+		}
+		public static bool operator !=(Object a, Object b) { return !(a == b); }
+		public static implicit operator bool(Object o) { return !IsNull(o); }
+
+		// Instantiate: a deep copy of the hierarchy (see Clone.cs)
+		public static Object Instantiate(Object original) { return Clone.Copy(original, null, false, null, null); }
+		public static Object Instantiate(Object original, Transform parent) { return Clone.Copy(original, parent, false, null, null); }
+		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Clone.Copy(original, parent, instantiateInWorldSpace, null, null); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone.Copy(original, null, false, position, rotation); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Clone.Copy(original, parent, false, position, rotation); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
+		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
+		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
+
+		public static void Destroy(Object obj) { Destroy(obj, 0f); }
+		public static void Destroy(Object obj, float t)
+		{
+			if (IsNull(obj)) return;
+			if (obj is GameObject || obj is Component) Engine.QueueDestroy(obj, t);
+			else obj.destroyed = true;
+		}
+		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
+
+		public static void DontDestroyOnLoad(Object target)
+		{
+			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
+			if (go != null) go.transform.root.gameObject.dontDestroyOnLoad = true;
+		}
+
+		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+		public static Object FindObjectOfType(Type type)
+		{
+			foreach (Object o in Engine.FindActive(type)) return o;
+			return null;
+		}
+		public static T[] FindObjectsOfType<T>() where T : Object
+		{
+			List<T> list = new List<T>();
+			foreach (Object o in Engine.FindActive(typeof(T))) list.Add((T)o);
+			return list.ToArray();
+		}
+		public static Object[] FindObjectsOfType(Type type) { return new List<Object>(Engine.FindActive(type)).ToArray(); }
+	}
+}
