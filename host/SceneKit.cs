@@ -34,20 +34,12 @@ public static class SceneKit
 		return tween;
 	}
 
-	// A prefab: an active object under an inactive "Prefabs" holder, so it neither wakes nor updates, while
-	// Instantiate copies it as an active object (Awake runs on the copy, as for a prefab asset). ui: with a RectTransform.
+	// A prefab: an asset outside the scene (Engine.Prefab), never awake itself; Instantiate and the pools copy it.
+	// ui: with a RectTransform.
 	public static GameObject Prefab(string name, bool ui = false)
 	{
-		if (prefabs == null)
-		{
-			prefabs = new GameObject("Prefabs");
-			prefabs.SetActive(false);
-		}
-		var go = new GameObject(name);
-		if (ui)
-			go.AddComponent<RectTransform>();
-		go.transform.SetParent(prefabs.transform, false);
-		return go;
+		var go = ui ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
+		return Engine.Prefab(go);
 	}
 
 	public static T Prefab<T>(string name, bool ui = false) where T : Component
@@ -55,13 +47,10 @@ public static class SceneKit
 		return Prefab(name, ui).AddComponent<T>();
 	}
 
-	static GameObject prefabs;
-
 	// A UI object (RectTransform) under parent.
 	public static GameObject UI(string name, Transform parent)
 	{
-		var go = new GameObject(name);
-		go.AddComponent<RectTransform>();
+		var go = new GameObject(name, typeof(RectTransform));
 		go.transform.SetParent(parent, false);
 		return go;
 	}

@@ -4,7 +4,6 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-[Collection("Engine")]
 public class StartTests : IDisposable
 {
 	readonly string save = Path.Combine(Path.GetTempPath(), "bomb-hunters-test-" + Guid.NewGuid().ToString("N"));
