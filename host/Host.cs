@@ -29,7 +29,8 @@ public static class Host
 		Engine.Reset(seed);
 		Directory.CreateDirectory(saveFolder);
 		Application.SetPersistentDataPath(Path.GetFullPath(saveFolder));
-		Screen.SetResolution(ScreenWidth, ScreenHeight, true);
+		Screen.width = ScreenWidth;
+		Screen.height = ScreenHeight;
 		WWW.HostMap["game-server.example"] = "127.0.0.1:" + ServerPort;
 		WWW.HostMap["servertime.example"] = "127.0.0.1:" + ServerPort;
 		RegisterScenes();

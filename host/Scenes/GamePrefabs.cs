@@ -258,7 +258,10 @@ public class GamePrefabs
 		SceneKit.UI("Text", go.transform).AddComponent<Text>();
 		SceneKit.UI("Arrow", go.transform);
 		SceneKit.UI("DefuseProgress", go.transform).AddComponent<Image>();
-		SceneKit.Blank(go.AddComponent<UiBombTimer>());
+		go.AddComponent<TweenPlayer>();
+		var timer = go.AddComponent<UiBombTimer>();
+		timer.typeObjects = new[] { SceneKit.UI("Normal", go.transform), SceneKit.UI("Highscore", go.transform), SceneKit.UI("Gate", go.transform) };
+		SceneKit.Blank(timer);
 		return go;
 	}
 }

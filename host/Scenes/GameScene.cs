@@ -37,7 +37,7 @@ public static class GameScene
 		var body = SceneKit.Object("PlayerObject", bounce.transform);
 		body.tag = "Player";
 		Trigger(body, new Vector3(0.6f, 1f, 0.6f), new Vector3(0f, 0.5f, 0f));
-		body.AddComponent<Rigidbody>().isKinematic = true;
+		body.AddComponent<Rigidbody>();
 		body.AddComponent<Animation>();
 		var animation = body.AddComponent<AnimationController>();
 		SceneKit.Tween<TweenRotation>(body);
@@ -147,7 +147,7 @@ public static class GameScene
 		var probe = SceneKit.Add<DirectionAvailability>(name, bounce.transform);
 		probe.transform.localPosition = new Vector3(x, 0f, z);
 		Trigger(probe.gameObject, new Vector3(0.4f, 0.4f, 0.4f), Vector3.zero);
-		probe.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+		probe.gameObject.AddComponent<Rigidbody>();
 		return SceneKit.Blank(probe);
 	}
 

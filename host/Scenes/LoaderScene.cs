@@ -42,7 +42,8 @@ public static class LoaderScene
 		var settings = SceneKit.Object("GameSettings");
 		settings.tag = "GameSettings";
 		settings.AddComponent<DontDestroyOnLoad>();
-		settings.AddComponent<GameSettings>();
+		// The game's logs go to the host's output (GameSettings.Awake switches Debug logging to debugLogs).
+		settings.AddComponent<GameSettings>().debugLogs = true;
 	}
 
 	// One quest for each quest type; the sixth is where the list starts again once all are done.
@@ -82,8 +83,8 @@ public static class LoaderScene
 	static void Audio(AudioManager a)
 	{
 		Transform t = a.transform;
-		a.masterMixer = ScriptableObject.CreateInstance<AudioMixer>();
-		a.soundMixer = ScriptableObject.CreateInstance<AudioMixer>();
+		a.masterMixer = new AudioMixer();
+		a.soundMixer = new AudioMixer();
 		a.soundAudioSource = SceneKit.Add<AudioSource>("Sound", t);
 		a.voiceoverAudioSource = SceneKit.Add<AudioSource>("Voiceover", t);
 		a.soundAudioSourceRiver = SceneKit.Add<AudioSource>("River", t);

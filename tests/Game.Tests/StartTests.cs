@@ -31,6 +31,7 @@ public class StartTests : IDisposable
 		Assert.Equal(TutorialManager.State.Start, Singleton<TutorialManager>.Instance.state);
 		Assert.Equal(UiManager.Screens.Game, Ui.currentScreen);
 		Assert.NotEmpty(Singleton<GroundGeneration>.Instance.levelLines);
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]
@@ -43,6 +44,7 @@ public class StartTests : IDisposable
 		Assert.False(Singleton<GameSettings>.Instance.firstGameStart);
 		Assert.Equal(UiManager.Screens.MainMenu, Ui.currentScreen);
 		Assert.Contains("button", Host.DescribeScreen());
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]
