@@ -72,7 +72,7 @@ public static class LoaderScene
 			string key = "QUEST_" + e.type.ToString().ToUpperInvariant();
 			q.questAtts.Add(new QuestAttributes
 			{
-				type = e.type, title = key, description = key + "_DESC", target = e.target,
+				type = e.type, title = key + "_TIT", description = key + "_DES", target = e.target,
 				rewardCoins = e.coins, rewardMoney = e.money, rewardBombs = e.bombs,
 				skipCurrency = Currency.coins, skipPrice = 100 + 20 * q.questAtts.Count, show = true,
 			});
