@@ -45,6 +45,10 @@ public class StartTests : IDisposable
 		Assert.Equal(UiManager.Screens.MainMenu, Ui.currentScreen);
 		Assert.Contains("button", Host.DescribeScreen());
 		Assert.Empty(Engine.Exceptions);
+
+		Host.Command("key Escape", TextWriter.Null);   // back on the main menu: the activity's exitGame quits
+		Host.Seconds(2f);
+		Assert.True(Engine.QuitRequested);
 	}
 
 	[Fact]
