@@ -64,6 +64,10 @@ public class GamePrefabs
 		GameScene.Trigger(go, new Vector3(0.6f, 1f, 0.6f), new Vector3(0f, 0.5f, 0f));
 		bomb.tweenPlayer = go.AddComponent<TweenPlayer>();
 		bomb.tweenPlayer.includeChildren = true;
+		bomb.highscoreAura = SceneKit.Object("HighscoreAura", go.transform);
+		bomb.highscoreAura.AddComponent<ParticleSystem>();
+		bomb.highscoreFlag = SceneKit.Object("HighscoreFlag", go.transform);
+		bomb.highscoreFlag.SetActive(false);
 	}
 
 	static TweenLightIntensity LightTween(Transform parent)
