@@ -148,8 +148,7 @@ public static class Host
 			if (!string.IsNullOrEmpty(text.text))
 				sb.AppendLine("  text \"" + text.text.Replace("\n", " ") + "\"");
 		foreach (var button in screen.GetComponentsInChildren<Button>())
-			if (button.interactable)
-				sb.AppendLine("  button " + PathOf(button.transform));
+			sb.AppendLine("  button " + PathOf(button.transform) + (button.interactable ? "" : " (not interactable)"));
 		return sb.ToString();
 	}
 
