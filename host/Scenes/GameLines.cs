@@ -74,7 +74,7 @@ public class GameLines
 				case 'G':
 					Spawn(line.spawns, row, -3.5f + (seed + r) % 3);
 					Spawn(line.spawns, row, 1.5f + (seed + r) % 2);
-					Spawn(line.sniperSpawns, row, (seed + r) % 2 == 0 ? -5.5f : 5.5f);
+					Spawn(line.sniperSpawns, row, -6.5f);   // units stand at the left edge, facing across the line
 					break;
 				case 'R':
 					Spawn(line.spawns, row, 0.5f - (seed + r) % 3);

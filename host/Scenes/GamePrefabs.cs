@@ -156,19 +156,17 @@ public class GamePrefabs
 		return go;
 	}
 
-	static void UnitArt(GameObject go)
-	{
-		GameScene.Trigger(go, new Vector3(0.8f, 1.5f, 0.8f), new Vector3(0f, 0.75f, 0f));
-	}
-
 	public GameObject Sniper()
 	{
 		var go = SceneKit.Prefab("Sniper");
-		UnitArt(go);
 		var sniper = go.AddComponent<Sniper>();
 		sniper.sniper = SceneKit.Object("Body", go.transform).transform;
+		sniper.sniper.localRotation = Quaternion.Euler(0f, 90f, 0f);
 		sniper.tweenRotation = SceneKit.Tween<TweenRotation>(sniper.sniper.gameObject);
-		sniper.directions = new[] { -45f, 0f, 45f };
+		sniper.directions = new[] { 60f, 90f, 120f };
+		// Its line of fire: a long trigger ahead of the body, under the unit's kinematic Rigidbody (Unit reads it).
+		go.AddComponent<Rigidbody>();
+		GameScene.Trigger(SceneKit.Object("Vision", sniper.sniper), new Vector3(0.8f, 1f, 12f), new Vector3(0f, 0.5f, 6.5f));
 		sniper.ACBeforeFire = new AudioClip[1];
 		sniper.ACRandom = new AudioClip[1];
 		SceneKit.Blank(sniper);
@@ -188,7 +186,6 @@ public class GamePrefabs
 	public GameObject Grenadier(GameObject grenade)
 	{
 		var go = SceneKit.Prefab("Grenadier");
-		UnitArt(go);
 		var grenadier = go.AddComponent<Grenadier>();
 		grenadier.grenadePrefab = grenade;
 		grenadier.rotatingObject = SceneKit.Object("Body", go.transform);
@@ -205,7 +202,6 @@ public class GamePrefabs
 	public GameObject Drone()
 	{
 		var go = SceneKit.Prefab("DroneUnit");
-		UnitArt(go);
 		var drone = go.AddComponent<DronePilot>();
 		drone.droneGO = SceneKit.Object("Drone", go.transform);
 		drone.droneTransform = drone.droneGO.transform;
@@ -218,7 +214,6 @@ public class GamePrefabs
 	public GameObject Taser()
 	{
 		var go = SceneKit.Prefab("TaserUnit");
-		UnitArt(go);
 		var taser = go.AddComponent<TaserUnit>();
 		taser.crosses = SceneKit.Object("Crosses", go.transform);
 		taser.crosses.AddComponent<TweenPlayer>();
