@@ -4,7 +4,7 @@ using System;
 namespace UnityEngine
 {
 	[AttributeUsage(AttributeTargets.Field)] public partial class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public partial class HideInInspector : Attribute { }
+	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)] public partial class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public partial class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public partial class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
 	[AttributeUsage(AttributeTargets.Field)] public partial class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }

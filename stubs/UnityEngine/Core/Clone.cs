@@ -106,7 +106,7 @@ namespace UnityEngine
 				bool engine = IsEngineType(t);
 				foreach (FieldInfo f in t.GetFields(Fields))
 				{
-					if (f.IsLiteral || f.IsInitOnly || f.IsNotSerialized) continue;
+					if (f.IsLiteral || f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0) continue;
 					if (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
 					object v = CopyValue(f.GetValue(src), map, depth);
 					if (v != Skip) f.SetValue(dst, v);
@@ -141,7 +141,7 @@ namespace UnityEngine
 				foreach (object e in (IList)v) { object c = CopyValue(e, map, depth + 1); nl.Add(c == Skip ? null : c); }
 				return nl;
 			}
-			if (t.IsSerializable && t.Assembly != typeof(object).Assembly)
+			if ((t.Attributes & TypeAttributes.Serializable) != 0 && t.Assembly != typeof(object).Assembly)
 			{
 				object n;
 				try { n = Activator.CreateInstance(t, true); }
