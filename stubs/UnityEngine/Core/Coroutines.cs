@@ -15,21 +15,10 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public partial class WaitForSecondsRealtime : CustomYieldInstruction
+	public sealed partial class WaitForSecondsRealtime : YieldInstruction
 	{
 		internal float seconds;
-		float until = -1f;
 		public WaitForSecondsRealtime(float time) { seconds = time; }
-		public override bool keepWaiting
-		{
-			get
-			{
-				if (until < 0f) until = Time.unscaledTime + seconds;
-				if (Time.unscaledTime < until) return true;
-				until = -1f;
-				return false;
-			}
-		}
 	}
 
 	// waits while keepWaiting is true, checked once a frame
@@ -100,6 +89,7 @@ namespace UnityEngine
 				c.wait = y;
 				c.yieldFrame = Time.frameCount;
 				if (y is WaitForSeconds ws) c.resumeAt = Time.time + ws.seconds;
+				if (y is WaitForSecondsRealtime wr) c.resumeAt = Time.unscaledTime + wr.seconds;
 				break;
 			}
 			if (c.done) running.Remove(c);
@@ -110,7 +100,8 @@ namespace UnityEngine
 			object w = c.wait;
 			if (w is WaitForEndOfFrame) return endOfFrame;
 			if (endOfFrame || c.yieldFrame >= Time.frameCount) return false;
-			if (w is WaitForSeconds) return Time.time >= c.resumeAt;
+			if (w is WaitForSeconds) return Time.time >= c.resumeAt - 1e-5f;
+			if (w is WaitForSecondsRealtime) return Time.unscaledTime >= c.resumeAt - 1e-5f;
 			if (w is Coroutine child) return child.done;
 			if (w is CustomYieldInstruction cy) return !cy.keepWaiting;
 			return true;
@@ -155,7 +146,7 @@ namespace UnityEngine
 			{
 				if (!entries.Contains(e)) continue;
 				if (e.owner == null) { entries.Remove(e); continue; }
-				if (Time.time < e.due) continue;
+				if (Time.time < e.due - 1e-5f) continue;
 				if (e.rate >= 0f) e.due += Math.Max(e.rate, 1e-4f);
 				else entries.Remove(e);
 				Messages.Send(e.owner, e.method, null);

@@ -16,8 +16,10 @@ namespace UnityEngine
 		static void Write(string kind, object message)
 		{
 			if (!logger.logEnabled) return;
-			Console.WriteLine(kind == null ? Convert.ToString(message) : kind + ": " + message);
+			Console.WriteLine(kind == null ? Text(message) : kind + ": " + Text(message));
 		}
+
+		static string Text(object message) { return message == null ? "Null" : message.ToString(); }
 
 		public static void Log(object message) { Write(null, message); }
 		public static void Log(object message, Object context) { Write(null, message); }
