@@ -31,11 +31,13 @@ namespace UnityEngine
 			MethodInfo[] ms = Find(target.GetType(), method);
 			found = false;
 			MethodInfo pick = null;
+			// with an argument a one-parameter method that takes it comes first, without one a parameterless method
 			foreach (MethodInfo m in ms)
 			{
 				ParameterInfo[] ps = m.GetParameters();
-				if (ps.Length == 1 && (arg == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(arg))) { pick = m; break; }
-				if (ps.Length == 0 && pick == null) pick = m;
+				bool takes = ps.Length == 1 && (arg == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(arg));
+				if ((arg != null && takes) || (arg == null && ps.Length == 0)) { pick = m; break; }
+				if (pick == null && (takes || ps.Length == 0)) pick = m;
 			}
 			if (pick == null) return null;
 			found = true;
