@@ -1,0 +1,25 @@
+// Stands in for Unity's Android bridge: the game's Java activity and plug-ins on a phone (a device, not rebuilt).
+using System;
+
+namespace UnityEngine
+{
+	public partial class AndroidJavaObject
+	{
+		internal readonly string javaName;
+
+		internal AndroidJavaObject(string javaName, bool unused) { this.javaName = javaName; }
+
+		public void Call(string methodName, params object[] args) { AndroidBridge.Call(javaName, methodName, args); }
+
+		public T Call<T>(string methodName, params object[] args) { return (T)AndroidBridge.Call(javaName, methodName, args); }
+	}
+
+	public partial class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) : base(className, false) { }
+
+		public void CallStatic(string methodName, params object[] args) { AndroidBridge.Call(javaName, methodName, args); }
+
+		public T GetStatic<T>(string fieldName) { return (T)AndroidBridge.GetStatic(javaName, fieldName); }
+	}
+}

@@ -1,0 +1,70 @@
+// The stand-in's own input API (not Unity's): the host and tests feed Input through it.
+// Edge states (key/button down, touch Began/Ended) last exactly one Step.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public static class InputFeed
+	{
+		internal static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>();
+		internal static readonly HashSet<string> buttonsHeld = new HashSet<string>(), buttonsDown = new HashSet<string>();
+		internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+		internal static readonly SortedDictionary<int, Touch> touches = new SortedDictionary<int, Touch>();
+		static readonly HashSet<KeyCode> keysRelease = new HashSet<KeyCode>();
+		static readonly HashSet<string> buttonsRelease = new HashSet<string>();
+
+		static InputFeed()
+		{
+			Engine.AfterFrame += EndFrame;
+			Engine.Resetting += Clear;
+		}
+
+		// Down this Step, held, released at the end of the Step.
+		public static void PressKey(KeyCode key) { SetKey(key, true); keysRelease.Add(key); }
+
+		public static void SetKey(KeyCode key, bool held)
+		{
+			if (held && keysHeld.Add(key)) keysDown.Add(key);
+			if (!held) keysHeld.Remove(key);
+		}
+
+		public static void PressButton(string name) { SetButton(name, true); buttonsRelease.Add(name); }
+
+		public static void SetButton(string name, bool held)
+		{
+			if (held && buttonsHeld.Add(name)) buttonsDown.Add(name);
+			if (!held) buttonsHeld.Remove(name);
+		}
+
+		public static void SetAxis(string name, float value) { axes[name] = value; }
+
+		// A touch keeps its last position; Began and Moved turn Stationary, Ended and Canceled go, after one Step.
+		public static void Touch(int fingerId, Vector2 position, TouchPhase phase)
+		{
+			touches[fingerId] = new Touch { fingerId = fingerId, position = position, phase = phase };
+		}
+
+		public static void Clear()
+		{
+			keysHeld.Clear(); keysDown.Clear(); keysRelease.Clear();
+			buttonsHeld.Clear(); buttonsDown.Clear(); buttonsRelease.Clear();
+			axes.Clear(); touches.Clear();
+		}
+
+		static void EndFrame()
+		{
+			keysDown.Clear();
+			buttonsDown.Clear();
+			foreach (var k in keysRelease) keysHeld.Remove(k);
+			foreach (var b in buttonsRelease) buttonsHeld.Remove(b);
+			keysRelease.Clear();
+			buttonsRelease.Clear();
+			foreach (var t in touches.Values.ToList())
+			{
+				if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) touches.Remove(t.fingerId);
+				else touches[t.fingerId] = new Touch { fingerId = t.fingerId, position = t.position, phase = TouchPhase.Stationary };
+			}
+		}
+	}
+}
