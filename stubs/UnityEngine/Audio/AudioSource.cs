@@ -1,10 +1,7 @@
-// Stands in for Unity's AudioSource, AudioClip and AudioListener: state only, no sound.
+// Stands in for Unity's AudioSource and AudioClip: state only, no sound.
 namespace UnityEngine
 {
-	public partial class AudioClip : Object
-	{
-		public float length { get; set; }
-	}
+	public partial class AudioClip : Object { }
 
 	public partial class AudioSource : Behaviour
 	{
@@ -16,7 +13,7 @@ namespace UnityEngine
 		public bool playOnAwake = true;
 		public bool isPlaying { get; private set; }
 
-		public void Play() { isPlaying = true; time = 0f; }
+		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
 		public void PlayOneShot(AudioClip clip) { }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { }

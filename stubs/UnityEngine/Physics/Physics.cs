@@ -69,7 +69,7 @@ namespace UnityEngine
 
 		static void Send(Collider to, Collider other, string message)
 		{
-			if (to == null) return;
+			if (to == null || !to.gameObject.activeInHierarchy) return;
 			Messages.Send(to.gameObject, message, other);
 			Rigidbody body = to.GetComponentInParent<Rigidbody>();
 			if (body != null && body.gameObject != to.gameObject) Messages.Send(body.gameObject, message, other);

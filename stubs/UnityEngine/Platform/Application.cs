@@ -1,7 +1,7 @@
 // Stands in for Unity's Application: an Android device; the host sets the persistent data folder.
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, tvOS }
+	public enum RuntimePlatform { OSXEditor, OSXPlayer, IPhonePlayer, Android, tvOS }
 
 	public static partial class Application
 	{

@@ -5,7 +5,7 @@ namespace UnityEngine
 {
 	public enum KeyCode { None, Space, Escape, H, I, M, N, V, Keypad1, Keypad2 }
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
 
 	public partial struct Touch
 	{

@@ -39,7 +39,7 @@ namespace UnityEngine
 
 		public static void SetAxis(string name, float value) { axes[name] = value; }
 
-		// A touch keeps its last position; Began and Moved turn Stationary, Ended and Canceled go, after one Step.
+		// A touch keeps its last position; Began and Moved turn Stationary, Ended goes, after one Step.
 		public static void Touch(int fingerId, Vector2 position, TouchPhase phase)
 		{
 			touches[fingerId] = new Touch { fingerId = fingerId, position = position, phase = phase };
@@ -62,7 +62,7 @@ namespace UnityEngine
 			buttonsRelease.Clear();
 			foreach (var t in touches.Values.ToList())
 			{
-				if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) touches.Remove(t.fingerId);
+				if (t.phase == TouchPhase.Ended) touches.Remove(t.fingerId);
 				else touches[t.fingerId] = new Touch { fingerId = t.fingerId, position = t.position, phase = TouchPhase.Stationary };
 			}
 		}

@@ -1,7 +1,7 @@
 // Stands in for Unity's Screen: a size and orientation the host sets.
 namespace UnityEngine
 {
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
+	public enum ScreenOrientation { Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight }
 
 	public static partial class SleepTimeout
 	{

@@ -5,16 +5,22 @@ namespace UnityEngine
 {
 	public partial class Shader : Object
 	{
+		static readonly Dictionary<string, Shader> byName = new Dictionary<string, Shader>();
 		public static int globalMaximumLOD = int.MaxValue;
-		public static Shader Find(string name) { return new Shader { name = name }; }
+
+		// One placeholder shader per name, as assets are.
+		public static Shader Find(string name)
+		{
+			Shader s;
+			if (!byName.TryGetValue(name, out s)) byName[name] = s = new Shader { name = name };
+			return s;
+		}
 	}
 
 	public partial class Material : Object
 	{
 		readonly Dictionary<string, object> properties = new Dictionary<string, object>();
 		public Shader shader;
-
-		public Material(Shader shader) { this.shader = shader; }
 
 		public void SetColor(string name, Color value) { properties[name] = value; }
 		public void SetFloat(string name, float value) { properties[name] = value; }
