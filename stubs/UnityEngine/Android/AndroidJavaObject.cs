@@ -1,37 +1,25 @@
-// Stands in for UnityEngine.AndroidJavaObject and AndroidJavaClass: the Java side is a device, not rebuilt; it answers as a phone.
-using System.Collections.Generic;
+// Stands in for Unity's Android bridge: the game's Java activity and plug-ins on a phone (a device, not rebuilt).
+using System;
 
 namespace UnityEngine
 {
 	public partial class AndroidJavaObject
 	{
-		protected readonly string className;
+		internal readonly string javaName;
 
-		// fixed answers of the device: a phone, not a TV
-		static readonly Dictionary<string, object> answers = new Dictionary<string, object>
-		{
-			{ "UI_MODE_TYPE_TELEVISION", 4 },
-			{ "getCurrentModeType", 1 },
-		};
+		internal AndroidJavaObject(string javaName, bool unused) { this.javaName = javaName; }
 
-		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+		public void Call(string methodName, params object[] args) { AndroidBridge.Call(javaName, methodName, args); }
 
-		static T Answer<T>(string name)
-		{
-			if (answers.TryGetValue(name, out object v) && v is T t) return t;
-			if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(name);
-			return default(T);
-		}
-
-		public T Call<T>(string methodName, params object[] args) { return Answer<T>(methodName); }
-		public void Call(string methodName, params object[] args) { }
-		public T GetStatic<T>(string fieldName) { return Answer<T>(fieldName); }
-		public T CallStatic<T>(string methodName, params object[] args) { return Answer<T>(methodName); }
-		public void CallStatic(string methodName, params object[] args) { }
+		public T Call<T>(string methodName, params object[] args) { return (T)AndroidBridge.Call(javaName, methodName, args); }
 	}
 
 	public partial class AndroidJavaClass : AndroidJavaObject
 	{
-		public AndroidJavaClass(string className) : base(className) { }
+		public AndroidJavaClass(string className) : base(className, false) { }
+
+		public void CallStatic(string methodName, params object[] args) { AndroidBridge.Call(javaName, methodName, args); }
+
+		public T GetStatic<T>(string fieldName) { return (T)AndroidBridge.GetStatic(javaName, fieldName); }
 	}
 }
