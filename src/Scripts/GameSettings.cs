@@ -18,6 +18,7 @@ public class GameSettings : Singleton<GameSettings>
 
 
     public const int APP_VERSION = 4; //NEW SKINS
+    public string gameName = "BOMB HUNTERS";
     public bool disableLocalization = false;
     public int firstStartCoins = 0;
     public int firstStartDetonators = 0;

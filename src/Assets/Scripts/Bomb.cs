@@ -132,7 +132,7 @@ public class Bomb : BaseBomb
 			int num = Random.Range(0, 15);
 			if (num == 0)
 			{
-				Singleton<AudioManager>.Instance.PlayCharacterSound(AudioManager.CharacterSoundType.Defusing, 0.5f, force: true, skipRepeat: true);
+				Singleton<AudioManager>.Instance.PlayCharacterSound(AudioManager.CharacterSoundType.Defusing, 0.5f, acceptPause: false, acceptTimer: true);
 			}
 			defusingDelay = 0.25f;
 			defusing = true;
@@ -183,11 +183,11 @@ public class Bomb : BaseBomb
 					int num2 = Random.Range(0, 2);
 					if (num2 == 0)
 					{
-						Singleton<AudioManager>.Instance.PlayCharacterSound(AudioManager.CharacterSoundType.Highscore, 0.5f, force: true, skipRepeat: true);
+						Singleton<AudioManager>.Instance.PlayCharacterSound(AudioManager.CharacterSoundType.Highscore, 0.5f, acceptPause: false, acceptTimer: true);
 					}
 					else if (num2 == 1)
 					{
-						Singleton<AudioManager>.Instance.PlayCharacterSound(AudioManager.CharacterSoundType.Highscore2, 0.5f, force: true, skipRepeat: true);
+						Singleton<AudioManager>.Instance.PlayCharacterSound(AudioManager.CharacterSoundType.Highscore2, 0.5f, acceptPause: false, acceptTimer: true);
 					}
 				}
 			}
@@ -196,15 +196,15 @@ public class Bomb : BaseBomb
 				int num3 = Random.Range(0, 4);
 				if (num3 == 0)
 				{
-					Singleton<AudioManager>.Instance.PlayCharacterSound(AudioManager.CharacterSoundType.Close, 1f, force: true, skipRepeat: true);
+					Singleton<AudioManager>.Instance.PlayCharacterSound(AudioManager.CharacterSoundType.Close, 1f, acceptPause: false, acceptTimer: true);
 				}
 				else if (num3 == 1)
 				{
-					Singleton<AudioManager>.Instance.PlayCharacterSound(AudioManager.CharacterSoundType.Poh, 1f, force: true, skipRepeat: true);
+					Singleton<AudioManager>.Instance.PlayCharacterSound(AudioManager.CharacterSoundType.Poh, 1f, acceptPause: false, acceptTimer: true);
 				}
 				else if (num3 == 2)
 				{
-					Singleton<AudioManager>.Instance.PlayCharacterSound(AudioManager.CharacterSoundType.Poh2, 1f, force: true, skipRepeat: true);
+					Singleton<AudioManager>.Instance.PlayCharacterSound(AudioManager.CharacterSoundType.Poh2, 1f, acceptPause: false, acceptTimer: true);
 				}
 			}
 			else if (timer >= 10f)
@@ -212,10 +212,10 @@ public class Bomb : BaseBomb
 				int num4 = Random.Range(0, 5);
 				if (num4 == 0)
 				{
-					Singleton<AudioManager>.Instance.PlayCharacterSound(AudioManager.CharacterSoundType.Easy, 1f, force: true, skipRepeat: true);
+					Singleton<AudioManager>.Instance.PlayCharacterSound(AudioManager.CharacterSoundType.Easy, 1f, acceptPause: false, acceptTimer: true);
 				}
 			}
-			Singleton<QuestManager>.Instance.IncreaseValue(Quest.Type.DefuseOneGame);
+			Singleton<QuestManager>.Instance.IncreaseValue(Quest.Type.DefuseOneGame, 1);
 		}
 	}
 
@@ -239,7 +239,7 @@ public class Bomb : BaseBomb
 		isShortTimeAlertActive = false;
 		poolReleaseTime = 8f;
 		tweenPlayer.ResetToStartAllGroups();
-		tweenPlayer.Play(0, rewind: true);
+		tweenPlayer.Play(0, forward: true);
 		explosionObject.SetActive(false);
 		tweenLight.ResetToStart();
 		gotoScreenCorner = false;

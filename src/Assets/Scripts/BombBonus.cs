@@ -154,7 +154,7 @@ public class BombBonus : BaseBomb
 		wasDefused = false;
 		poolReleaseTime = 8f;
 		tweenPlayer.ResetToStartAllGroups();
-		tweenPlayer.Play(0, rewind: true);
+		tweenPlayer.Play(0, forward: true);
 		explosionObject.SetActive(false);
 		tweenLight.ResetToStart();
 		defusingTimerCONST = defusingTimer;
@@ -162,7 +162,7 @@ public class BombBonus : BaseBomb
 		RecalculateDefuseTime();
 		isShortTimeAlertActive = false;
 		tweenPlayer.ResetToStartAllGroups();
-		tweenPlayer.Play(0, rewind: true);
+		tweenPlayer.Play(0, forward: true);
 		explosionObject.SetActive(false);
 		tweenLight.ResetToStart();
 		gotoScreenCorner = false;

@@ -300,7 +300,7 @@ namespace CompleteProject
 									gamesettings.data.flashCount += iapList [i].rewardFlash;
 
 								if (iapList [i].rewardSkin) {
-									SkinData data = SkinPreferences.Instance.Data (iapList [i].skinType);
+									SL_Skins data = SkinPreferences.Instance.Data (iapList [i].skinType);
 									data.isBought = 1;
 
 									SkinPreferences.Instance.Equip (iapList [i].skinType);
@@ -524,7 +524,7 @@ namespace CompleteProject
 
 						if(iapList[i].rewardSkin)
 						{
-							SkinData data = SkinPreferences.Instance.Data(iapList[i].skinType);
+							SL_Skins data = SkinPreferences.Instance.Data(iapList[i].skinType);
 							data.isBought = 1;
 
 							SkinPreferences.Instance.Equip(iapList[i].skinType);

@@ -70,7 +70,7 @@ public class SocialManager : Singleton<SocialManager>
                 StartCoroutine(Singleton<DatabaseHandler>.Instance.IE_RequestChangePlayername(playerNickname,
                     delegate(DatabaseHandler.NicknameStatus status)
                     {
-                        if (status == DatabaseHandler.NicknameStatus.success)
+                        if (status == DatabaseHandler.NicknameStatus.OK)
                         {
                             Singleton<GameSettings>.Instance.data.playerNameType = PlayerNameType.gamecenter;
                         }

@@ -141,7 +141,7 @@ public class FacebookController : Singleton<FacebookController>
                 {
                     StartCoroutine(Singleton<DatabaseHandler>.Instance.IE_RequestChangePlayername(meName, (DatabaseHandler.NicknameStatus status) =>
                     {
-                        if (status == DatabaseHandler.NicknameStatus.success)
+                        if (status == DatabaseHandler.NicknameStatus.OK)
                         {
                             Singleton<GameSettings>.Instance.data.playerNameType = PlayerNameType.facebook;
                         }

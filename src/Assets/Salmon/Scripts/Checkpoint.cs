@@ -25,7 +25,7 @@ public class Checkpoint : MonoBehaviour {
 		if(!isUsed && !GameStateManager.isPaused) {
 
 			if(Singleton<BombManager>.Instance.isAllBombsDefused && !isDoorOpen && !GameStateManager.isPaused) {
-                if (Singleton<TutorialManager>.Instance.state >= TutorialState.MISSION_GOING || Singleton<TutorialManager>.Instance.state==TutorialState.INVALID) {
+                if (Singleton<TutorialManager>.Instance.state >= TutorialManager.State.DefuseBomb || Singleton<TutorialManager>.Instance.state==TutorialManager.State.None) {
                     
                     isDoorOpen = true;
                     doorTween.PlayForward();

@@ -633,6 +633,17 @@ public class DatabaseHandler : Singleton<DatabaseHandler>
 	}
 
     ///// ENUMS /////
+    public enum RequestType
+    {
+        RequestStartingData,
+        RequestChangePlayername,
+        RequestUpdateLeaderboard,
+        RequestLeaderboard,
+        RedeemCode,
+        SynchronizeGCFriends,
+        RequestFBFriends
+    }
+
     public enum LeaderboardStatus
     {
         OK,

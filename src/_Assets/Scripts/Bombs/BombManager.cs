@@ -63,7 +63,7 @@ public class BombManager : Singleton<BombManager>
         bombProgress.Clear();
     }
 
-    void Update()
+    public void Update()
     {
         //Display timer info
         float minTimer = 3000f;

@@ -212,7 +212,7 @@ public class UiScreenMainMenu : UiScreen
 			Button component3 = buttonCharacters.transform.GetChild(0).GetComponent<Button>();
 			Controller.ChangeNavigationMode(component3, Navigation.Mode.None);
 			Controller.SelectedGameObject = component3.gameObject;
-			Controller.ReSelectGameObject();
+			Controller.ReSelectGameObject(1f);
 			break;
 		}
 		default:
@@ -221,7 +221,7 @@ public class UiScreenMainMenu : UiScreen
 				Button component2 = buttonCharacters.transform.GetChild(0).GetComponent<Button>();
 				Controller.ChangeNavigationMode(component2, Navigation.Mode.None);
 				Controller.SelectedGameObject = component2.gameObject;
-				Controller.ReSelectGameObject();
+				Controller.ReSelectGameObject(1f);
 			}
 			else
 			{

@@ -254,7 +254,7 @@ public class UiScreenMiniGames : UiScreen
 		}
 		Singleton<MiniGameManager>.Instance.currentBomb.Defuse(defuseDelay);
 		Singleton<MiniGameManager>.Instance.currentBomb.GetComponent<BombBonus>().ShowReward(hasCoinReward, hasMoneyReward, hasTimeReward);
-		Singleton<GameMaster>.Instance.DeactiveMiniGame();
+		Singleton<GameMaster>.Instance.DeactiveMiniGame(true);
 		Singleton<AudioManager>.Instance.PlayUiOneShotSound(AudioManager.SoundType.Claim);
 	}
 

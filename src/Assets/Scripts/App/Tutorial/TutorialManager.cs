@@ -14,6 +14,8 @@ public class TutorialManager : Singleton<TutorialManager>
         BombExploded,
         SwitchToCharacters,
         BuyCharacter,
+        Boost,
+        BombEmp,
         Done
     };
 

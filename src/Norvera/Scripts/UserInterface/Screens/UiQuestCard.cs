@@ -47,7 +47,7 @@ public class UiQuestCard : UiSub
         else
         {
             Singleton<AudioManager>.Instance.PlayUiOneShotSound(AudioManager.SoundType.Wrong, 0f, 0f);
-            if (currency == Currency.Coins)
+            if (currency == Currency.coins)
             {
                 Singleton<UiManager>.Instance.screenStore.shouldSwitchToScreen = UiScreenStore.ScreenType.coins;
             }

@@ -121,8 +121,8 @@ public class UiScreenDailyBonus : UiScreen
 
         Singleton<DailyBonusManager>.Instance.ClaimReward();
 
-        Singleton<UiManager>.Instance.menuBar.UpdateCoins();
-        Singleton<UiManager>.Instance.menuBar.UpdateMoney();
+        Singleton<UiManager>.Instance.menuBar.UpdateCoins(true);
+        Singleton<UiManager>.Instance.menuBar.UpdateMoney(true);
 
         buttonNotNow.interactable = true;
 
@@ -172,8 +172,8 @@ public class UiScreenDailyBonus : UiScreen
 
             Singleton<DailyBonusManager>.Instance.ClaimReward();
 
-            Singleton<UiManager>.Instance.menuBar.UpdateCoins();
-            Singleton<UiManager>.Instance.menuBar.UpdateMoney();
+            Singleton<UiManager>.Instance.menuBar.UpdateCoins(true);
+            Singleton<UiManager>.Instance.menuBar.UpdateMoney(true);
         }
     }
 

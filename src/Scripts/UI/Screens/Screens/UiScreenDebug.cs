@@ -64,7 +64,7 @@ public class UiScreenDebug : UiScreen
         SaveData data = Singleton<GameSettings>.Instance.data;
         data.coins += int.Parse(inputCoins.text);
 
-        Singleton<UiManager>.Instance.menuBar.UpdateCoins();
+        Singleton<UiManager>.Instance.menuBar.UpdateCoins(true);
     }
 
     public void ExecuteButtonAddMoney()
@@ -74,7 +74,7 @@ public class UiScreenDebug : UiScreen
 
         Singleton<QuestManager>.Instance.IncreaseValue(Quest.Type.SaveOrBuyMoney, int.Parse(inputMoney.text)); 
 
-        Singleton<UiManager>.Instance.menuBar.UpdateMoney();
+        Singleton<UiManager>.Instance.menuBar.UpdateMoney(true);
     }
 
     public void ExecuteButtonResetData()

@@ -61,7 +61,7 @@ public class UiScreenQuests : UiScreen
             {
                 var _quest = _quests[i];
                 uiQuestRewardCard.Init(_quest);
-                questCards[1].Init(_quest);
+                questCards[1].Init(_quest, i == _quests.Count - 1);
                 if (!_quest.IsCompleted)
                     questCards[1].EnableButton();
                 questCards[0].DisableButton();
@@ -78,7 +78,7 @@ public class UiScreenQuests : UiScreen
                 {
                     var _quest = _quests[i];
                     uiQuestRewardCard.Init(_quest);
-                    questCards[1].Init(_quest);
+                    questCards[1].Init(_quest, i == _quests.Count - 1);
                     if (!_quest.IsCompleted)
                         questCards[1].EnableButton();
                     questCards[0].DisableButton();

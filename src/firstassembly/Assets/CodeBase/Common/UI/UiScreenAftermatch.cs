@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using LoL_Gameplay;
 using CompleteProject;
 using System.Collections.Generic;
 

@@ -81,7 +81,7 @@ public class UiScreenCharacters : UiScreen
         int skinNum = 1;
         for (int i = 0; i < GameSettings.Instance.data.skins.Count; i++)
         {
-            if (GameSettings.Instance.data.skins[i].isEquipped == GameSettings.State.Equip)
+            if (GameSettings.Instance.data.skins[i].isEquipped == (int)CharacterPreferences.StateType.Equipped)
             {
                 skinRT.transform.FindChild("Button/Card" + skinNum + "/Render").GetComponent<Image>().sprite = SkinPreferences.Instance.GetSettings(GameSettings.Instance.data.skins[i].type).render;
                 skinNum++;
@@ -91,7 +91,7 @@ public class UiScreenCharacters : UiScreen
 
         for (int i = 0; i < GameSettings.Instance.data.skins.Count; i++)
         {
-            if (GameSettings.Instance.data.skins[i].isEquipped == GameSettings.State.Buy && skinNum <= 3)
+            if (GameSettings.Instance.data.skins[i].isEquipped == (int)CharacterPreferences.StateType.UnEquipped && skinNum <= 3)
             {
                 skinRT.transform.FindChild("Button/Card" + skinNum + "/Render").GetComponent<Image>().sprite = SkinPreferences.Instance.GetSettings(GameSettings.Instance.data.skins[i].type).render;
                 skinNum++;
@@ -104,7 +104,7 @@ public class UiScreenCharacters : UiScreen
             charactersRT[i].GetComponent<UiCharacterItem>().Activate(i);
 			cards.Add(charactersRT[i]);
 
-			GameSettings.State state = charactersRT[i].GetComponent<UiCharacterItem>().State;
+			CharacterPreferences.StateType state = charactersRT[i].GetComponent<UiCharacterItem>().State;
             charactersRT[i].GetComponent<UiCharacterItem>().onMoveFocusEvent = OnMoveFocusHandler;
         }
         
@@ -226,7 +226,7 @@ public class UiScreenCharacters : UiScreen
 	{
 		if (Singleton<TutorialManager>.Instance.state == TutorialManager.State.BuyCharacter)
 		{
-			Controller.ChangeNavigationMode(charactersRT[1].GetComponent<UiCharacterItem>().mainButton);
+			Controller.ChangeNavigationMode(charactersRT[1].GetComponent<UiCharacterItem>().mainButton, Navigation.Mode.None);
 			Controller.SelectedGameObject = charactersRT[1].GetComponent<UiCharacterItem>().mainButton.gameObject;
 			Controller.ReSelectGameObject(1f);
 		} else

@@ -1,0 +1,10 @@
+public enum DeathType
+{
+    none,
+    car,
+    water,
+    explosion,
+    drone,
+    sniper,
+    minigame
+}

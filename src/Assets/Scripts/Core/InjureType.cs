@@ -1,0 +1,10 @@
+public enum InjureType
+{
+    none,
+    car,
+    water,
+    explosion,
+    drone,
+    sniper,
+    minigame
+}

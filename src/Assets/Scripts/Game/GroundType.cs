@@ -1,0 +1,9 @@
+public enum GroundType
+{
+    Default,
+    Obstacle,
+    Water,
+    MovingBridge,
+    Bridge,
+    Checkpoint
+}

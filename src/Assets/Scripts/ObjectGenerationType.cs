@@ -1,0 +1,5 @@
+public enum ObjectGenerationType
+{
+    Car,
+    Barrel
+}

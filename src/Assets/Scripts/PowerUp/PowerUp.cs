@@ -1,0 +1,14 @@
+public enum PowerUp
+{
+    SniperSlowdown,
+    CarsSlowdown,
+    BarrelSlowdown,
+    BombMalfunction,
+    FasterDefus,
+    MoreMoneyCoins,
+    MoreTimeCoins,
+    Magnet,
+    GrenadierSlowdown,
+    FuseTimeBonus,
+    SniperShorterRange
+}

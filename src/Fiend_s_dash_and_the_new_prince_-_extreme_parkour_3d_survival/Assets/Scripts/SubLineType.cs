@@ -1,0 +1,8 @@
+public enum SubLineType
+{
+    None,
+    Grass,
+    Water,
+    Road,
+    Checkpoint
+}

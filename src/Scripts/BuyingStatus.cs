@@ -1,0 +1,6 @@
+public enum BuyingStatus
+{
+    Bought,
+    NotEnough,
+    VideoCanceled
+}

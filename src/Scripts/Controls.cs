@@ -1,0 +1,8 @@
+public enum Controls
+{
+    none,
+    swipe,
+    dpad_right,
+    dpad_left,
+    joystick
+}

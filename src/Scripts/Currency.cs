@@ -1,0 +1,8 @@
+public enum Currency
+{
+    none,
+    coins,
+    money,
+    video,
+    free
+}

@@ -1,0 +1,8 @@
+public enum PlayerNameType
+{
+    generated,
+    normal,
+    facebook,
+    gamecenter,
+    own
+}

@@ -1,0 +1,7 @@
+[System.Serializable]
+public struct SL_RankReward
+{
+    public PowerUp powerUpType;
+    public RankPreferences.RewardType rewardType;
+    public int rewardAmount;
+}

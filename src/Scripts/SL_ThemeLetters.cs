@@ -1,0 +1,7 @@
+[System.Serializable]
+public struct SL_ThemeLetters
+{
+    public bool[] collected;
+    public bool[] notified;
+    public bool completed;
+}
