@@ -225,7 +225,7 @@ public class UiScreenQuests : UiScreen
             {
                 var _quest = _quests[i];
                 uiQuestRewardCard.Init(_quest);
-                questCards[1].Init(_quest);
+                questCards[1].Init(_quest, i == _quests.Count - 1);
                 break;
             }
         }
@@ -259,7 +259,7 @@ public class UiScreenQuests : UiScreen
             {
                 var _quest = _quests[i];
                 uiQuestRewardCard.Init(_quest);
-                questCards[0].Init(_quest);
+                questCards[0].Init(_quest, i == _quests.Count - 1);
                 questCards[0].EnableButton();
                 _allActive = false;
                 break;
