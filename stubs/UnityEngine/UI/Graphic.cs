@@ -1,18 +1,31 @@
-// Stands in for UnityEngine.UI.Graphic, Image and Text: they hold their values only.
+// Stands in for Unity's UI graphics: Graphic, Image, Text and RawImage, which hold their values only.
 namespace UnityEngine.UI
 {
-	public partial class Graphic : MonoBehaviour
+	public abstract partial class Graphic : MonoBehaviour
 	{
 		public Color color = Color.white;
+		public bool raycastTarget = true;
 	}
 
 	public partial class Image : Graphic
 	{
 		public Sprite sprite;
+		public float fillAmount = 1f;
+
+		public void SetNativeSize()
+		{
+			RectTransform rt = transform as RectTransform;
+			if (sprite != null && rt != null) rt.sizeDelta = new Vector2(sprite.rect.width, sprite.rect.height);
+		}
 	}
 
 	public partial class Text : Graphic
 	{
 		public string text = "";
+	}
+
+	public partial class RawImage : Graphic
+	{
+		public Texture texture;
 	}
 }

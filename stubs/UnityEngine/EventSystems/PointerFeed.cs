@@ -1,0 +1,60 @@
+// The stand-in's own pointer input for the host and tests (no Unity counterpart): clicks and drags on UI objects.
+using UnityEngine.UI;
+
+namespace UnityEngine.EventSystems
+{
+	public static class PointerFeed
+	{
+		// Pointer down, up and click on target, if a pointer could reach it; returns whether a handler got them.
+		public static bool Click(GameObject target)
+		{
+			if (!Reachable(target)) return false;
+			Selectable selectable = target.GetComponent<Selectable>();
+			if (selectable != null && !selectable.IsInteractable()) return false;
+			PointerEventData data = new PointerEventData(EventSystem.current) { position = ScreenPosition(target) };
+			bool down = EventDelivery.ExecuteHierarchy<IPointerDownHandler>(target, h => h.OnPointerDown(data)) != null;
+			bool up = EventDelivery.ExecuteHierarchy<IPointerUpHandler>(target, h => h.OnPointerUp(data)) != null;
+			bool click = EventDelivery.ExecuteHierarchy<IPointerClickHandler>(target, h => h.OnPointerClick(data)) != null;
+			return down || up || click;
+		}
+
+		// Begin drag on from's drag handler, one drag to to's position, drop on to, end drag; returns whether the drop was taken.
+		public static bool Drag(GameObject from, GameObject to)
+		{
+			if (!Reachable(from)) return false;
+			GameObject dragged = null;
+			for (Transform t = from.transform; t != null && dragged == null; t = t.parent)
+				foreach (Component c in t.GetComponents<Component>())
+					if (c is IDragHandler) { dragged = t.gameObject; break; }
+			if (dragged == null) return false;
+			PointerEventData data = new PointerEventData(EventSystem.current) { position = ScreenPosition(from) };
+			EventDelivery.Execute<IBeginDragHandler>(dragged, h => h.OnBeginDrag(data));
+			Vector2 end = to != null ? ScreenPosition(to) : data.position;
+			data.delta = end - data.position;
+			data.position = end;
+			EventDelivery.Execute<IDragHandler>(dragged, h => h.OnDrag(data));
+			bool dropped = Reachable(to) && EventDelivery.ExecuteHierarchy<IDropHandler>(to, h => h.OnDrop(data)) != null;
+			EventDelivery.Execute<IEndDragHandler>(dragged, h => h.OnEndDrag(data));
+			return dropped;
+		}
+
+		// Active, under a canvas whose object has an enabled GraphicRaycaster, and no CanvasGroup above blocks raycasts.
+		static bool Reachable(GameObject go)
+		{
+			if (go == null || !go.activeInHierarchy) return false;
+			Canvas canvas = go.GetComponentInParent<Canvas>();
+			GraphicRaycaster raycaster = canvas == null ? null : canvas.GetComponent<GraphicRaycaster>();
+			if (raycaster == null || !raycaster.enabled) return false;
+			for (Transform t = go.transform; t != null; t = t.parent)
+				foreach (CanvasGroup g in t.GetComponents<CanvasGroup>())
+					if (g.enabled && !g.blocksRaycasts) return false;
+			return true;
+		}
+
+		static Vector2 ScreenPosition(GameObject go)
+		{
+			Canvas canvas = go.GetComponentInParent<Canvas>();
+			return RectTransformUtility.WorldToScreenPoint(canvas == null ? null : canvas.worldCamera, go.transform.position);
+		}
+	}
+}

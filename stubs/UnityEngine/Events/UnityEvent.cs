@@ -1,0 +1,97 @@
+// Stands in for Unity's UnityEvents (UnityEngine.Events): runtime listeners plus persistent calls set by a scene.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+	public delegate void UnityAction<T0>(T0 arg0);
+
+	// One call stored by the scene: a method of target by name, with an optional fixed argument.
+	[Serializable]
+	public partial class PersistentCall
+	{
+		public Object target;
+		public string methodName;
+		public object argument;
+
+		internal void Invoke(object dynamicArgument, bool hasDynamic)
+		{
+			if (target == null || string.IsNullOrEmpty(methodName)) return;
+			object arg = argument ?? (hasDynamic ? dynamicArgument : null);
+			for (Type t = target.GetType(); t != null; t = t.BaseType)
+			{
+				MethodInfo best = null;
+				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (m.Name != methodName) continue;
+					int n = m.GetParameters().Length;
+					if (n == 1 && arg != null && m.GetParameters()[0].ParameterType.IsInstanceOfType(arg)) { best = m; break; }
+					if (n == 0 && best == null) best = m;
+				}
+				if (best != null)
+				{
+					try { best.Invoke(target, best.GetParameters().Length == 0 ? null : new[] { arg }); }
+					catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+					return;
+				}
+			}
+			Debug.LogError("UnityEvent: no method " + methodName + " on " + target);
+		}
+	}
+
+	[Serializable]
+	public abstract partial class UnityEventBase
+	{
+		public List<PersistentCall> persistentCalls = new List<PersistentCall>();
+
+		// Scene builders' API: wires target.method (by name, any access level) as the scene file would.
+		public void AddPersistent(Object target, string method, object argument = null)
+		{
+			if (persistentCalls == null) persistentCalls = new List<PersistentCall>();
+			persistentCalls.Add(new PersistentCall { target = target, methodName = method, argument = argument });
+		}
+
+		public int GetPersistentEventCount() { return persistentCalls == null ? 0 : persistentCalls.Count; }
+
+		protected void InvokePersistent(object arg, bool hasArg)
+		{
+			if (persistentCalls == null) return;
+			foreach (PersistentCall c in persistentCalls.ToArray()) c.Invoke(arg, hasArg);
+		}
+	}
+
+	[Serializable]
+	public partial class UnityEvent : UnityEventBase
+	{
+		[NonSerialized] List<UnityAction> listeners;
+
+		public void AddListener(UnityAction call) { (listeners ??= new List<UnityAction>()).Add(call); }
+		public void RemoveListener(UnityAction call) { listeners?.Remove(call); }
+		public void RemoveAllListeners() { listeners?.Clear(); }
+
+		public void Invoke()
+		{
+			InvokePersistent(null, false);
+			if (listeners != null) foreach (UnityAction a in listeners.ToArray()) a();
+		}
+	}
+
+	[Serializable]
+	public abstract partial class UnityEvent<T0> : UnityEventBase
+	{
+		[NonSerialized] List<UnityAction<T0>> listeners;
+
+		public void AddListener(UnityAction<T0> call) { (listeners ??= new List<UnityAction<T0>>()).Add(call); }
+		public void RemoveListener(UnityAction<T0> call) { listeners?.Remove(call); }
+		public void RemoveAllListeners() { listeners?.Clear(); }
+
+		public void Invoke(T0 arg0)
+		{
+			InvokePersistent(arg0, true);
+			if (listeners != null) foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0);
+		}
+	}
+}

@@ -1,8 +1,0 @@
-// Stands in for UnityEngine.UI.Toggle: holds isOn.
-namespace UnityEngine.UI
-{
-	public partial class Toggle : MonoBehaviour
-	{
-		public bool isOn;
-	}
-}
