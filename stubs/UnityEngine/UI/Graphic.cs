@@ -15,7 +15,7 @@ namespace UnityEngine.UI
 		public void SetNativeSize()
 		{
 			RectTransform rt = transform as RectTransform;
-			if (sprite != null && rt != null) rt.sizeDelta = new Vector2(sprite.rect.width, sprite.rect.height);
+			if (sprite != null && sprite.texture != null && rt != null) rt.sizeDelta = new Vector2(sprite.texture.width, sprite.texture.height);
 		}
 	}
 
