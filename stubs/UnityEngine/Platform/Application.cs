@@ -2,6 +2,7 @@
 namespace UnityEngine
 {
 	public enum RuntimePlatform { OSXEditor, OSXPlayer, IPhonePlayer, Android, tvOS }
+	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
 	public static partial class Application
 	{
@@ -12,6 +13,8 @@ namespace UnityEngine
 		public static string bundleIdentifier { get { return "com.bombhunters.game"; } }
 		public static int targetFrameRate { get; set; } = -1;
 		public static string persistentDataPath { get { return dataPath; } }
+		// Host API: the device's network state.
+		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
 		// Host API: the folder that stands for the device's app storage (PlayerPrefs are read again from it).
 		public static void SetPersistentDataPath(string path)
@@ -21,5 +24,8 @@ namespace UnityEngine
 		}
 
 		public static void Quit() { Engine.Quit(); }
+
+		// The device would open the address; here it is only logged.
+		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
 	}
 }
