@@ -56,7 +56,7 @@ public static class GameScene
 		player.playerSkinModel = new Player.SkinStruct[skinTypes.Length];
 		foreach (var type in skinTypes)
 			player.playerSkinModel[(int)type] = new Player.SkinStruct { skinType = type, model = prefabs.Model("Skin" + type) };
-		player.blinkingMaterial = new Material(Shader.Find("Blinking"));
+		player.blinkingMaterial = new Material { shader = Shader.Find("Mobile/Diffuse") };
 		player.blinkingShader = Shader.Find("Blinking");
 		player.basicShader = Shader.Find("Mobile/Diffuse");
 		SceneKit.Blank(player);

@@ -152,15 +152,16 @@ namespace UnityEngine
 		public void SendMessage(string methodName) { SendMessage(methodName, null); }
 		public void SendMessage(string methodName, object value) { if (activeInHierarchy) Messages.Send(this, methodName, value); }
 
-		// active objects only, by name or by path from a root ("Canvas/Panel")
+		// active objects only, by name or by path: "/Canvas/Panel" from a root, "Screen/Panel" from any depth
 		public static GameObject Find(string name)
 		{
 			if (name.Contains("/"))
 			{
+				bool fromRoot = name.StartsWith("/");
 				string[] parts = name.Trim('/').Split('/');
 				foreach (GameObject root in Engine.LiveObjects())
 				{
-					if (root.transformRef.parent != null || root.name != parts[0] || !root.activeInHierarchy) continue;
+					if (fromRoot && root.transformRef.parent != null || root.name != parts[0] || !root.activeInHierarchy) continue;
 					Transform t = root.transformRef;
 					for (int i = 1; i < parts.Length && t != null; i++) t = t.FindActiveChild(parts[i]);
 					if (t != null) return t.gameObject;
