@@ -1,0 +1,877 @@
+// Builds scene "Menu": UiManager on its canvas with cameras, faders, bars, the 22 screens, the tutorial, pop-ups and an EventSystem.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static class MenuScene
+{
+	static Transform prefabs; // inactive holder: prefabs kept out of play, instantiated by the code
+
+	public static void Build()
+	{
+		prefabs = SceneKit.Object("MenuPrefabs").transform;
+		prefabs.gameObject.SetActive(false);
+
+		SceneKit.Add<EventSystem>("EventSystem");
+
+		// Cameras: screen (orthographic UI), perspective (3D cards), overscan.
+		var screenCamera = SceneKit.Add<Camera>("ScreenCamera");
+		screenCamera.gameObject.AddComponent<OverscanCamera>().SetCamera(screenCamera);
+		var perspectiveCamera = SceneKit.Add<Camera>("PerspectiveCamera");
+		perspectiveCamera.gameObject.AddComponent<OverscanCamera>().SetCamera(perspectiveCamera);
+		perspectiveCamera.enabled = false;
+		var overscanCamera = SceneKit.Add<Camera>("OverscanCamera");
+
+		// Canvas with its scaler and raycaster. UiManager goes on it last, so that its Awake runs after the parts it reads.
+		var canvasGO = new GameObject("Canvas");
+		var c = canvasGO.AddComponent<RectTransform>();
+		c.sizeDelta = new Vector2(1920, 1080);
+		var canvas = canvasGO.AddComponent<Canvas>();
+		canvas.worldCamera = screenCamera;
+		var scaler = canvasGO.AddComponent<CanvasScaler>();
+		scaler.referenceResolution = new Vector2(1920, 1080);
+		canvasGO.AddComponent<GraphicRaycaster>();
+		canvasGO.AddComponent<OverscanCanvas>().SetCanvasScaler(scaler);
+
+		var backgroundTest = SceneKit.UI("BackgroundTest", c);
+		var fader = Fader("Fader", c);
+		var faderLogo = Fader("FaderLogo", c);
+		faderLogo.gameObject.SetActive(false);
+		var notification = SceneKit.UI("ScreenNotification", c);
+		notification.AddComponent<TweenPlayer>();
+		var notificationText = SceneKit.Add<Text>("Text", notification.transform);
+		var mainMenu = MainMenu(c);
+		var game = Game(c);
+		var hq = HQ(c);
+		var aftermatch = Aftermatch(c);
+		var pause = Pause(c);
+		var miniGames = MiniGames(c);
+		var characters = Characters(c);
+		var promotion = Promotion(c);
+		var debug = DebugScreen(c);
+		var storage = Storage(c);
+		var store = Store(c);
+		var quests = Quests(c);
+		var options = Options(c);
+		var powerUps = PowerUps(c);
+		var quit = Quit(c);
+		var leaderboards = Leaderboards(c);
+		var profile = Profile(c);
+		var themeLetters = ThemeLetters(c);
+		var skins = Skins(c);
+		var revive = Revive(c);
+		var dailyBonus = DailyBonus(c);
+		var menuBar = MenuBar(c);
+		var gameBar = GameBar(c);
+		var tutorial = Tutorial(c);
+		PopUps(c);
+
+		var ui = canvasGO.AddComponent<UiManager>();
+		ui.screenCamera = screenCamera;
+		ui.perspectiveCamera = perspectiveCamera;
+		ui.overscanCamera = overscanCamera;
+		ui.mainCanvas = canvas;
+		ui.backgroundTest = backgroundTest;
+		ui.fader = fader;
+		ui.faderLogo = faderLogo;
+		ui.screenNotificationObject = notification;
+		ui.screenNotificationText = notificationText;
+		ui.menuBar = menuBar;
+		ui.gameBar = gameBar;
+		ui.screenMainMenu = mainMenu;
+		ui.screenHQ = hq;
+		ui.screenGame = game;
+		ui.screenAftermatch = aftermatch;
+		ui.screenPause = pause;
+		ui.screenMiniGames = miniGames;
+		ui.screenCharacters = characters;
+		ui.screenPromotion = promotion;
+		ui.screenDebug = debug;
+		ui.screenStorage = storage;
+		ui.screenStore = store;
+		ui.screenQuests = quests;
+		ui.screenOptions = options;
+		ui.screenPowerUps = powerUps;
+		ui.screenQuit = quit;
+		ui.screenLeaderboards = leaderboards;
+		ui.screenProfile = profile;
+		ui.screenThemeLetters = themeLetters;
+		ui.screenSkins = skins;
+		ui.screenRevive = revive;
+		ui.screenDailyBonus = dailyBonus;
+		ui.tutorial = tutorial;
+	}
+
+	// ---------- helpers ----------
+
+	static T Need<T>(GameObject go) where T : Component
+	{
+		var t = go.GetComponent<T>();
+		return t != null ? t : go.AddComponent<T>();
+	}
+
+	static Button Btn(string name, Transform parent, UnityEngine.Object target, string method, object arg = null)
+	{
+		var b = SceneKit.Add<Button>(name, parent);
+		b.onClick.AddPersistent(target, method, arg);
+		return b;
+	}
+
+	// Gives an existing object a Button wired to target.method.
+	static Button Wire(GameObject go, UnityEngine.Object target, string method)
+	{
+		var b = Need<Button>(go);
+		b.onClick.AddPersistent(target, method);
+		return b;
+	}
+
+	static Toggle Tgl(string name, Transform parent, UnityEngine.Object target, string method)
+	{
+		var t = SceneKit.Add<Toggle>(name, parent);
+		t.onValueChanged.AddPersistent(target, method);
+		return t;
+	}
+
+	static T Screen<T>(string name, Transform canvas) where T : UiScreen
+	{
+		var s = SceneKit.Add<T>(name, canvas);
+		var a = s.gameObject.AddComponent<Animator>();
+		a.updateMode = AnimatorUpdateMode.UnscaledTime;
+		a.AddEvent("Visible", false, "AnimationDeactivated", 0.3f);
+		return s;
+	}
+
+	// Fills the rest of a screen with blanks and keeps it hidden until UiManager activates it.
+	static T Done<T>(T s) where T : UiScreen
+	{
+		SceneKit.Blank(s);
+		s.gameObject.SetActive(false);
+		return s;
+	}
+
+	static UiCanvasGroupFader Fader(string name, Transform parent)
+	{
+		var f = SceneKit.Add<UiCanvasGroupFader>(name, parent);
+		Need<CanvasGroup>(f.gameObject);
+		return f;
+	}
+
+	static T Card<T>(string name, Transform parent) where T : UiCard
+	{
+		var card = SceneKit.Add<T>(name, parent);
+		var group = Need<CanvasGroup>(card.gameObject);
+		card.tAlpha = Need<TweenAlpha>(card.gameObject);
+		card.tAlpha.currentCanvasGroup = group;
+		card.tAlpha.from = 0f;
+		card.tAlpha.to = 1f;
+		card.tAlpha.ignoreTimeScale = true;
+		return card;
+	}
+
+	static UiPlaceholderGrid Grid(Transform parent)
+	{
+		return SceneKit.Add<UiPlaceholderGrid>("Grid", parent);
+	}
+
+	static TweenAlpha Alpha(GameObject go)
+	{
+		var t = Need<TweenAlpha>(go);
+		t.ignoreTimeScale = true;
+		return t;
+	}
+
+	// A buy button holding its "Price" text.
+	static GameObject PriceButton(string name, Transform parent, UnityEngine.Object target, string method)
+	{
+		var b = Btn(name, parent, target, method);
+		SceneKit.Add<Text>("Price", b.transform);
+		return b.gameObject;
+	}
+
+	static Sprite[] Sprites(int n) { return new Sprite[n]; }
+
+	// ---------- screens ----------
+
+	static UiScreenMainMenu MainMenu(Transform c)
+	{
+		var s = Screen<UiScreenMainMenu>("ScreenMainMenu", c);
+		var t = s.transform;
+		var play = Btn("ButtonPlay", t, s, "ExecuteButtonPlay");
+		s.firstFocused = play.gameObject;
+		var cards = new List<UiCard>();
+		RectTransform Tile(string name, string method)
+		{
+			var card = Card<UiCard>(name, t);
+			Btn("Button", card.transform, s, method);
+			cards.Add(card);
+			return (RectTransform)card.transform;
+		}
+		s.buttonHighScore = Tile("ButtonHighScore", "ExecuteButtonLeaderboard");
+		s.buttonCharacters = Tile("ButtonCharacters", "ExecuteButtonCharacters");
+		s.buttonBarracks = Tile("ButtonBarracks", "ExecuteButtonBarracks");
+		s.buttonStore = Tile("ButtonStore", "ExecuteButtonStore");
+		s.buttonQuests = Tile("ButtonQuests", "ExecuteButtonQuests");
+		s.cards = cards.ToArray();
+		Btn("ButtonOptions", t, s, "ExecuteOptions");
+		Btn("ButtonProfile", SceneKit.UI("Profile", t).transform, s, "ExecuteProfile");
+		s.themeLettersButton = Btn("ButtonThemeLetters", t, s, "ExecuteButtonThemeLetters").gameObject;
+		s.themeLettersPercents = SceneKit.Add<Text>("Percents", s.themeLettersButton.transform);
+		s.googleSocial = Btn("ButtonGoogleSocial", t, s, "ExecuteButtonGoogleSocial").gameObject;
+		s.googleSocialText = SceneKit.Add<Text>("Text", s.googleSocial.transform);
+		s.debugObject = SceneKit.UI("Debug", t);
+		Btn("ButtonDebug", s.debugObject.transform, s, "ExecuteButtonDebug");
+		s.placeholderGrid = Grid(t);
+		s.characterNotif = SceneKit.UI("CharacterNotif", s.buttonCharacters);
+		s.barracksNotif = SceneKit.UI("BarracksNotif", s.buttonBarracks);
+		var questNotif = SceneKit.UI("QuestNotif", s.buttonQuests);
+		s.tweenForReset = new Tween[]
+		{
+			Need<TweenScale>(s.characterNotif), Need<TweenScale>(questNotif), Need<TweenScale>(s.barracksNotif)
+		};
+		return Done(s);
+	}
+
+	static UiScreenGame Game(Transform c)
+	{
+		var s = Screen<UiScreenGame>("ScreenGame", c);
+		var t = s.transform;
+		var main = SceneKit.UI("MainContainer", t);
+		s.mainContainerTween = Alpha(main);
+		s.mainContainerTween.currentCanvasGroup = Need<CanvasGroup>(main);
+		Btn("ButtonPause", main.transform, s, "ExecuteButtonPause");
+		s.flashButton = Btn("ButtonFlash", main.transform, s, "ExecuteButtonFlash");
+		s.empButton = Btn("ButtonEmp", main.transform, s, "ExecuteButtonEmp");
+		s.flashWarning = SceneKit.Add<TweenScale>("FlashWarning", s.flashButton.transform);
+		s.empWarning = SceneKit.Add<TweenScale>("EmpWarning", s.empButton.transform);
+		s.flashCount = SceneKit.Add<Text>("Count", s.flashButton.transform);
+		s.empCount = SceneKit.Add<Text>("Count", s.empButton.transform);
+		s.flashCooldown = SceneKit.Add<Image>("Cooldown", s.flashButton.transform);
+		s.empCooldown = SceneKit.Add<Image>("Cooldown", s.empButton.transform);
+		s.flashScreen = Alpha(SceneKit.UI("FlashScreen", t));
+		s.flashScreen.gameObject.SetActive(false);
+		s.fader = Fader("Fader", t);
+
+		// Pop-up numbers over the world: three of each kind, as the screen's arrays hold.
+		for (int i = 0; i < 3; i++)
+		{
+			var coin = SceneKit.Add<Text>("Coin" + i, t);
+			s.uiCoinTransforms.Add((RectTransform)coin.transform);
+			s.uiCoinTweens.Add(Alpha(coin.gameObject));
+			var time = SceneKit.Add<Text>("Time" + i, t);
+			s.uiTimeTransforms.Add((RectTransform)time.transform);
+			s.uiTimeTweens.Add(Alpha(time.gameObject));
+			var armor = SceneKit.UI("Armor" + i, t);
+			s.uiArmorTransforms.Add((RectTransform)armor.transform);
+			s.uiArmorTweens.Add(Alpha(armor));
+			s.uiArmorTexts.Add(SceneKit.Add<Text>("Value", armor.transform));
+			var money = SceneKit.UI("Money" + i, t);
+			SceneKit.Add<Text>("Value", money.transform);
+			s.uiMoneyTransforms.Add((RectTransform)money.transform);
+			s.uiMoneyTweens.Add(Alpha(money));
+			coin.gameObject.SetActive(false); time.gameObject.SetActive(false); armor.SetActive(false); money.SetActive(false);
+		}
+
+		// Movement controls: two d-pads and a joystick, their arrows wired to the moves.
+		GameObject Dpad(string name)
+		{
+			var pad = SceneKit.UI(name, main.transform);
+			Btn("Up", pad.transform, s, "ExecuteUp");
+			Btn("Down", pad.transform, s, "ExecuteDown");
+			Btn("Left", pad.transform, s, "ExecuteLeft");
+			Btn("Right", pad.transform, s, "ExecuteRight");
+			return pad;
+		}
+		s.dpadLeft = Dpad("DpadLeft");
+		s.dpadRight = Dpad("DpadRight");
+		s.dpadAnimatorLeft = s.dpadLeft.AddComponent<Animator>();
+		s.dpadAnimatorRight = s.dpadRight.AddComponent<Animator>();
+		s.joystick = SceneKit.UI("Joystick", main.transform);
+
+		var notification = SceneKit.Add<UiGameNotification>("GameNotification", t);
+		notification.animator = notification.gameObject.AddComponent<Animator>();
+		notification.particleSystem = notification.gameObject.AddComponent<ParticleSystem>();
+		notification.fader = Fader("Fader", notification.transform);
+		notification.weaknessTweenPlayer = SceneKit.Add<TweenPlayer>("Weakness", notification.transform);
+		notification.sprites = Sprites(Enum.GetValues(typeof(GameNotificationManager.Type)).Length);
+		notification.themeSprites = Sprites(Enum.GetValues(typeof(ThemeType)).Length);
+		SceneKit.Blank(notification);
+		s.uiGameNotification = notification;
+
+		s.gateTimerTransform = SceneKit.UI("GateTimer", t).transform;
+		var gateTimer = s.gateTimerTransform.gameObject.AddComponent<UiBombTimer>();
+		SceneKit.Blank(gateTimer);
+		s.gateTimerTransform.gameObject.AddComponent<TweenPlayer>();
+		s.gateTimerRT = (RectTransform)s.gateTimerTransform;
+		s.gateTimerArrow = SceneKit.UI("Arrow", s.gateTimerTransform).transform;
+		s.gateTimerText = SceneKit.Add<Text>("Text", s.gateTimerTransform);
+		s.gateTimerTransform.gameObject.SetActive(false);
+		s.friendArrowTransform = SceneKit.UI("FriendArrow", t).transform;
+		s.friendArrowRT = (RectTransform)s.friendArrowTransform;
+		s.friendArrowArrow = SceneKit.UI("Arrow", s.friendArrowTransform).transform;
+		s.friendArrowProfilePicture = SceneKit.Add<Image>("Picture", s.friendArrowTransform);
+		s.friendArrowTransform.gameObject.SetActive(false);
+		s.tutorialHandPrefab = SceneKit.Add<TweenAlpha>("TutorialHand", prefabs).gameObject;
+		return Done(s);
+	}
+
+	static UiSub Sub<T>(string name, Transform parent, UiScreenHQ hq) where T : UiSub
+	{
+		var sub = Card<T>(name, parent);
+		sub.screenHQ = hq;
+		sub.button = Btn("Button", sub.transform, sub, "ExecuteBuyButton");
+		sub.buyButtonCoins = PriceButton("ButtonCoins", sub.transform, sub, "ExecuteBuyButton");
+		sub.buyButtonMoney = PriceButton("ButtonMoney", sub.transform, sub, "ExecuteBuyButton");
+		sub.buyButtonFree = PriceButton("ButtonFree", sub.transform, sub, "ExecuteBuyButton");
+		sub.buyButtonVideo = PriceButton("ButtonVideo", sub.transform, sub, "ExecuteBuyButton");
+		SceneKit.Blank(sub);
+		sub.gameObject.SetActive(false);
+		return sub;
+	}
+
+	static UiCharacterItem CharacterItem(string name, Transform parent)
+	{
+		var item = Card<UiCharacterItem>(name, parent);
+		var t = item.transform;
+		item.mainButton = Btn("Button", t, item, "ExecuteButtonBuy");
+		item.mainButton.gameObject.AddComponent<UiMoveHandler>();
+		item.buttonBuyCoins = PriceButton("ButtonBuyCoins", t, item, "ExecuteButtonBuy");
+		item.buttonBuyMoney = PriceButton("ButtonBuyMoney", t, item, "ExecuteButtonBuy");
+		item.buttonBuyFree = Btn("ButtonBuyFree", t, item, "ExecuteButtonBuy").gameObject;
+		item.buttonEquip = Btn("ButtonEquip", t, item, "ExecuteButtonBuy").gameObject;
+		item.buttonTry = Btn("ButtonTry", t, item, "ExecuteButtonTry").gameObject;
+		return SceneKit.Blank(item);
+	}
+
+	static UiScreenHQ HQ(Transform c)
+	{
+		var s = Screen<UiScreenHQ>("ScreenHQ", c);
+		var t = s.transform;
+		s.grid = Grid(t);
+		s.subDoubleCoins = Sub<UiSubDoubleCoins>("SubDoubleCoins", t, s);
+		s.subEmpBomb = Sub<UiSubEmpBomb>("SubEmpBomb", t, s);
+		s.subHeal = Sub<UiSubHeal>("SubHeal", t, s);
+		s.subFreeMoney = Sub<UiFreeMoney>("SubFreeMoney", t, s);
+		s.subFlash = Sub<UiSubFlash>("SubFlash", t, s);
+		s.subCharacter = CharacterItem("SubCharacter", t);
+		s.subCharacter.gameObject.SetActive(false);
+		s.scoreCard = Card<UiCard>("ScoreCard", t).gameObject;
+		s.continueButtonFader = Fader("Continue", t);
+		s.firstFocused = Btn("ButtonContinue", s.continueButtonFader.transform, s, "ExecuteButtonContinue").gameObject;
+		s.replayKitGO = Btn("ButtonReplayKit", t, s, "ExecuteButtonReplayKit").gameObject;
+		return Done(s);
+	}
+
+	static UiLeaderboardLine Line(string name, Transform parent)
+	{
+		return SceneKit.Blank(SceneKit.Add<UiLeaderboardLine>(name, parent));
+	}
+
+	static UiScreenAftermatch Aftermatch(Transform c)
+	{
+		var s = Screen<UiScreenAftermatch>("ScreenAftermatch", c);
+		var t = s.transform;
+		s.grid = Grid(t);
+		s.firstFocused = Btn("ButtonContinue", t, s, "ExecuteButtonContinue").gameObject;
+		s.cards = new List<RectTransform>();
+		var score = Card<UiCard>("ButtonScore", t);
+		s.cards.Add((RectTransform)score.transform);
+		Wire(score.gameObject, s, "ExecuteButtonLeaderboard");
+		s.cards.Add((RectTransform)Card<UiCard>("Coins", t).transform);
+		s.cards.Add((RectTransform)Card<UiCard>("Money", t).transform);
+		Btn("ButtonStore", t, s, "ExecuteButtonStore");
+		s.replayKitGO = Btn("ButtonReplayKit", t, s, "ExecuteButtonReplayKit").gameObject;
+		s.highscoreTween = SceneKit.Add<TweenScale>("Highscore", t);
+		s.leaderboard = SceneKit.UI("Leaderboard", t);
+		s.leaderboardLines = new[]
+		{
+			Line("Line1", s.leaderboard.transform), Line("Line2", s.leaderboard.transform), Line("Line3", s.leaderboard.transform)
+		};
+		return Done(s);
+	}
+
+	static UiScreenPause Pause(Transform c)
+	{
+		var s = Screen<UiScreenPause>("ScreenPause", c);
+		var t = s.transform;
+		s.grid = Grid(t);
+		s.firstFocused = Btn("ButtonResume", t, s, "ExecuteButtonResumeGame").gameObject;
+		s.homeButton = Btn("ButtonHome", t, s, "ExecuteButtonHome");
+		s.soundCard = Card<UiCard>("SoundCard", t);
+		s.toggleSound = Tgl("ToggleSound", s.soundCard.transform, s, "ExecuteButtonSound");
+		s.musicCard = Card<UiCard>("MusicCard", t);
+		s.toggleMusic = Tgl("ToggleMusic", s.musicCard.transform, s, "ExecuteButtonMusic");
+		s.questCard = Card<UiCard>("QuestCard", t);
+		s.controlsCard = Card<UiCard>("ControlsCard", t);
+		s.controlsButton = SceneKit.Add<Button>("ButtonControls", s.controlsCard.transform);
+		s.controlsArrow1 = Btn("ArrowLeft", s.controlsCard.transform, s, "ExecuteButtonControlsLeft").gameObject;
+		s.controlsArrow2 = Btn("ArrowRight", s.controlsCard.transform, s, "ExecuteButtonControlsRight").gameObject;
+		s.languageCard = Card<UiCard>("LanguageCard", t);
+		s.languageButton = SceneKit.Add<Button>("ButtonLanguage", s.languageCard.transform);
+		s.languageArrow1 = Btn("ArrowLeft", s.languageCard.transform, s, "ExecuteButtonLanguageLeft").gameObject;
+		s.languageArrow2 = Btn("ArrowRight", s.languageCard.transform, s, "ExecuteButtonLanguageRight").gameObject;
+		s.languageSprites = Sprites(2);
+		return Done(s);
+	}
+
+	static UiScreenMiniGames MiniGames(Transform c)
+	{
+		var s = Screen<UiScreenMiniGames>("ScreenMiniGames", c);
+		var t = s.transform;
+		s.miniGameFuses = SceneKit.Blank(SceneKit.Add<UiMiniGameFuses>("Fuses", t));
+		s.miniGameCodeLock = SceneKit.Blank(SceneKit.Add<UiMiniGameCodeLock>("CodeLock", t));
+		s.miniGameDestroyChip = SceneKit.Blank(SceneKit.Add<UiMiniGameDestroyChip>("DestroyChip", t));
+		s.miniGameVoltageStabilization = SceneKit.Blank(SceneKit.Add<UiMiniGameVoltageStabilization>("VoltageStabilization", t));
+		s.miniGameCutWire = SceneKit.Blank(SceneKit.Add<UiMiniGameCutWire>("CutWire", t));
+		s.placeholderGrid = Grid(t);
+		s.descriptionFader = Alpha(SceneKit.UI("Description", t));
+		s.rewardFader = Alpha(SceneKit.UI("Reward", t));
+		s.containerReward = s.rewardFader.gameObject;
+		s.rewardClaimButtonGO = Btn("ButtonCollect", s.containerReward.transform, s, "ExecuteButtonCollect").gameObject;
+		s.hintCodeLockButtonText = new GameObject[0];
+		s.rewards = new UiReward[0];
+		s.canvasGroup = Need<CanvasGroup>(s.gameObject);
+		return Done(s);
+	}
+
+	static UiScreenCharacters Characters(Transform c)
+	{
+		var s = Screen<UiScreenCharacters>("ScreenCharacters", c);
+		var t = s.transform;
+		s.firstFocused = Btn("ButtonHome", t, s, "ExecuteButtonHome").gameObject;
+		s.arrowLeft = Btn("ArrowLeft", t, s, "ExecuteButtonArrowLeft").gameObject;
+		s.arrowRight = Btn("ArrowRight", t, s, "ExecuteButtonArrowRight").gameObject;
+		s.characterSprites = Sprites(10);
+		s.container = SceneKit.UI("Container", t).transform;
+		s.tween = s.container.gameObject.AddComponent<TweenPosition>();
+		s.grid = Grid(t);
+		s.characterPrefab = CharacterItem("Character", prefabs).gameObject;
+		// The skin card: a card whose "Button" shows up to three equipped or bought skins.
+		var skin = Card<UiCard>("SkinCard", prefabs);
+		var skinButton = SceneKit.Add<Button>("Button", skin.transform);
+		skinButton.gameObject.AddComponent<UiMoveHandler>();
+		for (int i = 1; i <= 3; i++)
+			SceneKit.Add<Image>("Render", SceneKit.UI("Card" + i, skinButton.transform).transform);
+		s.skinPrefab = skin.gameObject;
+		return Done(s);
+	}
+
+	static UiSubPowerUp PowerUpCard(string name, Transform parent)
+	{
+		var card = Card<UiSubPowerUp>(name, parent);
+		var t = card.transform;
+		card.button = Btn("Button", t, card, "ExecuteBuyButton");
+		card.button.gameObject.AddComponent<UiMoveHandler>();
+		card.buyButtonCoins = PriceButton("ButtonCoins", t, card, "ExecuteBuyButton");
+		card.buyButtonMoney = PriceButton("ButtonMoney", t, card, "ExecuteBuyButton");
+		card.buyButtonFree = PriceButton("ButtonFree", t, card, "ExecuteBuyButton");
+		card.buyButtonVideo = PriceButton("ButtonVideo", t, card, "ExecuteBuyButton");
+		card.cardAnimator = card.gameObject.AddComponent<Animator>();
+		card.tPlayer = card.gameObject.AddComponent<TweenPlayer>();
+		card.buttonsTween = Alpha(SceneKit.UI("Buttons", t));
+		card.buyStarSound = SceneKit.Add<PlayOneShotSound>("StarSound", t);
+		card.positionChanger = SceneKit.Add<ChangeLocalPosition>("Position", t);
+		card.stars = new[] { SceneKit.Add<Image>("Star1", t), SceneKit.Add<Image>("Star2", t), SceneKit.Add<Image>("Star3", t) };
+		card.powerUps = new UiSubPowerUp.PowerUpCard[0];
+		return SceneKit.Blank(card);
+	}
+
+	static UiScreenPromotion Promotion(Transform c)
+	{
+		var s = Screen<UiScreenPromotion>("ScreenPromotion", c);
+		var t = s.transform;
+		s.grid = Grid(t);
+		s.continueButtonFader = Fader("Continue", t);
+		s.firstFocused = Btn("ButtonContinue", s.continueButtonFader.transform, s, "ExecuteButtonContinue").gameObject;
+		s.cardMixAnimator = SceneKit.Add<Animator>("CardMix", t);
+		s.subPowerUps = new[] { PowerUpCard("PowerUp1", t), PowerUpCard("PowerUp2", t), PowerUpCard("PowerUp3", t) };
+		s.tplayerMedal = SceneKit.Add<TweenPlayer>("Medal", t);
+		s.medal = s.tplayerMedal.transform;
+		s.medalParticle = s.tplayerMedal.gameObject.AddComponent<ParticleSystem>();
+		s.title = SceneKit.Add<TweenPlayer>("Title", t);
+		return Done(s);
+	}
+
+	static UiScreenDebug DebugScreen(Transform c)
+	{
+		var s = Screen<UiScreenDebug>("ScreenDebug", c);
+		var t = s.transform;
+		s.firstFocused = Btn("ButtonHome", t, s, "ExecuteButtonHome").gameObject;
+		Btn("ButtonAddCoins", t, s, "ExecuteButtonAddCoins");
+		Btn("ButtonAddMoney", t, s, "ExecuteButtonAddMoney");
+		Btn("ButtonResetData", t, s, "ExecuteButtonResetData");
+		Btn("ButtonAddBombs", t, s, "ExecuteAddBombs");
+		s.empButtonLeft = Btn("EmpLeft", t, s, "ExecuteEmp", -1);
+		s.empButtonRight = Btn("EmpRight", t, s, "ExecuteEmp", 1);
+		s.flashButtonLeft = Btn("FlashLeft", t, s, "ExecuteFlash", -1);
+		s.flashButtonRight = Btn("FlashRight", t, s, "ExecuteFlash", 1);
+		s.qualityDropdown = SceneKit.Add<Dropdown>("Quality", t);
+		s.qualityDropdown.onValueChanged.AddPersistent(s, "OnQualityChanged");
+		s.debugValueChanger = new UIDebugValueChanger[0];
+		return Done(s);
+	}
+
+	static UiScreenStorage Storage(Transform c)
+	{
+		var s = Screen<UiScreenStorage>("ScreenStorage", c);
+		var t = s.transform;
+		s.grid = Grid(t);
+		s.firstFocused = Btn("ButtonContinue", t, s, "ExecuteButtonContinue").gameObject;
+		s.subPowerUps = new[] { PowerUpCard("PowerUp1", t), PowerUpCard("PowerUp2", t), PowerUpCard("PowerUp3", t) };
+		s.powerUpButton = Card<UiCard>("ButtonPowerUps", t);
+		Wire(s.powerUpButton.gameObject, s, "ExecuteButtonPowerUps");
+		s.powerUpButtonTween = Need<TweenScale>(s.powerUpButton.gameObject);
+		return Done(s);
+	}
+
+	static UiScreenStore Store(Transform c)
+	{
+		var s = Screen<UiScreenStore>("ScreenStore", c);
+		var t = s.transform;
+		var bar = SceneKit.UI("Bar", t).transform;
+		var barGrid = SceneKit.UI("Grid", bar).transform;
+		s.toggleCoins = Tgl("ButtonCoins", barGrid, s, "ExecuteToggleCoins");
+		s.toggleMoney = Tgl("ButtonMoney", barGrid, s, "ExecuteToggleMoney");
+		s.toggleGear = Tgl("ButtonGear", barGrid, s, "ExecuteToggleGear");
+		s.toggleSpecial = Tgl("ButtonSpecial", barGrid, s, "ExecuteToggleSpecial");
+		s.grid = Grid(t);
+		s.cardContainer = SceneKit.UI("Cards", t).transform;
+		s.tween = s.cardContainer.gameObject.AddComponent<TweenPosition>();
+		s.arrowLeft = Btn("ArrowLeft", t, s, "ExecuteButtonLeft").gameObject;
+		s.arrowRight = Btn("ArrowRight", t, s, "ExecuteButtonRight").gameObject;
+		s.buttonHome = Btn("ButtonHome", t, s, "ExecuteButtonHome").gameObject;
+		s.buttonHome.AddComponent<UiMoveHandler>();
+		s.buttonBack = Btn("ButtonBack", t, s, "ExecuteButtonBack").gameObject;
+		s.buttonBack.AddComponent<UiMoveHandler>();
+		s.firstFocused = s.buttonHome;
+		var restore = Card<UiStoreCard>("Restore", prefabs);
+		restore.button = Btn("Button", restore.transform, restore, "ExecuteRestorePurchases");
+		restore.button.gameObject.AddComponent<UiMoveHandler>();
+		restore.sprites = Sprites(4);
+		s.restorePrefab = SceneKit.Blank(restore).gameObject;
+		return Done(s);
+	}
+
+	static UiScreenQuests Quests(Transform c)
+	{
+		var s = Screen<UiScreenQuests>("ScreenQuests", c);
+		var t = s.transform;
+		s.firstFocused = Btn("ButtonContinue", t, s, "ExecuteButtonContinue").gameObject;
+		s.grid = Grid(t);
+		s.uiProgressCard = Card<UiCard>("ProgressCard", t);
+		s.uiQuestRewardCard = SceneKit.Add<UiQuestRewardCard>("RewardCard", s.uiProgressCard.transform);
+		s.uiQuestRewardCard.button = Btn("ButtonClaim", s.uiQuestRewardCard.transform, s.uiQuestRewardCard, "ExecuteButtonClaim");
+		foreach (var name in new[] { "RewardBomb", "RewardCoins", "RewardMoney" })
+			SceneKit.Add<Text>("Value", SceneKit.UI(name, s.uiQuestRewardCard.transform).transform);
+		s.uiQuestRewardCard.rewardBomb = s.uiQuestRewardCard.transform.Find("RewardBomb").gameObject;
+		s.uiQuestRewardCard.rewardCoins = s.uiQuestRewardCard.transform.Find("RewardCoins").gameObject;
+		s.uiQuestRewardCard.rewardMoney = s.uiQuestRewardCard.transform.Find("RewardMoney").gameObject;
+		SceneKit.Blank(s.uiQuestRewardCard);
+		s.uiQuestCards = Card<UiCard>("QuestCards", t);
+		var quests = new List<UiQuestCard>();
+		for (int i = 0; i < 2; i++)
+		{
+			var q = Card<UiQuestCard>("Quest" + (i + 1), s.uiQuestCards.transform);
+			q.gameObject.AddComponent<TweenPlayer>();
+			q.button = Btn("Button", q.transform, q, "ExecuteBuyButton");
+			q.buyButtonCoins = PriceButton("ButtonCoins", q.transform, q, "ExecuteBuyButton");
+			q.buyButtonMoney = PriceButton("ButtonMoney", q.transform, q, "ExecuteBuyButton");
+			q.buyButtonFree = PriceButton("ButtonFree", q.transform, q, "ExecuteBuyButton");
+			q.buyButtonVideo = PriceButton("ButtonVideo", q.transform, q, "ExecuteBuyButton");
+			quests.Add(SceneKit.Blank(q));
+		}
+		s.questCards = quests.ToArray();
+		var stack = new List<Transform>();
+		for (int i = 0; i < 3; i++)
+		{
+			var back = SceneKit.Add<Image>("Card" + (i + 1), s.uiQuestCards.transform);
+			back.gameObject.AddComponent<TweenPlayer>();
+			stack.Add(back.transform);
+		}
+		s.cards = stack.ToArray();
+		return Done(s);
+	}
+
+	static UiScreenOptions Options(Transform c)
+	{
+		var s = Screen<UiScreenOptions>("ScreenOptions", c);
+		var t = s.transform;
+		s.grid = Grid(t);
+		s.firstFocused = Btn("ButtonHome", t, s, "ExecuteButtonHome").gameObject;
+		RectTransform Row(string name) { return (RectTransform)Card<UiCard>(name, t).transform; }
+		s.soundsRT = Row("Sounds");
+		s.toggleSound = Tgl("Toggle", s.soundsRT, s, "ExecuteButtonSound");
+		s.musicRT = Row("Music");
+		s.toggleMusic = Tgl("Toggle", s.musicRT, s, "ExecuteButtonMusic");
+		s.fpsRT = Row("Fps");
+		s.toggleFps = Tgl("Toggle", s.fpsRT, s, "ExecuteButtonFps");
+		s.replayRT = Row("Replay");
+		s.toggleReplay = Tgl("Toggle", s.replayRT, s, "ExecuteButtonReplayKit");
+		s.controlsRT = Row("Controls");
+		s.controlsButton = SceneKit.Add<Button>("Button", s.controlsRT);
+		s.controlsArrow1 = Btn("ArrowLeft", s.controlsRT, s, "ExecuteButtonControlsLeft").gameObject;
+		s.controlsArrow2 = Btn("ArrowRight", s.controlsRT, s, "ExecuteButtonControlsRight").gameObject;
+		s.languageRT = Row("Language");
+		s.languageButton = SceneKit.Add<Button>("Button", s.languageRT);
+		s.languageArrow1 = Btn("ArrowLeft", s.languageRT, s, "ExecuteButtonLanguageLeft").gameObject;
+		s.languageArrow2 = Btn("ArrowRight", s.languageRT, s, "ExecuteButtonLanguageRight").gameObject;
+		s.languageSprites = Sprites(2);
+		return Done(s);
+	}
+
+	static UiScreenPowerUps PowerUps(Transform c)
+	{
+		var s = Screen<UiScreenPowerUps>("ScreenPowerUps", c);
+		var t = s.transform;
+		s.grid = Grid(t);
+		s.firstFocused = Btn("ButtonHome", t, s, "ExecuteButtonHome").gameObject;
+		s.arrowLeft = Btn("ArrowLeft", t, s, "ExecuteButtonArrowLeft").gameObject;
+		s.arrowRight = Btn("ArrowRight", t, s, "ExecuteButtonArrowRight").gameObject;
+		s.container = SceneKit.UI("Container", t).transform;
+		s.tween = s.container.gameObject.AddComponent<TweenPosition>();
+		s.prefab = PowerUpCard("PowerUp", prefabs).gameObject;
+		return Done(s);
+	}
+
+	static UiScreenQuit Quit(Transform c)
+	{
+		var s = Screen<UiScreenQuit>("ScreenQuit", c);
+		s.firstFocused = Btn("ButtonNo", s.transform, s, "ExecuteButtonNo").gameObject;
+		Btn("ButtonYes", s.transform, s, "ExecuteButtonYes");
+		return Done(s);
+	}
+
+	static UiScreenLeaderboards Leaderboards(Transform c)
+	{
+		var s = Screen<UiScreenLeaderboards>("ScreenLeaderboards", c);
+		var t = s.transform;
+		s.firstFocused = Btn("ButtonHome", t, s, "ExecuteButtonHome").gameObject;
+		s.toggleGlobal = Tgl("ToggleGlobal", t, s, "ExecuteToggleGlobal");
+		s.toggleLocal = Tgl("ToggleLocal", t, s, "ExecuteToggleLocal");
+		s.toggleFriends = Tgl("ToggleFriends", t, s, "ExecuteToggleFriends");
+		Btn("ArrowLeft", t, s, "ExecuteLeftArrow");
+		Btn("ArrowRight", t, s, "ExecuteRightArrow");
+		s.facebookButton = Btn("ButtonFacebook", t, s, "ExecuteFacebookLogin").gameObject;
+		s.scrollViewTransform = SceneKit.UI("ScrollView", t).transform;
+		s.scrollContent = SceneKit.UI("Content", s.scrollViewTransform).transform;
+		s.viewportBottom = SceneKit.UI("ViewportBottom", s.scrollViewTransform).transform;
+		s.leaderboardLinePrefab = Line("Line", prefabs).gameObject;
+		s.uiLine1 = Line("Line1", t);
+		s.uiLine2 = Line("Line2", t);
+		s.uiLine3 = Line("Line3", t);
+		s.heads = Sprites(10);
+		s.flags = Sprites(1);
+		return Done(s);
+	}
+
+	static UiScreenProfile Profile(Transform c)
+	{
+		var s = Screen<UiScreenProfile>("ScreenProfile", c);
+		var t = s.transform;
+		s.grid = Grid(t);
+		s.firstFocused = Btn("ButtonHome", t, s, "ExecuteButtonHome").gameObject;
+		RectTransform Row(string name, string method)
+		{
+			var card = Card<UiCard>(name, t);
+			if (method != null) Btn("Button", card.transform, s, method);
+			return (RectTransform)card.transform;
+		}
+		s.profileRT = Row("Profile", null);
+		s.profileInputField = SceneKit.Add<InputField>("Input", s.profileRT);
+		s.profileInputField.onEndEdit.AddPersistent(s, "OnInputEndEdit");
+		s.cloudRT = Row("Cloud", null);
+		s.cloudButton = Btn("Button", s.cloudRT, s, "ExecuteButtonCloud");
+		s.facebookRT = Row("Facebook", null);
+		s.facebookButtonObject = Btn("Button", s.facebookRT, s, "ExecuteButtonFacebook").gameObject;
+		s.friendsRT = Row("Friends", "ExecuteButtonFriends");
+		s.achievementsRT = Row("Achievements", "ExecuteButtonAchievements");
+		s.leaderboardsRT = Row("Leaderboards", "ExecuteButtonLeaderboards");
+		s.emailRT = Row("Email", "ExecuteButtonEmail");
+		s.redeemCodeRT = Row("RedeemCode", null);
+		s.redeemCodeInputField = SceneKit.Add<InputField>("Input", s.redeemCodeRT);
+		s.redeemCodeInputField.onEndEdit.AddPersistent(s, "OnRedeemInputEndEdit");
+		return Done(s);
+	}
+
+	static UiScreenThemeLetters ThemeLetters(Transform c)
+	{
+		var s = Screen<UiScreenThemeLetters>("ScreenThemeLetters", c);
+		var t = s.transform;
+		s.homeButtonGO = Btn("ButtonHome", t, s, "ExecuteButtonHome").gameObject;
+		s.firstFocused = s.homeButtonGO;
+		s.arrowLeftGO = Btn("ArrowLeft", t, s, "ExecuteArrowLeft").gameObject;
+		s.arrowRightGO = Btn("ArrowRight", t, s, "ExecuteArrowRight").gameObject;
+		var letter = SceneKit.UI("Letter", prefabs);
+		SceneKit.Add<Text>("Letter", letter.transform).gameObject.AddComponent<TweenScale>();
+		SceneKit.UI("Dot", letter.transform);
+		s.letterPrefab = letter;
+		int themes = Enum.GetValues(typeof(ThemeType)).Length;
+		s.renderSprites = Sprites(themes);
+		s.containers = new Transform[] { SceneKit.UI("Line1", t).transform, SceneKit.UI("Line2", t).transform };
+		return Done(s);
+	}
+
+	static UiScreenSkins Skins(Transform c)
+	{
+		var s = Screen<UiScreenSkins>("ScreenSkins", c);
+		var t = s.transform;
+		s.grid = Grid(t);
+		s.firstFocused = Btn("ButtonBack", t, s, "ExecuteButtonBack").gameObject;
+		s.arrowLeft = Btn("ArrowLeft", t, s, "ExecuteButtonArrowLeft").gameObject;
+		s.arrowRight = Btn("ArrowRight", t, s, "ExecuteButtonArrowRight").gameObject;
+		s.cardContainer = SceneKit.UI("Cards", t).transform;
+		s.tween = s.cardContainer.gameObject.AddComponent<TweenPosition>();
+		var card = Card<UiSkinCard>("SkinCard", prefabs);
+		Btn("Button", card.transform, card, "ExecuteButton").gameObject.AddComponent<UiMoveHandler>();
+		s.cardPrefab = SceneKit.Blank(card).gameObject;
+		return Done(s);
+	}
+
+	static UiScreenRevive Revive(Transform c)
+	{
+		var s = Screen<UiScreenRevive>("ScreenRevive", c);
+		var t = s.transform;
+		s.firstFocused = Btn("ButtonHome", t, s, "ExecuteButtonHome").gameObject;
+		var buy = SceneKit.Add<UiButtonPurchaser>("ButtonRevive", t);
+		buy.button = Need<Button>(buy.gameObject);
+		buy.button.onClick.AddPersistent(buy, "ExecuteButton");
+		s.buttonPurchaser = SceneKit.Blank(buy);
+		s.progressTween = Alpha(SceneKit.UI("Progress", t));
+		return Done(s);
+	}
+
+	static UiScreenDailyBonus DailyBonus(Transform c)
+	{
+		var s = Screen<UiScreenDailyBonus>("ScreenDailyBonus", c);
+		var t = s.transform;
+		s.grid = Grid(t);
+		s.buttonContinue = Btn("ButtonContinue", t, s, "ExecuteButtonContinue");
+		s.tAlphaContinue = Alpha(s.buttonContinue.gameObject);
+		s.buttonNotNow = Btn("ButtonNotNow", t, s, "ExecuteButtonNoThanks");
+		s.tAlphaNotNow = Alpha(s.buttonNotNow.gameObject);
+		s.adsButton = SceneKit.Add<AdsButton>("ButtonAds", t);
+		Need<Button>(s.adsButton.gameObject).onClick.AddPersistent(s.adsButton, "ExecuteButton");
+		SceneKit.Blank(s.adsButton);
+		s.tAlphaAds = Alpha(s.adsButton.gameObject);
+		s.firstFocused = s.buttonContinue.gameObject;
+		// Seven days, each with its black (past) and yellow (today) backgrounds of up to four reward numbers.
+		const int days = 7;
+		s.dayTabsText = new Text[days];
+		s.dayTabsAnimator = new Animator[days];
+		s.dayObjects = new GameObject[days];
+		for (int i = 0; i < days; i++)
+		{
+			var tab = SceneKit.Add<Text>("Tab" + (i + 1), t);
+			s.dayTabsText[i] = tab;
+			s.dayTabsAnimator[i] = tab.gameObject.AddComponent<Animator>();
+			var day = Card<UiCard>("Day" + (i + 1), t).gameObject;
+			foreach (var back in new[] { "BackgroundBlack", "BackgroundYellow" })
+			{
+				var b = SceneKit.UI(back, day.transform).transform;
+				foreach (var n in new[] { "ItemNumber", "ItemNumber2", "ItemNumber3", "ItemNumber4" })
+					SceneKit.Add<Text>(n, b);
+			}
+			s.dayObjects[i] = day;
+		}
+		return Done(s);
+	}
+
+	// ---------- bars, tutorial, pop-ups ----------
+
+	static UiMenuBar MenuBar(Transform c)
+	{
+		var bar = SceneKit.Add<UiMenuBar>("MenuBar", c);
+		var t = bar.transform;
+		Need<CanvasGroup>(bar.gameObject);
+		bar.fader = Need<UiCanvasGroupFader>(bar.gameObject);
+		bar.coinsButton = Btn("ButtonCoins", t, bar, "ExecuteButtonStoreCoins");
+		bar.coinsButton.gameObject.AddComponent<UiMoveDisabler>().button = bar.coinsButton;
+		bar.coinsPlayer = bar.coinsButton.gameObject.AddComponent<TweenPlayer>();
+		bar.coinsText = SceneKit.Add<Text>("Coins", bar.coinsButton.transform);
+		bar.coinsTweenText = SceneKit.Add<Text>("CoinsTween", bar.coinsButton.transform);
+		bar.coinsColor = Color.yellow;
+		bar.moneyButton = Btn("ButtonMoney", t, bar, "ExecuteButtonStoreMoney");
+		bar.moneyButton.gameObject.AddComponent<UiMoveDisabler>().button = bar.moneyButton;
+		bar.moneyPlayer = bar.moneyButton.gameObject.AddComponent<TweenPlayer>();
+		bar.moneyText = SceneKit.Add<Text>("Money", bar.moneyButton.transform);
+		bar.moneyTweenText = SceneKit.Add<Text>("MoneyTween", bar.moneyButton.transform);
+		bar.moneyColor = Color.white;
+		return SceneKit.Blank(bar);
+	}
+
+	static UiGameBar GameBar(Transform c)
+	{
+		var bar = SceneKit.Add<UiGameBar>("GameBar", c);
+		var t = bar.transform;
+		Need<CanvasGroup>(bar.gameObject);
+		bar.fader = Need<UiCanvasGroupFader>(bar.gameObject);
+		bar.defusedBombs = SceneKit.Add<Text>("DefusedBombs", t);
+		bar.tweenScaleDefusedBombs = bar.defusedBombs.gameObject.AddComponent<TweenScale>();
+		bar.armorWarningTween = SceneKit.Add<TweenColor>("ArmorWarning", t);
+		bar.hearts = new TweenPlayer[5];
+		for (int i = 0; i < bar.hearts.Length; i++)
+			bar.hearts[i] = SceneKit.Add<TweenPlayer>("Heart" + (i + 1), t);
+		return SceneKit.Blank(bar);
+	}
+
+	static UiTutorial Tutorial(Transform c)
+	{
+		var tut = SceneKit.Add<UiTutorial>("Tutorial", c);
+		var t = tut.transform;
+		var group = Need<CanvasGroup>(tut.gameObject);
+		group.blocksRaycasts = false;
+		var alpha = Alpha(tut.gameObject);
+		alpha.currentCanvasGroup = group;
+		alpha.from = 0f;
+		alpha.to = 1f;
+		tut.tweenAlpha = alpha;
+		tut.animatorTouchSlide = SceneKit.Add<Animator>("TouchSlide", t);
+		tut.animatorTouchSlide.gameObject.SetActive(false);
+		tut.tutorialPromotion = SceneKit.UI("Promotion", t);
+		Alpha(SceneKit.UI("HandParent", tut.tutorialPromotion.transform));
+		tut.tutorialPromotion.SetActive(false);
+		tut.tutorialDefuseBomb = SceneKit.UI("DefuseBomb", t);
+		tut.tutorialDefuseBomb.SetActive(false);
+		tut.tutorialSwitchToCharacters = SceneKit.UI("SwitchToCharacters", t);
+		tut.tutorialSwitchToCharacters.SetActive(false);
+		tut.tutorialBuyCharacter = SceneKit.UI("BuyCharacter", t);
+		tut.tutorialBuyCharacter.SetActive(false);
+		return tut;
+	}
+
+	static T PopUp<T>(string name) where T : UiPopUp
+	{
+		var p = SceneKit.Add<T>(name, prefabs);
+		Need<CanvasGroup>(p.gameObject);
+		Alpha(p.gameObject).currentCanvasGroup = p.GetComponent<CanvasGroup>();
+		Need<TweenScale>(p.gameObject).ignoreTimeScale = true;
+		Btn("ButtonCancel", p.transform, p, "ExecuteCancelButton");
+		return p;
+	}
+
+	static PopUpManager PopUps(Transform c)
+	{
+		var pm = SceneKit.Add<PopUpManager>("PopUps", c);
+		pm.background = SceneKit.UI("Background", pm.transform);
+		Alpha(pm.background);
+		var rate = PopUp<UiPopUpRateUs>("PopUpRateUs");
+		rate.button = Btn("ButtonRate", rate.transform, rate, "ExecuteRateUs");
+		pm.prefabRateUs = rate.gameObject;
+		var note = PopUp<UiPopUpNotification>("PopUpNotification");
+		note.button = Btn("ButtonYes", note.transform, note, "ExecuteYes");
+		pm.prefabNotification = note.gameObject;
+		var cloud = PopUp<UiPopUpICloud>("PopUpICloud");
+		var ct = cloud.transform;
+		cloud.containerLoadSave = SceneKit.UI("LoadSave", ct);
+		cloud.loadButton = Btn("ButtonLoad", cloud.containerLoadSave.transform, cloud, "ExecuteButtonLoad");
+		cloud.saveButton = Btn("ButtonSave", cloud.containerLoadSave.transform, cloud, "ExecuteButtonSave");
+		cloud.containerQuestion = SceneKit.UI("Question", ct);
+		Btn("ButtonYes", cloud.containerQuestion.transform, cloud, "ExecuteButtonYES");
+		cloud.noButton = Btn("ButtonNo", cloud.containerQuestion.transform, cloud, "ExecuteButtonNO");
+		cloud.containerTransFinished = SceneKit.UI("TransFinished", ct);
+		cloud.okButton = Btn("ButtonOk", cloud.containerTransFinished.transform, cloud, "ExecuteButtonOk");
+		pm.prefabICloud = SceneKit.Blank(cloud).gameObject;
+		return pm;
+	}
+}
