@@ -67,6 +67,8 @@ public static class MenuScene
 		var gameBar = GameBar(c);
 		var tutorial = Tutorial(c);
 		PopUps(c);
+		Purchaser();
+		SceneKit.Add<EffectsManager>("EffectsManager");
 
 		var ui = canvasGO.AddComponent<UiManager>();
 		ui.screenCamera = screenCamera;
@@ -775,6 +777,43 @@ public static class MenuScene
 			s.dayObjects[i] = day;
 		}
 		return Done(s);
+	}
+
+	// ---------- services left to the menu ----------
+
+	// The store's products. OnPaySuccess and UiStoreCard name ten in-app keys, iap1..iap10: here four coin packs,
+	// four money packs and two gear packs; plus the two money-for-gear conversions "flash1" and "emp1" (5 for 10 money).
+	static void Purchaser()
+	{
+		var p = SceneKit.Add<CompleteProject.Purchaser>("Purchaser");
+		var card = Card<UiStoreCard>("StoreCard", prefabs);
+		card.button = Btn("Button", card.transform, card, "ExecuteButtonPay");
+		card.button.gameObject.AddComponent<UiMoveHandler>();
+		foreach (var content in new[] { "ContentCoins", "ContentMoney", "ContentGear" })
+			SceneKit.UI(content, card.button.transform);
+		card.sprites = Sprites(4);
+		SceneKit.Blank(card);
+		CompleteProject.Purchaser.VisualSettings Visual(CompleteProject.Purchaser.Type type, int number, string key)
+		{
+			return new CompleteProject.Purchaser.VisualSettings { type = type, cardNumber = number, bestSeller = number == 2, uiPrefab = card.gameObject, languageKey = key };
+		}
+		p.iapList = new List<CompleteProject.Purchaser.IAPProduct>();
+		int[] coins = { 1000, 3000, 7000, 15000 }, money = { 10, 35, 80, 180 }, usd = { 1, 3, 6, 12 };
+		for (int i = 0; i < 4; i++)
+		{
+			p.iapList.Add(new CompleteProject.Purchaser.IAPProduct { key = "iap" + (i + 1), productNameApple = "iap" + (i + 1), productNameGoogle = "iap" + (i + 1),
+				visualSettings = Visual(CompleteProject.Purchaser.Type.Coins, i, "COINS"), rewardCoins = coins[i], priceUSD = usd[i] });
+			p.iapList.Add(new CompleteProject.Purchaser.IAPProduct { key = "iap" + (i + 5), productNameApple = "iap" + (i + 5), productNameGoogle = "iap" + (i + 5),
+				visualSettings = Visual(CompleteProject.Purchaser.Type.Money, i, "MONEY"), rewardMoney = money[i], priceUSD = usd[i] });
+		}
+		for (int i = 0; i < 2; i++)
+			p.iapList.Add(new CompleteProject.Purchaser.IAPProduct { key = "iap" + (i + 9), productNameApple = "iap" + (i + 9), productNameGoogle = "iap" + (i + 9),
+				visualSettings = Visual(CompleteProject.Purchaser.Type.InAppGear, i, "GEAR"), rewardFlash = 10 * (i + 1), rewardEMP = 10 * (i + 1), priceUSD = 2 * (i + 1) });
+		p.consumablesList = new List<CompleteProject.Purchaser.ConsumablesProduct>
+		{
+			new CompleteProject.Purchaser.ConsumablesProduct { key = "flash1", priceMoney = 10, flash = 5, visualSettings = Visual(CompleteProject.Purchaser.Type.ConvertGear, 0, "FLASH") },
+			new CompleteProject.Purchaser.ConsumablesProduct { key = "emp1", priceMoney = 10, emp = 5, visualSettings = Visual(CompleteProject.Purchaser.Type.ConvertGear, 1, "EMP") },
+		};
 	}
 
 	// ---------- bars, tutorial, pop-ups ----------
