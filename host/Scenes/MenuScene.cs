@@ -11,8 +11,9 @@ public static class MenuScene
 
 	public static void Build()
 	{
-		prefabs = SceneKit.Object("MenuPrefabs").transform;
-		prefabs.gameObject.SetActive(false);
+		var holder = new GameObject("MenuPrefabs");
+		prefabs = holder.AddComponent<RectTransform>();
+		holder.SetActive(false);
 
 		SceneKit.Add<EventSystem>("EventSystem");
 
@@ -377,19 +378,22 @@ public static class MenuScene
 		s.grid = Grid(t);
 		s.firstFocused = Btn("ButtonContinue", t, s, "ExecuteButtonContinue").gameObject;
 		s.cards = new List<RectTransform>();
-		var score = Card<UiCard>("ButtonScore", t);
-		s.cards.Add((RectTransform)score.transform);
-		Wire(score.gameObject, s, "ExecuteButtonLeaderboard");
-		s.cards.Add((RectTransform)Card<UiCard>("Coins", t).transform);
-		s.cards.Add((RectTransform)Card<UiCard>("Money", t).transform);
+		RectTransform Tile(string name) { return (RectTransform)Card<UiCard>(name, t).transform; }
+		s.cards.Add(Tile("Score"));
+		s.defusedBombsText = SceneKit.Add<Text>("Value", s.cards[0]);
+		s.cards.Add(Tile("Coins"));
+		s.coinsText = SceneKit.Add<Text>("Value", s.cards[1]);
+		s.cards.Add(Tile("Money"));
+		s.moneyText = SceneKit.Add<Text>("Value", s.cards[2]);
+		s.cards.Add(Tile("ButtonScore"));
+		Wire(s.cards[3].gameObject, s, "ExecuteButtonContinue");
 		Btn("ButtonStore", t, s, "ExecuteButtonStore");
 		s.replayKitGO = Btn("ButtonReplayKit", t, s, "ExecuteButtonReplayKit").gameObject;
 		s.highscoreTween = SceneKit.Add<TweenScale>("Highscore", t);
-		s.leaderboard = SceneKit.UI("Leaderboard", t);
-		s.leaderboardLines = new[]
-		{
-			Line("Line1", s.leaderboard.transform), Line("Line2", s.leaderboard.transform), Line("Line3", s.leaderboard.transform)
-		};
+		var board = Card<UiCard>("Leaderboard", t);
+		Btn("Button", board.transform, s, "ExecuteButtonLeaderboard");
+		s.leaderboard = board.gameObject;
+		s.leaderboardLines = new[] { Line("Line1", board.transform), Line("Line2", board.transform), Line("Line3", board.transform) };
 		return Done(s);
 	}
 
@@ -417,23 +421,43 @@ public static class MenuScene
 		return Done(s);
 	}
 
+	// A minigame panel: its type, the TweenAlpha the screen resets, and blanks for the rest (its parts come with the minigames).
+	static T MiniGame<T>(string name, Transform parent, MiniGameType type) where T : MiniGame
+	{
+		var m = SceneKit.Add<T>(name, parent);
+		m.minigameType = type;
+		Alpha(m.gameObject).currentCanvasGroup = Need<CanvasGroup>(m.gameObject);
+		return SceneKit.Blank(m);
+	}
+
 	static UiScreenMiniGames MiniGames(Transform c)
 	{
 		var s = Screen<UiScreenMiniGames>("ScreenMiniGames", c);
 		var t = s.transform;
-		s.miniGameFuses = SceneKit.Blank(SceneKit.Add<UiMiniGameFuses>("Fuses", t));
-		s.miniGameCodeLock = SceneKit.Blank(SceneKit.Add<UiMiniGameCodeLock>("CodeLock", t));
-		s.miniGameDestroyChip = SceneKit.Blank(SceneKit.Add<UiMiniGameDestroyChip>("DestroyChip", t));
-		s.miniGameVoltageStabilization = SceneKit.Blank(SceneKit.Add<UiMiniGameVoltageStabilization>("VoltageStabilization", t));
-		s.miniGameCutWire = SceneKit.Blank(SceneKit.Add<UiMiniGameCutWire>("CutWire", t));
+		s.canvasGroup = Need<CanvasGroup>(s.gameObject);
+		s.mainBackground = SceneKit.UI("Background", t);
+		s.miniGameFuses = MiniGame<UiMiniGameFuses>("Fuses", t, MiniGameType.Fuses);
+		s.miniGameCodeLock = MiniGame<UiMiniGameCodeLock>("CodeLock", t, MiniGameType.CodeLock);
+		s.miniGameDestroyChip = MiniGame<UiMiniGameDestroyChip>("DestroyChip", t, MiniGameType.DestroyChip);
+		s.miniGameVoltageStabilization = MiniGame<UiMiniGameVoltageStabilization>("VoltageStabilization", t, MiniGameType.VoltageStabilization);
+		s.miniGameCutWire = MiniGame<UiMiniGameCutWire>("CutWire", t, MiniGameType.CutWire);
 		s.placeholderGrid = Grid(t);
-		s.descriptionFader = Alpha(SceneKit.UI("Description", t));
+		s.containerHint = SceneKit.UI("Hint", t);
+		s.descriptionFader = Alpha(SceneKit.UI("Description", s.containerHint.transform));
+		s.descriptionFader.currentCanvasGroup = Need<CanvasGroup>(s.descriptionFader.gameObject);
+		s.hintCodeLock = SceneKit.UI("HintCodeLock", s.descriptionFader.transform);
+		s.hintCodeLockButtonText = new GameObject[6];
+		for (int i = 0; i < s.hintCodeLockButtonText.Length; i++)
+		{
+			s.hintCodeLockButtonText[i] = SceneKit.UI("Digit" + (i + 1), s.hintCodeLock.transform);
+			SceneKit.Add<Text>("Text", s.hintCodeLockButtonText[i].transform);
+		}
 		s.rewardFader = Alpha(SceneKit.UI("Reward", t));
 		s.containerReward = s.rewardFader.gameObject;
 		s.rewardClaimButtonGO = Btn("ButtonCollect", s.containerReward.transform, s, "ExecuteButtonCollect").gameObject;
-		s.hintCodeLockButtonText = new GameObject[0];
-		s.rewards = new UiReward[0];
-		s.canvasGroup = Need<CanvasGroup>(s.gameObject);
+		s.rewards = new UiReward[3];
+		for (int i = 0; i < s.rewards.Length; i++)
+			s.rewards[i] = SceneKit.Blank(SceneKit.Add<UiReward>("Reward" + (i + 1), s.containerReward.transform));
 		return Done(s);
 	}
 
@@ -701,16 +725,19 @@ public static class MenuScene
 		var s = Screen<UiScreenThemeLetters>("ScreenThemeLetters", c);
 		var t = s.transform;
 		s.homeButtonGO = Btn("ButtonHome", t, s, "ExecuteButtonHome").gameObject;
+		s.homeButtonGO.AddComponent<UiMoveHandler>();
 		s.firstFocused = s.homeButtonGO;
 		s.arrowLeftGO = Btn("ArrowLeft", t, s, "ExecuteArrowLeft").gameObject;
 		s.arrowRightGO = Btn("ArrowRight", t, s, "ExecuteArrowRight").gameObject;
 		var letter = SceneKit.UI("Letter", prefabs);
 		SceneKit.Add<Text>("Letter", letter.transform).gameObject.AddComponent<TweenScale>();
 		SceneKit.UI("Dot", letter.transform);
+		letter.AddComponent<TweenScale>();
+		letter.AddComponent<TweenPlayer>().includeChildren = true;
 		s.letterPrefab = letter;
 		int themes = Enum.GetValues(typeof(ThemeType)).Length;
 		s.renderSprites = Sprites(themes);
-		s.containers = new Transform[] { SceneKit.UI("Line1", t).transform, SceneKit.UI("Line2", t).transform };
+		s.containers = new Transform[] { SceneKit.UI("Line1", t).transform, SceneKit.UI("Line2", t).transform, SceneKit.UI("Line3", t).transform };
 		return Done(s);
 	}
 
@@ -757,6 +784,8 @@ public static class MenuScene
 		SceneKit.Blank(s.adsButton);
 		s.tAlphaAds = Alpha(s.adsButton.gameObject);
 		s.firstFocused = s.buttonContinue.gameObject;
+		s.questionObject = SceneKit.UI("Question", t);
+		s.questionObject.AddComponent<TweenColor>();
 		// Seven days, each with its black (past) and yellow (today) backgrounds of up to four reward numbers.
 		const int days = 7;
 		s.dayTabsText = new Text[days];
