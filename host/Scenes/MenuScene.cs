@@ -137,6 +137,14 @@ public static class MenuScene
 		return t;
 	}
 
+	// A tab: a Toggle showing the choice, and a click wired to the handler (the handlers set isOn themselves).
+	static Toggle Tab(string name, Transform parent, UnityEngine.Object target, string method)
+	{
+		var t = SceneKit.Add<Toggle>(name, parent);
+		Wire(t.gameObject, target, method);
+		return t;
+	}
+
 	static T Screen<T>(string name, Transform canvas) where T : UiScreen
 	{
 		var s = SceneKit.Add<T>(name, canvas);
@@ -557,10 +565,10 @@ public static class MenuScene
 		var t = s.transform;
 		var bar = SceneKit.UI("Bar", t).transform;
 		var barGrid = SceneKit.UI("Grid", bar).transform;
-		s.toggleCoins = Tgl("ButtonCoins", barGrid, s, "ExecuteToggleCoins");
-		s.toggleMoney = Tgl("ButtonMoney", barGrid, s, "ExecuteToggleMoney");
-		s.toggleGear = Tgl("ButtonGear", barGrid, s, "ExecuteToggleGear");
-		s.toggleSpecial = Tgl("ButtonSpecial", barGrid, s, "ExecuteToggleSpecial");
+		s.toggleCoins = Tab("ButtonCoins", barGrid, s, "ExecuteToggleCoins");
+		s.toggleMoney = Tab("ButtonMoney", barGrid, s, "ExecuteToggleMoney");
+		s.toggleGear = Tab("ButtonGear", barGrid, s, "ExecuteToggleGear");
+		s.toggleSpecial = Tab("ButtonSpecial", barGrid, s, "ExecuteToggleSpecial");
 		s.grid = Grid(t);
 		s.cardContainer = SceneKit.UI("Cards", t).transform;
 		s.tween = s.cardContainer.gameObject.AddComponent<TweenPosition>();
@@ -673,9 +681,9 @@ public static class MenuScene
 		var s = Screen<UiScreenLeaderboards>("ScreenLeaderboards", c);
 		var t = s.transform;
 		s.firstFocused = Btn("ButtonHome", t, s, "ExecuteButtonHome").gameObject;
-		s.toggleGlobal = Tgl("ToggleGlobal", t, s, "ExecuteToggleGlobal");
-		s.toggleLocal = Tgl("ToggleLocal", t, s, "ExecuteToggleLocal");
-		s.toggleFriends = Tgl("ToggleFriends", t, s, "ExecuteToggleFriends");
+		s.toggleGlobal = Tab("ToggleGlobal", t, s, "ExecuteToggleGlobal");
+		s.toggleLocal = Tab("ToggleLocal", t, s, "ExecuteToggleLocal");
+		s.toggleFriends = Tab("ToggleFriends", t, s, "ExecuteToggleFriends");
 		Btn("ArrowLeft", t, s, "ExecuteLeftArrow");
 		Btn("ArrowRight", t, s, "ExecuteRightArrow");
 		s.facebookButton = Btn("ButtonFacebook", t, s, "ExecuteFacebookLogin").gameObject;
