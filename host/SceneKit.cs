@@ -25,20 +25,21 @@ public static class SceneKit
 		return Object(name, parent).AddComponent<T>();
 	}
 
-	// A prefab: an active object under an inactive "Prefabs" holder, so it neither wakes nor updates, while
-	// Instantiate copies it as an active object (Awake runs on the copy, as for a prefab asset). ui: with a RectTransform.
+	// A tween as the editor adds one: its Reset() fills the current object and the start values from the object's
+	// state now, so add the tween after what it animates (Image, Text, CanvasGroup, Light, MeshRenderer).
+	public static T Tween<T>(GameObject go) where T : Tween
+	{
+		var tween = go.AddComponent<T>();
+		tween.Reset();
+		return tween;
+	}
+
+	// A prefab: an asset outside the scene (Engine.Prefab), never awake itself; Instantiate and the pools copy it.
+	// ui: with a RectTransform.
 	public static GameObject Prefab(string name, bool ui = false)
 	{
-		if (prefabs == null)
-		{
-			prefabs = new GameObject("Prefabs");
-			prefabs.SetActive(false);
-		}
-		var go = new GameObject(name);
-		if (ui)
-			go.AddComponent<RectTransform>();
-		go.transform.SetParent(prefabs.transform, false);
-		return go;
+		var go = ui ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
+		return Engine.Prefab(go);
 	}
 
 	public static T Prefab<T>(string name, bool ui = false) where T : Component
@@ -46,19 +47,19 @@ public static class SceneKit
 		return Prefab(name, ui).AddComponent<T>();
 	}
 
-	static GameObject prefabs;
-
 	// A UI object (RectTransform) under parent.
 	public static GameObject UI(string name, Transform parent)
 	{
-		var go = new GameObject(name);
-		go.AddComponent<RectTransform>();
+		var go = new GameObject(name, typeof(RectTransform));
 		go.transform.SetParent(parent, false);
 		return go;
 	}
 
-	// Gives every serialized UI reference of c that is still null (GameObject, Transform, RectTransform, CanvasGroup,
-	// and UnityEngine.UI components such as Text, Image, Button, Toggle) a blank child object named after the field.
+	// Gives c's serialized fields what a scene built from blank art holds where the builder set nothing:
+	// each null reference to an object, a Transform or an art/UI component (Text, Image, Button, Toggle, CanvasGroup,
+	// Animator, Animation, ParticleSystem, AudioSource, MeshRenderer, TextMesh, Light, ...) a blank child named after
+	// the field; each null array or List an empty one; each null [Serializable] class a new instance (as Unity's
+	// serializer never leaves those null). References to game components are left to the builder.
 	public static T Blank<T>(T c) where T : Component
 	{
 		for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
@@ -66,26 +67,35 @@ public static class SceneKit
 			foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
 				if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-				if (f.IsNotSerialized || f.IsInitOnly) continue;
+				if (f.IsNotSerialized || f.IsInitOnly || f.GetValue(c) is object current && !(current is UnityEngine.Object o && o == null)) continue;
 				Type ft = f.FieldType;
-				if (!IsUiType(ft)) continue;
-				var current = f.GetValue(c) as UnityEngine.Object;
-				if (current != null) continue;
-				var child = UI(f.Name, c.transform);
-				object value;
-				if (ft == typeof(GameObject)) value = child;
-				else if (ft == typeof(Transform) || ft == typeof(RectTransform)) value = child.transform;
-				else value = child.AddComponent(ft);
-				f.SetValue(c, value);
+				object value = null;
+				if (ft.IsArray)
+					value = Array.CreateInstance(ft.GetElementType(), 0);
+				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>))
+					value = Activator.CreateInstance(ft);
+				else if (IsBlankType(ft))
+				{
+					var child = c.transform is RectTransform ? UI(f.Name, c.transform) : Object(f.Name, c.transform);
+					if (ft == typeof(GameObject)) value = child;
+					else if (ft == typeof(Transform) || ft == typeof(RectTransform)) value = ft == typeof(RectTransform) ? child.GetComponent<RectTransform>() ?? child.AddComponent<RectTransform>() : child.transform;
+					else value = child.AddComponent(ft);
+				}
+				else if (ft.IsClass && !typeof(UnityEngine.Object).IsAssignableFrom(ft) && ft != typeof(string) && ft.IsSerializable && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+					value = Activator.CreateInstance(ft);
+				if (value != null)
+					f.SetValue(c, value);
 			}
 		}
 		return c;
 	}
 
-	static bool IsUiType(Type ft)
+	static bool IsBlankType(Type ft)
 	{
-		if (ft == typeof(GameObject) || ft == typeof(Transform) || ft == typeof(RectTransform) || ft == typeof(CanvasGroup))
+		if (ft == typeof(GameObject) || ft == typeof(Transform) || ft == typeof(RectTransform))
 			return true;
-		return typeof(Component).IsAssignableFrom(ft) && ft.Namespace == "UnityEngine.UI" && !ft.IsAbstract;
+		if (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract || ft == typeof(Camera) || ft == typeof(Rigidbody) || typeof(Collider).IsAssignableFrom(ft))
+			return false;
+		return ft.Namespace == "UnityEngine.UI" || ft.Namespace == "UnityEngine" && ft.Assembly == typeof(GameObject).Assembly;
 	}
 }

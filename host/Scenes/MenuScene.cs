@@ -7,14 +7,11 @@ using UnityEngine.UI;
 
 public static class MenuScene
 {
-	static Transform prefabs; // inactive holder: prefabs kept out of play, instantiated by the code
+	// Parent that makes a part a prefab (SceneKit.Prefab): an asset outside the scene that the code instantiates.
+	static readonly Transform AsPrefab = null;
 
 	public static void Build()
 	{
-		var holder = new GameObject("MenuPrefabs");
-		prefabs = holder.AddComponent<RectTransform>();
-		holder.SetActive(false);
-
 		SceneKit.Add<EventSystem>("EventSystem");
 
 		// Cameras: screen (orthographic UI), perspective (3D cards), overscan.
@@ -109,6 +106,11 @@ public static class MenuScene
 
 	// ---------- helpers ----------
 
+	static T Make<T>(string name, Transform parent) where T : Component
+	{
+		return parent == AsPrefab ? SceneKit.Prefab<T>(name, true) : SceneKit.Add<T>(name, parent);
+	}
+
 	static T Need<T>(GameObject go) where T : Component
 	{
 		var t = go.GetComponent<T>();
@@ -171,9 +173,9 @@ public static class MenuScene
 
 	static T Card<T>(string name, Transform parent) where T : UiCard
 	{
-		var card = SceneKit.Add<T>(name, parent);
+		var card = Make<T>(name, parent);
 		var group = Need<CanvasGroup>(card.gameObject);
-		card.tAlpha = Need<TweenAlpha>(card.gameObject);
+		card.tAlpha = SceneKit.Tween<TweenAlpha>(card.gameObject);
 		card.tAlpha.currentCanvasGroup = group;
 		card.tAlpha.from = 0f;
 		card.tAlpha.to = 1f;
@@ -188,7 +190,7 @@ public static class MenuScene
 
 	static TweenAlpha Alpha(GameObject go)
 	{
-		var t = Need<TweenAlpha>(go);
+		var t = SceneKit.Tween<TweenAlpha>(go);
 		t.ignoreTimeScale = true;
 		return t;
 	}
@@ -239,7 +241,7 @@ public static class MenuScene
 		var questNotif = SceneKit.UI("QuestNotif", s.buttonQuests);
 		s.tweenForReset = new Tween[]
 		{
-			Need<TweenScale>(s.characterNotif), Need<TweenScale>(questNotif), Need<TweenScale>(s.barracksNotif)
+			SceneKit.Tween<TweenScale>(s.characterNotif), SceneKit.Tween<TweenScale>(questNotif), SceneKit.Tween<TweenScale>(s.barracksNotif)
 		};
 		return Done(s);
 	}
@@ -254,8 +256,8 @@ public static class MenuScene
 		Btn("ButtonPause", main.transform, s, "ExecuteButtonPause");
 		s.flashButton = Btn("ButtonFlash", main.transform, s, "ExecuteButtonFlash");
 		s.empButton = Btn("ButtonEmp", main.transform, s, "ExecuteButtonEmp");
-		s.flashWarning = SceneKit.Add<TweenScale>("FlashWarning", s.flashButton.transform);
-		s.empWarning = SceneKit.Add<TweenScale>("EmpWarning", s.empButton.transform);
+		s.flashWarning = SceneKit.Tween<TweenScale>(SceneKit.UI("FlashWarning", s.flashButton.transform));
+		s.empWarning = SceneKit.Tween<TweenScale>(SceneKit.UI("EmpWarning", s.empButton.transform));
 		s.flashCount = SceneKit.Add<Text>("Count", s.flashButton.transform);
 		s.empCount = SceneKit.Add<Text>("Count", s.empButton.transform);
 		s.flashCooldown = SceneKit.Add<Image>("Cooldown", s.flashButton.transform);
@@ -323,7 +325,7 @@ public static class MenuScene
 		s.friendArrowArrow = SceneKit.UI("Arrow", s.friendArrowTransform).transform;
 		s.friendArrowProfilePicture = SceneKit.Add<Image>("Picture", s.friendArrowTransform);
 		s.friendArrowTransform.gameObject.SetActive(false);
-		s.tutorialHandPrefab = SceneKit.Add<TweenAlpha>("TutorialHand", prefabs).gameObject;
+		s.tutorialHandPrefab = SceneKit.Prefab("TutorialHand", true);
 		return Done(s);
 	}
 
@@ -376,7 +378,7 @@ public static class MenuScene
 
 	static UiLeaderboardLine Line(string name, Transform parent)
 	{
-		return SceneKit.Blank(SceneKit.Add<UiLeaderboardLine>(name, parent));
+		return SceneKit.Blank(Make<UiLeaderboardLine>(name, parent));
 	}
 
 	static UiScreenAftermatch Aftermatch(Transform c)
@@ -397,7 +399,7 @@ public static class MenuScene
 		Wire(s.cards[3].gameObject, s, "ExecuteButtonContinue");
 		Btn("ButtonStore", t, s, "ExecuteButtonStore");
 		s.replayKitGO = Btn("ButtonReplayKit", t, s, "ExecuteButtonReplayKit").gameObject;
-		s.highscoreTween = SceneKit.Add<TweenScale>("Highscore", t);
+		s.highscoreTween = SceneKit.Tween<TweenScale>(SceneKit.UI("Highscore", t));
 		var board = Card<UiCard>("Leaderboard", t);
 		Btn("Button", board.transform, s, "ExecuteButtonLeaderboard");
 		s.leaderboard = board.gameObject;
@@ -478,11 +480,11 @@ public static class MenuScene
 		s.arrowRight = Btn("ArrowRight", t, s, "ExecuteButtonArrowRight").gameObject;
 		s.characterSprites = Sprites(10);
 		s.container = SceneKit.UI("Container", t).transform;
-		s.tween = s.container.gameObject.AddComponent<TweenPosition>();
+		s.tween = SceneKit.Tween<TweenPosition>(s.container.gameObject);
 		s.grid = Grid(t);
-		s.characterPrefab = CharacterItem("Character", prefabs).gameObject;
+		s.characterPrefab = CharacterItem("Character", AsPrefab).gameObject;
 		// The skin card: a card whose "Button" shows up to three equipped or bought skins.
-		var skin = Card<UiCard>("SkinCard", prefabs);
+		var skin = Card<UiCard>("SkinCard", AsPrefab);
 		var skinButton = SceneKit.Add<Button>("Button", skin.transform);
 		skinButton.gameObject.AddComponent<UiMoveHandler>();
 		for (int i = 1; i <= 3; i++)
@@ -555,7 +557,7 @@ public static class MenuScene
 		s.subPowerUps = new[] { PowerUpCard("PowerUp1", t), PowerUpCard("PowerUp2", t), PowerUpCard("PowerUp3", t) };
 		s.powerUpButton = Card<UiCard>("ButtonPowerUps", t);
 		Wire(s.powerUpButton.gameObject, s, "ExecuteButtonPowerUps");
-		s.powerUpButtonTween = Need<TweenScale>(s.powerUpButton.gameObject);
+		s.powerUpButtonTween = SceneKit.Tween<TweenScale>(s.powerUpButton.gameObject);
 		return Done(s);
 	}
 
@@ -571,7 +573,7 @@ public static class MenuScene
 		s.toggleSpecial = Tab("ButtonSpecial", barGrid, s, "ExecuteToggleSpecial");
 		s.grid = Grid(t);
 		s.cardContainer = SceneKit.UI("Cards", t).transform;
-		s.tween = s.cardContainer.gameObject.AddComponent<TweenPosition>();
+		s.tween = SceneKit.Tween<TweenPosition>(s.cardContainer.gameObject);
 		s.arrowLeft = Btn("ArrowLeft", t, s, "ExecuteButtonLeft").gameObject;
 		s.arrowRight = Btn("ArrowRight", t, s, "ExecuteButtonRight").gameObject;
 		s.buttonHome = Btn("ButtonHome", t, s, "ExecuteButtonHome").gameObject;
@@ -579,7 +581,7 @@ public static class MenuScene
 		s.buttonBack = Btn("ButtonBack", t, s, "ExecuteButtonBack").gameObject;
 		s.buttonBack.AddComponent<UiMoveHandler>();
 		s.firstFocused = s.buttonHome;
-		var restore = Card<UiStoreCard>("Restore", prefabs);
+		var restore = Card<UiStoreCard>("Restore", AsPrefab);
 		restore.button = Btn("Button", restore.transform, restore, "ExecuteRestorePurchases");
 		restore.button.gameObject.AddComponent<UiMoveHandler>();
 		restore.sprites = Sprites(4);
@@ -663,8 +665,8 @@ public static class MenuScene
 		s.arrowLeft = Btn("ArrowLeft", t, s, "ExecuteButtonArrowLeft").gameObject;
 		s.arrowRight = Btn("ArrowRight", t, s, "ExecuteButtonArrowRight").gameObject;
 		s.container = SceneKit.UI("Container", t).transform;
-		s.tween = s.container.gameObject.AddComponent<TweenPosition>();
-		s.prefab = PowerUpCard("PowerUp", prefabs).gameObject;
+		s.tween = SceneKit.Tween<TweenPosition>(s.container.gameObject);
+		s.prefab = PowerUpCard("PowerUp", AsPrefab).gameObject;
 		return Done(s);
 	}
 
@@ -690,7 +692,7 @@ public static class MenuScene
 		s.scrollViewTransform = SceneKit.UI("ScrollView", t).transform;
 		s.scrollContent = SceneKit.UI("Content", s.scrollViewTransform).transform;
 		s.viewportBottom = SceneKit.UI("ViewportBottom", s.scrollViewTransform).transform;
-		s.leaderboardLinePrefab = Line("Line", prefabs).gameObject;
+		s.leaderboardLinePrefab = Line("Line", AsPrefab).gameObject;
 		s.uiLine1 = Line("Line1", t);
 		s.uiLine2 = Line("Line2", t);
 		s.uiLine3 = Line("Line3", t);
@@ -737,10 +739,10 @@ public static class MenuScene
 		s.firstFocused = s.homeButtonGO;
 		s.arrowLeftGO = Btn("ArrowLeft", t, s, "ExecuteArrowLeft").gameObject;
 		s.arrowRightGO = Btn("ArrowRight", t, s, "ExecuteArrowRight").gameObject;
-		var letter = SceneKit.UI("Letter", prefabs);
-		SceneKit.Add<Text>("Letter", letter.transform).gameObject.AddComponent<TweenScale>();
+		var letter = SceneKit.Prefab("Letter", true);
+		SceneKit.Tween<TweenScale>(SceneKit.Add<Text>("Letter", letter.transform).gameObject);
 		SceneKit.UI("Dot", letter.transform);
-		letter.AddComponent<TweenScale>();
+		SceneKit.Tween<TweenScale>(letter);
 		letter.AddComponent<TweenPlayer>().includeChildren = true;
 		s.letterPrefab = letter;
 		int themes = Enum.GetValues(typeof(ThemeType)).Length;
@@ -758,8 +760,8 @@ public static class MenuScene
 		s.arrowLeft = Btn("ArrowLeft", t, s, "ExecuteButtonArrowLeft").gameObject;
 		s.arrowRight = Btn("ArrowRight", t, s, "ExecuteButtonArrowRight").gameObject;
 		s.cardContainer = SceneKit.UI("Cards", t).transform;
-		s.tween = s.cardContainer.gameObject.AddComponent<TweenPosition>();
-		var card = Card<UiSkinCard>("SkinCard", prefabs);
+		s.tween = SceneKit.Tween<TweenPosition>(s.cardContainer.gameObject);
+		var card = Card<UiSkinCard>("SkinCard", AsPrefab);
 		Btn("Button", card.transform, card, "ExecuteButton").gameObject.AddComponent<UiMoveHandler>();
 		s.cardPrefab = SceneKit.Blank(card).gameObject;
 		return Done(s);
@@ -793,7 +795,7 @@ public static class MenuScene
 		s.tAlphaAds = Alpha(s.adsButton.gameObject);
 		s.firstFocused = s.buttonContinue.gameObject;
 		s.questionObject = SceneKit.UI("Question", t);
-		s.questionObject.AddComponent<TweenColor>();
+		SceneKit.Tween<TweenColor>(s.questionObject);
 		// Seven days, each with its black (past) and yellow (today) backgrounds of up to four reward numbers.
 		const int days = 7;
 		s.dayTabsText = new Text[days];
@@ -823,7 +825,7 @@ public static class MenuScene
 	static void Purchaser()
 	{
 		var p = SceneKit.Add<CompleteProject.Purchaser>("Purchaser");
-		var card = Card<UiStoreCard>("StoreCard", prefabs);
+		var card = Card<UiStoreCard>("StoreCard", AsPrefab);
 		card.button = Btn("Button", card.transform, card, "ExecuteButtonPay");
 		card.button.gameObject.AddComponent<UiMoveHandler>();
 		foreach (var content in new[] { "ContentCoins", "ContentMoney", "ContentGear" })
@@ -883,8 +885,8 @@ public static class MenuScene
 		Need<CanvasGroup>(bar.gameObject);
 		bar.fader = Need<UiCanvasGroupFader>(bar.gameObject);
 		bar.defusedBombs = SceneKit.Add<Text>("DefusedBombs", t);
-		bar.tweenScaleDefusedBombs = bar.defusedBombs.gameObject.AddComponent<TweenScale>();
-		bar.armorWarningTween = SceneKit.Add<TweenColor>("ArmorWarning", t);
+		bar.tweenScaleDefusedBombs = SceneKit.Tween<TweenScale>(bar.defusedBombs.gameObject);
+		bar.armorWarningTween = SceneKit.Tween<TweenColor>(SceneKit.UI("ArmorWarning", t));
 		bar.hearts = new TweenPlayer[5];
 		for (int i = 0; i < bar.hearts.Length; i++)
 			bar.hearts[i] = SceneKit.Add<TweenPlayer>("Heart" + (i + 1), t);
@@ -918,10 +920,10 @@ public static class MenuScene
 
 	static T PopUp<T>(string name) where T : UiPopUp
 	{
-		var p = SceneKit.Add<T>(name, prefabs);
+		var p = Make<T>(name, AsPrefab);
 		Need<CanvasGroup>(p.gameObject);
 		Alpha(p.gameObject).currentCanvasGroup = p.GetComponent<CanvasGroup>();
-		Need<TweenScale>(p.gameObject).ignoreTimeScale = true;
+		SceneKit.Tween<TweenScale>(p.gameObject).ignoreTimeScale = true;
 		Btn("ButtonCancel", p.transform, p, "ExecuteCancelButton");
 		return p;
 	}
