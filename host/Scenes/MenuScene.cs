@@ -508,8 +508,15 @@ public static class MenuScene
 		card.buttonsTween = Alpha(SceneKit.UI("Buttons", t));
 		card.buyStarSound = SceneKit.Add<PlayOneShotSound>("StarSound", t);
 		card.positionChanger = SceneKit.Add<ChangeLocalPosition>("Position", t);
-		card.stars = new[] { SceneKit.Add<Image>("Star1", t), SceneKit.Add<Image>("Star2", t), SceneKit.Add<Image>("Star3", t) };
-		card.powerUps = new UiSubPowerUp.PowerUpCard[0];
+		card.starAnimationTransform = SceneKit.UI("StarAnimation", t).transform;
+		card.stars = new Image[5];
+		for (int i = 0; i < card.stars.Length; i++)
+			card.stars[i] = SceneKit.Add<Image>("Star" + (i + 1), t);
+		// One entry for each power-up type, with its (blank) render.
+		var types = (PowerUp[])Enum.GetValues(typeof(PowerUp));
+		card.powerUps = new UiSubPowerUp.PowerUpCard[types.Length];
+		for (int i = 0; i < types.Length; i++)
+			card.powerUps[i] = new UiSubPowerUp.PowerUpCard { type = types[i] };
 		return SceneKit.Blank(card);
 	}
 
