@@ -200,6 +200,7 @@ public static class MenuScene
 	{
 		var b = Btn(name, parent, target, method);
 		SceneKit.Add<Text>("Price", b.transform);
+		Alpha(b.gameObject).currentCanvasGroup = Need<CanvasGroup>(b.gameObject);
 		return b.gameObject;
 	}
 
@@ -351,7 +352,9 @@ public static class MenuScene
 		item.mainButton.gameObject.AddComponent<UiMoveHandler>();
 		item.buttonBuyCoins = PriceButton("ButtonBuyCoins", t, item, "ExecuteButtonBuy");
 		item.buttonBuyMoney = PriceButton("ButtonBuyMoney", t, item, "ExecuteButtonBuy");
-		item.buttonBuyFree = Btn("ButtonBuyFree", t, item, "ExecuteButtonBuy").gameObject;
+		item.buttonBuyFree = PriceButton("ButtonBuyFree", t, item, "ExecuteButtonBuy");
+		foreach (var b in new[] { item.buttonBuyCoins, item.buttonBuyMoney, item.buttonBuyFree })
+			b.AddComponent<UiCanvasGroupFader>();
 		item.buttonEquip = Btn("ButtonEquip", t, item, "ExecuteButtonBuy").gameObject;
 		item.buttonTry = Btn("ButtonTry", t, item, "ExecuteButtonTry").gameObject;
 		return SceneKit.Blank(item);
@@ -585,12 +588,15 @@ public static class MenuScene
 		s.arrowRight = Btn("ArrowRight", t, s, "ExecuteButtonRight").gameObject;
 		s.buttonHome = Btn("ButtonHome", t, s, "ExecuteButtonHome").gameObject;
 		s.buttonHome.AddComponent<UiMoveHandler>();
+		s.buttonHome.AddComponent<UiMoveDisabler>().button = s.buttonHome.GetComponent<Button>();
 		s.buttonBack = Btn("ButtonBack", t, s, "ExecuteButtonBack").gameObject;
 		s.buttonBack.AddComponent<UiMoveHandler>();
+		s.buttonBack.AddComponent<UiMoveDisabler>().button = s.buttonBack.GetComponent<Button>();
 		s.firstFocused = s.buttonHome;
 		var restore = Card<UiStoreCard>("Restore", AsPrefab);
 		restore.button = Btn("Button", restore.transform, restore, "ExecuteRestorePurchases");
 		restore.button.gameObject.AddComponent<UiMoveHandler>();
+		restore.button.gameObject.AddComponent<UiMoveDisabler>().button = restore.button;
 		restore.sprites = Sprites(4);
 		s.restorePrefab = SceneKit.Blank(restore).gameObject;
 		return Done(s);
@@ -603,6 +609,7 @@ public static class MenuScene
 		s.firstFocused = Btn("ButtonContinue", t, s, "ExecuteButtonContinue").gameObject;
 		s.grid = Grid(t);
 		s.uiProgressCard = Card<UiCard>("ProgressCard", t);
+		SceneKit.Tween<TweenPosition>(s.uiProgressCard.gameObject);
 		s.uiQuestRewardCard = SceneKit.Add<UiQuestRewardCard>("RewardCard", s.uiProgressCard.transform);
 		s.uiQuestRewardCard.button = Btn("ButtonClaim", s.uiQuestRewardCard.transform, s.uiQuestRewardCard, "ExecuteButtonClaim");
 		foreach (var name in new[] { "RewardBomb", "RewardCoins", "RewardMoney" })
@@ -833,6 +840,7 @@ public static class MenuScene
 		var card = Card<UiStoreCard>("StoreCard", AsPrefab);
 		card.button = Btn("Button", card.transform, card, "ExecuteButtonPay");
 		card.button.gameObject.AddComponent<UiMoveHandler>();
+		card.button.gameObject.AddComponent<UiMoveDisabler>().button = card.button;
 		foreach (var content in new[] { "ContentCoins", "ContentMoney", "ContentGear" })
 			SceneKit.UI(content, card.button.transform);
 		card.sprites = Sprites(4);
