@@ -158,10 +158,9 @@ namespace UnityEngine
 			if (name.Contains("/"))
 			{
 				string[] parts = name.Trim('/').Split('/');
-				bool fromRoot = name.StartsWith("/");
 				foreach (GameObject root in Engine.LiveObjects())
 				{
-					if (fromRoot && root.transformRef.parent != null || root.name != parts[0] || !root.activeInHierarchy) continue;
+					if (root.transformRef.parent != null || root.name != parts[0] || !root.activeInHierarchy) continue;
 					Transform t = root.transformRef;
 					for (int i = 1; i < parts.Length && t != null; i++) t = t.FindActiveChild(parts[i]);
 					if (t != null) return t.gameObject;
