@@ -299,13 +299,9 @@ public static class MenuScene
 		}
 		s.dpadLeft = Dpad("DpadLeft");
 		s.dpadRight = Dpad("DpadRight");
-		s.dpadAnimatorLeft = s.dpadLeft.AddComponent<Animator>();
-		s.dpadAnimatorRight = s.dpadRight.AddComponent<Animator>();
 		s.joystick = SceneKit.UI("Joystick", main.transform);
 
 		var notification = SceneKit.Add<UiGameNotification>("GameNotification", t);
-		notification.animator = notification.gameObject.AddComponent<Animator>();
-		notification.particleSystem = notification.gameObject.AddComponent<ParticleSystem>();
 		notification.fader = Fader("Fader", notification.transform);
 		notification.weaknessTweenPlayer = SceneKit.Add<TweenPlayer>("Weakness", notification.transform);
 		notification.sprites = Sprites(Enum.GetValues(typeof(GameNotificationManager.Type)).Length);
@@ -506,7 +502,6 @@ public static class MenuScene
 		card.buyButtonMoney = PriceButton("ButtonMoney", t, card, "ExecuteBuyButton");
 		card.buyButtonFree = PriceButton("ButtonFree", t, card, "ExecuteBuyButton");
 		card.buyButtonVideo = PriceButton("ButtonVideo", t, card, "ExecuteBuyButton");
-		card.cardAnimator = card.gameObject.AddComponent<Animator>();
 		card.tPlayer = card.gameObject.AddComponent<TweenPlayer>();
 		card.buttonsTween = Alpha(SceneKit.UI("Buttons", t));
 		card.buyStarSound = SceneKit.Add<PlayOneShotSound>("StarSound", t);
@@ -530,11 +525,9 @@ public static class MenuScene
 		s.grid = Grid(t);
 		s.continueButtonFader = Fader("Continue", t);
 		s.firstFocused = Btn("ButtonContinue", s.continueButtonFader.transform, s, "ExecuteButtonContinue").gameObject;
-		s.cardMixAnimator = SceneKit.Add<Animator>("CardMix", t);
 		s.subPowerUps = new[] { PowerUpCard("PowerUp1", t), PowerUpCard("PowerUp2", t), PowerUpCard("PowerUp3", t) };
 		s.tplayerMedal = SceneKit.Add<TweenPlayer>("Medal", t);
 		s.medal = s.tplayerMedal.transform;
-		s.medalParticle = s.tplayerMedal.gameObject.AddComponent<ParticleSystem>();
 		s.title = SceneKit.Add<TweenPlayer>("Title", t);
 		return Done(s);
 	}
