@@ -21,14 +21,14 @@ public static class OverscanScene
 		var controller = canvasObject.AddComponent<OverscanController>();
 		controller.overscanCamera = overscanCamera;
 		controller.overscanCanvas = overscanCanvas;
-		Button(canvasObject.transform, "ButtonApply", controller.ExecuteButtonApply);
-		Button(canvasObject.transform, "ButtonClose", controller.ExecuteButtonClose);
+		Button(canvasObject.transform, "ButtonApply", controller, "ExecuteButtonApply");
+		Button(canvasObject.transform, "ButtonClose", controller, "ExecuteButtonClose");
 	}
 
-	static void Button(Transform parent, string name, UnityEngine.Events.UnityAction handler)
+	static void Button(Transform parent, string name, OverscanController controller, string handler)
 	{
 		var go = SceneKit.UI(name, parent);
 		go.AddComponent<Image>();
-		go.AddComponent<Button>().onClick.AddListener(handler);
+		go.AddComponent<Button>().onClick.AddPersistent(controller, handler);
 	}
 }
