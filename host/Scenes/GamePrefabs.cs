@@ -192,6 +192,9 @@ public class GamePrefabs
 		grenadier.grenadeInitPos = SceneKit.Object("GrenadeInit", grenadier.rotatingObject.transform).transform;
 		grenadier.grenadeInitPos.localPosition = new Vector3(0f, 1.2f, 0.3f);
 		grenadier.animator = grenadier.rotatingObject.AddComponent<Animator>();
+		// The Shoot clip (looping while Shoot is on) and the Reload clip end in GrenadierEvent's handlers.
+		grenadier.animator.AddEvent("Shoot", true, "ShootEvent", 1f, repeat: true);
+		grenadier.animator.AddEvent("Reload", "ReloadCompleteEvent", 2f);
 		grenadier.rotatingObject.AddComponent<GrenadierEvent>().g = grenadier;
 		grenadier.ACBeforeFire = new AudioClip[1];
 		grenadier.ACRandom = new AudioClip[1];
