@@ -141,15 +141,20 @@ public static class Host
 		if (ui == null)
 			return "screen: none (no UiManager)\n";
 		sb.AppendLine("screen: " + ui.currentScreen);
-		var screen = ui.currentUiScreen;
-		if (screen == null)
-			return sb.ToString();
-		foreach (var text in screen.GetComponentsInChildren<Text>())
+		// The screen, and the tutorial and pop-ups shown over it (the tutorial lifts the buttons it points at out of the screen).
+		foreach (Component part in new Component[] { ui.currentUiScreen, ui.tutorial, Singleton<PopUpManager>.Instance })
+			if (part != null && part.gameObject.activeInHierarchy)
+				Describe(part, sb);
+		return sb.ToString();
+	}
+
+	static void Describe(Component part, StringBuilder sb)
+	{
+		foreach (var text in part.GetComponentsInChildren<Text>())
 			if (!string.IsNullOrEmpty(text.text))
 				sb.AppendLine("  text \"" + text.text.Replace("\n", " ") + "\"");
-		foreach (var button in screen.GetComponentsInChildren<Button>())
+		foreach (var button in part.GetComponentsInChildren<Button>())
 			sb.AppendLine("  button " + PathOf(button.transform) + (button.interactable ? "" : " (not interactable)"));
-		return sb.ToString();
 	}
 
 	public static string PathOf(Transform t)

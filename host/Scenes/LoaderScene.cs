@@ -43,7 +43,10 @@ public static class LoaderScene
 		settings.tag = "GameSettings";
 		settings.AddComponent<DontDestroyOnLoad>();
 		// The game's logs go to the host's output (GameSettings.Awake switches Debug logging to debugLogs).
-		settings.AddComponent<GameSettings>().debugLogs = true;
+		var gameSettings = settings.AddComponent<GameSettings>();
+		gameSettings.debugLogs = true;
+		// Enough for the tutorial's last step, which has the player buy the second character (500 coins).
+		gameSettings.firstStartCoins = 500;
 	}
 
 	// One quest for each quest type; the sixth is where the list starts again once all are done.
