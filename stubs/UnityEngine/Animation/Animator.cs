@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
+	public enum AnimatorUpdateMode { Normal, UnscaledTime }
 
 	public partial struct AnimatorStateInfo
 	{
@@ -24,24 +24,14 @@ namespace UnityEngine
 			public float delay;
 		}
 
-		// A state the scene attaches to a trigger: the trigger makes it current for `length` seconds.
-		[Serializable]
-		public class AnimatorState
-		{
-			public string trigger, state;
-			public float length;
-		}
-
 		public float speed = 1f;
 		public AnimatorUpdateMode updateMode;
 		[SerializeField] List<AnimatorEvent> events = new List<AnimatorEvent>();
-		[SerializeField] List<AnimatorState> states = new List<AnimatorState>();
 
 		readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
 		readonly Dictionary<string, int> ints = new Dictionary<string, int>();
 		readonly List<KeyValuePair<AnimatorEvent, float>> pending = new List<KeyValuePair<AnimatorEvent, float>>();
 		string currentState = "";
-		float stateTimeLeft;
 
 		static readonly List<Animator> ticking = new List<Animator>();
 		static readonly Dictionary<int, string> hashNames = new Dictionary<int, string>();
@@ -74,12 +64,6 @@ namespace UnityEngine
 			events.Add(new AnimatorEvent { parameter = trigger, isTrigger = true, method = method, delay = delay });
 		}
 
-		// Scene API: SetTrigger(trigger) makes `state` the current state for `length` seconds.
-		public void AddState(string trigger, string state, float length)
-		{
-			states.Add(new AnimatorState { trigger = trigger, state = state, length = length });
-		}
-
 		public void SetBool(string name, bool value)
 		{
 			bool old;
@@ -97,8 +81,6 @@ namespace UnityEngine
 		{
 			foreach (var e in events)
 				if (e.isTrigger && e.parameter == name) Schedule(e);
-			foreach (var s in states)
-				if (s.trigger == name) { currentState = s.state; stateTimeLeft = s.length; Watch(); }
 		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { stateName = currentState }; }
@@ -110,16 +92,13 @@ namespace UnityEngine
 		{
 			string name;
 			currentState = hashNames.TryGetValue(stateNameHash, out name) ? name : "";
-			stateTimeLeft = 0f;
 		}
 
 		void Schedule(AnimatorEvent e)
 		{
 			pending.Add(new KeyValuePair<AnimatorEvent, float>(e, e.delay));
-			Watch();
+			if (!ticking.Contains(this)) ticking.Add(this);
 		}
-
-		void Watch() { if (!ticking.Contains(this)) ticking.Add(this); }
 
 		static void Tick()
 		{
@@ -128,7 +107,6 @@ namespace UnityEngine
 				if (a == null) { ticking.Remove(a); continue; }
 				if (!a.isActiveAndEnabled) continue;
 				float dt = (a.updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime) * a.speed;
-				if (a.stateTimeLeft > 0f && (a.stateTimeLeft -= dt) <= 0f) a.currentState = "";
 				foreach (var p in a.pending.ToArray())
 				{
 					if (!a.pending.Remove(p)) continue;
@@ -138,7 +116,7 @@ namespace UnityEngine
 					Messages.Send(a.gameObject, p.Key.method, null);
 					if (a == null) break;
 				}
-				if (a != null && a.pending.Count == 0 && a.stateTimeLeft <= 0f) ticking.Remove(a);
+				if (a != null && a.pending.Count == 0) ticking.Remove(a);
 			}
 		}
 	}

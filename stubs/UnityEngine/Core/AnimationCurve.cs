@@ -22,20 +22,6 @@ namespace UnityEngine
 
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; Array.Sort(this.keys, (a, b) => a.time.CompareTo(b.time)); }
 
-		public int length { get { return keys.Length; } }
-		public Keyframe this[int i] { get { return keys[i]; } }
-
-		public static AnimationCurve Linear(float t0, float v0, float t1, float v1)
-		{
-			float s = t1 != t0 ? (v1 - v0) / (t1 - t0) : 0f;
-			return new AnimationCurve(new Keyframe(t0, v0, 0f, s), new Keyframe(t1, v1, s, 0f));
-		}
-
-		public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1)
-		{
-			return new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
-		}
-
 		public float Evaluate(float t)
 		{
 			if (keys.Length == 0) return 0f;

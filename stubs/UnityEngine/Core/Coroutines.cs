@@ -30,7 +30,6 @@ namespace UnityEngine
 	public sealed partial class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
-		internal IEnumerator root;
 		internal string methodName;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object wait;
@@ -53,7 +52,7 @@ namespace UnityEngine
 				Debug.LogWarning("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine c = new Coroutine { owner = owner, root = routine, methodName = methodName };
+			Coroutine c = new Coroutine { owner = owner, methodName = methodName };
 			c.stack.Push(routine);
 			running.Add(c);
 			Advance(c);
@@ -114,42 +113,6 @@ namespace UnityEngine
 				if (c.done) continue;
 				if (c.owner == null || !c.owner.gameObject.activeInHierarchy) { c.done = true; running.Remove(c); continue; }
 				if (Ready(c, endOfFrame)) Advance(c);
-			}
-		}
-	}
-
-	internal static class Invokes
-	{
-		class Entry { public MonoBehaviour owner; public string method; public float due, rate; }
-		static readonly List<Entry> entries = new List<Entry>();
-
-		internal static void Reset() { entries.Clear(); }
-
-		internal static void Add(MonoBehaviour owner, string method, float time, float rate)
-		{
-			entries.Add(new Entry { owner = owner, method = method, due = Time.time + time, rate = rate });
-		}
-
-		internal static void Cancel(MonoBehaviour owner, string method)
-		{
-			entries.RemoveAll(e => e.owner == (object)owner && (method == null || e.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return entries.Exists(e => e.owner == (object)owner && (method == null || e.method == method));
-		}
-
-		internal static void Run()
-		{
-			foreach (Entry e in entries.ToArray())
-			{
-				if (!entries.Contains(e)) continue;
-				if (e.owner == null) { entries.Remove(e); continue; }
-				if (Time.time < e.due - 1e-5f) continue;
-				if (e.rate >= 0f) e.due += Math.Max(e.rate, 1e-4f);
-				else entries.Remove(e);
-				Messages.Send(e.owner, e.method, null);
 			}
 		}
 	}

@@ -11,7 +11,6 @@ namespace UnityEngine
 	public static partial class Debug
 	{
 		public static Logger logger = new Logger();
-		public static bool isDebugBuild { get { return true; } }
 
 		static void Write(string kind, object message)
 		{
@@ -22,16 +21,8 @@ namespace UnityEngine
 		static string Text(object message) { return message == null ? "Null" : message.ToString(); }
 
 		public static void Log(object message) { Write(null, message); }
-		public static void Log(object message, Object context) { Write(null, message); }
 		public static void LogFormat(string format, params object[] args) { Write(null, string.Format(format, args)); }
 		public static void LogWarning(object message) { Write("Warning", message); }
-		public static void LogWarning(object message, Object context) { Write("Warning", message); }
 		public static void LogError(object message) { Write("Error", message); }
-		public static void LogError(object message, Object context) { Write("Error", message); }
-		public static void LogException(Exception e) { Write("Exception", e); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 	}
 }

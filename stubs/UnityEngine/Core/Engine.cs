@@ -40,7 +40,6 @@ namespace UnityEngine
 			behaviours.Clear();
 			pendingDestroy.Clear();
 			Coroutines.Reset();
-			Invokes.Reset();
 			Exceptions.Clear();
 			building = 0;
 			ActiveScene = null;
@@ -94,7 +93,6 @@ namespace UnityEngine
 				Messages.Send(mb, "Start", null);
 			}
 			CallAll("Update");
-			Invokes.Run();
 			Coroutines.Run(false);
 			CallAll("LateUpdate");
 			Coroutines.Run(true);
@@ -113,18 +111,11 @@ namespace UnityEngine
 				if (mb.started && mb.isActiveAndEnabled && Messages.Has(mb, method)) Messages.Send(mb, method, null);
 		}
 
-		public static void Pause(bool paused) { SendAll("OnApplicationPause", paused); }
-
 		public static void Quit()
 		{
-			SendAll("OnApplicationQuit", null);
-			QuitRequested = true;
-		}
-
-		static void SendAll(string method, object arg)
-		{
 			foreach (MonoBehaviour mb in behaviours.ToArray())
-				if (mb.isActiveAndEnabled && !IsPrefabPart(mb.gameObject)) Messages.Send(mb, method, arg);
+				if (mb.isActiveAndEnabled && !IsPrefabPart(mb.gameObject)) Messages.Send(mb, "OnApplicationQuit", null);
+			QuitRequested = true;
 		}
 
 		internal static void Report(Exception e)
@@ -225,7 +216,6 @@ namespace UnityEngine
 				{
 					Disable(mb);
 					Coroutines.StopAll(mb);
-					Invokes.Cancel(mb, null);
 					if (mb.awoken) Messages.Send(mb, "OnDestroy", null);
 					behaviours.Remove(mb);
 				}
@@ -243,7 +233,6 @@ namespace UnityEngine
 				if (c is MonoBehaviour mb)
 				{
 					Coroutines.StopAll(mb);
-					Invokes.Cancel(mb, null);
 					if (mb.awoken) Messages.Send(mb, "OnDestroy", null);
 					behaviours.Remove(mb);
 				}
@@ -265,7 +254,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal static bool Building { get { return building > 0; } }
 		internal static void AddRegistered(GameObject go) { objects.Add(go); }
 		internal static void AddBehaviour(MonoBehaviour mb) { behaviours.Add(mb); }
 	}

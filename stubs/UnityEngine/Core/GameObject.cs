@@ -59,8 +59,6 @@ namespace UnityEngine
 		}
 		internal void SetActiveSilently(bool value) { activeSelfField = value; }
 
-		public bool CompareTag(string tag) { return this.tag == tag; }
-
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type)
 		{
@@ -83,35 +81,17 @@ namespace UnityEngine
 			foreach (Component c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
 			return null;
 		}
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components) if (!c.destroyed && c.GetType().Name == type) return c;
-			return null;
-		}
 		public T[] GetComponents<T>()
 		{
 			List<T> list = new List<T>();
 			Collect(this, typeof(T), list, false, false);
 			return list.ToArray();
 		}
-		public Component[] GetComponents(Type type)
-		{
-			List<Component> list = new List<Component>();
-			Collect(this, type, list, false, false);
-			return list.ToArray();
-		}
 
-		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
 			T[] all = GetComponentsInChildren<T>(includeInactive);
 			return all.Length > 0 ? all[0] : default(T);
-		}
-		public Component GetComponentInChildren(Type type)
-		{
-			List<Component> list = new List<Component>();
-			Collect(this, type, list, true, false);
-			return list.Count > 0 ? list[0] : null;
 		}
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
@@ -131,14 +111,6 @@ namespace UnityEngine
 			}
 			return default(T);
 		}
-		public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-		public T[] GetComponentsInParent<T>(bool includeInactive)
-		{
-			List<T> list = new List<T>();
-			for (Transform t = transformRef; t != null; t = t.parent)
-				if (includeInactive || t.gameObject.activeInHierarchy) Collect(t.gameObject, typeof(T), list, false, true);
-			return list.ToArray();
-		}
 
 		static void Collect<T>(GameObject go, Type type, List<T> list, bool children, bool includeInactive)
 		{
@@ -148,9 +120,6 @@ namespace UnityEngine
 			if (!children) return;
 			foreach (Transform child in go.transformRef.children) Collect(child.gameObject, type, list, true, includeInactive);
 		}
-
-		public void SendMessage(string methodName) { SendMessage(methodName, null); }
-		public void SendMessage(string methodName, object value) { if (activeInHierarchy) Messages.Send(this, methodName, value); }
 
 		// active objects only, by name or by path: "/Canvas/Panel" from a root, "Screen/Panel" from any depth
 		public static GameObject Find(string name)
@@ -179,13 +148,6 @@ namespace UnityEngine
 			foreach (GameObject go in Engine.LiveObjects())
 				if (go.tag == tag && go.activeInHierarchy) return go;
 			return null;
-		}
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> list = new List<GameObject>();
-			foreach (GameObject go in Engine.LiveObjects())
-				if (go.tag == tag && go.activeInHierarchy) list.Add(go);
-			return list.ToArray();
 		}
 	}
 }

@@ -4,6 +4,5 @@ namespace UnityEngine
 	public partial class Light : Behaviour
 	{
 		public float intensity = 1f;
-		public Color color = Color.white;
 	}
 }

@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.MonoBehaviour: a script component with messages, coroutines and Invoke.
+// Stands in for UnityEngine.MonoBehaviour: a script component with messages and coroutines.
 using System.Collections;
 
 namespace UnityEngine
@@ -17,16 +17,6 @@ namespace UnityEngine
 			if (!found) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started"); return null; }
 			return Coroutines.Start(this, result as IEnumerator, methodName);
 		}
-		public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, c => c.root == routine); }
-		public void StopCoroutine(Coroutine routine) { Coroutines.Stop(this, c => c == routine); }
 		public void StopCoroutine(string methodName) { Coroutines.Stop(this, c => c.methodName == methodName); }
-		public void StopAllCoroutines() { Coroutines.Stop(this, c => true); }
-
-		public void Invoke(string methodName, float time) { Invokes.Add(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Invokes.Add(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Invokes.Cancel(this, null); }
-		public void CancelInvoke(string methodName) { Invokes.Cancel(this, methodName); }
-		public bool IsInvoking() { return Invokes.IsInvoking(this, null); }
-		public bool IsInvoking(string methodName) { return Invokes.IsInvoking(this, methodName); }
 	}
 }

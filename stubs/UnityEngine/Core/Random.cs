@@ -6,7 +6,6 @@ namespace UnityEngine
 		static System.Random rng = new System.Random(0);
 
 		internal static void Seed(int seed) { rng = new System.Random(seed); }
-		public static void InitState(int seed) { Seed(seed); }
 
 		public static float value { get { return (float)rng.NextDouble(); } }
 
@@ -14,10 +13,5 @@ namespace UnityEngine
 
 		// max is exclusive; an empty range gives min
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
-
-		public static Vector2 insideUnitCircle
-		{
-			get { float a = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt(value); return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r); }
-		}
 	}
 }

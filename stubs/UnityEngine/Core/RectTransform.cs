@@ -46,17 +46,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void SetSizeWithCurrentAnchors(RectTransform.Axis axis, float size)
-		{
-			Vector2 parentSize = parentRef is RectTransform p ? p.rect.size : Vector2.zero;
-			int i = (int)axis;
-			Vector2 s = sizeDeltaField;
-			s[i] = size - parentSize[i] * (anchorMaxField[i] - anchorMinField[i]);
-			sizeDeltaField = s;
-		}
-
-		public enum Axis { Horizontal, Vertical }
-
 		internal override void CopyValues(Transform from)
 		{
 			base.CopyValues(from);

@@ -15,7 +15,6 @@ namespace UnityEngine
 		public virtual Vector3 localPosition { get { return localPos; } set { localPos = value; } }
 		public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
 		public Vector3 localScale { get { return localScl; } set { localScl = value; } }
-		public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
 
 		public Vector3 position
 		{
@@ -31,8 +30,6 @@ namespace UnityEngine
 		public Vector3 lossyScale { get { return parentRef != null ? Vector3.Scale(parentRef.lossyScale, localScl) : localScl; } }
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -45,22 +42,13 @@ namespace UnityEngine
 			v = Quaternion.Inverse(localRot) * (v - localPos);
 			return new Vector3(Div(v.x, localScl.x), Div(v.y, localScl.y), Div(v.z, localScl.z));
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
-
-		public void Translate(Vector3 d) { position += rotation * d; }
-		public void Rotate(Vector3 euler) { localRot = localRot * Quaternion.Euler(euler); }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-		public void LookAt(Vector3 worldPosition) { rotation = Quaternion.LookRotation(worldPosition - position); }
-		public void LookAt(Transform target) { LookAt(target.position); }
 
 		public Transform parent { get { return parentRef; } set { SetParent(value, true); } }
 		public Transform root { get { Transform t = this; while (t.parentRef != null) t = t.parentRef; return t; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentRef) if (t == (object)p) return true; return false; }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -83,7 +71,6 @@ namespace UnityEngine
 		}
 
 		List<Transform> Siblings { get { return parentRef != null ? parentRef.children : null; } }
-		public int GetSiblingIndex() { return Siblings != null ? Siblings.IndexOf(this) : 0; }
 		public void SetSiblingIndex(int index)
 		{
 			List<Transform> s = Siblings;

@@ -54,8 +54,6 @@ namespace UnityEngine.Events
 			persistentCalls.Add(new PersistentCall { target = target, methodName = method, argument = argument });
 		}
 
-		public int GetPersistentEventCount() { return persistentCalls == null ? 0 : persistentCalls.Count; }
-
 		protected void InvokePersistent(object arg, bool hasArg)
 		{
 			if (persistentCalls == null) return;
@@ -69,8 +67,6 @@ namespace UnityEngine.Events
 		[NonSerialized] List<UnityAction> listeners;
 
 		public void AddListener(UnityAction call) { (listeners ??= new List<UnityAction>()).Add(call); }
-		public void RemoveListener(UnityAction call) { listeners?.Remove(call); }
-		public void RemoveAllListeners() { listeners?.Clear(); }
 
 		public void Invoke()
 		{
@@ -83,10 +79,6 @@ namespace UnityEngine.Events
 	public abstract partial class UnityEvent<T0> : UnityEventBase
 	{
 		[NonSerialized] List<UnityAction<T0>> listeners;
-
-		public void AddListener(UnityAction<T0> call) { (listeners ??= new List<UnityAction<T0>>()).Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { listeners?.Remove(call); }
-		public void RemoveAllListeners() { listeners?.Clear(); }
 
 		public void Invoke(T0 arg0)
 		{

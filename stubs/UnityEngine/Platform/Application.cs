@@ -2,7 +2,7 @@
 namespace UnityEngine
 {
 	public enum RuntimePlatform { OSXEditor, OSXPlayer, IPhonePlayer, Android, tvOS }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 	public static partial class Application
 	{

@@ -1,7 +1,7 @@
 // Stands in for Unity's Screen: a size and orientation the host sets.
 namespace UnityEngine
 {
-	public enum ScreenOrientation { Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight }
+	public enum ScreenOrientation { Portrait, PortraitUpsideDown, LandscapeLeft }
 
 	public static partial class SleepTimeout
 	{

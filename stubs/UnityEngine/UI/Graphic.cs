@@ -1,10 +1,9 @@
-// Stands in for Unity's UI graphics: Graphic, Image, Text and RawImage, which hold their values only.
+// Stands in for Unity's UI graphics: Graphic, Image and Text, which hold their values only.
 namespace UnityEngine.UI
 {
 	public abstract partial class Graphic : MonoBehaviour
 	{
 		public Color color = Color.white;
-		public bool raycastTarget = true;
 	}
 
 	public partial class Image : Graphic
@@ -22,10 +21,5 @@ namespace UnityEngine.UI
 	public partial class Text : Graphic
 	{
 		public string text = "";
-	}
-
-	public partial class RawImage : Graphic
-	{
-		public Texture texture;
 	}
 }

@@ -15,7 +15,6 @@ namespace UnityEngine
 		public string url { get; private set; }
 		public string text { get; private set; } = "";
 		public string error { get; private set; }
-		public bool isDone { get { return true; } }
 		public override bool keepWaiting { get { return false; } }
 
 		public WWW(string url) : this(url, null) { }
