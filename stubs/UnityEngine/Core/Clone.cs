@@ -12,7 +12,7 @@ namespace UnityEngine
 		static readonly object Skip = new object();
 		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-		internal static Object Copy(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)
+		internal static Object Copy(Object original, Transform parent, bool worldStays)
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
@@ -41,13 +41,11 @@ namespace UnityEngine
 			string scene = Engine.ActiveScene;
 			if (parent != null)
 			{
-				if (worldStays && position == null) { position = srcRoot.transform.position; rotation = srcRoot.transform.rotation; }
 				t.parentRef = parent;
 				parent.children.Add(t);
 				scene = parent.root.gameObject.sceneName;
+				if (worldStays) { t.position = srcRoot.transform.position; t.rotation = srcRoot.transform.rotation; }
 			}
-			if (position != null) t.position = position.Value;
-			if (rotation != null) t.rotation = rotation.Value;
 			Register(root, scene);
 			Engine.ActiveChanged(root, false);
 			return (Object)map[original];
@@ -59,7 +57,6 @@ namespace UnityEngine
 			Transform dt = st is RectTransform ? new RectTransform() : new Transform();
 			GameObject dst = new GameObject(src.name, dt);
 			dst.tag = src.tag;
-			dst.layer = src.layer;
 			dst.SetActiveSilently(src.activeSelf);
 			dt.CopyValues(st);
 			map[src] = dst;

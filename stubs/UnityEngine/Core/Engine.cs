@@ -8,7 +8,7 @@ namespace UnityEngine
 	{
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
-		static readonly List<(Object obj, float due)> pendingDestroy = new List<(Object, float)>();
+		static readonly List<Object> pendingDestroy = new List<Object>();
 		static int building;
 
 		public static bool QuitRequested;
@@ -23,8 +23,6 @@ namespace UnityEngine
 		internal static string ActiveScene;
 
 		// live scene objects, prefabs left out, in creation order
-		internal static IEnumerable<GameObject> AllGameObjects { get { return LiveObjects(); } }
-
 		internal static IEnumerable<GameObject> LiveObjects()
 		{
 			foreach (GameObject go in objects.ToArray())
@@ -96,11 +94,10 @@ namespace UnityEngine
 			Coroutines.Run(false);
 			CallAll("LateUpdate");
 			Coroutines.Run(true);
-			foreach (var p in pendingDestroy.ToArray())
+			foreach (Object obj in pendingDestroy.ToArray())
 			{
-				if (p.due > Time.time) continue;
-				pendingDestroy.Remove(p);
-				DestroyNow(p.obj);
+				pendingDestroy.Remove(obj);
+				DestroyNow(obj);
 			}
 			AfterFrame?.Invoke();
 		}
@@ -194,10 +191,7 @@ namespace UnityEngine
 			foreach (Transform child in go.transform.children.ToArray()) Deactivate(child.gameObject, false);
 		}
 
-		internal static void QueueDestroy(Object obj, float t)
-		{
-			pendingDestroy.Add((obj, Time.time + t));
-		}
+		internal static void QueueDestroy(Object obj) { pendingDestroy.Add(obj); }
 
 		internal static void DestroyNow(Object obj)
 		{
@@ -215,9 +209,7 @@ namespace UnityEngine
 				if (c is MonoBehaviour mb)
 				{
 					Disable(mb);
-					Coroutines.StopAll(mb);
-					if (mb.awoken) Messages.Send(mb, "OnDestroy", null);
-					behaviours.Remove(mb);
+					Forget(mb);
 				}
 				c.gameObject.components.Remove(c);
 				c.destroyed = true;
@@ -230,16 +222,19 @@ namespace UnityEngine
 			foreach (Transform child in go.transform.children.ToArray()) MarkDestroyed(child.gameObject);
 			foreach (Component c in go.components.ToArray())
 			{
-				if (c is MonoBehaviour mb)
-				{
-					Coroutines.StopAll(mb);
-					if (mb.awoken) Messages.Send(mb, "OnDestroy", null);
-					behaviours.Remove(mb);
-				}
+				if (c is MonoBehaviour mb) Forget(mb);
 				c.destroyed = true;
 			}
 			go.destroyed = true;
 			objects.Remove(go);
+		}
+
+		// a destroyed script: its coroutines end, OnDestroy runs if it woke, and the frame loop drops it
+		static void Forget(MonoBehaviour mb)
+		{
+			Coroutines.StopAll(mb);
+			if (mb.awoken) Messages.Send(mb, "OnDestroy", null);
+			behaviours.Remove(mb);
 		}
 
 		// components of the type on active scene objects, in creation order

@@ -37,7 +37,6 @@ namespace UnityEngine
 		public Transform transform { get { return transformRef; } }
 		public GameObject gameObject { get { return this; } }
 		public string tag { get; set; } = "Untagged";
-		public int layer { get; set; }
 
 		public bool activeSelf { get { return activeSelfField; } }
 		public bool activeInHierarchy
@@ -142,8 +141,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag)
+		public static GameObject FindWithTag(string tag)
 		{
 			foreach (GameObject go in Engine.LiveObjects())
 				if (go.tag == tag && go.activeInHierarchy) return go;

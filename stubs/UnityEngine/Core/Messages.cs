@@ -25,22 +25,27 @@ namespace UnityEngine
 
 		internal static bool Has(object target, string method) { return Find(target.GetType(), method).Length > 0; }
 
-		// calls the method on this one component; found tells whether it has one
-		internal static object Call(Component target, string method, object arg, out bool found)
+		// the method of that name to call with arg: with an argument a one-parameter method that takes it comes first,
+		// without one a parameterless method; null if there is none
+		internal static MethodInfo Pick(Type type, string method, object arg)
 		{
-			MethodInfo[] ms = Find(target.GetType(), method);
-			found = false;
 			MethodInfo pick = null;
-			// with an argument a one-parameter method that takes it comes first, without one a parameterless method
-			foreach (MethodInfo m in ms)
+			foreach (MethodInfo m in Find(type, method))
 			{
 				ParameterInfo[] ps = m.GetParameters();
 				bool takes = ps.Length == 1 && (arg == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(arg));
-				if ((arg != null && takes) || (arg == null && ps.Length == 0)) { pick = m; break; }
+				if ((arg != null && takes) || (arg == null && ps.Length == 0)) return m;
 				if (pick == null && (takes || ps.Length == 0)) pick = m;
 			}
+			return pick;
+		}
+
+		// calls the method on this one component; found tells whether it has one
+		internal static object Call(Component target, string method, object arg, out bool found)
+		{
+			MethodInfo pick = Pick(target.GetType(), method, arg);
+			found = pick != null;
 			if (pick == null) return null;
-			found = true;
 			try
 			{
 				return pick.Invoke(target, pick.GetParameters().Length == 1 ? new[] { arg } : null);

@@ -1,5 +1,4 @@
 // Stands in for UnityEngine.Object: names, null-on-destroy equality, Instantiate, Destroy, DontDestroyOnLoad, FindObjectOfType(s).
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -27,18 +26,14 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 
 		// Instantiate: a deep copy of the hierarchy (see Clone.cs)
-		public static Object Instantiate(Object original) { return Clone.Copy(original, null, false, null, null); }
-		public static Object Instantiate(Object original, Transform parent) { return Clone.Copy(original, parent, false, null, null); }
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Clone.Copy(original, parent, instantiateInWorldSpace, null, null); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Clone.Copy(original, null, false); }
+		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone.Copy(original, parent, false); }
+		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Clone.Copy(original, parent, worldPositionStays); }
 
-		public static void Destroy(Object obj) { Destroy(obj, 0f); }
-		public static void Destroy(Object obj, float t)
+		public static void Destroy(Object obj)
 		{
 			if (IsNull(obj)) return;
-			if (obj is GameObject || obj is Component) Engine.QueueDestroy(obj, t);
+			if (obj is GameObject || obj is Component) Engine.QueueDestroy(obj);
 			else obj.destroyed = true;
 		}
 		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
@@ -49,10 +44,9 @@ namespace UnityEngine
 			if (go != null) go.transform.root.gameObject.dontDestroyOnLoad = true;
 		}
 
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-		public static Object FindObjectOfType(Type type)
+		public static T FindObjectOfType<T>() where T : Object
 		{
-			foreach (Object o in Engine.FindActive(type)) return o;
+			foreach (Object o in Engine.FindActive(typeof(T))) return (T)o;
 			return null;
 		}
 		public static T[] FindObjectsOfType<T>() where T : Object

@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Renderer, MeshRenderer, SkinnedMeshRenderer, MeshFilter and Mesh: they hold their values only.
+// Stands in for UnityEngine.Renderer, MeshRenderer, SkinnedMeshRenderer, MeshFilter, Mesh and TextMesh: they hold their values only.
 namespace UnityEngine
 {
 	public partial class Renderer : Component
@@ -39,5 +39,10 @@ namespace UnityEngine
 	{
 		public Mesh sharedMesh;
 		public Mesh mesh { get { if (sharedMesh == null) sharedMesh = new Mesh(); return sharedMesh; } set { sharedMesh = value; } }
+	}
+
+	public partial class TextMesh : Component
+	{
+		public string text;
 	}
 }

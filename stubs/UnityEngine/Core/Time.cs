@@ -9,14 +9,12 @@ namespace UnityEngine
 		public static float unscaledTime { get; internal set; }
 		public static int frameCount { get; internal set; }
 		public static float timeScale { get; set; } = 1f;
-		public static float fixedDeltaTime { get; set; } = 0.02f;
 
 		internal static void Reset()
 		{
 			deltaTime = unscaledDeltaTime = time = unscaledTime = 0f;
 			frameCount = 0;
 			timeScale = 1f;
-			fixedDeltaTime = 0.02f;
 		}
 
 		internal static void Advance(float dt)

@@ -21,24 +21,10 @@ namespace UnityEngine.Events
 		{
 			if (target == null || string.IsNullOrEmpty(methodName)) return;
 			object arg = argument ?? (hasDynamic ? dynamicArgument : null);
-			for (Type t = target.GetType(); t != null; t = t.BaseType)
-			{
-				MethodInfo best = null;
-				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					if (m.Name != methodName) continue;
-					int n = m.GetParameters().Length;
-					if (n == 1 && arg != null && m.GetParameters()[0].ParameterType.IsInstanceOfType(arg)) { best = m; break; }
-					if (n == 0 && best == null) best = m;
-				}
-				if (best != null)
-				{
-					try { best.Invoke(target, best.GetParameters().Length == 0 ? null : new[] { arg }); }
-					catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
-					return;
-				}
-			}
-			Debug.LogError("UnityEvent: no method " + methodName + " on " + target);
+			MethodInfo m = Messages.Pick(target.GetType(), methodName, arg);
+			if (m == null) { Debug.LogError("UnityEvent: no method " + methodName + " on " + target); return; }
+			try { m.Invoke(target, m.GetParameters().Length == 0 ? null : new[] { arg }); }
+			catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
 		}
 	}
 

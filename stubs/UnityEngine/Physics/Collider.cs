@@ -31,12 +31,6 @@ namespace UnityEngine
 		protected override Vector3 LocalSize { get { return size; } }
 	}
 
-	public partial class SphereCollider : Collider
-	{
-		public float radius = 0.5f;
-		protected override Vector3 LocalSize { get { return new Vector3(radius * 2f, radius * 2f, radius * 2f); } }
-	}
-
 	public partial class Rigidbody : Component
 	{
 	}

@@ -26,7 +26,7 @@ namespace UnityEngine
 
 		static List<Collider> LiveColliders()
 		{
-			return Engine.AllGameObjects.Where(g => g != null && g.activeInHierarchy)
+			return Engine.LiveObjects().Where(g => g != null && g.activeInHierarchy)
 				.SelectMany(g => g.GetComponents<Collider>()).Where(c => c.IsLive).ToList();
 		}
 

@@ -5,6 +5,9 @@ namespace UnityEngine
 {
 	public partial class Camera : Behaviour
 	{
+		public float orthographicSize = 5f;
+		public bool orthographic;
+		public float fieldOfView = 60f;
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 
 		// The first enabled camera on an active object tagged MainCamera.
@@ -12,7 +15,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				return Engine.AllGameObjects.Where(g => g.activeInHierarchy && g.tag == "MainCamera")
+				return Engine.LiveObjects().Where(g => g.activeInHierarchy && g.tag == "MainCamera")
 					.Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
 			}
 		}

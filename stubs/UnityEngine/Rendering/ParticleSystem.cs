@@ -1,8 +1,9 @@
-// Stands in for Unity's ParticleSystem: playing state only, no particles.
+// Stands in for Unity's ParticleSystem: start colour and playing state only, no particles.
 namespace UnityEngine
 {
 	public partial class ParticleSystem : Component
 	{
+		public Color startColor = Color.white;
 		public bool isPlaying { get; private set; }
 
 		public void Play() { isPlaying = true; }
