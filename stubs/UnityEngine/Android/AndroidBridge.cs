@@ -68,8 +68,8 @@ namespace UnityEngine
 			if (answers.Count == 0) return;
 			var due = answers.ToList();
 			answers.Clear();
-			GameObject target = Engine.LiveObjects().FirstOrDefault(g => g != null && g.name == "UiManager")
-				?? Engine.LiveObjects().FirstOrDefault(g => g != null && g.GetComponents<Component>().Any(c => c != null && c.GetType().Name == "UiManager"));
+			GameObject target = Engine.LiveObjects().FirstOrDefault(g => g.name == "UiManager")
+				?? Engine.LiveObjects().FirstOrDefault(g => g.GetComponents<Component>().Any(c => c.GetType().Name == "UiManager"));
 			if (target == null) return;
 			foreach (var a in due) Messages.Send(target, a.Key, a.Value);
 		}

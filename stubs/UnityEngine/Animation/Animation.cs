@@ -1,12 +1,10 @@
-// Stands in for Unity's legacy Animation component: it only keeps whether its clip is playing.
+// Stands in for Unity's legacy Animation component: its calls are accepted and do nothing.
 namespace UnityEngine
 {
 	public partial class Animation : Behaviour
 	{
-		public bool isPlaying { get; private set; }
-
-		public bool Play() { isPlaying = true; return true; }
-		public void Stop() { isPlaying = false; }
+		public bool Play() { return true; }
+		public void Stop() { }
 		public void Rewind() { }
 		public void Sample() { }
 	}

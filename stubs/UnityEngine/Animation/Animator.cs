@@ -24,7 +24,6 @@ namespace UnityEngine
 			public float delay;
 		}
 
-		public float speed = 1f;
 		public AnimatorUpdateMode updateMode;
 		[SerializeField] List<AnimatorEvent> events = new List<AnimatorEvent>();
 
@@ -106,7 +105,7 @@ namespace UnityEngine
 			{
 				if (a == null) { ticking.Remove(a); continue; }
 				if (!a.isActiveAndEnabled) continue;
-				float dt = (a.updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime) * a.speed;
+				float dt = a.updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime;
 				foreach (var p in a.pending.ToArray())
 				{
 					if (!a.pending.Remove(p)) continue;

@@ -23,7 +23,6 @@ namespace UnityEngine
 		public Shader shader;
 		public Color color = Color.white;
 		public Vector2 mainTextureOffset;
-		public Texture mainTexture;
 
 		public Material() { }
 		public Material(Material source)
@@ -31,7 +30,6 @@ namespace UnityEngine
 			name = source.name;
 			color = source.color;
 			mainTextureOffset = source.mainTextureOffset;
-			mainTexture = source.mainTexture;
 		}
 
 		public void SetColor(string name, Color value) { properties[name] = value; }

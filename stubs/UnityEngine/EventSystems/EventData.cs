@@ -11,14 +11,12 @@ namespace UnityEngine.EventSystems
 	public partial class PointerEventData : BaseEventData
 	{
 		public Vector2 position;
-		public Vector2 delta;
 
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 	}
 
 	public partial class AxisEventData : BaseEventData
 	{
-		public Vector2 moveVector;
 		public MoveDirection moveDir;
 
 		public AxisEventData(EventSystem eventSystem) : base(eventSystem) { }

@@ -29,9 +29,7 @@ namespace UnityEngine.EventSystems
 			if (dragged == null) return false;
 			PointerEventData data = new PointerEventData(EventSystem.current) { position = ScreenPosition(from) };
 			EventDelivery.Execute<IBeginDragHandler>(dragged, h => h.OnBeginDrag(data));
-			Vector2 end = to != null ? ScreenPosition(to) : data.position;
-			data.delta = end - data.position;
-			data.position = end;
+			if (to != null) data.position = ScreenPosition(to);
 			EventDelivery.Execute<IDragHandler>(dragged, h => h.OnDrag(data));
 			bool dropped = Reachable(to) && EventDelivery.ExecuteHierarchy<IDropHandler>(to, h => h.OnDrop(data)) != null;
 			EventDelivery.Execute<IEndDragHandler>(dragged, h => h.OnEndDrag(data));
@@ -44,11 +42,7 @@ namespace UnityEngine.EventSystems
 			if (go == null || !go.activeInHierarchy) return false;
 			Canvas canvas = go.GetComponentInParent<Canvas>();
 			GraphicRaycaster raycaster = canvas == null ? null : canvas.GetComponent<GraphicRaycaster>();
-			if (raycaster == null || !raycaster.enabled) return false;
-			for (Transform t = go.transform; t != null; t = t.parent)
-				foreach (CanvasGroup g in t.GetComponents<CanvasGroup>())
-					if (g.enabled && !g.blocksRaycasts) return false;
-			return true;
+			return raycaster != null && raycaster.enabled && !CanvasGroup.AnyAbove(go.transform, g => !g.blocksRaycasts);
 		}
 
 		static Vector2 ScreenPosition(GameObject go)

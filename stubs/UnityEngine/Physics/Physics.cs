@@ -7,8 +7,6 @@ namespace UnityEngine
 	public partial struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
-		public float distance;
 	}
 
 	public static partial class Physics
@@ -26,7 +24,7 @@ namespace UnityEngine
 
 		static List<Collider> LiveColliders()
 		{
-			return Engine.LiveObjects().Where(g => g != null && g.activeInHierarchy)
+			return Engine.LiveObjects().Where(g => g.activeInHierarchy)
 				.SelectMany(g => g.GetComponents<Collider>()).Where(c => c.IsLive).ToList();
 		}
 
@@ -48,9 +46,8 @@ namespace UnityEngine
 				for (int j = i + 1; j < cols.Count; j++)
 					if ((cols[i].isTrigger || cols[j].isTrigger) && (bodies[i] || bodies[j]) && Overlap(bounds[i], bounds[j]))
 					{
-						var pair = (cols[i], cols[j]);
-						if (!touching.Contains(pair)) pair = (cols[j], cols[i]);
-						if (!touching.Contains(pair)) pair = (cols[i], cols[j]);
+						// a pair keeps the order it was first seen in
+						var pair = touching.Contains((cols[j], cols[i])) ? (cols[j], cols[i]) : (cols[i], cols[j]);
 						now.Add(pair);
 						order.Add(pair);
 					}
@@ -87,7 +84,7 @@ namespace UnityEngine
 				if (!Slab(origin.x, d.x, b.min.x, b.max.x, ref near, ref far) || !Slab(origin.y, d.y, b.min.y, b.max.y, ref near, ref far)
 					|| !Slab(origin.z, d.z, b.min.z, b.max.z, ref near, ref far) || near >= best) continue;
 				best = near;
-				hitInfo = new RaycastHit { collider = c, distance = near, point = origin + d * near };
+				hitInfo = new RaycastHit { collider = c };
 			}
 			return hitInfo.collider != null;
 		}

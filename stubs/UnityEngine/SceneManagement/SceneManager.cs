@@ -46,7 +46,7 @@ namespace UnityEngine.SceneManagement
 			{
 				if (load.Value == LoadSceneMode.Single)
 				{
-					foreach (var go in Engine.LiveObjects().Where(g => g != null && g.transform.parent == null && !g.dontDestroyOnLoad).ToList())
+					foreach (var go in Engine.LiveObjects().Where(g => g.transform.parent == null && !g.dontDestroyOnLoad).ToList())
 						Object.DestroyImmediate(go);
 					loaded.Clear();
 				}

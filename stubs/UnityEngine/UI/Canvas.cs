@@ -12,6 +12,15 @@ namespace UnityEngine
 		public float alpha = 1f;
 		public bool interactable = true;
 		public bool blocksRaycasts = true;
+
+		// whether an enabled CanvasGroup on t or above it matches
+		internal static bool AnyAbove(Transform t, System.Predicate<CanvasGroup> match)
+		{
+			for (; t != null; t = t.parent)
+				foreach (CanvasGroup g in t.GetComponents<CanvasGroup>())
+					if (g.enabled && match(g)) return true;
+			return false;
+		}
 	}
 }
 

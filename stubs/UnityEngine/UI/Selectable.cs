@@ -30,14 +30,7 @@ namespace UnityEngine.UI
 		public AnimationTriggers animationTriggers = new AnimationTriggers();
 
 		// interactable, and no enabled CanvasGroup above says otherwise.
-		public bool IsInteractable()
-		{
-			if (!interactable) return false;
-			for (Transform t = transform; t != null; t = t.parent)
-				foreach (CanvasGroup g in t.GetComponents<CanvasGroup>())
-					if (g.enabled && !g.interactable) return false;
-			return true;
-		}
+		public bool IsInteractable() { return interactable && !CanvasGroup.AnyAbove(transform, g => !g.interactable); }
 
 		public void Select()
 		{
