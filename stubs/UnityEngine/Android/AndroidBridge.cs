@@ -32,8 +32,8 @@ namespace UnityEngine
 		{
 			switch (className + "." + field)
 			{
-				case "com.unity3d.player.UnityPlayer.currentActivity": return new AndroidJavaObject(Activity, false);
-				case "android.content.Context.UI_MODE_SERVICE": return new AndroidJavaObject("uimode", false);
+				case "com.unity3d.player.UnityPlayer.currentActivity": return new AndroidJavaObject(Activity);
+				case "android.content.Context.UI_MODE_SERVICE": return new AndroidJavaObject("uimode");
 				case "android.content.res.Configuration.UI_MODE_TYPE_TELEVISION": return 4;
 			}
 			throw new NotSupportedException("Android bridge: no static " + className + "." + field);
@@ -48,7 +48,7 @@ namespace UnityEngine
 				case Activity + ".pay": Answer(PayAnswersPaid ? "OnPaySuccess" : "OnPayFail", args[0]); return null;
 				case Activity + ".loadRewardVideoAd":
 				case Activity + ".loadInterstitialAd": Answer("OnShowAdFail", args[0]); return null;
-				case Activity + ".getSystemService": return new AndroidJavaObject(UiModeManager, false);
+				case Activity + ".getSystemService": return new AndroidJavaObject(UiModeManager);
 				case UiModeManager + ".getCurrentModeType": return 1; // a phone (UI_MODE_TYPE_NORMAL)
 				case "net.agasper.unitynotification.UnityNotificationManager.SetNotification":
 					Notifications.Add(new Notification { id = Convert.ToInt32(args[0]), delayMs = Convert.ToInt64(args[1]), title = (string)args[2], message = (string)args[3] });

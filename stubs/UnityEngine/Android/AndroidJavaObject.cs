@@ -7,7 +7,7 @@ namespace UnityEngine
 	{
 		internal readonly string javaName;
 
-		internal AndroidJavaObject(string javaName, bool unused) { this.javaName = javaName; }
+		internal AndroidJavaObject(string javaName) { this.javaName = javaName; }
 
 		public void Call(string methodName, params object[] args) { AndroidBridge.Call(javaName, methodName, args); }
 
@@ -16,7 +16,7 @@ namespace UnityEngine
 
 	public partial class AndroidJavaClass : AndroidJavaObject
 	{
-		public AndroidJavaClass(string className) : base(className, false) { }
+		public AndroidJavaClass(string className) : base(className) { }
 
 		public void CallStatic(string methodName, params object[] args) { AndroidBridge.Call(javaName, methodName, args); }
 

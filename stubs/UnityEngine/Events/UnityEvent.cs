@@ -36,13 +36,11 @@ namespace UnityEngine.Events
 		// Scene builders' API: wires target.method (by name, any access level) as the scene file would.
 		public void AddPersistent(Object target, string method, object argument = null)
 		{
-			if (persistentCalls == null) persistentCalls = new List<PersistentCall>();
 			persistentCalls.Add(new PersistentCall { target = target, methodName = method, argument = argument });
 		}
 
 		protected void InvokePersistent(object arg, bool hasArg)
 		{
-			if (persistentCalls == null) return;
 			foreach (PersistentCall c in persistentCalls.ToArray()) c.Invoke(arg, hasArg);
 		}
 	}
@@ -64,12 +62,6 @@ namespace UnityEngine.Events
 	[Serializable]
 	public abstract partial class UnityEvent<T0> : UnityEventBase
 	{
-		[NonSerialized] List<UnityAction<T0>> listeners;
-
-		public void Invoke(T0 arg0)
-		{
-			InvokePersistent(arg0, true);
-			if (listeners != null) foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0);
-		}
+		public void Invoke(T0 arg0) { InvokePersistent(arg0, true); }
 	}
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
 		public static readonly Dictionary<string, string> HostMap = new Dictionary<string, string>();
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
-		public string url { get; private set; }
 		public string text { get; private set; } = "";
 		public string error { get; private set; }
 		public override bool keepWaiting { get { return false; } }
@@ -22,7 +21,6 @@ namespace UnityEngine
 		// The request completes here (the frame waits for it), so runs stay deterministic.
 		public WWW(string url, WWWForm form)
 		{
-			this.url = url;
 			var uri = new Uri(url);
 			string authority;
 			if (HostMap.TryGetValue(uri.Host, out authority))
