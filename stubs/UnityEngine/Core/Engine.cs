@@ -105,7 +105,7 @@ namespace UnityEngine
 		static void CallAll(string method)
 		{
 			foreach (MonoBehaviour mb in behaviours.ToArray())
-				if (mb.started && mb.isActiveAndEnabled && Messages.Has(mb, method)) Messages.Send(mb, method, null);
+				if (mb.started && mb.isActiveAndEnabled) Messages.Send(mb, method, null);
 		}
 
 		public static void Quit()

@@ -131,7 +131,7 @@ namespace UnityEngine
 				{
 					if (fromRoot && root.transformRef.parent != null || root.name != parts[0] || !root.activeInHierarchy) continue;
 					Transform t = root.transformRef;
-					for (int i = 1; i < parts.Length && t != null; i++) t = t.FindActiveChild(parts[i]);
+					for (int i = 1; i < parts.Length && t != null; i++) t = t.Child(parts[i], true);
 					if (t != null) return t.gameObject;
 				}
 				return null;

@@ -23,8 +23,6 @@ namespace UnityEngine
 			return found;
 		}
 
-		internal static bool Has(object target, string method) { return Find(target.GetType(), method).Length > 0; }
-
 		// the method of that name to call with arg: with an argument a one-parameter method that takes it comes first,
 		// without one a parameterless method; null if there is none
 		internal static MethodInfo Pick(Type type, string method, object arg)

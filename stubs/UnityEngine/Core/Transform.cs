@@ -86,19 +86,15 @@ namespace UnityEngine
 		{
 			Transform t = this;
 			foreach (string part in name.Split('/'))
-			{
-				Transform next = null;
-				foreach (Transform c in t.children) if (c.name == part) { next = c; break; }
-				if (next == null) return null;
-				t = next;
-			}
+				if ((t = t.Child(part, false)) == null) return null;
 			return t;
 		}
 		public Transform FindChild(string name) { return Find(name); }
 
-		internal Transform FindActiveChild(string name)
+		// the first child of that name, if activeOnly the first active one
+		internal Transform Child(string name, bool activeOnly)
 		{
-			foreach (Transform c in children) if (c.name == name && c.go.activeInHierarchy) return c;
+			foreach (Transform c in children) if (c.name == name && (!activeOnly || c.go.activeInHierarchy)) return c;
 			return null;
 		}
 
