@@ -36,7 +36,6 @@ namespace UnityEngine
 			if (obj is GameObject || obj is Component) Engine.QueueDestroy(obj);
 			else obj.destroyed = true;
 		}
-		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{

@@ -47,7 +47,7 @@ namespace UnityEngine.SceneManagement
 				if (load.Value == LoadSceneMode.Single)
 				{
 					foreach (var go in Engine.LiveObjects().Where(g => g.transform.parent == null && !g.dontDestroyOnLoad).ToList())
-						Object.DestroyImmediate(go);
+						Engine.DestroyNow(go);
 					loaded.Clear();
 				}
 				Engine.BuildScene(load.Key, builders[load.Key]);

@@ -13,35 +13,26 @@ namespace UnityEngine
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
 		public string text { get; private set; } = "";
-		public string error { get; private set; }
 		public override bool keepWaiting { get { return false; } }
 
 		public WWW(string url) : this(url, null) { }
 
-		// The request completes here (the frame waits for it), so runs stay deterministic.
+		// The request completes here (the frame waits for it), so runs stay deterministic. A request that cannot be sent leaves text empty.
 		public WWW(string url, WWWForm form)
 		{
 			var uri = new Uri(url);
 			string authority;
 			if (HostMap.TryGetValue(uri.Host, out authority))
 				uri = new Uri(uri.Scheme + "://" + authority + uri.PathAndQuery);
-			else if (uri.Host.EndsWith(".example", StringComparison.OrdinalIgnoreCase))
-			{
-				error = "Cannot resolve destination host";
-				return;
-			}
+			else if (uri.Host.EndsWith(".example", StringComparison.OrdinalIgnoreCase)) return;
 			try
 			{
 				HttpResponseMessage response = form == null
 					? client.GetAsync(uri).GetAwaiter().GetResult()
 					: client.PostAsync(uri, new FormUrlEncodedContent(form.fields)).GetAwaiter().GetResult();
 				text = response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
-				if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
 			}
-			catch (Exception e) when (e is HttpRequestException || e is TaskCanceledException)
-			{
-				error = e.Message;
-			}
+			catch (Exception e) when (e is HttpRequestException || e is TaskCanceledException) { }
 		}
 	}
 
