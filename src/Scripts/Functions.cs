@@ -8,6 +8,8 @@ using UnityEngine;
 /// </summary>
 public static class Functions
 {
+    private static readonly DateTime UnixEpoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+
     public enum ScreenOrientationType
     {
         Landscape,
@@ -24,10 +26,8 @@ public static class Functions
 
     public static string GetCurrencyFormat(int value)
     {
-        return value.ToString("N0", System.Globalization.CultureInfo.InvariantCulture);
+        return GetNumberFormat(value);
     }
-
-    private static readonly DateTime UnixEpoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
     public static string GetNumberFormat(int value)
     {

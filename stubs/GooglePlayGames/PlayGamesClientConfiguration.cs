@@ -1,23 +1,18 @@
-// Stands in for Google Play Games' client configuration (GooglePlayGames.BasicApi): holds the options the game sets.
+// Stands in for Google Play Games' client configuration (GooglePlayGames.BasicApi): the builder the game calls; no option is kept.
 namespace GooglePlayGames.BasicApi
 {
 	public class PlayGamesClientConfiguration
 	{
-		public bool savedGames;
-
 		public class Builder
 		{
-			readonly PlayGamesClientConfiguration config = new PlayGamesClientConfiguration();
-
 			public Builder EnableSavedGames()
 			{
-				config.savedGames = true;
 				return this;
 			}
 
 			public PlayGamesClientConfiguration Build()
 			{
-				return config;
+				return new PlayGamesClientConfiguration();
 			}
 		}
 	}

@@ -9,13 +9,10 @@ namespace GooglePlayGames
 	{
 		public static bool DebugLogEnabled;
 
-		public static PlayGamesPlatform Instance { get; private set; } = new PlayGamesPlatform();
-
-		public PlayGamesClientConfiguration configuration;
+		public static readonly PlayGamesPlatform Instance = new PlayGamesPlatform();
 
 		public static void InitializeInstance(PlayGamesClientConfiguration config)
 		{
-			Instance = new PlayGamesPlatform { configuration = config };
 		}
 
 		public static void Activate()

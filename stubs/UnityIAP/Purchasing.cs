@@ -1,7 +1,6 @@
 // Stands in for Unity IAP (UnityEngine.Purchasing): billing is not rebuilt; initialisation always fails, so nothing is ever paid.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
 {
@@ -52,7 +51,6 @@ namespace UnityEngine.Purchasing
 	{
 		public string id;
 		public string storeSpecificId;
-		public ProductType type;
 	}
 
 	public class ProductMetadata
@@ -83,43 +81,34 @@ namespace UnityEngine.Purchasing
 		public Product purchasedProduct;
 	}
 
-	// A product's id in each store: `new IDs { { "name", GooglePlay.Name } }`.
-	public class IDs : IEnumerable<KeyValuePair<string, string>>
+	// A product's id in each store: `new IDs { { "name", GooglePlay.Name } }`. The store never opens, so nothing reads them.
+	public class IDs : IEnumerable
 	{
-		readonly Dictionary<string, string> idByStore = new Dictionary<string, string>();
-
 		public void Add(string id, string store)
 		{
-			idByStore[store] = id;
 		}
 
-		public IEnumerator<KeyValuePair<string, string>> GetEnumerator() { return idByStore.GetEnumerator(); }
-		IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+		IEnumerator IEnumerable.GetEnumerator() { yield break; }
 	}
 
 	public class StandardPurchasingModule
 	{
-		static readonly StandardPurchasingModule instance = new StandardPurchasingModule();
-
 		public static StandardPurchasingModule Instance()
 		{
-			return instance;
+			return new StandardPurchasingModule();
 		}
 	}
 
+	// The products are not kept: initialisation fails before any would be looked up.
 	public class ConfigurationBuilder
 	{
-		public readonly List<ProductDefinition> products = new List<ProductDefinition>();
-
 		public static ConfigurationBuilder Instance(StandardPurchasingModule module)
 		{
 			return new ConfigurationBuilder();
 		}
 
-		public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
+		public void AddProduct(string id, ProductType type, IDs storeIDs)
 		{
-			products.Add(new ProductDefinition { id = id, type = type });
-			return this;
 		}
 	}
 

@@ -1,15 +1,12 @@
 using UnityEngine;
 
 // The camera's image effects behind the menus: the blur switch and its quality. The effect itself is art of the
-// camera, not rebuilt; the manager keeps the settings.
+// camera, not rebuilt; the manager keeps the switch, which the debug screen toggles.
 public class EffectsManager : Singleton<EffectsManager>
 {
     public bool EnabledBlur { get; set; }
 
-    private bool blurQualityLow;
-
     public void SetBlurQuality(bool low)
     {
-        blurQualityLow = low;
     }
 }

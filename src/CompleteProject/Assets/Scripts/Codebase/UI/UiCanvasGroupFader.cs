@@ -4,9 +4,9 @@ using UnityEngine;
 // a faded-out group takes no pointer input.
 public class UiCanvasGroupFader : MonoBehaviour
 {
-    public CanvasGroup canvasGroup;
-    public float duration = 0.3f;
+    private const float Duration = 0.3f;
 
+    private CanvasGroup canvasGroup;
     private float target;
     private bool fading;
 
@@ -28,7 +28,7 @@ public class UiCanvasGroupFader : MonoBehaviour
         target = alpha;
         canvasGroup.blocksRaycasts = alpha > 0f;
 
-        if (instant || duration <= 0f)
+        if (instant)
         {
             canvasGroup.alpha = alpha;
             fading = false;
@@ -42,7 +42,7 @@ public class UiCanvasGroupFader : MonoBehaviour
         if (!fading)
             return;
 
-        canvasGroup.alpha = Mathf.MoveTowards(canvasGroup.alpha, target, Time.unscaledDeltaTime / duration);
+        canvasGroup.alpha = Mathf.MoveTowards(canvasGroup.alpha, target, Time.unscaledDeltaTime / Duration);
 
         if (canvasGroup.alpha == target)
             fading = false;
