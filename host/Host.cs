@@ -1,5 +1,6 @@
 // The start: plays Unity's part (scene builders, fixed-step frames, input commands) for the program and the tests.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -71,7 +72,7 @@ public static class Host
 				break;
 			case "axis":
 				float value;
-				if (parts.Length < 3 || !float.TryParse(parts[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value))
+				if (parts.Length < 3 || !TryParse(parts[2], out value))
 				{ output.WriteLine("axis needs a name and a value"); return true; }
 				InputFeed.SetAxis(arg, value);
 				break;
@@ -92,7 +93,7 @@ public static class Host
 				break;
 			case "wait":
 				float seconds;
-				if (arg == null || !float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds))
+				if (arg == null || !TryParse(arg, out seconds))
 				{ output.WriteLine("wait needs seconds"); return true; }
 				Seconds(seconds);
 				return !Engine.QuitRequested;
@@ -108,6 +109,11 @@ public static class Host
 		}
 		Frames(FramesAfterCommand);
 		return !Engine.QuitRequested;
+	}
+
+	static bool TryParse(string text, out float value)
+	{
+		return float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
 	}
 
 	// A one-finger swipe from the screen's centre over three frames: began, moved, ended.

@@ -88,7 +88,7 @@ public class GamePrefabs
 		bomb.meshRenderer = new[] { mesh.AddComponent<MeshRenderer>() };
 		bomb.tweenLight = LightTween(go.transform);
 		bomb.audioBombTicking = go.AddComponent<AudioSource>();
-		bomb.playSound = Sound(go, go.AddComponent<AudioSource>(), false);
+		bomb.playSound = Sound(go.AddComponent<AudioSource>(), false);
 		bomb.defusingTimer = 3f;
 		SceneKit.Blank(bomb);
 		return go;
@@ -105,7 +105,7 @@ public class GamePrefabs
 		bomb.meshRenderer = new[] { mesh.AddComponent<MeshRenderer>() };
 		bomb.tweenLight = LightTween(go.transform);
 		bomb.audioBombTicking = go.AddComponent<AudioSource>();
-		bomb.playSound = Sound(go, go.AddComponent<AudioSource>(), false);
+		bomb.playSound = Sound(go.AddComponent<AudioSource>(), false);
 		var reward = go.AddComponent<Reward3DPlayer>();
 		reward.coinPrefab = Reward("RewardCoin");
 		reward.moneyPrefab = Reward("RewardMoney");
@@ -123,10 +123,10 @@ public class GamePrefabs
 		return go;
 	}
 
-	// A PlaySound with one blank sound (PlayRandom picks among them).
-	public static PlaySound Sound(GameObject go, AudioSource source, bool playOnEnable)
+	// A PlaySound beside source, with one blank sound (PlayRandom picks among them).
+	public static PlaySound Sound(AudioSource source, bool playOnEnable)
 	{
-		var sound = go.AddComponent<PlaySound>();
+		var sound = source.gameObject.AddComponent<PlaySound>();
 		sound.audioSource = source;
 		sound.playOnEnable = playOnEnable;
 		sound.sounds = new[] { new AudioManager.Sound() };
@@ -149,7 +149,7 @@ public class GamePrefabs
 	public GameObject SmallExplosion()
 	{
 		var go = SceneKit.Prefab("SmallBombExplosion");
-		Sound(go, go.AddComponent<AudioSource>(), true);
+		Sound(go.AddComponent<AudioSource>(), true);
 		go.AddComponent<ParticleSystem>();
 		SceneKit.Object("BurntGround", go.transform).AddComponent<MeshRenderer>();
 		SceneKit.Object("Light", go.transform).AddComponent<Light>();

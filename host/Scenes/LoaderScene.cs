@@ -92,10 +92,7 @@ public static class LoaderScene
 		a.voiceoverAudioSource = SceneKit.Add<AudioSource>("Voiceover", t);
 		a.soundAudioSourceRiver = SceneKit.Add<AudioSource>("River", t);
 		a.soundAudioSourceDefusing = SceneKit.Add<AudioSource>("Defusing", t);
-		var defusing = a.soundAudioSourceDefusing.gameObject.AddComponent<PlaySound>();
-		defusing.audioSource = a.soundAudioSourceDefusing;
-		defusing.playOnEnable = false;
-		defusing.sounds = new[] { new AudioManager.Sound() };
+		GamePrefabs.Sound(a.soundAudioSourceDefusing, false);
 		a.soundAudioSourceAmbient01 = SceneKit.Add<AudioSource>("Ambient01", t);
 		a.musicAudioSource = SceneKit.Add<AudioSource>("Music", t);
 		a.uiAudioSource = SceneKit.Add<AudioSource>("Ui", t);

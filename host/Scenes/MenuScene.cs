@@ -174,12 +174,7 @@ public static class MenuScene
 	static T Card<T>(string name, Transform parent) where T : UiCard
 	{
 		var card = Make<T>(name, parent);
-		var group = Need<CanvasGroup>(card.gameObject);
-		card.tAlpha = SceneKit.Tween<TweenAlpha>(card.gameObject);
-		card.tAlpha.currentCanvasGroup = group;
-		card.tAlpha.from = 0f;
-		card.tAlpha.to = 1f;
-		card.tAlpha.ignoreTimeScale = true;
+		card.tAlpha = FadeIn(card.gameObject);
 		return card;
 	}
 
@@ -195,13 +190,50 @@ public static class MenuScene
 		return t;
 	}
 
+	// An Alpha tween on go's CanvasGroup (added where there is none).
+	static TweenAlpha GroupAlpha(GameObject go)
+	{
+		var group = Need<CanvasGroup>(go);
+		var t = Alpha(go);
+		t.currentCanvasGroup = group;
+		return t;
+	}
+
+	// A GroupAlpha that fades in from 0 to 1.
+	static TweenAlpha FadeIn(GameObject go)
+	{
+		var t = GroupAlpha(go);
+		t.from = 0f;
+		t.to = 1f;
+		return t;
+	}
+
 	// A buy button holding its "Price" text.
 	static GameObject PriceButton(string name, Transform parent, UnityEngine.Object target, string method)
 	{
 		var b = Btn(name, parent, target, method);
 		SceneKit.Add<Text>("Price", b.transform);
-		Alpha(b.gameObject).currentCanvasGroup = Need<CanvasGroup>(b.gameObject);
+		GroupAlpha(b.gameObject);
 		return b.gameObject;
+	}
+
+	// A UiSub's main button and its buy buttons, all wired to ExecuteBuyButton.
+	static void BuyButtons(UiSub sub)
+	{
+		var t = sub.transform;
+		sub.button = Btn("Button", t, sub, "ExecuteBuyButton");
+		sub.buyButtonCoins = PriceButton("ButtonCoins", t, sub, "ExecuteBuyButton");
+		sub.buyButtonMoney = PriceButton("ButtonMoney", t, sub, "ExecuteBuyButton");
+		sub.buyButtonFree = PriceButton("ButtonFree", t, sub, "ExecuteBuyButton");
+		sub.buyButtonVideo = PriceButton("ButtonVideo", t, sub, "ExecuteBuyButton");
+	}
+
+	// A store button: moved between by the move keys, its moves disabled while it is not interactable.
+	static Button StoreNavigation(Button b)
+	{
+		b.gameObject.AddComponent<UiMoveHandler>();
+		b.gameObject.AddComponent<UiMoveDisabler>().button = b;
+		return b;
 	}
 
 	static Sprite[] Sprites(int n) { return new Sprite[n]; }
@@ -252,8 +284,7 @@ public static class MenuScene
 		var s = Screen<UiScreenGame>("ScreenGame", c);
 		var t = s.transform;
 		var main = SceneKit.UI("MainContainer", t);
-		s.mainContainerTween = Alpha(main);
-		s.mainContainerTween.currentCanvasGroup = Need<CanvasGroup>(main);
+		s.mainContainerTween = GroupAlpha(main);
 		Btn("ButtonPause", main.transform, s, "ExecuteButtonPause");
 		s.flashButton = Btn("ButtonFlash", main.transform, s, "ExecuteButtonFlash");
 		s.empButton = Btn("ButtonEmp", main.transform, s, "ExecuteButtonEmp");
@@ -330,11 +361,7 @@ public static class MenuScene
 	{
 		var sub = Card<T>(name, parent);
 		sub.screenHQ = hq;
-		sub.button = Btn("Button", sub.transform, sub, "ExecuteBuyButton");
-		sub.buyButtonCoins = PriceButton("ButtonCoins", sub.transform, sub, "ExecuteBuyButton");
-		sub.buyButtonMoney = PriceButton("ButtonMoney", sub.transform, sub, "ExecuteBuyButton");
-		sub.buyButtonFree = PriceButton("ButtonFree", sub.transform, sub, "ExecuteBuyButton");
-		sub.buyButtonVideo = PriceButton("ButtonVideo", sub.transform, sub, "ExecuteBuyButton");
+		BuyButtons(sub);
 		SceneKit.Blank(sub);
 		sub.gameObject.SetActive(false);
 		return sub;
@@ -435,7 +462,7 @@ public static class MenuScene
 	{
 		var m = SceneKit.Add<T>(name, parent);
 		m.minigameType = type;
-		Alpha(m.gameObject).currentCanvasGroup = Need<CanvasGroup>(m.gameObject);
+		GroupAlpha(m.gameObject);
 		return SceneKit.Blank(m);
 	}
 
@@ -452,8 +479,7 @@ public static class MenuScene
 		s.miniGameCutWire = MiniGame<UiMiniGameCutWire>("CutWire", t, MiniGameType.CutWire);
 		s.placeholderGrid = Grid(t);
 		s.containerHint = SceneKit.UI("Hint", t);
-		s.descriptionFader = Alpha(SceneKit.UI("Description", s.containerHint.transform));
-		s.descriptionFader.currentCanvasGroup = Need<CanvasGroup>(s.descriptionFader.gameObject);
+		s.descriptionFader = GroupAlpha(SceneKit.UI("Description", s.containerHint.transform));
 		s.hintCodeLock = SceneKit.UI("HintCodeLock", s.descriptionFader.transform);
 		s.hintCodeLockButtonText = new GameObject[6];
 		for (int i = 0; i < s.hintCodeLockButtonText.Length; i++)
@@ -496,12 +522,8 @@ public static class MenuScene
 	{
 		var card = Card<UiSubPowerUp>(name, parent);
 		var t = card.transform;
-		card.button = Btn("Button", t, card, "ExecuteBuyButton");
+		BuyButtons(card);
 		card.button.gameObject.AddComponent<UiMoveHandler>();
-		card.buyButtonCoins = PriceButton("ButtonCoins", t, card, "ExecuteBuyButton");
-		card.buyButtonMoney = PriceButton("ButtonMoney", t, card, "ExecuteBuyButton");
-		card.buyButtonFree = PriceButton("ButtonFree", t, card, "ExecuteBuyButton");
-		card.buyButtonVideo = PriceButton("ButtonVideo", t, card, "ExecuteBuyButton");
 		card.tPlayer = card.gameObject.AddComponent<TweenPlayer>();
 		card.buttonsTween = Alpha(SceneKit.UI("Buttons", t));
 		card.buyStarSound = SceneKit.Add<PlayOneShotSound>("StarSound", t);
@@ -579,17 +601,11 @@ public static class MenuScene
 		s.tween = SceneKit.Tween<TweenPosition>(s.cardContainer.gameObject);
 		s.arrowLeft = Btn("ArrowLeft", t, s, "ExecuteButtonLeft").gameObject;
 		s.arrowRight = Btn("ArrowRight", t, s, "ExecuteButtonRight").gameObject;
-		s.buttonHome = Btn("ButtonHome", t, s, "ExecuteButtonHome").gameObject;
-		s.buttonHome.AddComponent<UiMoveHandler>();
-		s.buttonHome.AddComponent<UiMoveDisabler>().button = s.buttonHome.GetComponent<Button>();
-		s.buttonBack = Btn("ButtonBack", t, s, "ExecuteButtonBack").gameObject;
-		s.buttonBack.AddComponent<UiMoveHandler>();
-		s.buttonBack.AddComponent<UiMoveDisabler>().button = s.buttonBack.GetComponent<Button>();
+		s.buttonHome = StoreNavigation(Btn("ButtonHome", t, s, "ExecuteButtonHome")).gameObject;
+		s.buttonBack = StoreNavigation(Btn("ButtonBack", t, s, "ExecuteButtonBack")).gameObject;
 		s.firstFocused = s.buttonHome;
 		var restore = Card<UiStoreCard>("Restore", AsPrefab);
-		restore.button = Btn("Button", restore.transform, restore, "ExecuteRestorePurchases");
-		restore.button.gameObject.AddComponent<UiMoveHandler>();
-		restore.button.gameObject.AddComponent<UiMoveDisabler>().button = restore.button;
+		restore.button = StoreNavigation(Btn("Button", restore.transform, restore, "ExecuteRestorePurchases"));
 		restore.sprites = Sprites(4);
 		s.restorePrefab = SceneKit.Blank(restore).gameObject;
 		return Done(s);
@@ -617,11 +633,7 @@ public static class MenuScene
 		{
 			var q = Card<UiQuestCard>("Quest" + (i + 1), s.uiQuestCards.transform);
 			q.gameObject.AddComponent<TweenPlayer>();
-			q.button = Btn("Button", q.transform, q, "ExecuteBuyButton");
-			q.buyButtonCoins = PriceButton("ButtonCoins", q.transform, q, "ExecuteBuyButton");
-			q.buyButtonMoney = PriceButton("ButtonMoney", q.transform, q, "ExecuteBuyButton");
-			q.buyButtonFree = PriceButton("ButtonFree", q.transform, q, "ExecuteBuyButton");
-			q.buyButtonVideo = PriceButton("ButtonVideo", q.transform, q, "ExecuteBuyButton");
+			BuyButtons(q);
 			quests.Add(SceneKit.Blank(q));
 		}
 		s.questCards = quests.ToArray();
@@ -831,9 +843,7 @@ public static class MenuScene
 	{
 		var p = SceneKit.Add<CompleteProject.Purchaser>("Purchaser");
 		var card = Card<UiStoreCard>("StoreCard", AsPrefab);
-		card.button = Btn("Button", card.transform, card, "ExecuteButtonPay");
-		card.button.gameObject.AddComponent<UiMoveHandler>();
-		card.button.gameObject.AddComponent<UiMoveDisabler>().button = card.button;
+		card.button = StoreNavigation(Btn("Button", card.transform, card, "ExecuteButtonPay"));
 		foreach (var content in new[] { "ContentCoins", "ContentMoney", "ContentGear" })
 			SceneKit.UI(content, card.button.transform);
 		card.sprites = Sprites(4);
@@ -903,13 +913,8 @@ public static class MenuScene
 	{
 		var tut = SceneKit.Add<UiTutorial>("Tutorial", c);
 		var t = tut.transform;
-		var group = Need<CanvasGroup>(tut.gameObject);
-		group.blocksRaycasts = false;
-		var alpha = Alpha(tut.gameObject);
-		alpha.currentCanvasGroup = group;
-		alpha.from = 0f;
-		alpha.to = 1f;
-		tut.tweenAlpha = alpha;
+		tut.tweenAlpha = FadeIn(tut.gameObject);
+		tut.GetComponent<CanvasGroup>().blocksRaycasts = false;
 		tut.animatorTouchSlide = SceneKit.Add<Animator>("TouchSlide", t);
 		tut.animatorTouchSlide.gameObject.SetActive(false);
 		tut.tutorialPromotion = SceneKit.UI("Promotion", t);
@@ -927,8 +932,7 @@ public static class MenuScene
 	static T PopUp<T>(string name) where T : UiPopUp
 	{
 		var p = Make<T>(name, AsPrefab);
-		Need<CanvasGroup>(p.gameObject);
-		Alpha(p.gameObject).currentCanvasGroup = p.GetComponent<CanvasGroup>();
+		GroupAlpha(p.gameObject);
 		SceneKit.Tween<TweenScale>(p.gameObject).ignoreTimeScale = true;
 		Btn("ButtonCancel", p.transform, p, "ExecuteCancelButton");
 		return p;
