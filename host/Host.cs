@@ -25,9 +25,9 @@ public static class Host
 	}
 
 	// Fresh engine, save folder, screen and host map; then loads Loader (built at the end of the next frame).
-	public static void Start(string saveFolder, int seed = 0)
+	public static void Start(string saveFolder)
 	{
-		Engine.Reset(seed);
+		Engine.Reset();
 		Directory.CreateDirectory(saveFolder);
 		Application.SetPersistentDataPath(Path.GetFullPath(saveFolder));
 		Screen.width = ScreenWidth;

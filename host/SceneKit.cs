@@ -42,11 +42,6 @@ public static class SceneKit
 		return Engine.Prefab(go);
 	}
 
-	public static T Prefab<T>(string name, bool ui = false) where T : Component
-	{
-		return Prefab(name, ui).AddComponent<T>();
-	}
-
 	// A UI object (RectTransform) under parent.
 	public static GameObject UI(string name, Transform parent)
 	{

@@ -151,13 +151,12 @@ public static class GameScene
 		return SceneKit.Blank(probe);
 	}
 
-	public static BoxCollider Trigger(GameObject go, Vector3 size, Vector3 center)
+	public static void Trigger(GameObject go, Vector3 size, Vector3 center)
 	{
 		var box = go.AddComponent<BoxCollider>();
 		box.isTrigger = true;
 		box.size = size;
 		box.center = center;
-		return box;
 	}
 
 	static ObjectPoolManager Pools(GamePrefabs prefabs)

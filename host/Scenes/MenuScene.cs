@@ -108,7 +108,7 @@ public static class MenuScene
 
 	static T Make<T>(string name, Transform parent) where T : Component
 	{
-		return parent == AsPrefab ? SceneKit.Prefab<T>(name, true) : SceneKit.Add<T>(name, parent);
+		return parent == AsPrefab ? SceneKit.Prefab(name, true).AddComponent<T>() : SceneKit.Add<T>(name, parent);
 	}
 
 	static T Need<T>(GameObject go) where T : Component

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -6,9 +7,7 @@ using UnityEngine.UI;
 [RequireComponent(typeof(Button))]
 public class AdsButton : MonoBehaviour, GameSettings.IPurchaser
 {
-    public delegate void FinishedAdHandler(bool bought);
-
-    public event FinishedAdHandler OnFinishedAdEvent;
+    public event Action<bool> OnFinishedAdEvent;
 
     private Button button;
 

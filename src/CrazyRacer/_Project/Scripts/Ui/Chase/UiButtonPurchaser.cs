@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -5,11 +6,8 @@ using UnityEngine.UI;
 // and reports the purchase through its events. A video is asked of the Java activity (UiManager.loadAd).
 public class UiButtonPurchaser : MonoBehaviour, GameSettings.IPurchaser
 {
-    public delegate void BuyHandler(Currency currency, int price);
-    public delegate void BuyFinishedHandler(bool bought);
-
-    public event BuyHandler OnBuyEvent;
-    public event BuyFinishedHandler OnBuyFinishedEvent;
+    public event Action<Currency, int> OnBuyEvent;
+    public event Action<bool> OnBuyFinishedEvent;
 
     public Button button;
     public Currency currency;
