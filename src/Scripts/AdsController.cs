@@ -1,5 +1,3 @@
-using UnityEngine;
-
 // Ads are a service not rebuilt: no video is ever available, and a video asked for answers VideoCanceled.
 public class AdsController : Singleton<AdsController>
 {
