@@ -91,6 +91,17 @@ public static class Host
 				if (from == null || to == null) { output.WriteLine("drag needs two paths of active objects"); return true; }
 				if (!PointerFeed.Drag(from, to)) output.WriteLine("drag refused");
 				break;
+			case "touch":
+				InputFeed.Touch(0, new Vector2(ScreenWidth / 2f, ScreenHeight / 2f), TouchPhase.Began);
+				Frames(1);
+				InputFeed.Touch(0, new Vector2(ScreenWidth / 2f, ScreenHeight / 2f), TouchPhase.Ended);
+				break;
+			case "hold":
+			case "release":
+				var pressed = arg == null ? null : MiniGameView.Find(arg);
+				if (pressed == null) { output.WriteLine("not found: " + arg); return true; }
+				if (!(parts[0].ToLowerInvariant() == "hold" ? PointerFeed.Down(pressed) : PointerFeed.Up(pressed))) output.WriteLine("nothing to " + parts[0] + " there: " + arg);
+				break;
 			case "wait":
 				float seconds;
 				if (arg == null || !TryParse(arg, out seconds))
@@ -104,7 +115,7 @@ public static class Host
 				Engine.Quit();
 				return false;
 			default:
-				output.WriteLine("unknown command: " + parts[0] + " (key, button, axis, swipe, click, drag, wait, screen, quit)");
+				output.WriteLine("unknown command: " + parts[0] + " (key, button, axis, swipe, click, drag, touch, hold, release, wait, screen, quit)");
 				return true;
 		}
 		Frames(FramesAfterCommand);
@@ -151,6 +162,7 @@ public static class Host
 		foreach (Component part in new Component[] { ui.currentUiScreen, ui.tutorial, Singleton<PopUpManager>.Instance })
 			if (part != null && part.gameObject.activeInHierarchy)
 				Describe(part, sb);
+		MiniGameView.Describe(sb);
 		return sb.ToString();
 	}
 

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-public static class MenuScene
+public static partial class MenuScene
 {
 	// Parent that makes a part a prefab (SceneKit.Prefab): an asset outside the scene that the code instantiates.
 	static readonly Transform AsPrefab = null;
@@ -457,12 +457,14 @@ public static class MenuScene
 		return Done(s);
 	}
 
-	// A minigame panel: its type, the TweenAlpha the screen resets, and blanks for the rest (its parts come with the minigames).
-	static T MiniGame<T>(string name, Transform parent, MiniGameType type) where T : MiniGame
+	// A minigame panel: its type, the TweenAlpha the screen resets, its timer bar and parts (MenuScene.MiniGames.cs), blanks for the rest.
+	static T MiniGame<T>(string name, Transform parent, MiniGameType type, Action<T> parts) where T : MiniGame
 	{
 		var m = SceneKit.Add<T>(name, parent);
 		m.minigameType = type;
 		GroupAlpha(m.gameObject);
+		TimerBar(m);
+		parts(m);
 		return SceneKit.Blank(m);
 	}
 
@@ -472,15 +474,20 @@ public static class MenuScene
 		var t = s.transform;
 		s.canvasGroup = Need<CanvasGroup>(s.gameObject);
 		s.mainBackground = SceneKit.UI("Background", t);
-		s.miniGameFuses = MiniGame<UiMiniGameFuses>("Fuses", t, MiniGameType.Fuses);
-		s.miniGameCodeLock = MiniGame<UiMiniGameCodeLock>("CodeLock", t, MiniGameType.CodeLock);
-		s.miniGameDestroyChip = MiniGame<UiMiniGameDestroyChip>("DestroyChip", t, MiniGameType.DestroyChip);
-		s.miniGameVoltageStabilization = MiniGame<UiMiniGameVoltageStabilization>("VoltageStabilization", t, MiniGameType.VoltageStabilization);
-		s.miniGameCutWire = MiniGame<UiMiniGameCutWire>("CutWire", t, MiniGameType.CutWire);
+		s.miniGameFuses = MiniGame<UiMiniGameFuses>("Fuses", t, MiniGameType.Fuses, m => FusesParts(m, c.GetComponent<Canvas>()));
+		s.miniGameCodeLock = MiniGame<UiMiniGameCodeLock>("CodeLock", t, MiniGameType.CodeLock, CodeLockParts);
+		s.miniGameDestroyChip = MiniGame<UiMiniGameDestroyChip>("DestroyChip", t, MiniGameType.DestroyChip, DestroyChipParts);
+		s.miniGameVoltageStabilization = MiniGame<UiMiniGameVoltageStabilization>("VoltageStabilization", t, MiniGameType.VoltageStabilization, VoltageParts);
+		s.miniGameCutWire = MiniGame<UiMiniGameCutWire>("CutWire", t, MiniGameType.CutWire, CutWireParts);
 		s.placeholderGrid = Grid(t);
 		s.containerHint = SceneKit.UI("Hint", t);
 		s.descriptionFader = GroupAlpha(SceneKit.UI("Description", s.containerHint.transform));
-		s.hintCodeLock = SceneKit.UI("HintCodeLock", s.descriptionFader.transform);
+		s.hintCodeLock = Hint("HintCodeLock", s.descriptionFader.transform, "Enter the code");
+		s.hintCodeLockText = SceneKit.Add<Text>("Code", s.hintCodeLock.transform);
+		s.hintFuses = Hint("HintFuses", s.descriptionFader.transform, "Plug each fuse into the socket of its colour and letter");
+		s.hintDestroyChip = Hint("HintDestroyChip", s.descriptionFader.transform, "Touch when the screwdriver is over a lit chip");
+		s.hintCutWire = Hint("HintCutWire", s.descriptionFader.transform, "Cut the wires from the top");
+		s.hintVoltageStabilization = Hint("HintVoltageStabilization", s.descriptionFader.transform, "Hold each meter's button to keep its pointer in the green");
 		s.hintCodeLockButtonText = new GameObject[6];
 		for (int i = 0; i < s.hintCodeLockButtonText.Length; i++)
 		{

@@ -1,4 +1,5 @@
 // The five minigames' preferences: a tutorial setting first, then settings that grow harder, each with its rewards.
+// A code has at most six characters (the hint's six boxes); the voltage minigame has two meters.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -19,7 +20,7 @@ public static class MiniGameSettings
 		for (int d = 0; d < 5; d++)
 			codeLock.settings.Add(new MGCodeLockPreferences.Settings
 			{
-				tutorial = d == 0, numbersCount = 3 + d, specialCharCount = d, time = 20 - d, rewards = Rewards(d),
+				tutorial = d == 0, numbersCount = 3 + d % 2, specialCharCount = (d + 1) / 2, time = 20 - d, rewards = Rewards(d),
 			});
 
 		var chip = SceneKit.Add<MGDestroyChipPreferences>("MGDestroyChipPreferences", parent);
@@ -34,7 +35,7 @@ public static class MiniGameSettings
 		voltage.settings = new List<MGVoltageStabilizationPreferences.Settings>();
 		for (int d = 0; d < 5; d++)
 		{
-			var meters = new MGVoltageStabilizationPreferences.VoltageMeterSettings[1 + d / 2];
+			var meters = new MGVoltageStabilizationPreferences.VoltageMeterSettings[2];   // one for each meter
 			for (int i = 0; i < meters.Length; i++)
 				meters[i] = new MGVoltageStabilizationPreferences.VoltageMeterSettings { barSize = 0.3f - 0.03f * d, pointerSpeedUp = 0.5f + 0.1f * d, pointerSpeedDown = 0.4f + 0.1f * d };
 			voltage.settings.Add(new MGVoltageStabilizationPreferences.Settings

@@ -18,6 +18,21 @@ namespace UnityEngine.EventSystems
 			return down || up || click;
 		}
 
+		// A pointer pressed on target and held (Down) or lifted (Up); returns whether a handler got it.
+		public static bool Down(GameObject target)
+		{
+			if (!Reachable(target)) return false;
+			PointerEventData data = new PointerEventData(EventSystem.current) { position = ScreenPosition(target) };
+			return EventDelivery.ExecuteHierarchy<IPointerDownHandler>(target, h => h.OnPointerDown(data)) != null;
+		}
+
+		public static bool Up(GameObject target)
+		{
+			if (target == null || !target.activeInHierarchy) return false;
+			PointerEventData data = new PointerEventData(EventSystem.current) { position = ScreenPosition(target) };
+			return EventDelivery.ExecuteHierarchy<IPointerUpHandler>(target, h => h.OnPointerUp(data)) != null;
+		}
+
 		// Begin drag on from's drag handler, one drag to to's position, drop on to, end drag; returns whether the drop was taken.
 		public static bool Drag(GameObject from, GameObject to)
 		{

@@ -41,7 +41,7 @@ public class UiFuseSocket : MonoBehaviour, IDropHandler
             isOccupied = false;
         }
 
-        bodyImage.color = color;
+        bodyImage.color = this.color;
 
         this.letter = letter;
         letterText.text = letter;

@@ -1,0 +1,105 @@
+// `screen` on the MiniGames screen: what the player sees of the minigame being played (timer, wires in their stacking,
+// the screwdriver over the chips, fuse and socket colours, the meters' pointers and green zones), and the paths of
+// objects with the same name (the two voltage meters) as PATH[n], which `hold` and `release` take.
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class MiniGameView
+{
+	public static void Describe(StringBuilder sb)
+	{
+		var ui = Singleton<UiManager>.Instance;
+		var game = Singleton<MiniGameManager>.IsNull ? null : Singleton<MiniGameManager>.Instance.currentMiniGame;
+		if (ui == null || ui.currentScreen != UiManager.Screens.MiniGames || game == null || !game.gameObject.activeInHierarchy)
+			return;
+		sb.AppendLine("  minigame " + game.minigameType + (game.isActive ? ", time left " + F(game.progressBar.fillAmount * game.timeMax) + " s" : ""));
+		if (game is UiMiniGameCutWire wire)
+		{
+			var wires = wire.wireContainer.Cast<Transform>().Where(w => w.gameObject.activeSelf).Reverse();
+			sb.AppendLine("  wires from the top: " + string.Join(", ", wires.Select(w => w.name + " " + ColourOf(w.GetChild(0).GetComponent<Image>().color)
+				+ (w.GetComponent<CanvasGroup>().interactable ? "" : " (cut)"))));
+		}
+		else if (game is UiMiniGameDestroyChip chip)
+		{
+			Vector3 tip = chip.mainSpace.InverseTransformPoint(chip.sdTransform.position);
+			sb.AppendLine("  screwdriver at x " + F(tip.x) + (chip.sdAxisX.isRunning ? " moving" : " stopped"));
+			sb.AppendLine("  chips at x: " + string.Join(", ", chip.gridTransform.GetComponentsInChildren<UiSwitch>().Select(c =>
+				F(chip.mainSpace.InverseTransformPoint(c.transform.position).x) + " " + (c.switchImage.sprite == null ? "-" : c.switchImage.sprite.name))));
+		}
+		else if (game is UiMiniGameFuses fuses)
+		{
+			sb.AppendLine("  fuses: " + string.Join(", ", fuses.fuses.Where(f => f.gameObject.activeInHierarchy)
+				.Select(f => f.name + " " + ColourOf(f.bodyImage.color) + " " + f.letterText.text)));
+			sb.AppendLine("  sockets: " + string.Join(", ", fuses.sockets.Where(s => s.gameObject.activeInHierarchy)
+				.Select(s => s.name + " " + ColourOf(s.bodyImage.color) + " " + s.letterText.text + (s.fuse.activeSelf ? " (fuse in)" : ""))));
+		}
+		else if (game is UiMiniGameVoltageStabilization voltage)
+		{
+			sb.AppendLine("  stability " + Percent(voltage.voltageBarPositive.fillAmount));
+			foreach (var meter in voltage.container.GetComponentsInChildren<UiVoltageMeter>())
+			{
+				// Both turn clockwise (negative z); 270 degrees are the whole scale, the zone's fill 360 degrees.
+				float pointer = Clockwise(meter.pointer) / 270f;
+				float zoneFrom = Clockwise(meter.greenBar) / 270f;
+				float zoneTo = zoneFrom + meter.greenBar.GetComponent<Image>().fillAmount * 360f / 270f;
+				sb.AppendLine("  meter " + meter.text1.text + ": pointer " + Percent(pointer) + ", green " + Percent(zoneFrom) + "-" + Percent(zoneTo)
+					+ "  (hold/release " + IndexedPath(meter.transform.Find("Button")) + ")");
+			}
+		}
+	}
+
+	static float Clockwise(Transform t)
+	{
+		return (360f - t.localRotation.eulerAngles.z) % 360f;
+	}
+
+	static string F(float v) { return v.ToString("0.0", CultureInfo.InvariantCulture); }
+
+	static string Percent(float v) { return Mathf.RoundToInt(v * 100f) + "%"; }
+
+	static string ColourOf(Color c)
+	{
+		foreach (var (name, colour) in MenuScene.MiniGameColours)
+			if (Mathf.Abs(colour.r - c.r) + Mathf.Abs(colour.g - c.g) + Mathf.Abs(colour.b - c.b) < 0.01f)
+				return name;
+		return c.ToString();
+	}
+
+	// A path with [n] after a name that an earlier sibling also has (n counts those siblings).
+	public static string IndexedPath(Transform t)
+	{
+		string path = null;
+		for (; t != null; t = t.parent)
+		{
+			int n = t.parent == null ? 0 : t.parent.Cast<Transform>().TakeWhile(c => c != t).Count(c => c.name == t.name);
+			path = t.name + (n > 0 ? "[" + n + "]" : "") + (path == null ? "" : "/" + path);
+		}
+		return path;
+	}
+
+	// GameObject.Find, and paths with [n] as IndexedPath writes them.
+	public static GameObject Find(string path)
+	{
+		int bracket = path.IndexOf('[');
+		if (bracket < 0)
+			return GameObject.Find(path);
+		int cut = path.LastIndexOf('/', bracket);
+		var node = cut < 0 ? null : GameObject.Find(path.Substring(0, cut))?.transform;
+		if (node == null)
+			return null;
+		foreach (var part in path.Substring(cut + 1).Split('/'))
+		{
+			string name = part;
+			int n = 0, open = part.IndexOf('[');
+			if (open >= 0 && part.EndsWith("]") && int.TryParse(part.Substring(open + 1, part.Length - open - 2), out n))
+				name = part.Substring(0, open);
+			node = node.Cast<Transform>().Where(c => c.name == name).Skip(n).FirstOrDefault();
+			if (node == null)
+				return null;
+		}
+		return node.gameObject;
+	}
+}
