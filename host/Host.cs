@@ -151,6 +151,7 @@ public static class Host
 		foreach (Component part in new Component[] { ui.currentUiScreen, ui.tutorial, Singleton<PopUpManager>.Instance })
 			if (part != null && part.gameObject.activeInHierarchy)
 				Describe(part, sb);
+		if (ui.currentScreen == UiManager.Screens.Game) RunView.Describe(sb);
 		return sb.ToString();
 	}
 
