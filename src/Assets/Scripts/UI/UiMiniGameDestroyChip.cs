@@ -122,6 +122,7 @@ public class UiMiniGameDestroyChip : MiniGame
     IEnumerator IE_Destroying()
     {
         yield return new WaitForSeconds(0.1f);
+        if (!isActive) yield break;   // the timer failed the game meanwhile
 
         for (int i = 0; i < chips.Count; i++)
         {

@@ -17,7 +17,7 @@ public class UiVoltageMeter : MonoBehaviour
         this.index = index;
 
         greenBar.GetComponent<Image>().fillAmount = sizePercent * 0.75f; // 1 = 270°
-        float degrees = Mathf.Abs((sizePercent * 180f) - 180f) * shiftPercent; // 0 = 180°
+        float degrees = Mathf.Abs((sizePercent * 270f) - 270f) * shiftPercent; // 1 = 270°
         greenBar.localRotation = Quaternion.Euler(0, 0, -degrees);
 
         if (index == 0)
