@@ -34,11 +34,12 @@ public static class Host
 		Screen.height = ScreenHeight;
 		WWW.HostMap["game-server.example"] = "127.0.0.1:" + ServerPort;
 		WWW.HostMap["servertime.example"] = "127.0.0.1:" + ServerPort;
+		WWW.HostMap["game-time.example"] = "127.0.0.1:" + ServerPort;
 		RegisterScenes();
 		SceneManager.LoadScene("Loader");
 	}
 
-	// The server stand-in's port (step 7); until it runs, requests fail as offline.
+	// The server stand-in's port (stubs/GameServer: the host's start and the tests start it); while none runs, requests fail as offline.
 	public static int ServerPort = 8787;
 
 	public static void Frames(int count)

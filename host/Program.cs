@@ -8,6 +8,8 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		string save = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("BOMB_HUNTERS_SAVE") ?? "save";
+		var server = new GameServer();
+		Host.ServerPort = server.port;
 		Host.Start(save);
 		Console.WriteLine("save folder: " + Path.GetFullPath(save));
 		Host.Seconds(3f);
