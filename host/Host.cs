@@ -92,6 +92,13 @@ public static class Host
 				if (from == null || to == null) { output.WriteLine("drag needs two paths of active objects"); return true; }
 				if (!PointerFeed.Drag(from, to)) output.WriteLine("drag refused");
 				break;
+			case "type":
+				var field = arg == null ? null : GameObject.Find(arg);
+				var input = field == null ? null : field.GetComponent<InputField>();
+				if (input == null) { output.WriteLine("type needs the path of an active input field"); return true; }
+				input.text = string.Join(" ", parts.Skip(2));
+				input.onEndEdit.Invoke(input.text);
+				break;
 			case "wait":
 				float seconds;
 				if (arg == null || !TryParse(arg, out seconds))
@@ -105,7 +112,7 @@ public static class Host
 				Engine.Quit();
 				return false;
 			default:
-				output.WriteLine("unknown command: " + parts[0] + " (key, button, axis, swipe, click, drag, wait, screen, quit)");
+				output.WriteLine("unknown command: " + parts[0] + " (key, button, axis, swipe, click, drag, type, wait, screen, quit)");
 				return true;
 		}
 		Frames(FramesAfterCommand);
@@ -148,8 +155,8 @@ public static class Host
 		if (ui == null)
 			return "screen: none (no UiManager)\n";
 		sb.AppendLine("screen: " + ui.currentScreen);
-		// The screen, and the tutorial and pop-ups shown over it (the tutorial lifts the buttons it points at out of the screen).
-		foreach (Component part in new Component[] { ui.currentUiScreen, ui.tutorial, Singleton<PopUpManager>.Instance })
+		// The screen, and the tutorial, pop-ups and on-screen notification shown over it (the tutorial lifts the buttons it points at out of the screen).
+		foreach (Component part in new Component[] { ui.currentUiScreen, ui.tutorial, Singleton<PopUpManager>.Instance, ui.screenNotificationText })
 			if (part != null && part.gameObject.activeInHierarchy)
 				Describe(part, sb);
 		return sb.ToString();
@@ -162,6 +169,8 @@ public static class Host
 				sb.AppendLine("  text \"" + text.text.Replace("\n", " ") + "\"");
 		foreach (var button in part.GetComponentsInChildren<Button>())
 			sb.AppendLine("  button " + PathOf(button.transform) + (button.interactable ? "" : " (not interactable)"));
+		foreach (var input in part.GetComponentsInChildren<InputField>())
+			sb.AppendLine("  input " + PathOf(input.transform) + " \"" + input.text + "\"");
 	}
 
 	public static string PathOf(Transform t)

@@ -734,6 +734,7 @@ public static class MenuScene
 		}
 		s.profileRT = Row("Profile", null);
 		s.profileInputField = SceneKit.Add<InputField>("Input", s.profileRT);
+		s.profileInputField.onEndEdit.AddPersistent(s, "OnInputEndEdit");
 		s.cloudRT = Row("Cloud", null);
 		s.cloudButton = Btn("Button", s.cloudRT, s, "ExecuteButtonCloud");
 		s.facebookRT = Row("Facebook", null);
@@ -744,6 +745,7 @@ public static class MenuScene
 		s.emailRT = Row("Email", "ExecuteButtonEmail");
 		s.redeemCodeRT = Row("RedeemCode", null);
 		s.redeemCodeInputField = SceneKit.Add<InputField>("Input", s.redeemCodeRT);
+		s.redeemCodeInputField.onEndEdit.AddPersistent(s, "OnRedeemInputEndEdit");
 		return Done(s);
 	}
 

@@ -1,4 +1,4 @@
-// Stands in for Unity's UI InputField and Dropdown: the text typed, the options and the chosen value.
+// Stands in for Unity's UI InputField and Dropdown: the text typed and its end-of-edit event, the options and the chosen value.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -7,7 +7,11 @@ namespace UnityEngine.UI
 {
 	public partial class InputField : Selectable
 	{
+		[Serializable]
+		public partial class SubmitEvent : UnityEvent<string> { }
+
 		public string text = "";
+		public SubmitEvent onEndEdit = new SubmitEvent();
 	}
 
 	public partial class Dropdown : Selectable
