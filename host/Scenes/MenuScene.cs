@@ -716,7 +716,9 @@ public static class MenuScene
 		s.uiLine2 = Line("Line2", t);
 		s.uiLine3 = Line("Line3", t);
 		s.heads = Sprites(10);
-		s.flags = Sprites(1);
+		var flag = Sprite.Create(null, new Rect(), Vector2.zero);   // blank flag art, named as the country it shows
+		flag.name = "flag_us";
+		s.flags = new[] { flag };
 		return Done(s);
 	}
 

@@ -2,12 +2,15 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Text;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
 public class ServerTests : IDisposable
 {
-	readonly string save = Path.Combine(Path.GetTempPath(), "bomb-hunters-test-" + Guid.NewGuid().ToString("N"));
+	string save = Path.Combine(Path.GetTempPath(), "bomb-hunters-test-" + Guid.NewGuid().ToString("N"));
 	readonly GameServer server = new GameServer();
 
 	public void Dispose()
@@ -111,5 +114,132 @@ public class ServerTests : IDisposable
 		Assert.Equal("Code not valid", Notification);
 		Assert.Equal(coins + 500, (int)Data.coins);
 		Assert.Empty(Engine.Exceptions);
+	}
+
+	// A run from the main menu that defuses the given bombs and ends; the aftermatch is up.
+	static void Run(int bombs)
+	{
+		Do("click Canvas/ScreenMainMenu/ButtonPlay");
+		Host.Seconds(1.5f);
+		Assert.Equal(UiManager.Screens.Game, Ui.currentScreen);
+		Singleton<GameMaster>.Instance.AddDefusedBomb(bombs);
+		Singleton<GameMaster>.Instance.EndGame(true);
+		Host.Seconds(2f);
+		Assert.Equal(UiManager.Screens.Aftermatch, Ui.currentScreen);
+	}
+
+	[Fact]
+	public void LeaderboardShowsTheScoresSentAtRunEnd()
+	{
+		StartAtMainMenu();   // player 1: a run of 7
+		Run(7);
+		string saveOfPlayer1 = save;
+		save = save + "-2";
+		StartAtMainMenu();   // player 2 on the same server: a run of 4
+		Run(4);
+		Directory.Delete(saveOfPlayer1, true);
+		Do("click Canvas/ScreenAftermatch/ButtonContinue");
+		Host.Seconds(1f);
+
+		Ui.screenMainMenu.ExecuteButtonLeaderboard();   // the handler of the tile the main menu hides
+		Host.Seconds(1f);
+		Assert.Equal(UiManager.Screens.Leaderboards, Ui.currentScreen);
+		var board = Ui.screenLeaderboards;
+		Assert.Equal(new[] { "Hunter1", "Hunter2" }, new[] { board.uiLine1.name.text, board.uiLine2.name.text });
+		Assert.Equal(new[] { "1.", "2." }, new[] { board.uiLine1.rank.text, board.uiLine2.rank.text });
+		Assert.Equal(new[] { "7", "4" }, new[] { board.uiLine1.highscore.text, board.uiLine2.highscore.text });
+		Assert.False(board.uiLine3.gameObject.activeSelf);
+
+		Do("click Canvas/ScreenLeaderboards/ArrowRight");   // local: both in the same country
+		Assert.Equal(UiScreenLeaderboards.LeaderboardType.Local, board.leaderboard);
+		Assert.True(board.toggleLocal.isOn);
+		Assert.Equal("Hunter1", board.uiLine1.name.text);
+		Do("click Canvas/ScreenLeaderboards/ToggleFriends");   // friends: nobody signed in, only the player
+		Assert.Equal("Hunter2", board.uiLine1.name.text);
+		Assert.Equal("1.", board.uiLine1.rank.text);
+		Assert.False(board.uiLine2.gameObject.activeSelf);
+		Do("click Canvas/ScreenLeaderboards/ArrowLeft");
+		Assert.Equal(UiScreenLeaderboards.LeaderboardType.Local, board.leaderboard);
+		Do("click Canvas/ScreenLeaderboards/ButtonHome");
+		Host.Seconds(1f);
+		Assert.Equal(UiManager.Screens.MainMenu, Ui.currentScreen);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void NicknameReplyWithoutStatusLetsTheProfileSendAgain()
+	{
+		StartAtMainMenu();
+		OpenProfile();
+		const string field = "Canvas/ScreenProfile/Profile/Input";
+		WWW.HostMap.Remove("game-server.example");   // offline: an empty reply
+		Do("type " + field + " Bomber");
+		Assert.Equal("", Notification);
+		Assert.Equal("Hunter1", Ui.screenProfile.profileInputField.text);
+
+		WWW.HostMap["game-server.example"] = "127.0.0.1:" + server.port;
+		Do("type " + field + " Bomber");
+		Assert.Equal("Nickname changed", Notification);
+		Assert.Equal("Bomber", Data.playerName);
+	}
+
+	[Fact]
+	public void LootManagerReadsTheServerTime()
+	{
+		Start();
+		Data.nextFreeLootTime = 1;   // a free loot taken: the next one waits a day from the server's time
+		Engine.Quit();
+		Start();
+		long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		Assert.InRange(Data.nextFreeLootTime, now + 86400 - 30, now + 86400);
+	}
+
+	// A PHP script's output: notices and warnings on lines of their own, malformed pairs among the good ones.
+	[Fact]
+	public void StartingDataParsingDropsPhpNoticesAndMalformedPairs()
+	{
+		server.Dispose();
+		using (var php = new FixedReply("Notice: Undefined index: fbid in /var/www/database_main.php on line 12\n" +
+			"pid:42;secret:abc;novalue;time:12:30;playername:Ann\r\nWarning: mysqli_close() in db.php\n;country:de;playername:Bea"))
+		{
+			Host.ServerPort = php.port;
+			Host.Start(save);
+			Host.Seconds(1f);
+		}
+		Assert.Equal(42, Data.playerID);
+		Assert.Equal("abc", Data.playerSecret);
+		Assert.Equal("Bea", Data.playerName);   // a repeated key: the later value
+		Assert.Equal("de", Data.country);
+		var pairs = DatabaseHandler.SplitDataFromRequest("a:1;b;c:2:3;:4;d:");
+		Assert.Equal(new[] { "a", "", "d" }, pairs.Keys);
+	}
+
+	// Answers every request with one fixed text.
+	sealed class FixedReply : IDisposable
+	{
+		public readonly int port;
+		readonly HttpListener listener = new HttpListener();
+
+		public FixedReply(string text)
+		{
+			var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+			listener.Start();
+			Task.Run(async () =>
+			{
+				while (true)
+				{
+					var context = await listener.GetContextAsync();
+					byte[] bytes = Encoding.UTF8.GetBytes(text);
+					context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+					context.Response.Close();
+				}
+			});
+		}
+
+		public void Dispose() { listener.Close(); }
 	}
 }

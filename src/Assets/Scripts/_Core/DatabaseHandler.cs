@@ -111,6 +111,10 @@ public class DatabaseHandler : Singleton<DatabaseHandler>
                     callback(NicknameStatus.NotValid);
                 }
             }
+            else
+            {
+                callback(NicknameStatus.NotOK); // no answer (offline): the caller may send again
+            }
 
 
         }
