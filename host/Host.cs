@@ -34,11 +34,12 @@ public static class Host
 		Screen.height = ScreenHeight;
 		WWW.HostMap["game-server.example"] = "127.0.0.1:" + ServerPort;
 		WWW.HostMap["servertime.example"] = "127.0.0.1:" + ServerPort;
+		WWW.HostMap["game-time.example"] = "127.0.0.1:" + ServerPort;
 		RegisterScenes();
 		SceneManager.LoadScene("Loader");
 	}
 
-	// The server stand-in's port (step 7); until it runs, requests fail as offline.
+	// The server stand-in's port (stubs/GameServer: the host's start and the tests start it); while none runs, requests fail as offline.
 	public static int ServerPort = 8787;
 
 	public static void Frames(int count)
@@ -91,6 +92,13 @@ public static class Host
 				if (from == null || to == null) { output.WriteLine("drag needs two paths of active objects"); return true; }
 				if (!PointerFeed.Drag(from, to)) output.WriteLine("drag refused");
 				break;
+			case "type":
+				var field = arg == null ? null : GameObject.Find(arg);
+				var input = field == null ? null : field.GetComponent<InputField>();
+				if (input == null) { output.WriteLine("type needs the path of an active input field"); return true; }
+				input.text = string.Join(" ", parts.Skip(2));
+				input.onEndEdit.Invoke(input.text);
+				break;
 			case "wait":
 				float seconds;
 				if (arg == null || !TryParse(arg, out seconds))
@@ -104,7 +112,7 @@ public static class Host
 				Engine.Quit();
 				return false;
 			default:
-				output.WriteLine("unknown command: " + parts[0] + " (key, button, axis, swipe, click, drag, wait, screen, quit)");
+				output.WriteLine("unknown command: " + parts[0] + " (key, button, axis, swipe, click, drag, type, wait, screen, quit)");
 				return true;
 		}
 		Frames(FramesAfterCommand);
@@ -147,8 +155,8 @@ public static class Host
 		if (ui == null)
 			return "screen: none (no UiManager)\n";
 		sb.AppendLine("screen: " + ui.currentScreen);
-		// The screen, and the tutorial and pop-ups shown over it (the tutorial lifts the buttons it points at out of the screen).
-		foreach (Component part in new Component[] { ui.currentUiScreen, ui.tutorial, Singleton<PopUpManager>.Instance })
+		// The screen, and the tutorial, pop-ups and on-screen notification shown over it (the tutorial lifts the buttons it points at out of the screen).
+		foreach (Component part in new Component[] { ui.currentUiScreen, ui.tutorial, Singleton<PopUpManager>.Instance, ui.screenNotificationText })
 			if (part != null && part.gameObject.activeInHierarchy)
 				Describe(part, sb);
 		if (ui.currentScreen == UiManager.Screens.Game) RunView.Describe(sb);
@@ -162,6 +170,8 @@ public static class Host
 				sb.AppendLine("  text \"" + text.text.Replace("\n", " ") + "\"");
 		foreach (var button in part.GetComponentsInChildren<Button>())
 			sb.AppendLine("  button " + PathOf(button.transform) + (button.interactable ? "" : " (not interactable)"));
+		foreach (var input in part.GetComponentsInChildren<InputField>())
+			sb.AppendLine("  input " + PathOf(input.transform) + " \"" + input.text + "\"");
 	}
 
 	public static string PathOf(Transform t)

@@ -716,7 +716,9 @@ public static class MenuScene
 		s.uiLine2 = Line("Line2", t);
 		s.uiLine3 = Line("Line3", t);
 		s.heads = Sprites(10);
-		s.flags = Sprites(1);
+		var flag = Sprite.Create(null, new Rect(), Vector2.zero);   // blank flag art, named as the country it shows
+		flag.name = "flag_us";
+		s.flags = new[] { flag };
 		return Done(s);
 	}
 
@@ -734,6 +736,7 @@ public static class MenuScene
 		}
 		s.profileRT = Row("Profile", null);
 		s.profileInputField = SceneKit.Add<InputField>("Input", s.profileRT);
+		s.profileInputField.onEndEdit.AddPersistent(s, "OnInputEndEdit");
 		s.cloudRT = Row("Cloud", null);
 		s.cloudButton = Btn("Button", s.cloudRT, s, "ExecuteButtonCloud");
 		s.facebookRT = Row("Facebook", null);
@@ -744,6 +747,7 @@ public static class MenuScene
 		s.emailRT = Row("Email", "ExecuteButtonEmail");
 		s.redeemCodeRT = Row("RedeemCode", null);
 		s.redeemCodeInputField = SceneKit.Add<InputField>("Input", s.redeemCodeRT);
+		s.redeemCodeInputField.onEndEdit.AddPersistent(s, "OnRedeemInputEndEdit");
 		return Done(s);
 	}
 
