@@ -24,10 +24,14 @@ public static class Host
 		SceneManager.RegisterBuilder("Game", GameScene.Build);
 	}
 
+	// A developer build: GameSettings.debug on (the main menu's Debug button).
+	public static bool DebugBuild;
+
 	// Fresh engine, save folder, screen and host map; then loads Loader (built at the end of the next frame).
-	public static void Start(string saveFolder)
+	public static void Start(string saveFolder, bool debugBuild = false)
 	{
 		Engine.Reset();
+		DebugBuild = debugBuild;
 		Directory.CreateDirectory(saveFolder);
 		Application.SetPersistentDataPath(Path.GetFullPath(saveFolder));
 		Screen.width = ScreenWidth;
@@ -81,13 +85,13 @@ public static class Host
 				break;
 			case "click":
 			case "tap":
-				var target = arg == null ? null : GameObject.Find(string.Join(" ", parts.Skip(1)));
+				var target = arg == null ? null : FindPath(string.Join(" ", parts.Skip(1)));
 				if (target == null) { output.WriteLine("not found: " + arg); return true; }
 				if (!PointerFeed.Click(target)) output.WriteLine("not clickable now: " + arg);
 				break;
 			case "drag":
-				var from = arg == null ? null : GameObject.Find(arg);
-				var to = parts.Length > 2 ? GameObject.Find(parts[2]) : null;
+				var from = arg == null ? null : FindPath(arg);
+				var to = parts.Length > 2 ? FindPath(parts[2]) : null;
 				if (from == null || to == null) { output.WriteLine("drag needs two paths of active objects"); return true; }
 				if (!PointerFeed.Drag(from, to)) output.WriteLine("drag refused");
 				break;
@@ -103,8 +107,24 @@ public static class Host
 			case "quit":
 				Engine.Quit();
 				return false;
+			case "background":
+				Engine.Pause(true);
+				break;
+			case "foreground":
+				Engine.Pause(false);
+				break;
+			case "gamepad":
+				InputFeed.ConnectJoystick(arg != "off");
+				break;
+			case "pick":
+				var dropdown = arg == null ? null : FindPath(arg)?.GetComponent<Dropdown>();
+				int option;
+				if (dropdown == null || parts.Length < 3 || !int.TryParse(parts[2], out option))
+				{ output.WriteLine("pick needs a dropdown's path and an option number"); return true; }
+				dropdown.value = option;
+				break;
 			default:
-				output.WriteLine("unknown command: " + parts[0] + " (key, button, axis, swipe, click, drag, wait, screen, quit)");
+				output.WriteLine("unknown command: " + parts[0] + " (key, button, axis, swipe, click, drag, pick, wait, screen, background, foreground, gamepad, quit)");
 				return true;
 		}
 		Frames(FramesAfterCommand);
@@ -147,8 +167,10 @@ public static class Host
 		if (ui == null)
 			return "screen: none (no UiManager)\n";
 		sb.AppendLine("screen: " + ui.currentScreen);
-		// The screen, and the tutorial and pop-ups shown over it (the tutorial lifts the buttons it points at out of the screen).
-		foreach (Component part in new Component[] { ui.currentUiScreen, ui.tutorial, Singleton<PopUpManager>.Instance })
+		// The screen, the menu bar while shown, and the tutorial and pop-ups shown over it (the tutorial lifts the buttons
+		// it points at out of the screen).
+		var menuBar = ui.menuBar.GetComponent<CanvasGroup>().alpha > 0f ? ui.menuBar : null;
+		foreach (Component part in new Component[] { ui.currentUiScreen, menuBar, ui.tutorial, Singleton<PopUpManager>.Instance })
 			if (part != null && part.gameObject.activeInHierarchy)
 				Describe(part, sb);
 		return sb.ToString();
@@ -156,18 +178,59 @@ public static class Host
 
 	static void Describe(Component part, StringBuilder sb)
 	{
+		if (part is UiTutorial)   // the hints the tutorial shows
+			foreach (Transform hint in part.transform)
+				if (hint.gameObject.activeSelf)
+					sb.AppendLine("  hint " + hint.name);
 		foreach (var text in part.GetComponentsInChildren<Text>())
 			if (!string.IsNullOrEmpty(text.text))
 				sb.AppendLine("  text \"" + text.text.Replace("\n", " ") + "\"");
 		foreach (var button in part.GetComponentsInChildren<Button>())
 			sb.AppendLine("  button " + PathOf(button.transform) + (button.interactable ? "" : " (not interactable)"));
+		foreach (var toggle in part.GetComponentsInChildren<Toggle>())
+			sb.AppendLine("  toggle " + PathOf(toggle.transform) + (toggle.isOn ? " on" : " off"));
+		foreach (var dropdown in part.GetComponentsInChildren<Dropdown>())
+			sb.AppendLine("  dropdown " + PathOf(dropdown.transform) + " " + dropdown.value + " of " + dropdown.options.Count);
 	}
 
+	// The path `click` takes: names from the root down; "Name#2" is the second active child of that name
+	// (cloned cards share one name).
 	public static string PathOf(Transform t)
 	{
-		string path = t.name;
-		for (var p = t.parent; p != null; p = p.parent)
-			path = p.name + "/" + path;
+		string path = null;
+		for (; t != null; t = t.parent)
+		{
+			var siblings = t.parent == null ? Roots() : Children(t.parent);
+			int n = siblings.Where(s => s.name == t.name && s.gameObject.activeInHierarchy).TakeWhile(s => s != t).Count() + 1;
+			path = t.name + (n > 1 ? "#" + n : "") + (path == null ? "" : "/" + path);
+		}
 		return path;
+	}
+
+	// The active object at a path that PathOf gives.
+	public static GameObject FindPath(string path)
+	{
+		Transform t = null;
+		foreach (string part in path.Trim('/').Split('/'))
+		{
+			string name = part;
+			int hash = part.LastIndexOf('#'), n;
+			if (hash <= 0 || !int.TryParse(part.Substring(hash + 1), out n)) n = 1;
+			else name = part.Substring(0, hash);
+			t = (t == null ? Roots() : Children(t)).Where(c => c.name == name && c.gameObject.activeInHierarchy).Skip(n - 1).FirstOrDefault();
+			if (t == null) return null;
+		}
+		return t == null ? null : t.gameObject;
+	}
+
+	static System.Collections.Generic.IEnumerable<Transform> Roots()
+	{
+		return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null);
+	}
+
+	static System.Collections.Generic.IEnumerable<Transform> Children(Transform t)
+	{
+		for (int i = 0; i < t.childCount; i++)
+			yield return t.GetChild(i);
 	}
 }

@@ -1,14 +1,17 @@
 // The game's start: `dotnet run --project host [saveFolder]`, typed commands on standard input (see README).
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 public static class Program
 {
 	public static int Main(string[] args)
 	{
+		bool debug = args.Contains("--debug");
+		args = args.Where(a => a != "--debug").ToArray();
 		string save = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("BOMB_HUNTERS_SAVE") ?? "save";
-		Host.Start(save);
+		Host.Start(save, debug);
 		Console.WriteLine("save folder: " + Path.GetFullPath(save));
 		Host.Seconds(3f);
 		string line;

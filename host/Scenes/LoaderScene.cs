@@ -45,6 +45,7 @@ public static class LoaderScene
 		// The game's logs go to the host's output (GameSettings.Awake switches Debug logging to debugLogs).
 		var gameSettings = settings.AddComponent<GameSettings>();
 		gameSettings.debugLogs = true;
+		gameSettings.debug = Host.DebugBuild;
 		// Enough for the tutorial's last step, which has the player buy the second character (500 coins).
 		gameSettings.firstStartCoins = 500;
 	}

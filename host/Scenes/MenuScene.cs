@@ -183,6 +183,31 @@ public static class MenuScene
 		return SceneKit.Add<UiPlaceholderGrid>("Grid", parent);
 	}
 
+	// A grid laid out as the scene's placeholders place it: for each item count given, that many places in one row
+	// at height y, 320 apart (keyboard and gamepad moves go by position).
+	static UiPlaceholderGrid Grid(Transform parent, float y, params int[] counts)
+	{
+		var grid = Grid(parent);
+		foreach (int n in counts)
+		{
+			var places = new RectTransform[n];
+			for (int i = 0; i < n; i++)
+			{
+				places[i] = (RectTransform)SceneKit.UI("Place" + n + "_" + i, grid.transform).transform;
+				places[i].anchoredPosition = new Vector2((i - (n - 1) / 2f) * 320f, y);
+			}
+			typeof(UiPlaceholderGrid).GetField("placeholdersInWidth" + n + "p").SetValue(grid, places);
+		}
+		return grid;
+	}
+
+	// Places a UI object at x, y (its anchored position).
+	static T At<T>(T c, float x, float y) where T : Component
+	{
+		((RectTransform)c.transform).anchoredPosition = new Vector2(x, y);
+		return c;
+	}
+
 	static TweenAlpha Alpha(GameObject go)
 	{
 		var t = SceneKit.Tween<TweenAlpha>(go);
@@ -244,7 +269,7 @@ public static class MenuScene
 	{
 		var s = Screen<UiScreenMainMenu>("ScreenMainMenu", c);
 		var t = s.transform;
-		var play = Btn("ButtonPlay", t, s, "ExecuteButtonPlay");
+		var play = At(Btn("ButtonPlay", t, s, "ExecuteButtonPlay"), 0, 250);
 		s.firstFocused = play.gameObject;
 		var cards = new List<UiCard>();
 		RectTransform Tile(string name, string method)
@@ -260,15 +285,15 @@ public static class MenuScene
 		s.buttonStore = Tile("ButtonStore", "ExecuteButtonStore");
 		s.buttonQuests = Tile("ButtonQuests", "ExecuteButtonQuests");
 		s.cards = cards.ToArray();
-		Btn("ButtonOptions", t, s, "ExecuteOptions");
+		At(Btn("ButtonOptions", t, s, "ExecuteOptions"), -860, 450);
 		Btn("ButtonProfile", SceneKit.UI("Profile", t).transform, s, "ExecuteProfile");
-		s.themeLettersButton = Btn("ButtonThemeLetters", t, s, "ExecuteButtonThemeLetters").gameObject;
+		s.themeLettersButton = At(Btn("ButtonThemeLetters", t, s, "ExecuteButtonThemeLetters"), 860, 250).gameObject;
 		s.themeLettersPercents = SceneKit.Add<Text>("Percents", s.themeLettersButton.transform);
 		s.googleSocial = Btn("ButtonGoogleSocial", t, s, "ExecuteButtonGoogleSocial").gameObject;
 		s.googleSocialText = SceneKit.Add<Text>("Text", s.googleSocial.transform);
 		s.debugObject = SceneKit.UI("Debug", t);
-		Btn("ButtonDebug", s.debugObject.transform, s, "ExecuteButtonDebug");
-		s.placeholderGrid = Grid(t);
+		At(Btn("ButtonDebug", s.debugObject.transform, s, "ExecuteButtonDebug"), -860, 250);
+		s.placeholderGrid = Grid(t, -150, 5);
 		s.characterNotif = SceneKit.UI("CharacterNotif", s.buttonCharacters);
 		s.barracksNotif = SceneKit.UI("BarracksNotif", s.buttonBarracks);
 		var questNotif = SceneKit.UI("QuestNotif", s.buttonQuests);
@@ -437,22 +462,22 @@ public static class MenuScene
 	{
 		var s = Screen<UiScreenPause>("ScreenPause", c);
 		var t = s.transform;
-		s.grid = Grid(t);
-		s.firstFocused = Btn("ButtonResume", t, s, "ExecuteButtonResumeGame").gameObject;
-		s.homeButton = Btn("ButtonHome", t, s, "ExecuteButtonHome");
+		s.grid = Grid(t, -100, 4, 5);
+		s.firstFocused = At(Btn("ButtonResume", t, s, "ExecuteButtonResumeGame"), 0, 250).gameObject;
+		s.homeButton = At(Btn("ButtonHome", t, s, "ExecuteButtonHome"), -860, 450);
 		s.soundCard = Card<UiCard>("SoundCard", t);
 		s.toggleSound = Tgl("ToggleSound", s.soundCard.transform, s, "ExecuteButtonSound");
 		s.musicCard = Card<UiCard>("MusicCard", t);
 		s.toggleMusic = Tgl("ToggleMusic", s.musicCard.transform, s, "ExecuteButtonMusic");
 		s.questCard = Card<UiCard>("QuestCard", t);
 		s.controlsCard = Card<UiCard>("ControlsCard", t);
-		s.controlsButton = SceneKit.Add<Button>("ButtonControls", s.controlsCard.transform);
-		s.controlsArrow1 = Btn("ArrowLeft", s.controlsCard.transform, s, "ExecuteButtonControlsLeft").gameObject;
-		s.controlsArrow2 = Btn("ArrowRight", s.controlsCard.transform, s, "ExecuteButtonControlsRight").gameObject;
+		s.controlsButton = Btn("ButtonControls", s.controlsCard.transform, s, "ExecuteButtonControlsRight");
+		s.controlsArrow1 = At(Btn("ArrowLeft", s.controlsCard.transform, s, "ExecuteButtonControlsLeft"), -130, 0).gameObject;
+		s.controlsArrow2 = At(Btn("ArrowRight", s.controlsCard.transform, s, "ExecuteButtonControlsRight"), 130, 0).gameObject;
 		s.languageCard = Card<UiCard>("LanguageCard", t);
-		s.languageButton = SceneKit.Add<Button>("ButtonLanguage", s.languageCard.transform);
-		s.languageArrow1 = Btn("ArrowLeft", s.languageCard.transform, s, "ExecuteButtonLanguageLeft").gameObject;
-		s.languageArrow2 = Btn("ArrowRight", s.languageCard.transform, s, "ExecuteButtonLanguageRight").gameObject;
+		s.languageButton = Btn("ButtonLanguage", s.languageCard.transform, s, "ExecuteButtonLanguageRight");
+		s.languageArrow1 = At(Btn("ArrowLeft", s.languageCard.transform, s, "ExecuteButtonLanguageLeft"), -130, 0).gameObject;
+		s.languageArrow2 = At(Btn("ArrowRight", s.languageCard.transform, s, "ExecuteButtonLanguageRight"), 130, 0).gameObject;
 		s.languageSprites = Sprites(2);
 		return Done(s);
 	}
@@ -652,8 +677,8 @@ public static class MenuScene
 	{
 		var s = Screen<UiScreenOptions>("ScreenOptions", c);
 		var t = s.transform;
-		s.grid = Grid(t);
-		s.firstFocused = Btn("ButtonHome", t, s, "ExecuteButtonHome").gameObject;
+		s.grid = Grid(t, 0, 3, 6);
+		s.firstFocused = At(Btn("ButtonHome", t, s, "ExecuteButtonHome"), -860, 450).gameObject;
 		RectTransform Row(string name) { return (RectTransform)Card<UiCard>(name, t).transform; }
 		s.soundsRT = Row("Sounds");
 		s.toggleSound = Tgl("Toggle", s.soundsRT, s, "ExecuteButtonSound");
@@ -664,13 +689,14 @@ public static class MenuScene
 		s.replayRT = Row("Replay");
 		s.toggleReplay = Tgl("Toggle", s.replayRT, s, "ExecuteButtonReplayKit");
 		s.controlsRT = Row("Controls");
-		s.controlsButton = SceneKit.Add<Button>("Button", s.controlsRT);
-		s.controlsArrow1 = Btn("ArrowLeft", s.controlsRT, s, "ExecuteButtonControlsLeft").gameObject;
-		s.controlsArrow2 = Btn("ArrowRight", s.controlsRT, s, "ExecuteButtonControlsRight").gameObject;
+		// With a gamepad the arrows hide and the row's button, pressed, takes the next choice.
+		s.controlsButton = Btn("Button", s.controlsRT, s, "ExecuteButtonControlsRight");
+		s.controlsArrow1 = At(Btn("ArrowLeft", s.controlsRT, s, "ExecuteButtonControlsLeft"), -130, 0).gameObject;
+		s.controlsArrow2 = At(Btn("ArrowRight", s.controlsRT, s, "ExecuteButtonControlsRight"), 130, 0).gameObject;
 		s.languageRT = Row("Language");
-		s.languageButton = SceneKit.Add<Button>("Button", s.languageRT);
-		s.languageArrow1 = Btn("ArrowLeft", s.languageRT, s, "ExecuteButtonLanguageLeft").gameObject;
-		s.languageArrow2 = Btn("ArrowRight", s.languageRT, s, "ExecuteButtonLanguageRight").gameObject;
+		s.languageButton = Btn("Button", s.languageRT, s, "ExecuteButtonLanguageRight");
+		s.languageArrow1 = At(Btn("ArrowLeft", s.languageRT, s, "ExecuteButtonLanguageLeft"), -130, 0).gameObject;
+		s.languageArrow2 = At(Btn("ArrowRight", s.languageRT, s, "ExecuteButtonLanguageRight"), 130, 0).gameObject;
 		s.languageSprites = Sprites(2);
 		return Done(s);
 	}
@@ -879,13 +905,13 @@ public static class MenuScene
 		var t = bar.transform;
 		Need<CanvasGroup>(bar.gameObject);
 		bar.fader = Need<UiCanvasGroupFader>(bar.gameObject);
-		bar.coinsButton = Btn("ButtonCoins", t, bar, "ExecuteButtonStoreCoins");
+		bar.coinsButton = At(Btn("ButtonCoins", t, bar, "ExecuteButtonStoreCoins"), 450, 480);
 		bar.coinsButton.gameObject.AddComponent<UiMoveDisabler>().button = bar.coinsButton;
 		bar.coinsPlayer = bar.coinsButton.gameObject.AddComponent<TweenPlayer>();
 		bar.coinsText = SceneKit.Add<Text>("Coins", bar.coinsButton.transform);
 		bar.coinsTweenText = SceneKit.Add<Text>("CoinsTween", bar.coinsButton.transform);
 		bar.coinsColor = Color.yellow;
-		bar.moneyButton = Btn("ButtonMoney", t, bar, "ExecuteButtonStoreMoney");
+		bar.moneyButton = At(Btn("ButtonMoney", t, bar, "ExecuteButtonStoreMoney"), 750, 480);
 		bar.moneyButton.gameObject.AddComponent<UiMoveDisabler>().button = bar.moneyButton;
 		bar.moneyPlayer = bar.moneyButton.gameObject.AddComponent<TweenPlayer>();
 		bar.moneyText = SceneKit.Add<Text>("Money", bar.moneyButton.transform);

@@ -91,7 +91,7 @@ public class UiScreenStore : UiScreen
         this.buttonHome.GetComponent<UiMoveHandler>().onMoveEvent = OnMoveFocusEvent;
         this.buttonBack.GetComponent<UiMoveHandler>().onMoveEvent = OnMoveFocusEvent;
 
-        GameObject.Find("ScreenStore/Bar/Grid/ButtonSpecial").SetActive(false);
+        this.toggleSpecial.gameObject.SetActive(false);
     }
 
     protected override void ScreenDeactivation()

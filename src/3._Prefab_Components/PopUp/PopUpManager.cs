@@ -131,7 +131,7 @@ public class PopUpManager : Singleton<PopUpManager>
 
     public void ShowRateUs()
     {
-        // DISABLED
+        popUpList.Add(Type.RateUs);
     }
 
     public void ShowNotification()

@@ -115,6 +115,13 @@ namespace UnityEngine
 			QuitRequested = true;
 		}
 
+		// The app goes to the background (true) or comes back (false), as Android sends it.
+		public static void Pause(bool paused)
+		{
+			foreach (MonoBehaviour mb in behaviours.ToArray())
+				if (mb.isActiveAndEnabled && !IsPrefabPart(mb.gameObject)) Messages.Send(mb, "OnApplicationPause", paused);
+		}
+
 		internal static void Report(Exception e)
 		{
 			Exceptions.Add(e);

@@ -29,7 +29,7 @@ namespace UnityEngine
 		public static int touchCount { get { return InputFeed.touches.Count; } }
 		public static Touch GetTouch(int index) { return InputFeed.touches.Values.ElementAt(index); }
 
-		// No joystick is connected.
-		public static string[] GetJoystickNames() { return new string[0]; }
+		// One name while InputFeed has a gamepad connected.
+		public static string[] GetJoystickNames() { return InputFeed.joystick ? new[] { "Gamepad" } : new string[0]; }
 	}
 }

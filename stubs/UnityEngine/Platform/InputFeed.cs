@@ -11,6 +11,7 @@ namespace UnityEngine
 		internal static readonly HashSet<string> buttonsHeld = new HashSet<string>(), buttonsDown = new HashSet<string>();
 		internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		internal static readonly SortedDictionary<int, Touch> touches = new SortedDictionary<int, Touch>();
+		internal static bool joystick;
 		static readonly HashSet<KeyCode> keysRelease = new HashSet<KeyCode>();
 		static readonly HashSet<string> buttonsRelease = new HashSet<string>();
 
@@ -39,6 +40,9 @@ namespace UnityEngine
 
 		public static void SetAxis(string name, float value) { axes[name] = value; }
 
+		// A gamepad connected (true) or taken away.
+		public static void ConnectJoystick(bool connected) { joystick = connected; }
+
 		// A touch keeps its last position; Began and Moved turn Stationary, Ended goes, after one Step.
 		public static void Touch(int fingerId, Vector2 position, TouchPhase phase)
 		{
@@ -49,7 +53,7 @@ namespace UnityEngine
 		{
 			keysHeld.Clear(); keysDown.Clear(); keysRelease.Clear();
 			buttonsHeld.Clear(); buttonsDown.Clear(); buttonsRelease.Clear();
-			axes.Clear(); touches.Clear();
+			axes.Clear(); touches.Clear(); joystick = false;
 		}
 
 		static void EndFrame()
