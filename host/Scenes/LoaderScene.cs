@@ -153,20 +153,21 @@ public static class LoaderScene
 		}
 	}
 
-	// Level 0 is the power-up's plain effect; each bought level improves it.
+	// Level 0 is what every player starts with (a first small effect; none yet for the bomb's two), each bought level
+	// improves it. readableFormat is the number the description (POWERUP_DES_n) shows: percent, seconds or squares.
 	static void PowerUps(PowerUpManager p)
 	{
-		p.SniperSlowdownSettings = Levels(PowerUp.SniperSlowdown, new[] { 1f, 1.1f, 1.2f, 1.3f }, new[] { 0, 10, 20, 30 });
-		p.CarsSlowdownSettings = Levels(PowerUp.CarsSlowdown, new[] { 1f, 1.1f, 1.2f, 1.3f }, new[] { 0, 10, 20, 30 });
-		p.BarrelSlowdownSettings = Levels(PowerUp.BarrelSlowdown, new[] { 1f, 1.1f, 1.2f, 1.3f }, new[] { 0, 10, 20, 30 });
+		p.SniperSlowdownSettings = Levels(PowerUp.SniperSlowdown, new[] { 1.1f, 1.2f, 1.3f, 1.4f }, new[] { 10, 20, 30, 40 });
+		p.CarsSlowdownSettings = Levels(PowerUp.CarsSlowdown, new[] { 1.1f, 1.2f, 1.3f, 1.4f }, new[] { 10, 20, 30, 40 });
+		p.BarrelSlowdownSettings = Levels(PowerUp.BarrelSlowdown, new[] { 1.1f, 1.2f, 1.3f, 1.4f }, new[] { 10, 20, 30, 40 });
 		p.BombMalfunctionSettings = Levels(PowerUp.BombMalfunction, new[] { 1000f, 60f, 45f, 30f }, new[] { 0, 60, 45, 30 });
 		p.FasterDefusSettings = Levels(PowerUp.FasterDefus, new[] { 3f, 2.5f, 2f, 1.5f }, new[] { 0, 15, 30, 50 }, 0.5f);
-		p.MoreMoneyCoinsSettings = Levels(PowerUp.MoreMoneyCoins, new[] { 1f, 1.25f, 1.5f, 2f }, new[] { 0, 25, 50, 100 });
-		p.MoreTimeCoinsSettings = Levels(PowerUp.MoreTimeCoins, new[] { 1f, 1.25f, 1.5f, 2f }, new[] { 0, 25, 50, 100 });
+		p.MoreMoneyCoinsSettings = Levels(PowerUp.MoreMoneyCoins, new[] { 1.1f, 1.25f, 1.5f, 2f }, new[] { 10, 25, 50, 100 });
+		p.MoreTimeCoinsSettings = Levels(PowerUp.MoreTimeCoins, new[] { 1.1f, 1.25f, 1.5f, 2f }, new[] { 10, 25, 50, 100 });
 		p.MagnetSettings = Levels(PowerUp.Magnet, new[] { 1f, 1.5f, 2f, 2.5f }, new[] { 7, 10, 14, 17 });
-		p.GrenadierSlowdownSettings = Levels(PowerUp.GrenadierSlowdown, new[] { 0f, 1f, 2f, 3f }, new[] { 0, 1, 2, 3 });
-		p.FuseTimeBonusSettings = Levels(PowerUp.FuseTimeBonus, new[] { 0f, 2f, 4f, 6f }, new[] { 0, 2, 4, 6 });
-		p.SniperShorterRangeSettings = Levels(PowerUp.SniperShorterRange, new[] { 0f, 1f, 2f, 3f }, new[] { 0, 1, 2, 3 });
+		p.GrenadierSlowdownSettings = Levels(PowerUp.GrenadierSlowdown, new[] { 1f, 2f, 3f, 4f }, new[] { 1, 2, 3, 4 });
+		p.FuseTimeBonusSettings = Levels(PowerUp.FuseTimeBonus, new[] { 2f, 4f, 6f, 8f }, new[] { 2, 4, 6, 8 });
+		p.SniperShorterRangeSettings = Levels(PowerUp.SniperShorterRange, new[] { 1f, 2f, 3f, 4f }, new[] { 1, 2, 3, 4 });
 	}
 
 	static List<PowerUpSettings> Levels(PowerUp type, float[] values, int[] readable, float range = 0f)

@@ -312,6 +312,7 @@ public class GameSettings : Singleton<GameSettings>
             data.usedRedeemCodes = new List<string>();
 
             data.nextFreeLootTime = 0;
+            data.appVersion = APP_VERSION;   // built at this version: the skins below are all there
 
             data.options.music = true;
             data.options.sound = true;

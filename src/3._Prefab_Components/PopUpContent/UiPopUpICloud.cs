@@ -117,7 +117,7 @@ public class UiPopUpICloud : UiPopUp
                 break;
             case State.QuestionLoad:
                 // Quests
-                Singleton<QuestManager>.Instance.Init(true);
+                Singleton<QuestManager>.Instance.Init(false);
 
                 // Lootboxes
                 Singleton<LootManager>.Instance.Start();

@@ -41,6 +41,7 @@ public class DailyBonusManager : Singleton<DailyBonusManager> {
         if (serverTime != 0 && diffTime.Milliseconds != 0 && Singleton<GameSettings>.Instance.data.nextDailyBonusTime > 1)
         {
             remaingTime = Functions.ConvertFromUnixTimestamp(Singleton<GameSettings>.Instance.data.nextDailyBonusTime) - (System.DateTime.Now + diffTime);
+            remaingTimeBack = remaingTime.Negate();   // time since the bonus came due
         }
     }
     public bool CanShow

@@ -308,13 +308,13 @@ public class UiScreenPowerUps : UiScreen
 
             list2.Add(powerUpsRT[8]);
             if (powerUpsRT.Count >= 10)
-                grid.Add(powerUpsRT[9]);
+                list2.Add(powerUpsRT[9]);
 
             if (powerUpsRT.Count >= 11)
-                grid.Add(powerUpsRT[10]);
+                list2.Add(powerUpsRT[10]);
 
             if (powerUpsRT.Count >= 12)
-                grid.Add(powerUpsRT[11]);
+                list2.Add(powerUpsRT[11]);
 
             grid.Reposition(list2, new Vector2(3000, 0));
 
@@ -345,13 +345,13 @@ public class UiScreenPowerUps : UiScreen
 
             list2.Add(powerUpsRT[8]);
             if (powerUpsRT.Count >= 10)
-                grid.Add(powerUpsRT[9]);
+                list2.Add(powerUpsRT[9]);
 
             if (powerUpsRT.Count >= 11)
-                grid.Add(powerUpsRT[10]);
+                list2.Add(powerUpsRT[10]);
 
             if (powerUpsRT.Count >= 12)
-                grid.Add(powerUpsRT[11]);
+                list2.Add(powerUpsRT[11]);
 
             grid.Reposition(list2, new Vector2(3000, 0));
 

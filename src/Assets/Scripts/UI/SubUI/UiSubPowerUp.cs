@@ -430,11 +430,11 @@ public class UiSubPowerUp : UiSub
         {
 			if(currency == Currency.money) 
             {
-                Singleton<UiManager>.Instance.screenStore.shouldSwitchToScreen = UiScreenStore.ScreenType.coins;
+                Singleton<UiManager>.Instance.screenStore.shouldSwitchToScreen = UiScreenStore.ScreenType.money;
 			} 
             else 
             {
-                Singleton<UiManager>.Instance.screenStore.shouldSwitchToScreen = UiScreenStore.ScreenType.money;
+                Singleton<UiManager>.Instance.screenStore.shouldSwitchToScreen = UiScreenStore.ScreenType.coins;
 			}
 
             if(currency != Currency.video)

@@ -204,7 +204,6 @@ public class UiScreenPromotion : UiScreen
 
 	protected override void ScreenDeactivation()
 	{
-		StorePowerUps();
 
 		for( int i = 0; i < subPowerUps.Length; ++i )
 		{
@@ -337,6 +336,7 @@ public class UiScreenPromotion : UiScreen
 
 	void QuitFromScreen()
 	{
+		StorePowerUps();   // once, on leaving for good (not on the way to the Store and back)
 		if( questScreen )
 		{
 			Singleton<UiManager>.Instance.SwitchToScreen( UiManager.Screens.Quests, 0.3f );
@@ -458,6 +458,7 @@ public class UiScreenPromotion : UiScreen
     {
 		if( questScreen )
 		{
+			StorePowerUps();
 			Singleton<UiManager>.Instance.SwitchToScreen( UiManager.Screens.Quests, 0.3f );
 			Singleton<AudioManager>.Instance.PlayUiClick();
 		}

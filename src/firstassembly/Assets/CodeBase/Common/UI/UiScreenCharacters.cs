@@ -107,6 +107,7 @@ public class UiScreenCharacters : UiScreen
 			CharacterPreferences.StateType state = charactersRT[i].GetComponent<UiCharacterItem>().State;
             charactersRT[i].GetComponent<UiCharacterItem>().onMoveFocusEvent = OnMoveFocusHandler;
         }
+        cards.Add(skinRT);   // the skin card follows the characters (page 3)
         
 		if (UiManager.Instance.screenMainMenu.shouldShowCharacterTutorial)
 		{

@@ -1,0 +1,190 @@
+// Progress that survives a restart: save and load, quests, ranks and the promotion, the storage's loot, the power-ups
+// screen, theme letters and the daily bonus.
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+// A game on a fresh save folder, past the tutorial (as after its promotion) and on the main menu.
+sealed class MenuGame : IDisposable
+{
+	public readonly string save = Path.Combine(Path.GetTempPath(), "bomb-hunters-test-" + Guid.NewGuid().ToString("N"));
+
+	public MenuGame()
+	{
+		Host.Start(save);
+		Host.Seconds(3f);
+		Singleton<TutorialManager>.Instance.state = TutorialManager.State.Done;
+		Restart();
+	}
+
+	// Quits (the game saves) and starts again on the same save, until the main menu is up.
+	public void Restart()
+	{
+		Engine.Quit();
+		Host.Start(save);
+		Screen(UiManager.Screens.MainMenu);
+	}
+
+	public void Dispose()
+	{
+		if (Directory.Exists(save))
+			Directory.Delete(save, true);
+	}
+
+	public static SaveData Data => Singleton<GameSettings>.Instance.data;
+	public static UiManager Ui => Singleton<UiManager>.Instance;
+
+	// Runs frames until screen is up and takes input (at most 10 s).
+	public static void Screen(UiManager.Screens screen)
+	{
+		for (int i = 0; i < 300 && !(Ui != null && Ui.currentScreen == screen && Ui.allowInputs); i++)
+			Host.Frames(1);
+		Assert.Equal(screen, Ui.currentScreen);
+	}
+
+	// Clicks the object at path (as the host's `click`) and lets the game react.
+	public static void Click(string path)
+	{
+		var output = new StringWriter();
+		Host.Command("click " + path, output);
+		Assert.Equal("", output.ToString());
+	}
+
+	// Clicks a button that has no path of its own (one of several clones).
+	public static void Click(Component button)
+	{
+		Assert.True(PointerFeed.Click(button.gameObject), "not clickable: " + Host.PathOf(button.transform));
+		Host.Frames(Host.FramesAfterCommand);
+	}
+
+	public static void Command(string line) { Host.Command(line, TextWriter.Null); }
+}
+
+public class ProgressTests : IDisposable
+{
+	readonly MenuGame game = new MenuGame();
+	static SaveData Data => MenuGame.Data;
+	static UiManager Ui => MenuGame.Ui;
+
+	public void Dispose() { game.Dispose(); }
+
+	[Fact]
+	public void FirstStartBuildsTheDataAndASecondStartRestoresIt()
+	{
+		// The first start built one entry per skin, at the current version (no skin added twice).
+		Assert.Equal(Singleton<SkinPreferences>.Instance.settings.Count, Data.skins.Count);
+		Assert.Equal(Data.skins.Count, Data.skins.Select(s => s.type).Distinct().Count());
+		Assert.Equal(GameSettings.APP_VERSION, (int)Data.appVersion);
+		Assert.Equal(1, (int)Data.characters[0].bought);
+		Assert.Equal(11, Data.powerups.Length);
+
+		Data.coins = 321;
+		Data.money = 12;
+		Data.rank = 2;
+		Data.characters[3].bought = 1;
+		Data.characterEquipped = 3;
+		Data.skins[1].isBought = 1;
+		Data.skins[1].isEquipped = 1;
+		Singleton<PowerUpManager>.Instance.LevelUp(PowerUp.Magnet);
+		Singleton<QuestManager>.Instance.SkipQuest();
+		MenuGame.Click("Canvas/ScreenMainMenu/ButtonOptions");
+		MenuGame.Screen(UiManager.Screens.Options);
+		MenuGame.Click("Canvas/ScreenOptions/Music/Toggle");
+		bool music = Data.options.music;
+		game.Restart();
+
+		Assert.Equal(321, (int)Data.coins);
+		Assert.Equal(12, (int)Data.money);
+		Assert.Equal(2, (int)Data.rank);
+		Assert.Equal(1, (int)Data.characters[3].bought);
+		Assert.Equal(3, (int)Data.characterEquipped);
+		Assert.Equal(1, (int)Data.skins[1].isEquipped);
+		Assert.Equal(1, Singleton<PowerUpManager>.Instance.GetPowerUpData(PowerUp.Magnet).index);
+		var quests = Singleton<QuestManager>.Instance.GetAllQuests();
+		Assert.True(quests[0].IsCompleted);
+		Assert.True(quests[1].IsActive);
+		Assert.Equal(music, Data.options.music);
+		Assert.Equal(TutorialManager.State.Done, Singleton<TutorialManager>.Instance.state);
+		Assert.Equal(Data.skins.Count, Singleton<SkinPreferences>.Instance.settings.Count);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void QuestsScreenShowsTheQuestAndClaimGrantsItsRewardAndChecksTheRank()
+	{
+		Data.stats.moves = 50;            // the first quest's 50 hops
+		Data.defusedBombs = 3;            // the first rank's threshold: the claim's rank check promotes
+		game.Restart();                   // the main menu checks the quests
+		int coins = Data.coins;
+		MenuGame.Click("Canvas/ScreenMainMenu/ButtonQuests/Button");
+		MenuGame.Screen(UiManager.Screens.Quests);
+		string screen = Host.DescribeScreen();
+		Assert.Contains("\"100%\"", screen);
+		Assert.Contains("\"+100\"", screen);
+
+		MenuGame.Click("Canvas/ScreenQuests/ProgressCard/RewardCard/ButtonClaim");
+		Assert.Equal(coins + 100, (int)Data.coins);
+		var quests = Singleton<QuestManager>.Instance.GetAllQuests();
+		Assert.False(quests[0].IsActive);
+		Assert.True(quests[1].IsActive);
+		Assert.Equal(1, Singleton<RankPreferences>.Instance.currentRank);
+		MenuGame.Screen(UiManager.Screens.Promotion);
+		Assert.True(Ui.screenPromotion.questScreen);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void SkipCompletesTheQuestWithoutRewardForItsPrice()
+	{
+		var quest = Singleton<QuestManager>.Instance.GetAllQuests()[0];
+		Data.coins = 1000;
+		MenuGame.Click("Canvas/ScreenMainMenu/ButtonQuests/Button");
+		MenuGame.Screen(UiManager.Screens.Quests);
+		MenuGame.Click("Canvas/ScreenQuests/QuestCards/Quest2/ButtonCoins");
+		Assert.True(quest.IsCompleted);
+		Assert.False(quest.IsActive);
+		Assert.Equal(1000 - quest.QuestAttributes.skipPrice, (int)Data.coins);
+		Assert.True(Singleton<QuestManager>.Instance.GetAllQuests()[1].IsActive);
+	}
+
+	[Fact]
+	public void ALockedQuestUnlocksAfterItsWait()
+	{
+		var manager = Singleton<QuestManager>.Instance;
+		var quests = manager.GetAllQuests();
+		for (int i = 0; i < 5; i++)
+			manager.SkipQuest();   // the five open quests
+		Assert.DoesNotContain(quests, q => q.IsActive);
+		long unlock = quests[5].unlockTime;
+		Assert.InRange(unlock - Functions.ToUnixTime(DateTime.UtcNow), 119 * 60, 120 * 60);   // two hours on
+		Assert.Equal(unlock + 120 * 60, quests[6].unlockTime);   // each next one two hours after the one before
+
+		Host.Seconds(1f);
+		Assert.False(quests[5].IsActive);
+		quests[5].unlockTime = Functions.ToUnixTime(DateTime.UtcNow.AddSeconds(-1));   // as two hours later
+		Host.Frames(1);
+		Assert.True(quests[5].IsActive);
+		Assert.Equal(0, quests[5].unlockTime);
+	}
+
+	[Fact]
+	public void RankRisesAtItsThreshold()
+	{
+		var ranks = Singleton<RankPreferences>.Instance;
+		Data.defusedBombs = ranks.settings[0].defusedBombs - 1;
+		ranks.Check();
+		Assert.Equal(0, ranks.currentRank);
+		Data.defusedBombs = ranks.settings[0].defusedBombs;
+		ranks.Check();
+		Assert.Equal(1, ranks.currentRank);
+		Assert.Equal(0, (int)Data.defusedBombs);
+		Data.rank = ranks.rankCount;   // the last rank: no further one
+		Data.defusedBombs = 1000;
+		ranks.Check();
+		Assert.Equal(ranks.rankCount, ranks.currentRank);
+	}
+}
