@@ -526,6 +526,8 @@ public static class MenuScene
 		card.button.gameObject.AddComponent<UiMoveHandler>();
 		card.tPlayer = card.gameObject.AddComponent<TweenPlayer>();
 		card.buttonsTween = Alpha(SceneKit.UI("Buttons", t));
+		SceneKit.Tween<TweenPosition>(card.gameObject);   // the storage moves a bought card onto the power-ups button
+		SceneKit.Tween<TweenScale>(card.gameObject);
 		card.buyStarSound = SceneKit.Add<PlayOneShotSound>("StarSound", t);
 		card.positionChanger = SceneKit.Add<ChangeLocalPosition>("Position", t);
 		card.starAnimationTransform = SceneKit.UI("StarAnimation", t).transform;
@@ -838,7 +840,7 @@ public static class MenuScene
 	// ---------- services left to the menu ----------
 
 	// The store's products. OnPaySuccess and UiStoreCard name ten in-app keys, iap1..iap10: here four coin packs,
-	// four money packs and two gear packs; plus the two money-for-gear conversions "flash1" and "emp1" (5 for 10 money).
+	// four money packs and two gear packs; two skins; plus the two money-for-gear conversions "flash1" and "emp1" (5 for 10 money).
 	static void Purchaser()
 	{
 		var p = SceneKit.Add<CompleteProject.Purchaser>("Purchaser");
@@ -864,6 +866,12 @@ public static class MenuScene
 		for (int i = 0; i < 2; i++)
 			p.iapList.Add(new CompleteProject.Purchaser.IAPProduct { key = "iap" + (i + 9), productNameApple = "iap" + (i + 9), productNameGoogle = "iap" + (i + 9),
 				visualSettings = Visual(CompleteProject.Purchaser.Type.InAppGear, i, "GEAR"), rewardFlash = 10 * (i + 1), rewardEMP = 10 * (i + 1), priceUSD = 2 * (i + 1) });
+		// The skins on offer (the store picks one of each kind a day, once billing is reachable): a skin, and a skin with gear.
+		p.iapList.Add(new CompleteProject.Purchaser.IAPProduct { key = "skin1", productNameApple = "skin1", productNameGoogle = "skin1",
+			visualSettings = Visual(CompleteProject.Purchaser.Type.Skin, 0, "SKIN_SCHERIFF"), rewardSkin = true, skinType = SkinPreferences.SkinType.Scheriff, priceUSD = 2 });
+		p.iapList.Add(new CompleteProject.Purchaser.IAPProduct { key = "skin2", productNameApple = "skin2", productNameGoogle = "skin2",
+			visualSettings = Visual(CompleteProject.Purchaser.Type.SkinFull, 1, "SKIN_SWAT"), rewardSkin = true, skinType = SkinPreferences.SkinType.Swat,
+			rewardFlash = 5, rewardEMP = 5, priceUSD = 5 });
 		p.consumablesList = new List<CompleteProject.Purchaser.ConsumablesProduct>
 		{
 			new CompleteProject.Purchaser.ConsumablesProduct { key = "flash1", priceMoney = 10, flash = 5, visualSettings = Visual(CompleteProject.Purchaser.Type.ConvertGear, 0, "FLASH") },

@@ -12,9 +12,11 @@ using Xunit;
 sealed class MenuGame : IDisposable
 {
 	public readonly string save = Path.Combine(Path.GetTempPath(), "bomb-hunters-test-" + Guid.NewGuid().ToString("N"));
+	readonly GameServer server = new GameServer();
 
 	public MenuGame()
 	{
+		Host.ServerPort = server.port;
 		Host.Start(save);
 		Host.Seconds(3f);
 		Singleton<TutorialManager>.Instance.state = TutorialManager.State.Done;
@@ -31,6 +33,7 @@ sealed class MenuGame : IDisposable
 
 	public void Dispose()
 	{
+		server.Dispose();
 		if (Directory.Exists(save))
 			Directory.Delete(save, true);
 	}
@@ -186,5 +189,156 @@ public class ProgressTests : IDisposable
 		Data.defusedBombs = 1000;
 		ranks.Check();
 		Assert.Equal(ranks.rankCount, ranks.currentRank);
+	}
+
+	static UiSubPowerUp[] PromotionCards => Ui.screenPromotion.subPowerUps;
+
+	// Reaches the promotion of rank 1 through a claimed quest, and waits until its cards take a click.
+	void Promote()
+	{
+		Data.stats.moves = 50;
+		Data.defusedBombs = 3;
+		game.Restart();
+		MenuGame.Click("Canvas/ScreenMainMenu/ButtonQuests/Button");
+		MenuGame.Screen(UiManager.Screens.Quests);
+		MenuGame.Click("Canvas/ScreenQuests/ProgressCard/RewardCard/ButtonClaim");
+		MenuGame.Screen(UiManager.Screens.Promotion);
+		Host.Seconds(8f);
+	}
+
+	[Fact]
+	public void PromotionGivesARanksRewardsAndStoresTheUnboughtOnceEvenAfterTheStore()
+	{
+		Data.money = 0;
+		Promote();
+		// Rank 1: a free sniper slowdown level, then 100 coins for 200 coins, then a money-coins level for 2 money.
+		Assert.Contains("\"Snipers are 10% slower.\"", Host.DescribeScreen());
+		MenuGame.Click("Canvas/ScreenPromotion/PowerUp1/ButtonFree");
+		Assert.Equal(1, Singleton<PowerUpManager>.Instance.GetPowerUpData(PowerUp.SniperSlowdown).index);
+		Assert.Contains("\"Snipers are 20% slower.\"", Host.DescribeScreen());
+		Host.Seconds(1f);
+		int coins = Data.coins;
+		MenuGame.Click("Canvas/ScreenPromotion/PowerUp2/ButtonCoins");
+		Assert.Equal(coins - 200 + 100, (int)Data.coins);
+		Host.Seconds(1f);
+
+		// Not enough money for the last card: to the store's money tab, and back to the same cards.
+		MenuGame.Click("Canvas/ScreenPromotion/PowerUp3/ButtonMoney");
+		MenuGame.Screen(UiManager.Screens.Store);
+		Assert.Equal(UiScreenStore.ScreenType.money, Ui.screenStore.shouldSwitchToScreen);
+		MenuGame.Click("Canvas/ScreenStore/ButtonBack");
+		MenuGame.Screen(UiManager.Screens.Promotion);
+		Assert.True(PromotionCards[0].isBought && PromotionCards[1].isBought && !PromotionCards[2].isBought);
+		Assert.Empty(Data.rankRewards);
+
+		MenuGame.Click("Canvas/ScreenPromotion/Continue/ButtonContinue");
+		MenuGame.Screen(UiManager.Screens.Quests);
+		Assert.Equal(new[] { PowerUp.MoreMoneyCoins }, Data.rankRewards.Select(r => r.powerUpType));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void StorageGivesOneFreeBoxThenSellsRewardsForMoneyAndThePowerUpsScreenShowsTheLevels()
+	{
+		foreach (var type in new[] { PowerUp.Magnet, PowerUp.CarsSlowdown })
+			Data.rankRewards.Add(new SL_RankReward { powerUpType = type, rewardType = RankPreferences.RewardType.PowerUp, rewardAmount = 1 });
+		Data.money = 5;
+		MenuGame.Click("Canvas/ScreenMainMenu/ButtonBarracks/Button");
+		MenuGame.Screen(UiManager.Screens.Storage);
+		var cards = Ui.screenStorage.subPowerUps;
+		Assert.Equal(Currency.free, cards[0].currency);
+		MenuGame.Click("Canvas/ScreenStorage/PowerUp1/ButtonFree");
+		Host.Seconds(1f);
+		PowerUp first = cards[0].powerUpType, second = first == PowerUp.Magnet ? PowerUp.CarsSlowdown : PowerUp.Magnet;
+		Assert.Equal(1, Singleton<PowerUpManager>.Instance.GetPowerUpData(first).index);
+		Assert.False(Singleton<LootManager>.Instance.IsFreeLoot());   // the next free box comes a day later by the server
+		Assert.InRange(Data.nextFreeLootTime - Functions.ToUnixTime(DateTime.UtcNow), 86390, 86410);
+
+		Assert.Equal(Currency.money, cards[1].currency);
+		Assert.Equal(5, cards[1].price);
+		MenuGame.Click("Canvas/ScreenStorage/PowerUp2/ButtonMoney");
+		Assert.Equal(0, (int)Data.money);
+		Assert.Equal(1, Singleton<PowerUpManager>.Instance.GetPowerUpData(second).index);
+		Host.Seconds(4f);
+
+		MenuGame.Click("Canvas/ScreenStorage/ButtonPowerUps");
+		MenuGame.Screen(UiManager.Screens.PowerUps);
+		string screen = Host.DescribeScreen();
+		Assert.Contains("\"The magnet lasts 10.\"", screen);      // level 1
+		Assert.Contains("\"Cars are 20% slower.\"", screen);
+		Assert.Contains("\"Snipers are 10% slower.\"", screen);   // level 0
+		// Four cards a page: the first page's grid holds the first four only, the last page the last three.
+		Assert.Equal(4, Ui.screenPowerUps.grid.GetRTItems().Count);
+		MenuGame.Click("Canvas/ScreenPowerUps/ArrowRight");
+		MenuGame.Click("Canvas/ScreenPowerUps/ArrowRight");
+		Assert.Equal(3, Ui.screenPowerUps.grid.GetRTItems().Count);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void TheFreeBoxComesBackOncePerDayOfServerTime()
+	{
+		var loot = Singleton<LootManager>.Instance;
+		Data.rankRewards.Add(new SL_RankReward { powerUpType = PowerUp.Magnet, rewardType = RankPreferences.RewardType.PowerUp });
+		Assert.True(loot.IsFreeLoot());   // never taken
+		loot.GetFree();
+		Assert.False(loot.IsFreeLoot());  // asking the server
+		Host.Seconds(1f);
+		Assert.False(loot.IsFreeLoot());
+		long next = Data.nextFreeLootTime;
+		Data.nextFreeLootTime = Functions.ToUnixTime(DateTime.UtcNow.AddSeconds(30));
+		Host.Frames(1);
+		Assert.False(loot.IsFreeLoot());
+		Data.nextFreeLootTime = Functions.ToUnixTime(DateTime.UtcNow.AddSeconds(-30));   // as a day after the last one
+		Host.Frames(1);
+		Assert.True(loot.IsFreeLoot());
+		Data.rankRewards.Clear();
+		Assert.False(loot.IsFreeLoot());   // nothing in the box
+		Assert.True(next > 0);
+	}
+
+	[Fact]
+	public void LettersFillTheThemeAndACompletedThemeUnlocksTheNext()
+	{
+		var letters = Singleton<ThemeLetters>.Instance;
+		int count = letters.words[0].Replace(" ", "").Length;
+		for (int i = 0; i < 3; i++)
+			letters.Collect(letters.GetCharacter());   // as a letter picked up in a run
+		Assert.Equal(3f / count, letters.GetCompletedPercent(), 3);
+		game.Restart();
+		Assert.Contains("\"" + Mathf.CeilToInt(300f / count) + "%\"", Host.DescribeScreen());
+		letters = Singleton<ThemeLetters>.Instance;
+		for (int i = 3; i < count; i++)
+			letters.Collect(letters.GetCharacter());
+		Assert.True(Data.themeLetters[0].completed);
+		Assert.Equal(1, letters.completedThemes);
+		Assert.Equal(letters.words[1][0], letters.themeLettersList[1][0]);
+		Assert.Equal(0f, letters.GetCompletedPercent());
+
+		MenuGame.Click("Canvas/ScreenMainMenu/ButtonThemeLetters");
+		MenuGame.Screen(UiManager.Screens.ThemeLetters);
+		var shown = Ui.screenThemeLetters.containers.SelectMany(c => c.GetComponentsInChildren<Text>()).Count();
+		Assert.Equal(0, shown);   // a dot for each letter of the new theme: none collected yet
+		Assert.Contains("ArrowLeft", Host.DescribeScreen());   // the completed theme before it
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void DailyBonusClaimsTheDaysRewardAndMovesTheCycleOnByServerTime()
+	{
+		int coins = Data.coins;
+		MenuGame.Command("key V");
+		MenuGame.Screen(UiManager.Screens.DailyBonus);
+		Host.Seconds(4f);
+		Assert.Equal(coins + 50, (int)Data.coins);   // day 1
+		MenuGame.Click("Canvas/ScreenDailyBonus/ButtonAds");   // no ad: nothing doubled
+		Host.Seconds(1f);
+		Assert.Equal(coins + 50, (int)Data.coins);
+		MenuGame.Click("Canvas/ScreenDailyBonus/ButtonNotNow");
+		Host.Seconds(1f);
+		Assert.Equal(1, (int)Data.nextDailyBonusDay);
+		Assert.InRange(Data.nextDailyBonusTime - Functions.ToUnixTime(DateTime.UtcNow), 57590, 57610);   // 16 hours on
+		Assert.False(Singleton<DailyBonusManager>.Instance.CanShow);
+		Assert.Empty(Engine.Exceptions);
 	}
 }

@@ -1,0 +1,243 @@
+// Spending: characters, skins, the store (billing answers unpaid; the receipt checks refuse), and the price rule.
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class ShopTests : IDisposable
+{
+	readonly MenuGame game = new MenuGame();
+	static SaveData Data => MenuGame.Data;
+	static UiManager Ui => MenuGame.Ui;
+
+	public void Dispose() { game.Dispose(); }
+
+	static UiCharacterItem Character(int index) => Ui.screenCharacters.characterList[index].GetComponent<UiCharacterItem>();
+
+	void OpenCharacters()
+	{
+		MenuGame.Click("Canvas/ScreenMainMenu/ButtonCharacters/Button");
+		MenuGame.Screen(UiManager.Screens.Characters);
+	}
+
+	[Fact]
+	public void CharactersAreBoughtWithCoinsOrMoneyAndAShortageOpensTheStore()
+	{
+		Data.coins = 600;
+		Data.money = 0;
+		OpenCharacters();
+		MenuGame.Click(Character(1).buttonBuyCoins.GetComponent<Button>());   // 500 coins
+		Assert.Equal(100, (int)Data.coins);
+		Assert.Equal(1, (int)Data.characterEquipped);
+		Assert.Equal(CharacterPreferences.StateType.Equipped, Character(1).State);
+
+		// The next one, a rank early, costs 10 money: none, so the store opens on its money tab.
+		Assert.Equal(CharacterPreferences.StateType.EarlyAccess, Character(2).State);
+		MenuGame.Click(Character(2).buttonBuyMoney.GetComponent<Button>());
+		MenuGame.Screen(UiManager.Screens.Store);
+		Assert.Equal(UiScreenStore.ScreenType.money, Ui.screenStore.shouldSwitchToScreen);
+		Assert.Equal(1, (int)Data.characterEquipped);
+
+		Data.money = 10;
+		MenuGame.Click("Canvas/ScreenStore/ButtonBack");
+		MenuGame.Screen(UiManager.Screens.Characters);
+		MenuGame.Click(Character(2).buttonBuyMoney.GetComponent<Button>());
+		Assert.Equal(0, (int)Data.money);
+		Assert.Equal(2, (int)Data.characterEquipped);
+		Assert.Equal(CharacterPreferences.StateType.Bought, Character(1).State);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void TryStartsARunWithTheCharacter()
+	{
+		Data.characters[1].bought = 1;
+		Data.characters[2].bought = 1;
+		Data.rank = 2;
+		OpenCharacters();
+		Assert.True(Character(3).buttonTry.activeInHierarchy);
+		MenuGame.Click(Character(3).buttonTry.GetComponent<Button>());
+		MenuGame.Screen(UiManager.Screens.Game);
+		Assert.Equal(3, Singleton<CharacterPreferences>.Instance.tryingIndex);
+		Assert.Equal(Singleton<CharacterPreferences>.Instance.characterSettings[3].hearts, Singleton<CharacterPreferences>.Instance.currentMaxHealth);
+		Assert.True(Data.characters[3].tried);
+		Assert.Equal(0, (int)Data.characters[3].bought);
+	}
+
+	[Fact]
+	public void ArrowsAndSwipesPageTheCharactersUpToTheSkinCardWhichLeadsToSkins()
+	{
+		OpenCharacters();
+		var grid = Ui.screenCharacters.grid;
+		Assert.Contains((RectTransform)Character(0).transform, grid.GetRTItems());
+		MenuGame.Click("Canvas/ScreenCharacters/ArrowRight");
+		Assert.Contains((RectTransform)Character(4).transform, grid.GetRTItems());
+		MenuGame.Command("swipe left");
+		Host.Seconds(1f);
+		Assert.Contains((RectTransform)Character(8).transform, grid.GetRTItems());
+		var skinCard = grid.GetRTItems().Last();
+		Assert.NotNull(skinCard.GetComponent<UiCard>());
+		Assert.Null(skinCard.GetComponent<UiCharacterItem>());   // the skin card, after the ten characters
+		MenuGame.Command("swipe right");
+		Host.Seconds(1f);
+		Assert.Contains((RectTransform)Character(4).transform, grid.GetRTItems());
+		MenuGame.Click("Canvas/ScreenCharacters/ArrowRight");
+
+		MenuGame.Click(skinCard.Find("Button").GetComponent<Button>());
+		MenuGame.Screen(UiManager.Screens.Skins);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void AnOwnedSkinIsEquippedAndTheCharactersEquipTakesItOff()
+	{
+		Data.skins[2].isBought = 1;   // Pilot, bought in an earlier session
+		OpenCharacters();
+		MenuGame.Click("Canvas/ScreenCharacters/ArrowRight");
+		MenuGame.Click("Canvas/ScreenCharacters/ArrowRight");
+		MenuGame.Click(Ui.screenCharacters.grid.GetRTItems().Last().Find("Button").GetComponent<Button>());
+		MenuGame.Screen(UiManager.Screens.Skins);
+		var card = Ui.screenSkins.GetComponentsInChildren<UiSkinCard>().Single();
+		Assert.True(card.equipGO.activeSelf);
+		MenuGame.Click(card.transform.Find("Button").GetComponent<Button>());
+		Assert.Equal((int)SkinPreferences.SkinType.Pilot, Singleton<SkinPreferences>.Instance.GetEquippedSkin());
+		Assert.True(card.equippedGO.activeSelf);
+
+		MenuGame.Click("Canvas/ScreenSkins/ButtonBack");
+		MenuGame.Screen(UiManager.Screens.Characters);
+		Assert.Equal(CharacterPreferences.StateType.UnEquipped, Character(0).State);
+		MenuGame.Click(Character(0).buttonEquip.GetComponent<Button>());
+		Assert.False(Singleton<SkinPreferences>.Instance.IsSkinEquipped());
+		Assert.Equal(CharacterPreferences.StateType.Equipped, Character(0).State);
+	}
+
+	[Fact]
+	public void ASkinForSaleLeadsToTheStoresSkinTabAndToBillingWhichAnswersUnpaid()
+	{
+		Data.selectedSkinIAP = "skin1";   // the skin the store offered when it was last reachable
+		OpenCharacters();
+		MenuGame.Click("Canvas/ScreenCharacters/ArrowRight");
+		MenuGame.Click("Canvas/ScreenCharacters/ArrowRight");
+		MenuGame.Click(Ui.screenCharacters.grid.GetRTItems().Last().Find("Button").GetComponent<Button>());
+		MenuGame.Screen(UiManager.Screens.Skins);
+		var card = Ui.screenSkins.GetComponentsInChildren<UiSkinCard>().Single();
+		Assert.True(card.getGO.activeSelf);
+		MenuGame.Click(card.transform.Find("Button").GetComponent<Button>());
+		MenuGame.Screen(UiManager.Screens.Store);
+		Assert.Equal(UiScreenStore.ScreenType.skin, Ui.screenStore.shouldSwitchToScreen);
+
+		var offer = Ui.screenStore.GetComponentsInChildren<UiStoreCard>().Single(c => c.type == CompleteProject.Purchaser.Type.Skin);
+		MenuGame.Click(offer.button);
+		Host.Seconds(0.5f);
+		Assert.All(Data.skins, s => Assert.Equal(0, (int)s.isBought));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	static UiStoreCard StoreCard(string key) => Ui.screenStore.GetComponentsInChildren<UiStoreCard>().Single(c => c.key == key);
+
+	[Fact]
+	public void StoreTabsAndSwipesShowTheCards()
+	{
+		MenuGame.Click("Canvas/ScreenMainMenu/ButtonStore/Button");
+		MenuGame.Screen(UiManager.Screens.Store);
+		var grid = Ui.screenStore.grid;
+		Assert.Contains((RectTransform)StoreCard("iap1").transform, grid.GetRTItems());
+		MenuGame.Click("Canvas/ScreenStore/Bar/Grid/ButtonMoney");
+		Host.Seconds(1f);
+		Assert.Contains((RectTransform)StoreCard("iap5").transform, grid.GetRTItems());
+		Assert.True(Ui.screenStore.toggleMoney.isOn);
+		MenuGame.Command("swipe left");   // the store pages by swipes and the move keys (its arrows stay hidden)
+		Host.Seconds(1f);
+		Assert.Contains((RectTransform)StoreCard("flash1").transform, grid.GetRTItems());
+		MenuGame.Command("swipe right");
+		Host.Seconds(1f);
+		Assert.Contains((RectTransform)StoreCard("iap5").transform, grid.GetRTItems());
+		MenuGame.Click("Canvas/ScreenStore/Bar/Grid/ButtonGear");
+		Host.Seconds(1f);
+		Assert.Contains((RectTransform)StoreCard("iap9").transform, grid.GetRTItems());
+		MenuGame.Click("Canvas/ScreenStore/ButtonHome");
+		MenuGame.Screen(UiManager.Screens.MainMenu);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ConvertGearTradesTenMoneyForFiveFlashesOrEmpsAndAShortageShowsTheMoneyTab()
+	{
+		Data.money = 15;
+		int flashes = Data.flashCount, emps = Data.empCount;
+		MenuGame.Click("Canvas/ScreenMainMenu/ButtonStore/Button");
+		MenuGame.Screen(UiManager.Screens.Store);
+		MenuGame.Click("Canvas/ScreenStore/Bar/Grid/ButtonGear");
+		Host.Seconds(1f);
+		MenuGame.Click(StoreCard("flash1").button);
+		Assert.Equal(5, (int)Data.money);
+		Assert.Equal(flashes + 5, (int)Data.flashCount);
+		MenuGame.Click(StoreCard("emp1").button);
+		Assert.Equal(5, (int)Data.money);
+		Assert.Equal(emps, (int)Data.empCount);
+		Host.Seconds(1f);
+		Assert.True(Ui.screenStore.toggleMoney.isOn);
+	}
+
+	[Fact]
+	public void InAppPacksGoToBillingWhichAnswersUnpaidAndNothingIsGranted()
+	{
+		int coins = Data.coins, money = Data.money;
+		MenuGame.Click("Canvas/ScreenMainMenu/ButtonStore/Button");
+		MenuGame.Screen(UiManager.Screens.Store);
+		foreach (var key in new[] { "iap1", "iap5", "iap9" })
+			MenuGame.Click(StoreCard(key).button);
+		Host.Seconds(1f);
+		Assert.Equal(coins, (int)Data.coins);
+		Assert.Equal(money, (int)Data.money);
+		Assert.Equal(0, (int)Data.usdSpent);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void PaidBillingIsStillRefusedWithoutAValidReceiptAndRestoreGrantsNothing()
+	{
+		int coins = Data.coins, money = Data.money;
+		AndroidBridge.PayAnswersPaid = true;   // only this test's own call: billing answers paid
+		MenuGame.Click("Canvas/ScreenMainMenu/ButtonStore/Button");
+		MenuGame.Screen(UiManager.Screens.Store);
+		MenuGame.Click(StoreCard("iap1").button);
+		Host.Seconds(1f);
+		Assert.Equal(coins, (int)Data.coins);
+		Assert.Equal(money, (int)Data.money);
+		Assert.Equal(0, (int)Data.usdSpent);
+	}
+
+	[Fact]
+	public void BuyForPriceTakesOnlyWhatIsThere()
+	{
+		var settings = Singleton<GameSettings>.Instance;
+		Data.coins = 100;
+		Data.money = 3;
+		Assert.True(settings.BuyForPrice(Currency.coins, 100));
+		Assert.False(settings.BuyForPrice(Currency.coins, 1));
+		Assert.True(settings.BuyForPrice(Currency.money, 2));
+		Assert.False(settings.BuyForPrice(Currency.money, 2));
+		Assert.Equal(0, (int)Data.coins);
+		Assert.Equal(1, (int)Data.money);
+		Assert.True(settings.BuyForPrice(Currency.free, 50));
+		Assert.False(settings.BuyForPrice(Currency.none, 0));
+
+		var purchaser = new Recorder();
+		settings.BuyForPrice(Currency.money, 1, purchaser);
+		settings.BuyForPrice(Currency.money, 1, purchaser);
+		settings.BuyForPrice(Currency.coins, 1, purchaser);
+		settings.BuyForPrice(Currency.free, 1, purchaser);
+		settings.BuyForPrice(Currency.video, 0, purchaser);   // no ad is ever available
+		Assert.Equal(new[] { BuyingStatus.Bought, BuyingStatus.NotEnough, BuyingStatus.NotEnough, BuyingStatus.Bought, BuyingStatus.VideoCanceled }, purchaser.answers);
+		Assert.Equal(0, (int)Data.money);
+	}
+
+	class Recorder : GameSettings.IPurchaser
+	{
+		public readonly System.Collections.Generic.List<BuyingStatus> answers = new System.Collections.Generic.List<BuyingStatus>();
+		public void OnBuyFinished(BuyingStatus status) { answers.Add(status); }
+	}
+}
