@@ -1,6 +1,5 @@
 // `screen` on the MiniGames screen: what the player sees of the minigame being played (timer, wires in their stacking,
-// the screwdriver over the chips, fuse and socket colours, the meters' pointers and green zones), and the paths of
-// objects with the same name (the two voltage meters) as PATH[n], which `hold` and `release` take.
+// the screwdriver over the chips, fuse and socket colours, the meters' pointers and green zones and their buttons).
 using System.Globalization;
 using System.Linq;
 using System.Text;
@@ -46,7 +45,7 @@ public static class MiniGameView
 				float zoneFrom = Clockwise(meter.greenBar) / 270f;
 				float zoneTo = zoneFrom + meter.greenBar.GetComponent<Image>().fillAmount * 360f / 270f;
 				sb.AppendLine("  meter " + meter.text1.text + ": pointer " + Percent(pointer) + ", green " + Percent(zoneFrom) + "-" + Percent(zoneTo)
-					+ "  (hold/release " + IndexedPath(meter.transform.Find("Button")) + ")");
+					+ "  (hold/release " + Host.PathOf(meter.transform.Find("Button")) + ")");
 			}
 		}
 	}
@@ -66,40 +65,5 @@ public static class MiniGameView
 			if (Mathf.Abs(colour.r - c.r) + Mathf.Abs(colour.g - c.g) + Mathf.Abs(colour.b - c.b) < 0.01f)
 				return name;
 		return c.ToString();
-	}
-
-	// A path with [n] after a name that an earlier sibling also has (n counts those siblings).
-	public static string IndexedPath(Transform t)
-	{
-		string path = null;
-		for (; t != null; t = t.parent)
-		{
-			int n = t.parent == null ? 0 : t.parent.Cast<Transform>().TakeWhile(c => c != t).Count(c => c.name == t.name);
-			path = t.name + (n > 0 ? "[" + n + "]" : "") + (path == null ? "" : "/" + path);
-		}
-		return path;
-	}
-
-	// GameObject.Find, and paths with [n] as IndexedPath writes them.
-	public static GameObject Find(string path)
-	{
-		int bracket = path.IndexOf('[');
-		if (bracket < 0)
-			return GameObject.Find(path);
-		int cut = path.LastIndexOf('/', bracket);
-		var node = cut < 0 ? null : GameObject.Find(path.Substring(0, cut))?.transform;
-		if (node == null)
-			return null;
-		foreach (var part in path.Substring(cut + 1).Split('/'))
-		{
-			string name = part;
-			int n = 0, open = part.IndexOf('[');
-			if (open >= 0 && part.EndsWith("]") && int.TryParse(part.Substring(open + 1, part.Length - open - 2), out n))
-				name = part.Substring(0, open);
-			node = node.Cast<Transform>().Where(c => c.name == name).Skip(n).FirstOrDefault();
-			if (node == null)
-				return null;
-		}
-		return node.gameObject;
 	}
 }
