@@ -76,14 +76,20 @@ public static class Host
 				{ output.WriteLine("axis needs a name and a value"); return true; }
 				InputFeed.SetAxis(arg, value);
 				break;
+			case "gamepad":
+				InputFeed.joysticks.Clear();
+				if (arg == "on") InputFeed.joysticks.Add("Gamepad");
+				break;
 			case "swipe":
-				if (!Swipe(arg)) { output.WriteLine("swipe up|down|left|right"); return true; }
+				if (!Swipe(arg)) { output.WriteLine("swipe up|down|left|right|tap"); return true; }
 				break;
 			case "click":
 			case "tap":
 				var target = arg == null ? null : GameObject.Find(string.Join(" ", parts.Skip(1)));
 				if (target == null) { output.WriteLine("not found: " + arg); return true; }
-				if (!PointerFeed.Click(target)) output.WriteLine("not clickable now: " + arg);
+				bool pressed = PointerFeed.Press(target);   // a finger stays down one frame (the d-pad moves while held)
+				Frames(1);
+				if (!(PointerFeed.Release(target) | pressed)) output.WriteLine("not clickable now: " + arg);
 				break;
 			case "drag":
 				var from = arg == null ? null : GameObject.Find(arg);
@@ -104,7 +110,7 @@ public static class Host
 				Engine.Quit();
 				return false;
 			default:
-				output.WriteLine("unknown command: " + parts[0] + " (key, button, axis, swipe, click, drag, wait, screen, quit)");
+				output.WriteLine("unknown command: " + parts[0] + " (key, button, axis, gamepad, swipe, click, drag, wait, screen, quit)");
 				return true;
 		}
 		Frames(FramesAfterCommand);
@@ -126,6 +132,7 @@ public static class Host
 			case "down": d = Vector2.down; break;
 			case "left": d = Vector2.left; break;
 			case "right": d = Vector2.right; break;
+			case "tap": d = Vector2.zero; break;   // a touch that does not move
 			default: return false;
 		}
 		Vector2 start = new Vector2(ScreenWidth / 2f, ScreenHeight / 2f);

@@ -13,11 +13,11 @@ public class GameLines
 		this.barrel = barrel;
 	}
 
-	// Regular lines (GroundGeneration.lines). The tutorial's first level uses line 52 (with the bomb trigger) once,
-	// then line 25; both are plain grass with spawns. Later lines bring roads, then water.
+	// Regular lines (GroundGeneration.lines). The tutorial's first level uses line 52 (the bomb trigger's row, then
+	// grass with spawns) once, then line 25; both are plain grass. Later lines bring roads, then water.
 	public GameObject Regular(int i)
 	{
-		if (i == 52) return Line("Line_Tutorial", "Line", 0, "gg", i, true);
+		if (i == 52) return Line("Line_Tutorial", "Line", 0, "Tg", i);
 		if (i == 25) return Line("Line_Grass", "Line", 0, "gG", i);
 		string[] kinds = { "g", "R", "gR", "RR", "W", "gW", "RgR", "WW" };
 		int[] minLevels = { 0, 0, 0, 1, 1, 2, 2, 3 };
@@ -40,8 +40,9 @@ public class GameLines
 		return Line("Line_CP" + i, "Line_CP", 0, "gCG", i);
 	}
 
-	// rows: G grass, g grass with trees at the sides, R road, W water, C checkpoint gate. Row r lies at local z = r.
-	GameObject Line(string name, string tag, int minLevel, string rows, int seed, bool tutorialTrigger = false)
+	// rows: G grass, g grass with trees at the sides, T grass with the tutorial's bomb trigger (no spawns), R road,
+	// W water, C checkpoint gate. Row r lies at local z = r.
+	GameObject Line(string name, string tag, int minLevel, string rows, int seed)
 	{
 		var go = SceneKit.Prefab(name);
 		go.tag = tag;
@@ -88,12 +89,11 @@ public class GameLines
 					row.tag = "Checkpoint";
 					Gate(row);
 					break;
-			}
-			if (tutorialTrigger && r == 1)
-			{
-				var trigger = SceneKit.Object("TutorialTrigger", row.transform);
-				GameScene.Trigger(trigger, new Vector3(2f * 8f, 1f, 0.5f), new Vector3(0f, 0.5f, 0f));
-				trigger.AddComponent<TutorialTrigger>().action = TutorialTrigger.TriggerAction.TUTORIAL_BOMB;
+				case 'T':
+					var trigger = SceneKit.Object("TutorialTrigger", row.transform);
+					GameScene.Trigger(trigger, new Vector3(2f * 8f, 1f, 0.5f), new Vector3(0f, 0.5f, 0f));
+					trigger.AddComponent<TutorialTrigger>().action = TutorialTrigger.TriggerAction.TUTORIAL_BOMB;
+					break;
 			}
 		}
 		line.GenerateSubLines();

@@ -234,7 +234,7 @@ public class GamePrefabs
 		var go = SceneKit.Prefab(name);
 		var body = SceneKit.Object("Body", go.transform);
 		body.tag = "Car";
-		GameScene.Trigger(body, new Vector3(1.6f, 1f, 0.8f), new Vector3(0f, 0.5f, 0f));
+		GameScene.Trigger(body, new Vector3(1.6f, 0.8f, 1f), Vector3.zero);   // the body lies turned -90 about x
 		SceneKit.Tween<TweenPosition>(body);
 		var scale = SceneKit.Tween<TweenScale>(body);
 		scale.from = scale.to = new Vector3(0.8f, 0.8f, 0.8f);

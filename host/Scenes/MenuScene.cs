@@ -322,10 +322,17 @@ public static class MenuScene
 		GameObject Dpad(string name)
 		{
 			var pad = SceneKit.UI(name, main.transform);
-			Btn("Up", pad.transform, s, "ExecuteUp");
-			Btn("Down", pad.transform, s, "ExecuteDown");
-			Btn("Left", pad.transform, s, "ExecuteLeft");
-			Btn("Right", pad.transform, s, "ExecuteRight");
+			// An arrow moves while held: pointer down sets the direction, pointer up clears it (EventTrigger).
+			foreach (var arrow in new[] { "Up", "Down", "Left", "Right" })
+			{
+				var trigger = SceneKit.Add<Button>(arrow, pad.transform).gameObject.AddComponent<UnityEngine.EventSystems.EventTrigger>();
+				var down = new UnityEngine.EventSystems.EventTrigger.Entry { eventID = UnityEngine.EventSystems.EventTriggerType.PointerDown };
+				down.callback.AddPersistent(s, "Execute" + arrow);
+				var up = new UnityEngine.EventSystems.EventTrigger.Entry { eventID = UnityEngine.EventSystems.EventTriggerType.PointerUp };
+				up.callback.AddPersistent(s, "ExecuteNone");
+				trigger.triggers.Add(down);
+				trigger.triggers.Add(up);
+			}
 			return pad;
 		}
 		s.dpadLeft = Dpad("DpadLeft");

@@ -39,6 +39,7 @@ public class GroundGeneration : Singleton<GroundGeneration>
 	private int currentFBFriend;
 	private int currentLetters;
 	private int currentFlash;
+	private int currentEmp;
 	private float timeBonus;
 
 	private int minigame;
@@ -93,6 +94,7 @@ public class GroundGeneration : Singleton<GroundGeneration>
         currentFBFriend = 0;
         currentLetters = 0;
         currentFlash = 0;
+        currentEmp = 0;
 		Singleton<ThemeLetters>.Instance.GenerateRandomCharacter();
 		int themesCount = Singleton<ThemeLetters>.Instance.completedThemes + 1;
 		levelStyleRandom = UnityEngine.Random.Range(0, themesCount);
@@ -476,6 +478,20 @@ public class GroundGeneration : Singleton<GroundGeneration>
 						currentFlash++;
 						coins--;
 						line.generatedFlash.Add(flash);
+					}
+					else if (currentEmp < 1 && line.generatedBombs.Count > 0 && (int)Singleton<GameSettings>.Instance.data.empCount == 0 && Singleton<RankPreferences>.Instance.currentRank > 1)
+					{
+						// The EMP pickup (its pool, Line.generatedEMP): once a run, beside a bomb, while the player holds none.
+						GameObject emp = Singleton<ObjectPoolManager>.Instance.empPool.Get();
+						emp.transform.position = line.spawns[r].transform.position;
+						emp.SetActive(true);
+						Collectable item = emp.GetComponent<Collectable>();
+						item.Activate();
+						item.line = line;
+						currentCoins++;
+						currentEmp++;
+						coins--;
+						line.generatedEMP.Add(emp);
 					}
 					else
 					{

@@ -8,14 +8,32 @@ namespace UnityEngine.EventSystems
 		// Pointer down, up and click on target, if a pointer could reach it; returns whether a handler got them.
 		public static bool Click(GameObject target)
 		{
+			return Press(target) | Release(target);
+		}
+
+		// Pointer down on target (a finger held on it), if a pointer could reach it; returns whether a handler got it.
+		public static bool Press(GameObject target)
+		{
 			if (!Reachable(target)) return false;
 			Selectable selectable = target.GetComponent<Selectable>();
 			if (selectable != null && !selectable.IsInteractable()) return false;
-			PointerEventData data = new PointerEventData(EventSystem.current) { position = ScreenPosition(target) };
-			bool down = EventDelivery.ExecuteHierarchy<IPointerDownHandler>(target, h => h.OnPointerDown(data)) != null;
-			bool up = EventDelivery.ExecuteHierarchy<IPointerUpHandler>(target, h => h.OnPointerUp(data)) != null;
-			bool click = EventDelivery.ExecuteHierarchy<IPointerClickHandler>(target, h => h.OnPointerClick(data)) != null;
-			return down || up || click;
+			return EventDelivery.ExecuteHierarchy<IPointerDownHandler>(target, h => h.OnPointerDown(Data(target))) != null;
+		}
+
+		// Pointer up and click on target (the finger lifted); returns whether a handler got them.
+		public static bool Release(GameObject target)
+		{
+			if (!Reachable(target)) return false;
+			Selectable selectable = target.GetComponent<Selectable>();
+			if (selectable != null && !selectable.IsInteractable()) return false;
+			bool up = EventDelivery.ExecuteHierarchy<IPointerUpHandler>(target, h => h.OnPointerUp(Data(target))) != null;
+			bool click = EventDelivery.ExecuteHierarchy<IPointerClickHandler>(target, h => h.OnPointerClick(Data(target))) != null;
+			return up || click;
+		}
+
+		static PointerEventData Data(GameObject target)
+		{
+			return new PointerEventData(EventSystem.current) { position = ScreenPosition(target) };
 		}
 
 		// Begin drag on from's drag handler, one drag to to's position, drop on to, end drag; returns whether the drop was taken.

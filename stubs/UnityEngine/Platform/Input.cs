@@ -29,7 +29,6 @@ namespace UnityEngine
 		public static int touchCount { get { return InputFeed.touches.Count; } }
 		public static Touch GetTouch(int index) { return InputFeed.touches.Values.ElementAt(index); }
 
-		// No joystick is connected.
-		public static string[] GetJoystickNames() { return new string[0]; }
+		public static string[] GetJoystickNames() { return InputFeed.joysticks.ToArray(); }
 	}
 }

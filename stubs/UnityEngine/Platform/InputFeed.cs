@@ -39,6 +39,9 @@ namespace UnityEngine
 
 		public static void SetAxis(string name, float value) { axes[name] = value; }
 
+		// Gamepads connected now, by name (Input.GetJoystickNames).
+		public static readonly List<string> joysticks = new List<string>();
+
 		// A touch keeps its last position; Began and Moved turn Stationary, Ended goes, after one Step.
 		public static void Touch(int fingerId, Vector2 position, TouchPhase phase)
 		{
@@ -49,7 +52,7 @@ namespace UnityEngine
 		{
 			keysHeld.Clear(); keysDown.Clear(); keysRelease.Clear();
 			buttonsHeld.Clear(); buttonsDown.Clear(); buttonsRelease.Clear();
-			axes.Clear(); touches.Clear();
+			axes.Clear(); touches.Clear(); joysticks.Clear();
 		}
 
 		static void EndFrame()

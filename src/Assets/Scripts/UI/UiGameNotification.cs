@@ -218,6 +218,7 @@ public class UiGameNotification : UnityEngine.MonoBehaviour {
 
 	public void ExecuteButtonContinue()
 	{
+		deactivateForTime = 0;
 		Deactivate();
 		Singleton<AudioManager>.Instance.PlayUiClick();
 	}

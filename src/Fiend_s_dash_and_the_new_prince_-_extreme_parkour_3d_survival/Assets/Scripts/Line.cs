@@ -459,6 +459,8 @@ public class Line:UnityEngine.MonoBehaviour
 						{
 							generatedLetters.Remove(go);
 						}
+						generatedFlash.Remove(go);
+						generatedEMP.Remove(go);
 					}
 				}
 			}

@@ -1,0 +1,696 @@
+// The run (step 5): starting, moving, the ground, pickups, enemies, injuries, revive, checkpoint and aftermatch,
+// played through the host's Game scene with the stand-in's input and frames.
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+public class RunTests : IDisposable
+{
+	readonly string save = Path.Combine(Path.GetTempPath(), "bomb-hunters-test-" + Guid.NewGuid().ToString("N"));
+	readonly ITestOutputHelper log;
+
+	public RunTests(ITestOutputHelper log) { this.log = log; }
+
+	public void Dispose()
+	{
+		if (Directory.Exists(save))
+			Directory.Delete(save, true);
+	}
+
+	static UiManager Ui => Singleton<UiManager>.Instance;
+	static GameMaster Master => Singleton<GameMaster>.Instance;
+	static Bounce Bounce => Bounce.instance;
+	static Vector3 Cell => Bounce.transform.position;
+	static SaveData Data => Singleton<GameSettings>.Instance.data;
+	static GroundGeneration Ground => Singleton<GroundGeneration>.Instance;
+	static BombManager Bombs => Singleton<BombManager>.Instance;
+
+	// The tutorial's first game (a first start).
+	void StartTutorial()
+	{
+		Host.Start(save);
+		Host.Seconds(3f);
+	}
+
+	// A later start (tutorial done) with the given controls and rank, every enemy already met (no cards), then Play.
+	void StartRun(Controls controls = Controls.dpad_right, int rank = 0, bool met = true)
+	{
+		Host.Start(save);
+		Host.Seconds(3f);
+		Singleton<TutorialManager>.Instance.state = TutorialManager.State.Done;
+		Data.options.controls = controls;
+		Data.rank = rank;
+		if (met)
+			Data.gameNotifications.AddRange((GameNotificationManager.Type[])Enum.GetValues(typeof(GameNotificationManager.Type)));
+		Engine.Quit();
+		Host.Start(save);
+		Host.Seconds(3f);
+		Cmd("click " + Host.PathOf(Ui.screenMainMenu.transform) + "/ButtonPlay");
+		Host.Seconds(2f);
+	}
+
+	string Cmd(string line)
+	{
+		var w = new StringWriter();
+		Host.Command(line, w);
+		return w.ToString();
+	}
+
+	void Dpad(string arrow) { Cmd("click Canvas/ScreenGame/MainContainer/DpadRight/" + arrow); }
+
+	// Hops cell by cell (x first, then z) to the cell at x, z with the d-pad; stops when a hop is refused.
+	void WalkTo(float x, int z)
+	{
+		for (int i = 0; i < 40; i++)
+		{
+			Vector3 c = Cell;
+			if (Mathf.Abs(c.x - x) > 0.1f) Dpad(c.x < x ? "Right" : "Left");
+			else if (Mathf.RoundToInt(c.z) != z) Dpad(Mathf.RoundToInt(c.z) < z ? "Up" : "Down");
+			else return;
+			if (Cell == c) return;
+		}
+	}
+
+	// Stands on each active bomb of the level until it is defused.
+	void DefuseAll()
+	{
+		foreach (var bomb in Singleton<BombManager>.Instance.bombList.Where(b => b.active && b.level == Master.level).OrderBy(b => b.transform.position.z).ToList())
+		{
+			WalkTo(bomb.transform.position.x, Mathf.RoundToInt(bomb.transform.position.z));
+			for (int i = 0; i < 20 && !bomb.wasDefused; i++)
+			{
+				Host.Seconds(0.5f);
+				if (Ui.currentScreen == UiManager.Screens.DailyBonus)   // shown while defusing, once two bombs are defused
+				{
+					Cmd("click Canvas/ScreenDailyBonus/ButtonNotNow");
+					Host.Seconds(1.5f);
+				}
+			}
+		}
+	}
+
+
+	// Puts the player on a cell as the game's respawn does (SetPlayerOnGround), without the respawn's immunity, and
+	// lets the camera follow (lines far from it are hidden).
+	void Place(float x, int z)
+	{
+		Bounce.lastGroundPosition = new Vector3(x, 0f, z);
+		Bounce.SetPlayerOnGround();
+		Master.player.immortal = false;
+		Host.Seconds(1.5f);
+	}
+
+	// The z of the first row of a kind ahead of the player whose row behind is grass; more levels are laid until one has it.
+	int RowAhead(SubLineType kind)
+	{
+		for (int tries = 0; tries < 6; tries++, Ground.Generate())
+		{
+			var rows = Ground.levelLines.SelectMany(l => l.subLines).OrderBy(s => s.position.z).ToList();
+			for (int i = 1; i < rows.Count; i++)
+				if (rows[i].type == kind && rows[i - 1].type == SubLineType.Grass && rows[i].position.z > Cell.z)
+					return Mathf.RoundToInt(rows[i].position.z);
+		}
+		throw new Exception("no " + kind + " row");
+	}
+
+	// The first of a line's generated objects (pickups still to collect, units); more levels are laid until one has it.
+	static GameObject Find(Func<Line, System.Collections.Generic.List<GameObject>> list)
+	{
+		for (int tries = 0; tries < 6; tries++, Ground.Generate())
+			foreach (var go in Ground.levelLines.SelectMany(list))
+				if (go.GetComponent<Collectable>() == null || go.GetComponent<Collectable>().isActive)
+					return go;
+		throw new Exception("none generated");
+	}
+
+	// Stands on an object's cell; the camera follows and shows its line.
+	void StandOn(GameObject go)
+	{
+		Place(go.transform.position.x, Mathf.RoundToInt(go.transform.position.z));
+		for (int i = 0; i < 90 && !go.activeInHierarchy; i++)
+			Host.Frames(1);
+		Host.Frames(2);
+	}
+
+	void NoExceptions() { Assert.Empty(Engine.Exceptions); }
+
+	// ---- Starting a run
+
+	[Fact]
+	public void PlayStartsARunWithTwoLevelsArmedAndFullHealth()
+	{
+		StartRun();
+		Assert.Equal(UiManager.Screens.Game, Ui.currentScreen);
+		Assert.Equal(new Vector3(0.5f, 0f, 0f), Cell);
+		Assert.Equal(0, Master.coins);
+		Assert.Equal(0, Master.level);
+		Assert.Equal(Singleton<CharacterPreferences>.Instance.currentMaxHealth, Master.health);
+		Assert.Contains(Ground.levelLines, l => l.level == 1 && l.CompareTag("Line_CP"));
+		Assert.All(Bombs.bombList.Where(b => b.level == 0), b => Assert.True(b.active));
+		Assert.All(Bombs.bombList.Where(b => b.level == 1), b => Assert.False(b.active));
+		Assert.Contains("run: player x 0.5 z 0", Host.DescribeScreen());
+		NoExceptions();
+	}
+
+	[Fact]
+	public void TryOnACharacterCardStartsARunWithThatCharacter()
+	{
+		StartRun();
+		Master.EndGame(true);
+		Host.Seconds(2f);
+		Cmd("click Canvas/ScreenAftermatch/ButtonContinue");
+		Host.Seconds(2f);
+		Ui.SwitchToScreen(UiManager.Screens.Characters, 0.3f);
+		Host.Seconds(1.5f);
+		var item = UnityEngine.Object.FindObjectsOfType<UiCharacterItem>().First(c => c.index == 2);
+		item.ExecuteButtonTry();
+		Host.Seconds(2f);
+		Assert.Equal(UiManager.Screens.Game, Ui.currentScreen);
+		Assert.Equal(2, Singleton<CharacterPreferences>.Instance.tryingIndex);
+		Assert.Equal(Singleton<CharacterPreferences>.Instance.characterSettings[2].hearts, Master.health);
+		Assert.Equal(new Vector3(0.5f, 0f, 0f), Cell);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void TheTutorialGamePlaysToThePromotion()
+	{
+		StartTutorial();
+		WalkTo(0.5f, 4);
+		DefuseAll();
+		WalkTo(Cell.x, Mathf.RoundToInt(Ground.levelLines.First(l => l.CompareTag("Line_CP")).transform.position.z) + 2);
+		Host.Seconds(3f);
+		Assert.Equal(UiManager.Screens.Promotion, Ui.currentScreen);
+		NoExceptions();
+	}
+
+	// ---- Moving
+
+	[Fact]
+	public void DpadArrowsHopOneCellEachAndCountTheMoves()
+	{
+		StartRun(Controls.dpad_left);
+		int moves = Data.stats.moves;
+		Cmd("click Canvas/ScreenGame/MainContainer/DpadLeft/Up");
+		Host.Seconds(0.5f);
+		Cmd("click Canvas/ScreenGame/MainContainer/DpadLeft/Left");
+		Host.Seconds(0.5f);
+		Assert.Equal(new Vector3(-0.5f, 0f, 1f), Cell);
+		Assert.Equal(moves + 2, Data.stats.moves);
+		Assert.False(GameObject.Find("Canvas/ScreenGame/MainContainer/DpadRight") != null);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void SwipesPickTheDirectionAndATapHopsUp()
+	{
+		StartRun(Controls.swipe);
+		Cmd("swipe up");
+		Cmd("swipe right");
+		Cmd("swipe tap");
+		Cmd("swipe down");
+		Host.Seconds(0.5f);
+		Assert.Equal(new Vector3(1.5f, 0f, 1f), Cell);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void KeysGamepadAxesAndTheJoystickMove()
+	{
+		StartRun(Controls.joystick);
+		Cmd("button up");
+		Cmd("button right");
+		Host.Seconds(0.5f);
+		Assert.Equal(new Vector3(1.5f, 0f, 1f), Cell);
+		// the on-screen joystick (CN Controls' axes), no gamepad connected
+		InputFeed.SetAxis("Horizontal", -1f);
+		Host.Frames(3);
+		InputFeed.SetAxis("Horizontal", 0f);
+		Host.Seconds(0.5f);
+		Assert.Equal(new Vector3(0.5f, 0f, 1f), Cell);
+		// a gamepad's stick under the d-pad controls
+		Data.options.controls = Controls.dpad_right;
+		Cmd("gamepad on");
+		InputFeed.SetAxis("Vertical", -1f);
+		Host.Frames(3);
+		InputFeed.SetAxis("Vertical", 0f);
+		Host.Seconds(0.5f);
+		Assert.Equal(new Vector3(0.5f, 0f, 0f), Cell);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void ObstaclesAndTheBordersRefuseAMove()
+	{
+		StartRun();
+		Cmd("button down");   // z > 0 only
+		Host.Seconds(0.5f);
+		Assert.Equal(new Vector3(0.5f, 0f, 0f), Cell);
+		var tree = Ground.levelLines.SelectMany(l => l.GetComponentsInChildren<Transform>()).First(t => t.CompareTag("Obstacle") && t.position.x > 0f && t.position.x < 7f && t.position.z > 0f);
+		Place(tree.position.x - 1f, Mathf.RoundToInt(tree.position.z));
+		int moves = Data.stats.moves;
+		Cmd("button right");
+		Host.Seconds(0.5f);
+		Assert.Equal(tree.position.x - 1f, Cell.x);
+		Assert.Equal(moves, Data.stats.moves);
+		Place(-6.5f, 1);
+		Cmd("button left");
+		Host.Seconds(0.5f);
+		Cmd("button left");
+		Host.Seconds(0.5f);
+		Assert.Equal(-7.5f, Cell.x);   // x within -7 .. 7 moves on, no further
+		NoExceptions();
+	}
+
+	// ---- The ground
+
+	[Fact]
+	public void WaterDrownsThenThePlayerRespawnsOnTheLastGround()
+	{
+		StartRun();
+		int z = RowAhead(SubLineType.Water);
+		float x = 0.5f;
+		Place(x, z - 1);
+		Host.Seconds(0.2f);
+		int health = Master.health;
+		// hop when no barrel is near the cell ahead
+		for (int i = 0; i < 100 && UnityEngine.Object.FindObjectsOfType<Collider>().Any(c => c.CompareTag("MovingBridge") && Mathf.Abs(c.transform.position.z - z) < 0.5f && Mathf.Abs(c.transform.position.x - x) < 2f); i++)
+			Host.Frames(1);
+		Cmd("button up");
+		Assert.Equal(health - 1, Master.health);
+		Host.Seconds(2.5f);
+		Assert.Equal(new Vector3(x, 0f, z - 1), Cell);
+		Assert.True(Master.player.canMove);
+		Assert.True(Master.player.immortal);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void ABarrelCarriesThePlayerAndDrownsItPastTheEdge()
+	{
+		StartRun();
+		int z = RowAhead(SubLineType.Water);
+		Place(0.5f, z - 1);
+		Collider barrel = null;
+		for (int i = 0; i < 600 && barrel == null; i++)
+		{
+			Host.Frames(1);
+			barrel = UnityEngine.Object.FindObjectsOfType<Collider>().FirstOrDefault(c => c.CompareTag("MovingBridge") && Mathf.Abs(c.transform.position.z - z) < 0.5f && Mathf.Abs(c.transform.position.x - 0.5f) < 0.3f);
+		}
+		Assert.NotNull(barrel);
+		int health = Master.health;
+		Cmd("button up");
+		Host.Seconds(0.5f);
+		Assert.True(Bounce.onBridge);
+		Assert.Equal(health, Master.health);
+		Assert.True(Mathf.Abs(barrel.transform.position.x - Cell.x) < 0.3f);
+		for (int i = 0; i < 600 && Master.health == health; i++)
+			Host.Frames(1);
+		Assert.Equal(health - 1, Master.health);
+		Assert.True(Mathf.Abs(Cell.x) > 7.7f);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void TheCheckpointRefusesEntryUntilAllBombsAreDefused()
+	{
+		StartRun();
+		int gate = Mathf.RoundToInt(Ground.levelLines.First(l => l.level == 0 && l.CompareTag("Line_CP")).subLines.First(s => s.type == SubLineType.Checkpoint).position.z);
+		Place(0.5f, gate - 1);
+		Cmd("button up");
+		Host.Seconds(0.5f);
+		Assert.Equal(gate - 1, Mathf.RoundToInt(Cell.z));
+		foreach (var bomb in Bombs.bombList.Where(b => b.active)) bomb.Defuse();
+		Host.Seconds(1f);
+		Cmd("button up");
+		Host.Seconds(0.5f);
+		Assert.Equal(gate, Mathf.RoundToInt(Cell.z));
+		NoExceptions();
+	}
+
+	// ---- Lines, cars
+
+	[Fact]
+	public void OldLinesAreDestroyedWithTheirObjectsAndFarLinesHidden()
+	{
+		StartRun();
+		var far = Ground.levelLines.Last();
+		Assert.False(far.isVisible);
+		Assert.False(far.gameObject.activeSelf);
+		Assert.True(Ground.levelLines.First(l => l.level == 0).isVisible);
+		var old = Ground.levelLines.First(l => l.level == 0 && l.CompareTag("Line") && l.generatedCoins.Count > 0);
+		var coin = old.generatedCoins[0];
+		Ground.Generate();   // the first checkpoint's level: level 0 lines go
+		Ground.Generate();
+		Host.Frames(2);
+		Assert.True(old == null);
+		Assert.True(coin != null && !coin.activeSelf);   // back in its pool
+		NoExceptions();
+	}
+
+	[Fact]
+	public void ACarHitInjuresThePlayer()
+	{
+		StartRun();
+		int z = RowAhead(SubLineType.Road);
+		Place(0.5f, z);
+		int health = Master.health;
+		for (int i = 0; i < 600 && Master.health == health; i++)
+			Host.Frames(1);
+		Assert.Equal(health - 1, Master.health);
+		NoExceptions();
+	}
+
+	// ---- Pickups
+
+	[Fact]
+	public void ACoinGoesToTheRunCoins()
+	{
+		StartRun();
+		var coin = Find(l => l.generatedCoins);
+		StandOn(coin);
+		Assert.True(Master.coins > 0);
+		Assert.False(coin.GetComponent<Collectable>().isActive);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void TimeGivesEveryBombMoreTimeAndTheGateTimerToo()
+	{
+		StartRun();
+		var time = Find(l => l.generatedTimes);
+		var bomb = Bombs.bombList.First(b => b.active);
+		float before = bomb.timer + Time.time;
+		StandOn(time);
+		Assert.True(bomb.timer + Time.time > before + 1f);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void AMagnetPullsItemsInRangeOnEachLanding()
+	{
+		StartRun();
+		var magnet = Find(l => l.generatedMagnets);
+		StandOn(magnet);
+		Assert.True(Master.player.magnetTime > 0f);
+		var coin = Find(l => l.generatedCoins);
+		float side = coin.transform.position.x > 0f ? -1f : 1f;
+		Place(coin.transform.position.x + 2f * side, Mathf.RoundToInt(coin.transform.position.z));
+		for (int i = 0; i < 90 && !coin.activeInHierarchy; i++)
+			Host.Frames(1);
+		Cmd(side < 0 ? "button right" : "button left");   // lands one cell from the coin
+		Assert.False(coin.GetComponent<Collectable>().isActive);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void ALetterIsCollectedAndAFullThemeShowsTheNewThemeCard()
+	{
+		StartRun();
+		var letters = Singleton<ThemeLetters>.Instance;
+		var letter = Find(l => l.generatedLetters);
+		char c = letter.GetComponent<Collectable>().letter;
+		var theme = Data.themeLetters[0];
+		for (int i = 0; i < theme.collected.Length; i++)
+			if (letters.themeLettersList[0][i] != c) theme.collected[i] = true;
+		StandOn(letter);
+		Assert.True(Data.themeLetters[0].completed);
+		Host.Seconds(2f);
+		var card = Ui.screenGame.uiGameNotification;
+		Assert.True(card.contentTheme.activeSelf);
+		Assert.True(GameStateManager.isPaused);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void FlashAndEmpPickupsFillTheButtons()
+	{
+		StartRun(rank: 2);
+		Data.flashCount = 0;
+		Data.empCount = 0;
+		var emp = Find(l => l.generatedEMP);   // laid at rank 2 with none in hand
+		StandOn(emp);
+		Assert.Equal(1, (int)Data.empCount);
+		Host.Seconds(3.5f);   // the collected EMP goes back to its pool once
+		Assert.DoesNotContain(Ground.levelLines, l => l.generatedEMP.Contains(emp));
+		var flash = Find(l => l.generatedFlash);   // laid beside a sniper while none was ever used
+		StandOn(flash);
+		Assert.Equal(1, (int)Data.flashCount);
+		NoExceptions();
+	}
+
+	// ---- Enemies
+
+	[Fact]
+	public void ASniperFiresAtThePlayerInItsLineOfFire()
+	{
+		StartRun(rank: 2);
+		var sniper = Find(l => l.generatedSnipers);
+		int health = Master.health;
+		for (int i = 0; i < 300 && Master.health == health; i++)
+		{
+			Place(sniper.transform.position.x + 3f, Mathf.RoundToInt(sniper.transform.position.z));
+			Host.Seconds(0.2f);
+		}
+		Assert.Equal(health - 1, Master.health);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void TheFlashButtonStunsEveryUnitAndCoolsDown()
+	{
+		StartRun(rank: 2);
+		var sniper = Find(l => l.generatedSnipers);
+		while (Master.level < Ground.levelLines.First(l => l.generatedSnipers.Contains(sniper)).level)
+			Master.NextGame();
+		Data.flashCount = 2;
+		Ui.screenGame.UpdateConsumablesUI();
+		Cmd("click Canvas/ScreenGame/MainContainer/ButtonFlash");
+		var units = Ground.levelLines.Where(l => l.level == Master.level).SelectMany(l => l.generatedSnipers).Select(g => g.GetComponent<BaseUnit>()).ToList();
+		Assert.NotEmpty(units);
+		Assert.All(units, u => Assert.True(u.isStunned));
+		Assert.Equal(1, (int)Data.flashCount);
+		Master.UseFlash();   // cooling down
+		Assert.Equal(1, (int)Data.flashCount);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void TheEmpButtonDisablesTheBombsAndCoolsDown()
+	{
+		StartRun();
+		Data.empCount = 2;
+		Ui.screenGame.UpdateConsumablesUI();
+		Cmd("click Canvas/ScreenGame/MainContainer/ButtonEmp");
+		Assert.True(Bombs.isAllBombsDefused);
+		Assert.All(Bombs.bombList.Where(b => b.active), b => Assert.True(b.isDisabledByEmp));
+		Assert.Equal(1, (int)Data.empCount);
+		Master.UseEmp();
+		Assert.Equal(1, (int)Data.empCount);
+		NoExceptions();
+	}
+
+	// ---- Injuries, death, revive
+
+	[Fact]
+	public void AHitTakesArmourAndGivesBlinkingImmunityUntilDeathAtZero()
+	{
+		StartRun();
+		int health = Master.health;
+		Master.player.SetInjure(Bounce.Direction.LEFT, InjureType.car);
+		Assert.Equal(health - 1, Master.health);
+		Assert.True(Master.player.immortal);
+		Master.player.SetInjure(Bounce.Direction.LEFT, InjureType.car);   // immune
+		Assert.Equal(health - 1, Master.health);
+		Host.Seconds(3f);
+		Assert.False(Master.player.immortal);
+		for (int i = 1; i < health; i++) { Master.player.immortal = false; Master.player.SetInjure(Bounce.Direction.LEFT, InjureType.sniper); }
+		Assert.Equal(0, Master.health);
+		Assert.True(Master.player.death);
+		Assert.False(Master.player.canMove);
+		NoExceptions();
+	}
+
+	void Die()
+	{
+		for (int i = Master.health; i > 0; i--) { Master.player.immortal = false; Master.player.SetInjure(Bounce.Direction.LEFT, InjureType.car); }
+		Host.Seconds(2.5f);
+	}
+
+	[Fact]
+	public void ReviveForMoneyGivesOneHealthAndARespawn()
+	{
+		StartRun();
+		Data.money = 5;
+		Die();
+		Assert.Equal(UiManager.Screens.Revive, Ui.currentScreen);
+		Cmd("click Canvas/ScreenRevive/ButtonRevive");   // no video: it asks money
+		Host.Seconds(1f);
+		Assert.Equal(UiManager.Screens.Game, Ui.currentScreen);
+		Assert.Equal(1, Master.health);
+		Assert.Equal(3, (int)Data.money);
+		Assert.True(Master.player.canMove);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void ReviveWithoutMoneyOpensTheStoreAndHomeDeclines()
+	{
+		StartRun();
+		Data.money = 0;
+		Die();
+		Cmd("click Canvas/ScreenRevive/ButtonRevive");
+		Host.Seconds(1f);
+		Assert.Equal(UiManager.Screens.Store, Ui.currentScreen);
+		Assert.True(Master.pauseSaveTimer);
+		Ui.SwitchToScreen(UiManager.Screens.Revive, 0.3f);
+		Host.Seconds(1f);
+		Cmd("click Canvas/ScreenRevive/ButtonHome");
+		Host.Seconds(2f);
+		Assert.True(Master.isGameEnded);
+		Assert.Equal(UiManager.Screens.Aftermatch, Ui.currentScreen);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void TheReviveTimerRunsOutIntoTheAftermatch()
+	{
+		StartRun();
+		Die();
+		Assert.Equal(UiManager.Screens.Revive, Ui.currentScreen);
+		Host.Seconds(8f);
+		Assert.Equal(UiManager.Screens.Aftermatch, Ui.currentScreen);
+		NoExceptions();
+	}
+
+	// ---- Checkpoint, aftermatch
+
+	// Stands before the gate, defuses the level's bombs (the gate timer starts), waits (past the timer when late), enters.
+	void OpenAndEnterTheGate(bool late)
+	{
+		int gate = Mathf.RoundToInt(Ground.levelLines.First(l => l.level == Master.level && l.CompareTag("Line_CP")).subLines.First(s => s.type == SubLineType.Checkpoint).position.z);
+		Place(0.5f, gate - 1);
+		foreach (var bomb in Bombs.bombList.Where(b => b.active && b.level == Master.level)) bomb.Defuse();
+		Host.Seconds(late ? 12f : 0.5f);
+		Cmd("button up");
+		Host.Seconds(2.5f);
+	}
+
+	[Fact]
+	public void TheGateBanksTheRunCoinsShowsHQAndContinueStartsTheNextLevel()
+	{
+		StartRun(rank: 1);
+		int saved = Data.coins;
+		Master.AddCoin(7);
+		OpenAndEnterTheGate(false);
+		Assert.Equal(saved + 7, (int)Data.coins);
+		Assert.Equal(UiManager.Screens.HQ, Ui.currentScreen);
+		Host.Seconds(3f);   // Continue fades in
+		Cmd("click " + Host.PathOf(Ui.screenHQ.GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.name == "ButtonContinue").transform));
+		Host.Seconds(2f);
+		Assert.Equal(UiManager.Screens.Game, Ui.currentScreen);
+		Assert.Equal(1, Master.level);
+		Assert.All(Bombs.bombList.Where(b => b.level == 1), b => Assert.True(b.active));
+		NoExceptions();
+	}
+
+	[Fact]
+	public void ALateGateDropsTheRunCoins()
+	{
+		StartRun(rank: 1);
+		int saved = Data.coins;
+		Master.AddCoin(7);
+		OpenAndEnterTheGate(true);
+		Assert.Equal(saved, (int)Data.coins);
+		Assert.Equal(0, Master.coins);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void ARankUpAtTheGateShowsThePromotion()
+	{
+		StartRun();
+		OpenAndEnterTheGate(false);
+		Assert.Equal(UiManager.Screens.Promotion, Ui.currentScreen);
+		Assert.Equal(1, (int)Data.rank);   // three bombs make rank 1
+		NoExceptions();
+	}
+
+	[Fact]
+	public void TheAftermatchShowsTheRunAndSavesTheHighscore()
+	{
+		StartRun();
+		Master.AddCoin(9);
+		Master.AddDefusedBomb(3);
+		Master.EndGame(true);
+		Host.Seconds(2f);
+		Assert.Equal(UiManager.Screens.Aftermatch, Ui.currentScreen);
+		Assert.Equal(3, (int)Data.highscore);
+		string screen = Host.DescribeScreen();
+		Assert.Contains("\"9\"", screen);
+		Assert.Contains("\"3\"", screen);
+		Cmd("click Canvas/ScreenAftermatch/ButtonContinue");
+		Host.Seconds(2f);
+		Assert.Equal(UiManager.Screens.MainMenu, Ui.currentScreen);
+		NoExceptions();
+	}
+
+	// ---- Notifications, camera
+
+	[Fact]
+	public void MeetingANewEnemyShowsItsCardAndPausesUntilATouch()
+	{
+		StartRun(met: false);
+		Host.Seconds(1.5f);
+		var card = Ui.screenGame.uiGameNotification;
+		Assert.True(card.animationContainer.activeSelf);
+		Assert.True(GameStateManager.isPaused);
+		Assert.Contains(GameNotificationManager.Type.Cars, Data.gameNotifications);
+		Cmd("swipe tap");   // too early: the card stays 3 s
+		Assert.True(GameStateManager.isPaused);
+		Host.Seconds(3f);
+		Cmd("swipe tap");
+		Host.Seconds(1.5f);
+		Assert.False(GameStateManager.isPaused);
+		Assert.Equal(1f, Time.timeScale);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void TheCardsContinueUnpausesOnce()
+	{
+		StartRun(met: false);
+		Host.Seconds(1.5f);
+		Ui.screenGame.uiGameNotification.ExecuteButtonContinue();
+		Host.Seconds(1.5f);
+		Assert.False(GameStateManager.isPaused);
+		Ui.screenGame.ExecuteButtonPause();
+		Host.Seconds(6f);   // the card's own timer would have run out by now
+		Assert.True(GameStateManager.isPaused);
+		Assert.Equal(0f, Time.timeScale);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void TheCameraFollowsShakesOnAHitAndZoomsForAMinigame()
+	{
+		StartRun();
+		var camera = Master.gameCamera.transform;
+		Vector3 start = camera.position;
+		for (int i = 0; i < 3; i++) Cmd("button up");
+		Host.Seconds(2f);
+		Assert.True(camera.position.z > start.z + 2f);
+		Vector3 still = camera.localPosition;
+		Master.player.SetInjure(Bounce.Direction.LEFT, InjureType.car);
+		Host.Frames(2);
+		Assert.NotEqual(still, camera.localPosition);
+		var zoom = camera.GetComponent<CameraZoom>();
+		Master.ActivateMiniGame(Bombs.bombList.First(b => b.active));
+		Assert.True(zoom.enabled);
+		Assert.Equal(2f, zoom.zoom);
+		NoExceptions();
+	}
+}
