@@ -82,13 +82,15 @@ public static class Host
 				InputFeed.SetAxis(arg, value);
 				break;
 			case "swipe":
-				if (!Swipe(arg)) { output.WriteLine("swipe up|down|left|right"); return true; }
+				if (!Swipe(arg)) { output.WriteLine("swipe up|down|left|right|tap"); return true; }
 				break;
 			case "click":
 			case "tap":
 				var target = arg == null ? null : FindPath(string.Join(" ", parts.Skip(1)));
 				if (target == null) { output.WriteLine("not found: " + arg); return true; }
-				if (!PointerFeed.Click(target)) output.WriteLine("not clickable now: " + arg);
+				bool pressed = PointerFeed.Press(target);   // a finger stays down one frame (the d-pad moves while held)
+				Frames(1);
+				if (!(PointerFeed.Release(target) | pressed)) output.WriteLine("not clickable now: " + arg);
 				break;
 			case "drag":
 				var from = arg == null ? null : FindPath(arg);
@@ -103,16 +105,11 @@ public static class Host
 				input.text = string.Join(" ", parts.Skip(2));
 				input.onEndEdit.Invoke(input.text);
 				break;
-			case "touch":
-				InputFeed.Touch(0, new Vector2(ScreenWidth / 2f, ScreenHeight / 2f), TouchPhase.Began);
-				Frames(1);
-				InputFeed.Touch(0, new Vector2(ScreenWidth / 2f, ScreenHeight / 2f), TouchPhase.Ended);
-				break;
 			case "hold":
 			case "release":
-				var pressed = arg == null ? null : FindPath(arg);
-				if (pressed == null) { output.WriteLine("not found: " + arg); return true; }
-				if (!(parts[0].ToLowerInvariant() == "hold" ? PointerFeed.Down(pressed) : PointerFeed.Up(pressed))) output.WriteLine("nothing to " + parts[0] + " there: " + arg);
+				var held = arg == null ? null : FindPath(arg);
+				if (held == null) { output.WriteLine("not found: " + arg); return true; }
+				if (!(parts[0].ToLowerInvariant() == "hold" ? PointerFeed.Press(held) : PointerFeed.Release(held))) output.WriteLine("nothing to " + parts[0] + " there: " + arg);
 				break;
 			case "wait":
 				float seconds;
@@ -143,7 +140,7 @@ public static class Host
 				dropdown.value = option;
 				break;
 			default:
-				output.WriteLine("unknown command: " + parts[0] + " (key, button, axis, swipe, click, drag, type, touch, hold, release, pick, wait, screen, background, foreground, gamepad, quit)");
+				output.WriteLine("unknown command: " + parts[0] + " (key, button, axis, swipe, click, drag, type, hold, release, pick, wait, screen, background, foreground, gamepad, quit)");
 				return true;
 		}
 		Frames(FramesAfterCommand);
@@ -165,6 +162,7 @@ public static class Host
 			case "down": d = Vector2.down; break;
 			case "left": d = Vector2.left; break;
 			case "right": d = Vector2.right; break;
+			case "tap": d = Vector2.zero; break;   // a touch that does not move
 			default: return false;
 		}
 		Vector2 start = new Vector2(ScreenWidth / 2f, ScreenHeight / 2f);

@@ -37,7 +37,7 @@ public class MiniGameTests : IDisposable
 		Host.Seconds(1f);
 		foreach (var b in Singleton<BombManager>.Instance.bombList) b.timer = 500f;
 		Host.Seconds(5f);
-		Do("touch");   // the level's notification (cars) pauses the run until touched away
+		Do("swipe tap");   // the level's notification (cars) pauses the run until touched away
 		Until(() => !GameStateManager.isPaused && Time.timeScale == 1f);
 	}
 
@@ -71,7 +71,7 @@ public class MiniGameTests : IDisposable
 		var bomb = PlaceBomb(type);
 		Do("button up");
 		Until(() => Ui.currentScreen == UiManager.Screens.MiniGames && Ui.screenMiniGames.IsActivated);
-		Do("touch");
+		Do("swipe tap");
 		Assert.True(Game.isActive);
 		return bomb;
 	}
@@ -305,15 +305,15 @@ public class MiniGameTests : IDisposable
 				var m = Meter(meters[i]);
 				bool hold = m.pointer < (i == 0 ? aimA : aimB)(m);
 				if (hold != held[i])
-					Assert.True(hold ? UnityEngine.EventSystems.PointerFeed.Down(meters[i].transform.Find("Button").gameObject)
-						: UnityEngine.EventSystems.PointerFeed.Up(meters[i].transform.Find("Button").gameObject));
+					Assert.True(hold ? UnityEngine.EventSystems.PointerFeed.Press(meters[i].transform.Find("Button").gameObject)
+						: UnityEngine.EventSystems.PointerFeed.Release(meters[i].transform.Find("Button").gameObject));
 				held[i] = hold;
 			}
 			Host.Frames(1);
 		}
 		for (int i = 0; i < meters.Length; i++)
 			if (held[i])
-				UnityEngine.EventSystems.PointerFeed.Up(meters[i].transform.Find("Button").gameObject);
+				UnityEngine.EventSystems.PointerFeed.Release(meters[i].transform.Find("Button").gameObject);
 	}
 
 	[Fact]
