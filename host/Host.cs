@@ -191,6 +191,7 @@ public static class Host
 			if (part != null && part.gameObject.activeInHierarchy)
 				Describe(part, sb);
 		if (ui.currentScreen == UiManager.Screens.Game) RunView.Describe(sb);
+		if (ui.currentScreen == UiManager.Screens.Game) BombTimerView.Describe(sb);
 		MiniGameView.Describe(sb);
 		return sb.ToString();
 	}

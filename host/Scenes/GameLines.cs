@@ -35,9 +35,14 @@ public class GameLines
 		return Line("Line_Space" + i, "Line", 0, i == 0 ? "G" : "GG", i);
 	}
 
+	// The row before the gate alerts the bombs still ticking (BombAlertTrigger).
 	public GameObject Checkpoint(int i)
 	{
-		return Line("Line_CP" + i, "Line_CP", 0, "gCG", i);
+		var line = Line("Line_CP" + i, "Line_CP", 0, "gCG", i);
+		var alert = SceneKit.Object("BombAlertTrigger", line.transform.Find("Grass_0"));
+		GameScene.Trigger(alert, new Vector3(2f * 8f, 1f, 0.5f), new Vector3(0f, 0.5f, 0f));
+		alert.AddComponent<BombAlertTrigger>();
+		return line;
 	}
 
 	// rows: G grass, g grass with trees at the sides, T grass with the tutorial's bomb trigger (no spawns), R road,

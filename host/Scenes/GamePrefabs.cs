@@ -260,10 +260,20 @@ public class GamePrefabs
 		SceneKit.UI("Text", go.transform).AddComponent<Text>();
 		SceneKit.UI("Arrow", go.transform);
 		SceneKit.UI("DefuseProgress", go.transform).AddComponent<Image>();
+		WarningPulse(go);
 		go.AddComponent<TweenPlayer>();
 		var timer = go.AddComponent<UiBombTimer>();
 		timer.typeObjects = new[] { SceneKit.UI("Normal", go.transform), SceneKit.UI("Highscore", go.transform), SceneKit.UI("Gate", go.transform) };
 		SceneKit.Blank(timer);
 		return go;
+	}
+
+	// The warning a bomb timer's TweenPlayer plays when time runs short: the timer pulses.
+	public static void WarningPulse(GameObject timer)
+	{
+		var pulse = SceneKit.Tween<TweenScale>(timer);
+		pulse.to = new Vector3(1.25f, 1.25f, 1f);
+		pulse.duration = 0.3f;
+		pulse.style = Tween.Style.PingPong;
 	}
 }

@@ -374,7 +374,9 @@ public static partial class MenuScene
 
 		s.gateTimerTransform = SceneKit.UI("GateTimer", t).transform;
 		var gateTimer = s.gateTimerTransform.gameObject.AddComponent<UiBombTimer>();
+		gateTimer.typeObjects = new[] { SceneKit.UI("Normal", s.gateTimerTransform), SceneKit.UI("Highscore", s.gateTimerTransform), SceneKit.UI("Gate", s.gateTimerTransform) };
 		SceneKit.Blank(gateTimer);
+		GamePrefabs.WarningPulse(s.gateTimerTransform.gameObject);
 		s.gateTimerTransform.gameObject.AddComponent<TweenPlayer>();
 		s.gateTimerRT = (RectTransform)s.gateTimerTransform;
 		s.gateTimerArrow = SceneKit.UI("Arrow", s.gateTimerTransform).transform;
