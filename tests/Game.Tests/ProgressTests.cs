@@ -335,10 +335,34 @@ public class ProgressTests : IDisposable
 		Host.Seconds(1f);
 		Assert.Equal(coins + 50, (int)Data.coins);
 		MenuGame.Click("Canvas/ScreenDailyBonus/ButtonNotNow");
-		Host.Seconds(1f);
+		MenuGame.Screen(UiManager.Screens.MainMenu);   // back where it came from
 		Assert.Equal(1, (int)Data.nextDailyBonusDay);
 		Assert.InRange(Data.nextDailyBonusTime - Functions.ToUnixTime(DateTime.UtcNow), 57590, 57610);   // 16 hours on
 		Assert.False(Singleton<DailyBonusManager>.Instance.CanShow);
 		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void DailyBonusDaysCycleAndStartAgainWhenADayIsMissed()
+	{
+		var bonus = Singleton<DailyBonusManager>.Instance;
+		Assert.True(bonus.CanShow);   // never claimed
+		Data.nextDailyBonusDay = 6;
+		bonus.SetNextDay();
+		Assert.Equal(0, bonus.CurrentDay);   // seven days, then day 1 again
+		bonus.SetNextDay();
+		bonus.SetNextDay();
+		Host.Seconds(1f);                    // the server's time has come
+		Assert.False(bonus.CanShow);
+		Assert.Equal(2, bonus.CurrentDay);
+
+		Data.nextDailyBonusTime = Functions.ToUnixTime(DateTime.UtcNow.AddHours(-19));   // due for 19 hours: the streak holds
+		Host.Frames(1);
+		Assert.True(bonus.CanShow);
+		Assert.Equal(2, bonus.CurrentDay);
+		Data.nextDailyBonusTime = Functions.ToUnixTime(DateTime.UtcNow.AddHours(-21));   // a day missed: day 1 again
+		Host.Frames(1);
+		Assert.True(bonus.CanShow);
+		Assert.Equal(0, bonus.CurrentDay);
 	}
 }

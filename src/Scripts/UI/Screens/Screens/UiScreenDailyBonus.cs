@@ -194,9 +194,10 @@ public class UiScreenDailyBonus : UiScreen
     {
         Singleton<AudioManager>.Instance.PlayUiClick();
 
-        Singleton<GameMaster>.Instance.unPauseGameForTime = 0.8f;
+        if (Singleton<UiManager>.Instance.previousScreen == UiManager.Screens.Game)   // a run goes on; the menu's game stays paused
+            Singleton<GameMaster>.Instance.unPauseGameForTime = 0.8f;
 
-        Singleton<UiManager>.Instance.SwitchToScreen(UiManager.Screens.Game, 0.3f);
+        Singleton<UiManager>.Instance.SwitchToScreen(Singleton<UiManager>.Instance.previousScreen, 0.3f);   // back where it came from: the run, or the main menu (V)
         Singleton<DailyBonusManager>.Instance.SetNextDay();
 
         Singleton<AudioManager>.Instance.UnMuteGame();
@@ -207,9 +208,10 @@ public class UiScreenDailyBonus : UiScreen
     {
         Singleton<AudioManager>.Instance.PlayUiClick();
 
-        Singleton<GameMaster>.Instance.unPauseGameForTime = 0.8f;
+        if (Singleton<UiManager>.Instance.previousScreen == UiManager.Screens.Game)   // a run goes on; the menu's game stays paused
+            Singleton<GameMaster>.Instance.unPauseGameForTime = 0.8f;
 
-        Singleton<UiManager>.Instance.SwitchToScreen(UiManager.Screens.Game, 0.3f);
+        Singleton<UiManager>.Instance.SwitchToScreen(Singleton<UiManager>.Instance.previousScreen, 0.3f);   // back where it came from: the run, or the main menu (V)
         Singleton<DailyBonusManager>.Instance.SetNextDay();
 
         Singleton<AudioManager>.Instance.UnMuteGame();
