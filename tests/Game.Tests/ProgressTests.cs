@@ -229,6 +229,7 @@ public class ProgressTests : IDisposable
 		MenuGame.Click("Canvas/ScreenStore/ButtonBack");
 		MenuGame.Screen(UiManager.Screens.Promotion);
 		Assert.True(PromotionCards[0].isBought && PromotionCards[1].isBought && !PromotionCards[2].isBought);
+		Assert.All(PromotionCards, c => Assert.True(c.gameObject.activeInHierarchy));
 		Assert.Empty(Data.rankRewards);
 
 		MenuGame.Click("Canvas/ScreenPromotion/Continue/ButtonContinue");
@@ -364,5 +365,34 @@ public class ProgressTests : IDisposable
 		Host.Frames(1);
 		Assert.True(bonus.CanShow);
 		Assert.Equal(0, bonus.CurrentDay);
+	}
+
+	[Fact]
+	public void ACloudLoadBringsBackTheSavedQuests()
+	{
+		var manager = Singleton<QuestManager>.Instance;
+		manager.SkipQuest();   // quest 2 is on when the cloud copy is made
+		Ui.screenMainMenu.ExecuteProfile();   // the main menu hides its profile button; its handler still opens it
+		MenuGame.Screen(UiManager.Screens.Profile);
+		void Cloud(string choice)
+		{
+			MenuGame.Click("Canvas/ScreenProfile/Cloud/Button");
+			var popUp = UnityEngine.Object.FindObjectOfType<UiPopUpICloud>();
+			MenuGame.Click(choice == "save" ? popUp.saveButton : popUp.loadButton);
+			MenuGame.Click(popUp.containerQuestion.transform.Find("ButtonYes").GetComponent<Button>());
+			MenuGame.Click(popUp.okButton);
+			Host.Seconds(1f);
+		}
+		Cloud("save");
+		manager.SkipQuest();
+		manager.SkipQuest();
+		Assert.True(manager.GetAllQuests()[3].IsActive);
+
+		Cloud("load");
+		var quests = Singleton<QuestManager>.Instance.GetAllQuests();
+		Assert.True(quests[0].IsCompleted);
+		Assert.True(quests[1].IsActive);
+		Assert.False(quests[2].IsCompleted);
+		Assert.Empty(Engine.Exceptions);
 	}
 }

@@ -210,6 +210,130 @@ public class ShopTests : IDisposable
 		Assert.Equal(0, (int)Data.usdSpent);
 	}
 
+	static GameMaster Master => Singleton<GameMaster>.Instance;
+
+	// Starts a run from the main menu and lets it reach its checkpoint's HQ, as the checkpoint's gate does.
+	static void RunToHQ(int runCoins, int hits)
+	{
+		MenuGame.Click("Canvas/ScreenMainMenu/ButtonPlay");
+		MenuGame.Screen(UiManager.Screens.Game);
+		Host.Seconds(1f);
+		Master.AddCoin(runCoins);               // coins picked up
+		Master.RemoveArmor(hits, DeathType.car);  // a car's hits
+		Master.CheckpointReached(false);
+		MenuGame.Screen(UiManager.Screens.HQ);
+		Host.Seconds(2.5f);                      // the cards are in and Continue shows
+	}
+
+	[Fact]
+	public void HQSubsHealDoubleTheCoinsAndSellAnEmpAndContinueStartsTheNextLevel()
+	{
+		Data.coins = 1000;
+		RunToHQ(10, 1);
+		Assert.Equal(1010, (int)Data.coins);   // the run's coins are banked at the checkpoint
+		int max = Singleton<CharacterPreferences>.Instance.currentMaxHealth;
+		Assert.Equal(max - 1, Master.health);
+
+		MenuGame.Click("Canvas/ScreenHQ/SubHeal/ButtonCoins");   // 50 a heart
+		Assert.Equal(max, Master.health);
+		Assert.Equal(1010 - 50 * max, (int)Data.coins);
+		MenuGame.Click("Canvas/ScreenHQ/SubDoubleCoins/ButtonCoins");   // 100 for the run's coins again
+		Assert.Equal(1010 - 50 * max - 100 + 10, (int)Data.coins);
+		int emps = Data.empCount;
+		MenuGame.Click("Canvas/ScreenHQ/SubEmpBomb/ButtonCoins");   // 150
+		Assert.Equal(emps + 1, (int)Data.empCount);
+		Assert.Equal(1010 - 50 * max - 100 + 10 - 150, (int)Data.coins);
+
+		int level = Master.level;
+		MenuGame.Click("Canvas/ScreenHQ/Continue/ButtonContinue");
+		MenuGame.Screen(UiManager.Screens.Game);
+		Assert.Equal(level + 1, Master.level);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void HQWithoutEnoughCoinsOpensTheStoreAndComesBackToTheSameSubs()
+	{
+		Data.coins = 0;
+		RunToHQ(1, 1);
+		MenuGame.Click("Canvas/ScreenHQ/SubHeal/ButtonCoins");
+		MenuGame.Screen(UiManager.Screens.Store);
+		Assert.Equal(UiScreenStore.ScreenType.coins, Ui.screenStore.shouldSwitchToScreen);
+		MenuGame.Click("Canvas/ScreenStore/ButtonBack");
+		MenuGame.Screen(UiManager.Screens.HQ);
+		Assert.Contains("Canvas/ScreenHQ/SubHeal/ButtonCoins", Host.DescribeScreen());
+		Assert.Equal(1, (int)Data.coins);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void HQOffersFlashFreeMoneyWithoutAVideoAndACharacterOnSale()
+	{
+		Data.coins = 1000;
+		Data.characters[1].checkpointCounter = 4;   // the fifth checkpoint brings its big sale
+		Ui.screenHQ.previousUsedEmpBomb = true;     // as after an EMP bought at the last checkpoint
+		RunToHQ(0, 0);
+		var hq = Ui.screenHQ;
+		Assert.True(hq.subCharacter.gameObject.activeSelf);
+		Assert.True(hq.subFlash.gameObject.activeSelf);
+		Assert.False(hq.subEmpBomb.gameObject.activeSelf);
+
+		int flashes = Data.flashCount;
+		MenuGame.Click("Canvas/ScreenHQ/SubFlash/ButtonCoins");   // 100
+		Assert.Equal(flashes + 1, (int)Data.flashCount);
+		MenuGame.Click(hq.subCharacter.buttonBuyCoins.GetComponent<Button>());   // 500 less 30 %
+		Assert.Equal(1000 - 100 - 350, (int)Data.coins);
+		Assert.Equal(1, (int)Data.characterEquipped);
+		Assert.Equal(Singleton<CharacterPreferences>.Instance.characterSettings[1].hearts, Master.health);
+
+		if (hq.subFreeMoney.gameObject.activeSelf)
+		{
+			// Its video: no ad is ever available, so it asks 100 coins instead.
+			Assert.True(hq.subFreeMoney.buyButtonCoins.activeSelf);
+			Assert.False(hq.subFreeMoney.buyButtonVideo.activeSelf);
+			int money = Data.money;
+			MenuGame.Click("Canvas/ScreenHQ/SubFreeMoney/ButtonCoins");
+			Assert.Equal(money + 1, (int)Data.money);
+		}
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	static void RunToAftermatch()
+	{
+		MenuGame.Click("Canvas/ScreenMainMenu/ButtonPlay");
+		MenuGame.Screen(UiManager.Screens.Game);
+		Host.Seconds(1f);
+		Master.EndGame(true);   // the run ends
+		MenuGame.Screen(UiManager.Screens.Aftermatch);
+	}
+
+	[Fact]
+	public void AftermatchOffersACardThatRotatesAndItsContinueAndStoreWork()
+	{
+		Data.money = 10;
+		RunToAftermatch();
+		// Billing is unreachable, so the offer is one of the money-for-gear cards; the rotation moves on after each.
+		var offer = Ui.screenAftermatch.GetComponentsInChildren<UiStoreCard>().Single();
+		Assert.Equal(CompleteProject.Purchaser.Type.ConvertGear, offer.type);
+		Assert.Contains((RectTransform)offer.transform, Ui.screenAftermatch.grid.GetRTItems());
+		int gear = offer.key == "flash1" ? Data.flashCount : Data.empCount;
+		MenuGame.Click(offer.button);
+		Assert.Equal(0, (int)Data.money);
+		Assert.Equal(gear + 5, offer.key == "flash1" ? (int)Data.flashCount : (int)Data.empCount);
+
+		MenuGame.Click("Canvas/ScreenAftermatch/ButtonContinue");
+		MenuGame.Screen(UiManager.Screens.MainMenu);
+		Assert.Equal(CompleteProject.Purchaser.Type.Money, Data.afterscreenStore.type);
+		Assert.Equal(1, Data.afterscreenStore.showCountConvertGear);
+
+		RunToAftermatch();
+		Assert.Single(Ui.screenAftermatch.GetComponentsInChildren<UiStoreCard>());
+		MenuGame.Click("Canvas/ScreenAftermatch/ButtonStore");
+		MenuGame.Screen(UiManager.Screens.Store);
+		Assert.True(Ui.screenStore.toggleCoins.isOn);
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	[Fact]
 	public void BuyForPriceTakesOnlyWhatIsThere()
 	{

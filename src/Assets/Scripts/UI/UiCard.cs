@@ -1,7 +1,7 @@
 using UnityEngine;
 
-// A card of the menus: BaseInit sets it to its hidden start, Show fades it in through its TweenAlpha (on the card's
-// CanvasGroup) after a delay, Hide fades it out. Base of UiSub and of the screens' cards.
+// A card of the menus: BaseInit sets it to its hidden start, Show activates it and fades it in through its TweenAlpha
+// (on the card's CanvasGroup) after a delay, Hide fades it out. Base of UiSub and of the screens' cards.
 public class UiCard : MonoBehaviour
 {
     public TweenAlpha tAlpha;
@@ -20,6 +20,7 @@ public class UiCard : MonoBehaviour
 
     public void Show(float delay, bool unscaledTime = false)
     {
+        gameObject.SetActive(true);   // callers show cards a grid's Clear(true) just hid (HQ, promotion back from the store)
         showDelay = delay;
         this.unscaledTime = unscaledTime;
         showPending = true;

@@ -182,7 +182,7 @@ public class UiScreenPromotion : UiScreen
 		else
 		{
 			Singleton<UiManager>.Instance.oldData = false;
-			grid.Clear();
+			grid.Clear(false);   // the same cards come back: keep them shown
 			if( data != null )
 			{
 				for( int i = 0; i < data.Length; ++i )
