@@ -117,6 +117,23 @@ public class ProgressTests : IDisposable
 	}
 
 	[Fact]
+	public void HopsInARunAddToTheMovesQuest()
+	{
+		var quest = Singleton<QuestManager>.Instance.GetAllQuests()[0];
+		Assert.Equal(Quest.Type.Moves, quest.GetType());
+		MenuGame.Click("Canvas/ScreenMainMenu/ButtonPlay");
+		MenuGame.Screen(UiManager.Screens.Game);
+		Host.Seconds(7f);   // the level's first notification holds the run for 6 s
+		foreach (var move in new[] { "up", "up", "left", "up" })
+		{
+			MenuGame.Command("button " + move);
+			Host.Seconds(0.3f);
+		}
+		Assert.InRange((int)Data.stats.moves, 1, 4);
+		Assert.Equal(Data.stats.moves * 100 / 50, Singleton<QuestManager>.Instance.GetCurrentProgress());
+	}
+
+	[Fact]
 	public void QuestsScreenShowsTheQuestAndClaimGrantsItsRewardAndChecksTheRank()
 	{
 		Data.stats.moves = 50;            // the first quest's 50 hops
@@ -340,6 +357,29 @@ public class ProgressTests : IDisposable
 		Assert.Equal(1, (int)Data.nextDailyBonusDay);
 		Assert.InRange(Data.nextDailyBonusTime - Functions.ToUnixTime(DateTime.UtcNow), 57590, 57610);   // 16 hours on
 		Assert.False(Singleton<DailyBonusManager>.Instance.CanShow);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void DailyBonusIsOfferedInARunAfterTwoDefusedBombsAndReturnsToIt()
+	{
+		MenuGame.Click("Canvas/ScreenMainMenu/ButtonPlay");
+		MenuGame.Screen(UiManager.Screens.Game);
+		Host.Seconds(7f);
+		var master = Singleton<GameMaster>.Instance;
+		var bomb = UnityEngine.Object.FindObjectsOfType<Bomb>().First(b => b.active);
+		master.AddDefusedBomb(2);   // two bombs defused in this run
+		bomb.StartDefusing();       // the player steps onto the next
+		MenuGame.Screen(UiManager.Screens.DailyBonus);
+		Assert.Equal(0f, Time.timeScale);
+		int coins = Data.coins;
+		Host.Seconds(4f);
+		Assert.Equal(coins + 50, (int)Data.coins);
+		MenuGame.Click("Canvas/ScreenDailyBonus/ButtonNotNow");
+		MenuGame.Screen(UiManager.Screens.Game);
+		Host.Seconds(1f);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(master.isGameEnded);
 		Assert.Empty(Engine.Exceptions);
 	}
 
