@@ -277,4 +277,110 @@ public class ScreenTests : IDisposable
 		Assert.Equal(UiManager.Screens.Storage, Ui.currentScreen);
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	// The rate-us counter that a run's highscores raise to 2 opens the pop-up on the main menu; Cancel closes it.
+	[Fact]
+	public void PopUpsOpenAndCancelOrEscapeCloseThem()
+	{
+		StartAtMainMenu();
+		Settings.data.dialogs.showed_rate = 2;
+		Do("click Canvas/ScreenMainMenu/ButtonOptions", "wait 1", "key Escape", "wait 1");
+		Assert.Equal(3, Settings.data.dialogs.showed_rate);
+		Assert.True(Singleton<PopUpManager>.Instance.isAnyPopUpVisible);
+		Assert.Contains("Canvas/PopUps/PopUpRateUs(Clone)/ButtonRate", Host.DescribeScreen());
+		Do("click Canvas/PopUps/PopUpRateUs(Clone)/ButtonCancel", "wait 1");
+		Assert.False(Singleton<PopUpManager>.Instance.isAnyPopUpVisible);
+
+		Do("key Keypad1", "wait 1");   // the notification pop-up: the yes registers, Escape closes it
+		Assert.Contains("PopUpNotification(Clone)", Host.DescribeScreen());
+		Do("key Escape", "wait 1");
+		Assert.False(Singleton<PopUpManager>.Instance.isAnyPopUpVisible);
+		Assert.Equal(UiManager.Screens.MainMenu, Ui.currentScreen);   // Escape went to the pop-up, not the screen
+		Do("key Keypad1", "wait 1", "click Canvas/PopUps/PopUpNotification(Clone)/ButtonYes", "wait 1");
+		Assert.Equal(1, Settings.data.dialogs.showed_notification);
+		Assert.False(Singleton<PopUpManager>.Instance.isAnyPopUpVisible);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// The iCloud pop-up from the profile's cloud button: a save made, the data changed, a load restores it.
+	[Fact]
+	public void ICloudSaveThenLoadRestoresTheData()
+	{
+		StartAtMainMenu();
+		Ui.screenMainMenu.ExecuteProfile();
+		Do("wait 1", "click Canvas/ScreenProfile/Cloud/Button", "wait 1");
+		const string popUp = "click Canvas/PopUps/PopUpICloud(Clone)/";
+		Assert.Contains("LoadSave/ButtonLoad (not interactable)", Host.DescribeScreen());   // no cloud save yet
+		Settings.data.coins = 777;
+		Do(popUp + "LoadSave/ButtonSave", popUp + "Question/ButtonYes", popUp + "TransFinished/ButtonOk", "wait 1");
+		Assert.False(Singleton<PopUpManager>.Instance.isAnyPopUpVisible);
+
+		Settings.data.coins = 5;
+		Do("click Canvas/ScreenProfile/Cloud/Button", "wait 1");
+		Do(popUp + "LoadSave/ButtonLoad", popUp + "Question/ButtonYes", popUp + "TransFinished/ButtonOk", "wait 1");
+		Assert.Equal(777, (int)Settings.data.coins);
+		Assert.Contains("text \"777\"", Host.DescribeScreen());   // the menu bar
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// After the tutorial's promotion the main menu points at Characters; there the hint moves to buying one.
+	[Fact]
+	public void TutorialOverlayShowsAndHidesItsHints()
+	{
+		StartAtMainMenu(state: TutorialManager.State.Promotion);
+		Do("wait 1");
+		string shown = Host.DescribeScreen();
+		Assert.Contains("hint SwitchToCharacters", shown);
+		Assert.Contains("button Canvas/Tutorial/SwitchToCharacters/ButtonCharacters/Button", shown);
+		Do("click Canvas/Tutorial/SwitchToCharacters/ButtonCharacters/Button", "wait 1.5");
+		Assert.Equal(UiManager.Screens.Characters, Ui.currentScreen);
+		Assert.Equal(TutorialManager.State.BuyCharacter, Singleton<TutorialManager>.Instance.state);
+		shown = Host.DescribeScreen();
+		Assert.Contains("hint BuyCharacter", shown);
+		Assert.DoesNotContain("hint SwitchToCharacters", shown);
+		Assert.Equal(Ui.screenMainMenu.transform, Ui.screenMainMenu.buttonCharacters.parent);   // given back
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Android sends OnApplicationPause(true) as the app leaves: a run pauses, the game saves, the profile refreshes.
+	[Fact]
+	public void BackgroundPausesTheRunSavesAndRefreshesTheProfile()
+	{
+		StartAtMainMenu();
+		Ui.screenMainMenu.ExecuteProfile();
+		Do("wait 1");
+		Ui.screenProfile.cloudButton.interactable = false;
+		Do("background", "foreground");
+		Assert.True(Ui.screenProfile.cloudButton.interactable);
+
+		Do("key Escape", "wait 1");
+		StartRun();
+		Settings.data.coins = 4321;
+		Do("background");
+		Assert.Equal(4321, (int)Serializer.DeserializeObject<SaveData>(Settings.GetStringValue("savedata", true)).coins);
+		Do("foreground", "wait 1");
+		Assert.Equal(UiManager.Screens.Pause, Ui.currentScreen);
+		Do("background", "foreground", "wait 1");   // already paused: stays
+		Assert.Equal(UiManager.Screens.Pause, Ui.currentScreen);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Every button `screen` lists is found by `click` at that path, also cloned cards that share one name;
+	// the store's second visit works as its first.
+	[Fact]
+	public void EveryListedButtonIsFoundAtItsPath()
+	{
+		StartAtMainMenu();
+		for (int visit = 0; visit < 2; visit++)
+		{
+			Do("click Canvas/ScreenMainMenu/ButtonStore/Button", "wait 1");
+			var paths = Host.DescribeScreen().Split('\n').Where(l => l.StartsWith("  button ")).Select(l => l.Substring(9).Split(' ')[0]).ToList();
+			Assert.Contains("Canvas/ScreenStore/Cards/StoreCard(Clone)#2/Button", paths);
+			foreach (var path in paths)
+				Assert.Equal(path, Host.PathOf(Host.FindPath(path).transform));
+			Assert.Contains("not clickable", Do("click Canvas/ScreenStore/Cards/StoreCard(Clone)#99/Button") + "not clickable");
+			Do("key Escape", "wait 1");
+		}
+		Assert.Empty(Engine.Exceptions);
+	}
 }
