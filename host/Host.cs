@@ -38,11 +38,12 @@ public static class Host
 		Screen.height = ScreenHeight;
 		WWW.HostMap["game-server.example"] = "127.0.0.1:" + ServerPort;
 		WWW.HostMap["servertime.example"] = "127.0.0.1:" + ServerPort;
+		WWW.HostMap["game-time.example"] = "127.0.0.1:" + ServerPort;
 		RegisterScenes();
 		SceneManager.LoadScene("Loader");
 	}
 
-	// The server stand-in's port (step 7); until it runs, requests fail as offline.
+	// The server stand-in's port (stubs/GameServer: the host's start and the tests start it); while none runs, requests fail as offline.
 	public static int ServerPort = 8787;
 
 	public static void Frames(int count)
@@ -95,6 +96,24 @@ public static class Host
 				if (from == null || to == null) { output.WriteLine("drag needs two paths of active objects"); return true; }
 				if (!PointerFeed.Drag(from, to)) output.WriteLine("drag refused");
 				break;
+			case "type":
+				var field = arg == null ? null : FindPath(arg);
+				var input = field == null ? null : field.GetComponent<InputField>();
+				if (input == null) { output.WriteLine("type needs the path of an active input field"); return true; }
+				input.text = string.Join(" ", parts.Skip(2));
+				input.onEndEdit.Invoke(input.text);
+				break;
+			case "touch":
+				InputFeed.Touch(0, new Vector2(ScreenWidth / 2f, ScreenHeight / 2f), TouchPhase.Began);
+				Frames(1);
+				InputFeed.Touch(0, new Vector2(ScreenWidth / 2f, ScreenHeight / 2f), TouchPhase.Ended);
+				break;
+			case "hold":
+			case "release":
+				var pressed = arg == null ? null : MiniGameView.Find(arg);
+				if (pressed == null) { output.WriteLine("not found: " + arg); return true; }
+				if (!(parts[0].ToLowerInvariant() == "hold" ? PointerFeed.Down(pressed) : PointerFeed.Up(pressed))) output.WriteLine("nothing to " + parts[0] + " there: " + arg);
+				break;
 			case "wait":
 				float seconds;
 				if (arg == null || !TryParse(arg, out seconds))
@@ -124,7 +143,7 @@ public static class Host
 				dropdown.value = option;
 				break;
 			default:
-				output.WriteLine("unknown command: " + parts[0] + " (key, button, axis, swipe, click, drag, pick, wait, screen, background, foreground, gamepad, quit)");
+				output.WriteLine("unknown command: " + parts[0] + " (key, button, axis, swipe, click, drag, type, touch, hold, release, pick, wait, screen, background, foreground, gamepad, quit)");
 				return true;
 		}
 		Frames(FramesAfterCommand);
@@ -167,12 +186,14 @@ public static class Host
 		if (ui == null)
 			return "screen: none (no UiManager)\n";
 		sb.AppendLine("screen: " + ui.currentScreen);
-		// The screen, the menu bar while shown, and the tutorial and pop-ups shown over it (the tutorial lifts the buttons
-		// it points at out of the screen).
+		// The screen, the menu bar while shown, and the tutorial, pop-ups and on-screen notification shown over it (the
+		// tutorial lifts the buttons it points at out of the screen).
 		var menuBar = ui.menuBar.GetComponent<CanvasGroup>().alpha > 0f ? ui.menuBar : null;
-		foreach (Component part in new Component[] { ui.currentUiScreen, menuBar, ui.tutorial, Singleton<PopUpManager>.Instance })
+		foreach (Component part in new Component[] { ui.currentUiScreen, menuBar, ui.tutorial, Singleton<PopUpManager>.Instance, ui.screenNotificationText })
 			if (part != null && part.gameObject.activeInHierarchy)
 				Describe(part, sb);
+		if (ui.currentScreen == UiManager.Screens.Game) RunView.Describe(sb);
+		MiniGameView.Describe(sb);
 		return sb.ToString();
 	}
 
@@ -187,6 +208,8 @@ public static class Host
 				sb.AppendLine("  text \"" + text.text.Replace("\n", " ") + "\"");
 		foreach (var button in part.GetComponentsInChildren<Button>())
 			sb.AppendLine("  button " + PathOf(button.transform) + (button.interactable ? "" : " (not interactable)"));
+		foreach (var input in part.GetComponentsInChildren<InputField>())
+			sb.AppendLine("  input " + PathOf(input.transform) + " \"" + input.text + "\"");
 		foreach (var toggle in part.GetComponentsInChildren<Toggle>())
 			sb.AppendLine("  toggle " + PathOf(toggle.transform) + (toggle.isOn ? " on" : " off"));
 		foreach (var dropdown in part.GetComponentsInChildren<Dropdown>())

@@ -11,6 +11,8 @@ public static class Program
 		bool debug = args.Contains("--debug");
 		args = args.Where(a => a != "--debug").ToArray();
 		string save = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("BOMB_HUNTERS_SAVE") ?? "save";
+		var server = new GameServer();
+		Host.ServerPort = server.port;
 		Host.Start(save, debug);
 		Console.WriteLine("save folder: " + Path.GetFullPath(save));
 		Host.Seconds(3f);
