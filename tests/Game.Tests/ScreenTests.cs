@@ -119,6 +119,15 @@ public class ScreenTests : IDisposable
 		Do("button ButtonB", "wait 1");
 		Assert.Equal(UiManager.Screens.MainMenu, Ui.currentScreen);
 
+		Do("click Canvas/ScreenMainMenu/ButtonOptions", "wait 1");   // with a gamepad: no arrows, the row's button cycles
+		Assert.Null(Host.FindPath("Canvas/ScreenOptions/Language/ArrowRight"));
+		Do("click Canvas/ScreenOptions/Language/Button");
+		Assert.Equal("German", I2.Loc.LocalizationManager.CurrentLanguage);
+		Do("button ButtonB", "wait 1");
+		Do("click Canvas/ScreenMainMenu/ButtonThemeLetters", "wait 1", "axis Horizontal 1", "axis Horizontal 0");
+		Assert.NotNull(Host.FindPath("Canvas/ScreenThemeLetters/ArrowLeft"));   // the home button's move handler paged
+		Do("button ButtonB", "wait 1");
+
 		Do("gamepad off", "wait 1", "button ButtonB", "wait 1");   // without a gamepad ButtonB is not read
 		Assert.Equal(UiManager.Screens.MainMenu, Ui.currentScreen);
 		Assert.False(Engine.QuitRequested);
@@ -206,7 +215,9 @@ public class ScreenTests : IDisposable
 		Do("click Canvas/ScreenGame/MainContainer/ButtonPause", "wait 1");
 		Assert.Equal(UiManager.Screens.Pause, Ui.currentScreen);
 		Assert.Equal(0f, Time.timeScale);
-		Do("click Canvas/ScreenPause/ButtonResume", "wait 1.5");
+		Do("click Canvas/ScreenPause/ButtonResume");
+		Assert.True(GameStateManager.isPaused);   // the unpause delay, 0.8 s
+		Do("wait 1");
 		Assert.Equal(UiManager.Screens.Game, Ui.currentScreen);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(GameStateManager.isPaused);
@@ -215,6 +226,12 @@ public class ScreenTests : IDisposable
 		Assert.Equal(UiManager.Screens.Pause, Ui.currentScreen);
 		Do("click Canvas/ScreenPause/SoundCard/ToggleSound");
 		Assert.False(Settings.data.options.sound);
+		Do("click Canvas/ScreenPause/ButtonHome", "wait 4");
+		Assert.Equal(UiManager.Screens.Aftermatch, Ui.currentScreen);
+
+		// A second run ended the same way: the aftermatch's second visit finds what its first hid.
+		Do("click Canvas/ScreenAftermatch/ButtonContinue", "wait 2", "key Space", "wait 2", "key Escape", "wait 1");
+		Assert.Equal(UiManager.Screens.Pause, Ui.currentScreen);
 		Do("click Canvas/ScreenPause/ButtonHome", "wait 4");
 		Assert.Equal(UiManager.Screens.Aftermatch, Ui.currentScreen);
 		Assert.Empty(Engine.Exceptions);
@@ -339,6 +356,23 @@ public class ScreenTests : IDisposable
 		Assert.Contains("hint BuyCharacter", shown);
 		Assert.DoesNotContain("hint SwitchToCharacters", shown);
 		Assert.Equal(Ui.screenMainMenu.transform, Ui.screenMainMenu.buttonCharacters.parent);   // given back
+		Do("click Canvas/Tutorial/BuyCharacter/Character(Clone)/ButtonBuyCoins", "wait 1.5");
+		Assert.Equal(TutorialManager.State.Done, Singleton<TutorialManager>.Instance.state);
+		Assert.DoesNotContain("hint", Host.DescribeScreen());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// The first start's run: the bomb trigger's hint shows for three seconds.
+	[Fact]
+	public void TutorialRunShowsTheDefuseHintForThreeSeconds()
+	{
+		Host.Start(save);
+		Host.Seconds(3f);
+		Singleton<TutorialManager>.Instance.Activate(TutorialManager.State.DefuseBomb);   // as TutorialTrigger does
+		Do("wait 1");
+		Assert.Contains("hint DefuseBomb", Host.DescribeScreen());
+		Do("wait 3");
+		Assert.DoesNotContain("hint", Host.DescribeScreen());
 		Assert.Empty(Engine.Exceptions);
 	}
 
