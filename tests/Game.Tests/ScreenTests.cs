@@ -65,6 +65,12 @@ public class ScreenTests : IDisposable
 			Do("key Escape", "wait 1");
 			Assert.Equal(UiManager.Screens.MainMenu, Ui.currentScreen);
 		}
+		// A screen two steps down: Escape goes back one step.
+		Do("click Canvas/ScreenMainMenu/ButtonCharacters/Button", "wait 1", "click Canvas/ScreenCharacters/Container/SkinCard(Clone)/Button", "wait 1");
+		Assert.Equal(UiManager.Screens.Skins, Ui.currentScreen);
+		Do("key Escape", "wait 1");
+		Assert.Equal(UiManager.Screens.Characters, Ui.currentScreen);
+		Do("key Escape", "wait 1");
 		// Profile and Leaderboard: the main menu hides their buttons at its Start; their handlers still open them.
 		Assert.Null(Host.FindPath("Canvas/ScreenMainMenu/Profile/ButtonProfile"));
 		Ui.screenMainMenu.ExecuteProfile();
@@ -156,9 +162,12 @@ public class ScreenTests : IDisposable
 		Assert.True(Settings.data.options.sound);
 		Assert.Equal(0f, Mixer("Sounds"));
 
-		bool fps = Settings.data.options.fps60;
-		Do("click Canvas/ScreenOptions/Fps/Toggle");
-		Assert.Equal(!fps, Settings.data.options.fps60);
+		Assert.True(Settings.data.options.fps60);
+		Do("click Canvas/ScreenOptions/Fps/Toggle");   // the battery saver
+		Assert.False(Settings.data.options.fps60);
+		Assert.Equal(30, Application.targetFrameRate);
+		Assert.Equal(0, QualitySettings.GetQualityLevel());
+		Assert.Contains("Battery saver: on", Host.DescribeScreen());
 
 		Do("click Canvas/ScreenOptions/Controls/ArrowRight");
 		Assert.Equal(Controls.dpad_left, Settings.data.options.controls);
