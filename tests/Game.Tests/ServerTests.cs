@@ -1,6 +1,7 @@
 // The game's server stand-in and what the game does through it: starting data, nickname, leaderboards, redeem codes, server time.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using System.Net;
 using System.Text;
@@ -107,6 +108,7 @@ public class ServerTests : IDisposable
 		Assert.Equal(coins + 500, (int)Data.coins);
 		Assert.Equal(money + 5, (int)Data.money);
 
+		Assert.Contains(Analytics.Instance.googleAnalytics.hits, h => h.StartsWith("event RedeemEvent/bombhunters/bombhunters") && h.Contains("cd2=1"));
 		Do("type " + field + " BombHunters");   // the save knows it: refused without asking
 		Assert.Equal("Code already used", Notification);
 		Data.usedRedeemCodes.Clear();           // a save that forgot it: the server refuses
@@ -158,6 +160,9 @@ public class ServerTests : IDisposable
 		Assert.Equal("Hunter2", board.uiLine1.name.text);
 		Assert.Equal("1.", board.uiLine1.rank.text);
 		Assert.False(board.uiLine2.gameObject.activeSelf);
+		Assert.True(board.facebookButton.activeSelf);   // not logged in to Facebook: its login is offered
+		Do("click Canvas/ScreenLeaderboards/ButtonFacebook");
+		Assert.True(board.facebookButton.activeSelf);
 		Do("click Canvas/ScreenLeaderboards/ArrowLeft");
 		Assert.Equal(UiScreenLeaderboards.LeaderboardType.Local, board.leaderboard);
 		Do("click Canvas/ScreenLeaderboards/ButtonHome");
@@ -241,5 +246,48 @@ public class ServerTests : IDisposable
 		}
 
 		public void Dispose() { listener.Close(); }
+	}
+
+	static List<string> Scheduled => AndroidBridge.Notifications.Select(n => n.id + " " + n.delayMs / 60000 + "min " + n.message).ToList();
+
+	[Fact]
+	public void BackgroundAndQuitScheduleNotificationsAfresh()
+	{
+		StartAtMainMenu();
+		Data.rankRewards.Add(new SL_RankReward { powerUpType = PowerUp.CarsSlowdown, rewardType = RankPreferences.RewardType.PowerUp, rewardAmount = 1 });   // as a promotion leaves it: a free loot is due
+		Singleton<QuestManager>.Instance.quests.First(q => q.IsActive).IsCompleted = true;   // a quest to claim
+		Do("background");
+		var first = Scheduled;
+		Assert.Equal(new[] { "0 30min Claim your 100 coins now.", "1 60min Your free loot is waiting!" }, first);
+		Do("foreground");   // then background again: the plug-in's list is cleared and filled afresh
+		Do("background");
+		Assert.Equal(first, Scheduled);
+		Engine.Quit();
+		Assert.Equal(first, Scheduled);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Facebook, Google Play and the mail and share intents: nobody is signed in, and the Profile keeps showing it.
+	[Fact]
+	public void ProfileSignInButtonsRunToTheirNotSignedInAnswers()
+	{
+		StartAtMainMenu();
+		OpenProfile();
+		var profile = Ui.screenProfile;
+		foreach (string row in new[] { "Facebook", "Friends", "Achievements", "Leaderboards", "Email" })
+		{
+			Do("click Canvas/ScreenProfile/" + row + "/Button");
+			Host.Seconds(1f);
+			Assert.Equal(UiManager.Screens.Profile, Ui.currentScreen);
+		}
+		Assert.False(Facebook.Unity.FB.IsLoggedIn);
+		Assert.False(Singleton<SocialManager>.Instance.isSignedIn);
+		Assert.Equal("Log in", profile.facebookButtonText.text);
+		Assert.True(profile.facebookButtonObject.activeSelf);
+		Assert.False(profile.facebookProfileObject.activeSelf);
+
+		Do("click Canvas/ScreenProfile/Cloud/Button");   // the cloud pop-up: no save in the cloud yet
+		Assert.Contains("text \"Last save: None\"", Host.DescribeScreen());
+		Assert.Empty(Engine.Exceptions);
 	}
 }
