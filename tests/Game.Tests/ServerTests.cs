@@ -172,6 +172,30 @@ public class ServerTests : IDisposable
 	}
 
 	[Fact]
+	public void NicknameTakenOrUnchangedIsNotStored()
+	{
+		Start();             // player 1, Hunter1
+		Engine.Quit();
+		Directory.Delete(save, true);
+		StartAtMainMenu();   // player 2, Hunter2
+		OpenProfile();
+		const string field = "Canvas/ScreenProfile/Profile/Input";
+
+		Do("type " + field + " hunter1");   // the server: taken
+		Assert.Equal("Nickname already taken", Notification);
+		Assert.Equal("Hunter2", Data.playerName);
+		Assert.Equal("Hunter2", Ui.screenProfile.profileInputField.text);
+
+		Host.Seconds(3f);                   // the notification has gone
+		Do("type " + field);                // empty: refused before asking, with nothing to say
+		Assert.Equal("", Notification);
+		Assert.Equal("Hunter2", Ui.screenProfile.profileInputField.text);
+		Do("type " + field + " Hunter2");   // unchanged: likewise
+		Assert.Equal("", Notification);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void NicknameReplyWithoutStatusLetsTheProfileSendAgain()
 	{
 		StartAtMainMenu();
