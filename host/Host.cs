@@ -103,6 +103,17 @@ public static class Host
 				input.text = string.Join(" ", parts.Skip(2));
 				input.onEndEdit.Invoke(input.text);
 				break;
+			case "touch":
+				InputFeed.Touch(0, new Vector2(ScreenWidth / 2f, ScreenHeight / 2f), TouchPhase.Began);
+				Frames(1);
+				InputFeed.Touch(0, new Vector2(ScreenWidth / 2f, ScreenHeight / 2f), TouchPhase.Ended);
+				break;
+			case "hold":
+			case "release":
+				var pressed = arg == null ? null : MiniGameView.Find(arg);
+				if (pressed == null) { output.WriteLine("not found: " + arg); return true; }
+				if (!(parts[0].ToLowerInvariant() == "hold" ? PointerFeed.Down(pressed) : PointerFeed.Up(pressed))) output.WriteLine("nothing to " + parts[0] + " there: " + arg);
+				break;
 			case "wait":
 				float seconds;
 				if (arg == null || !TryParse(arg, out seconds))
@@ -132,7 +143,7 @@ public static class Host
 				dropdown.value = option;
 				break;
 			default:
-				output.WriteLine("unknown command: " + parts[0] + " (key, button, axis, swipe, click, drag, pick, type, wait, screen, background, foreground, gamepad, quit)");
+				output.WriteLine("unknown command: " + parts[0] + " (key, button, axis, swipe, click, drag, type, touch, hold, release, pick, wait, screen, background, foreground, gamepad, quit)");
 				return true;
 		}
 		Frames(FramesAfterCommand);
@@ -181,6 +192,8 @@ public static class Host
 		foreach (Component part in new Component[] { ui.currentUiScreen, menuBar, ui.tutorial, Singleton<PopUpManager>.Instance, ui.screenNotificationText })
 			if (part != null && part.gameObject.activeInHierarchy)
 				Describe(part, sb);
+		if (ui.currentScreen == UiManager.Screens.Game) RunView.Describe(sb);
+		MiniGameView.Describe(sb);
 		return sb.ToString();
 	}
 
@@ -195,12 +208,12 @@ public static class Host
 				sb.AppendLine("  text \"" + text.text.Replace("\n", " ") + "\"");
 		foreach (var button in part.GetComponentsInChildren<Button>())
 			sb.AppendLine("  button " + PathOf(button.transform) + (button.interactable ? "" : " (not interactable)"));
+		foreach (var input in part.GetComponentsInChildren<InputField>())
+			sb.AppendLine("  input " + PathOf(input.transform) + " \"" + input.text + "\"");
 		foreach (var toggle in part.GetComponentsInChildren<Toggle>())
 			sb.AppendLine("  toggle " + PathOf(toggle.transform) + (toggle.isOn ? " on" : " off"));
 		foreach (var dropdown in part.GetComponentsInChildren<Dropdown>())
 			sb.AppendLine("  dropdown " + PathOf(dropdown.transform) + " " + dropdown.value + " of " + dropdown.options.Count);
-		foreach (var input in part.GetComponentsInChildren<InputField>())
-			sb.AppendLine("  input " + PathOf(input.transform) + " \"" + input.text + "\"");
 	}
 
 	// The path `click` takes: names from the root down; "Name#2" is the second active child of that name

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-public static class MenuScene
+public static partial class MenuScene
 {
 	// Parent that makes a part a prefab (SceneKit.Prefab): an asset outside the scene that the code instantiates.
 	static readonly Transform AsPrefab = null;
@@ -482,12 +482,14 @@ public static class MenuScene
 		return Done(s);
 	}
 
-	// A minigame panel: its type, the TweenAlpha the screen resets, and blanks for the rest (its parts come with the minigames).
-	static T MiniGame<T>(string name, Transform parent, MiniGameType type) where T : MiniGame
+	// A minigame panel: its type, the TweenAlpha the screen resets, its timer bar and parts (MenuScene.MiniGames.cs), blanks for the rest.
+	static T MiniGame<T>(string name, Transform parent, MiniGameType type, Action<T> parts) where T : MiniGame
 	{
 		var m = SceneKit.Add<T>(name, parent);
 		m.minigameType = type;
 		GroupAlpha(m.gameObject);
+		TimerBar(m);
+		parts(m);
 		return SceneKit.Blank(m);
 	}
 
@@ -497,15 +499,20 @@ public static class MenuScene
 		var t = s.transform;
 		s.canvasGroup = Need<CanvasGroup>(s.gameObject);
 		s.mainBackground = SceneKit.UI("Background", t);
-		s.miniGameFuses = MiniGame<UiMiniGameFuses>("Fuses", t, MiniGameType.Fuses);
-		s.miniGameCodeLock = MiniGame<UiMiniGameCodeLock>("CodeLock", t, MiniGameType.CodeLock);
-		s.miniGameDestroyChip = MiniGame<UiMiniGameDestroyChip>("DestroyChip", t, MiniGameType.DestroyChip);
-		s.miniGameVoltageStabilization = MiniGame<UiMiniGameVoltageStabilization>("VoltageStabilization", t, MiniGameType.VoltageStabilization);
-		s.miniGameCutWire = MiniGame<UiMiniGameCutWire>("CutWire", t, MiniGameType.CutWire);
+		s.miniGameFuses = MiniGame<UiMiniGameFuses>("Fuses", t, MiniGameType.Fuses, m => FusesParts(m, c.GetComponent<Canvas>()));
+		s.miniGameCodeLock = MiniGame<UiMiniGameCodeLock>("CodeLock", t, MiniGameType.CodeLock, CodeLockParts);
+		s.miniGameDestroyChip = MiniGame<UiMiniGameDestroyChip>("DestroyChip", t, MiniGameType.DestroyChip, DestroyChipParts);
+		s.miniGameVoltageStabilization = MiniGame<UiMiniGameVoltageStabilization>("VoltageStabilization", t, MiniGameType.VoltageStabilization, VoltageParts);
+		s.miniGameCutWire = MiniGame<UiMiniGameCutWire>("CutWire", t, MiniGameType.CutWire, CutWireParts);
 		s.placeholderGrid = Grid(t);
 		s.containerHint = SceneKit.UI("Hint", t);
 		s.descriptionFader = GroupAlpha(SceneKit.UI("Description", s.containerHint.transform));
-		s.hintCodeLock = SceneKit.UI("HintCodeLock", s.descriptionFader.transform);
+		s.hintCodeLock = Hint("HintCodeLock", s.descriptionFader.transform, "Enter the code");
+		s.hintCodeLockText = SceneKit.Add<Text>("Code", s.hintCodeLock.transform);
+		s.hintFuses = Hint("HintFuses", s.descriptionFader.transform, "Plug each fuse into the socket of its colour and letter");
+		s.hintDestroyChip = Hint("HintDestroyChip", s.descriptionFader.transform, "Touch when the screwdriver is over a lit chip");
+		s.hintCutWire = Hint("HintCutWire", s.descriptionFader.transform, "Cut the wires from the top");
+		s.hintVoltageStabilization = Hint("HintVoltageStabilization", s.descriptionFader.transform, "Hold each meter's button to keep its pointer in the green");
 		s.hintCodeLockButtonText = new GameObject[6];
 		for (int i = 0; i < s.hintCodeLockButtonText.Length; i++)
 		{
@@ -551,6 +558,8 @@ public static class MenuScene
 		card.button.gameObject.AddComponent<UiMoveHandler>();
 		card.tPlayer = card.gameObject.AddComponent<TweenPlayer>();
 		card.buttonsTween = Alpha(SceneKit.UI("Buttons", t));
+		SceneKit.Tween<TweenPosition>(card.gameObject);   // the storage moves a bought card onto the power-ups button
+		SceneKit.Tween<TweenScale>(card.gameObject);
 		card.buyStarSound = SceneKit.Add<PlayOneShotSound>("StarSound", t);
 		card.positionChanger = SceneKit.Add<ChangeLocalPosition>("Position", t);
 		card.starAnimationTransform = SceneKit.UI("StarAnimation", t).transform;
@@ -868,7 +877,7 @@ public static class MenuScene
 	// ---------- services left to the menu ----------
 
 	// The store's products. OnPaySuccess and UiStoreCard name ten in-app keys, iap1..iap10: here four coin packs,
-	// four money packs and two gear packs; plus the two money-for-gear conversions "flash1" and "emp1" (5 for 10 money).
+	// four money packs and two gear packs; two skins; plus the two money-for-gear conversions "flash1" and "emp1" (5 for 10 money).
 	static void Purchaser()
 	{
 		var p = SceneKit.Add<CompleteProject.Purchaser>("Purchaser");
@@ -894,6 +903,12 @@ public static class MenuScene
 		for (int i = 0; i < 2; i++)
 			p.iapList.Add(new CompleteProject.Purchaser.IAPProduct { key = "iap" + (i + 9), productNameApple = "iap" + (i + 9), productNameGoogle = "iap" + (i + 9),
 				visualSettings = Visual(CompleteProject.Purchaser.Type.InAppGear, i, "GEAR"), rewardFlash = 10 * (i + 1), rewardEMP = 10 * (i + 1), priceUSD = 2 * (i + 1) });
+		// The skins on offer (the store picks one of each kind a day, once billing is reachable): a skin, and a skin with gear.
+		p.iapList.Add(new CompleteProject.Purchaser.IAPProduct { key = "skin1", productNameApple = "skin1", productNameGoogle = "skin1",
+			visualSettings = Visual(CompleteProject.Purchaser.Type.Skin, 0, "SKIN_SCHERIFF"), rewardSkin = true, skinType = SkinPreferences.SkinType.Scheriff, priceUSD = 2 });
+		p.iapList.Add(new CompleteProject.Purchaser.IAPProduct { key = "skin2", productNameApple = "skin2", productNameGoogle = "skin2",
+			visualSettings = Visual(CompleteProject.Purchaser.Type.SkinFull, 1, "SKIN_SWAT"), rewardSkin = true, skinType = SkinPreferences.SkinType.Swat,
+			rewardFlash = 5, rewardEMP = 5, priceUSD = 5 });
 		p.consumablesList = new List<CompleteProject.Purchaser.ConsumablesProduct>
 		{
 			new CompleteProject.Purchaser.ConsumablesProduct { key = "flash1", priceMoney = 10, flash = 5, visualSettings = Visual(CompleteProject.Purchaser.Type.ConvertGear, 0, "FLASH") },
