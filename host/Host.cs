@@ -112,9 +112,9 @@ public static class Host
 				break;
 			case "hold":
 			case "release":
-				var pressed = arg == null ? null : FindPath(arg);
-				if (pressed == null) { output.WriteLine("not found: " + arg); return true; }
-				if (!(parts[0].ToLowerInvariant() == "hold" ? PointerFeed.Down(pressed) : PointerFeed.Up(pressed))) output.WriteLine("nothing to " + parts[0] + " there: " + arg);
+				var held = arg == null ? null : FindPath(arg);
+				if (held == null) { output.WriteLine("not found: " + arg); return true; }
+				if (!(parts[0].ToLowerInvariant() == "hold" ? PointerFeed.Press(held) : PointerFeed.Up(held))) output.WriteLine("nothing to " + parts[0] + " there: " + arg);
 				break;
 			case "wait":
 				float seconds;

@@ -305,7 +305,7 @@ public class MiniGameTests : IDisposable
 				var m = Meter(meters[i]);
 				bool hold = m.pointer < (i == 0 ? aimA : aimB)(m);
 				if (hold != held[i])
-					Assert.True(hold ? UnityEngine.EventSystems.PointerFeed.Down(meters[i].transform.Find("Button").gameObject)
+					Assert.True(hold ? UnityEngine.EventSystems.PointerFeed.Press(meters[i].transform.Find("Button").gameObject)
 						: UnityEngine.EventSystems.PointerFeed.Up(meters[i].transform.Find("Button").gameObject));
 				held[i] = hold;
 			}

@@ -36,14 +36,7 @@ namespace UnityEngine.EventSystems
 			return new PointerEventData(EventSystem.current) { position = ScreenPosition(target) };
 		}
 
-		// A pointer pressed on target and held (Down) or lifted (Up); returns whether a handler got it.
-		public static bool Down(GameObject target)
-		{
-			if (!Reachable(target)) return false;
-			PointerEventData data = new PointerEventData(EventSystem.current) { position = ScreenPosition(target) };
-			return EventDelivery.ExecuteHierarchy<IPointerDownHandler>(target, h => h.OnPointerDown(data)) != null;
-		}
-
+		// A pointer lifted from target without a click (a held button let go); returns whether a handler got it.
 		public static bool Up(GameObject target)
 		{
 			if (target == null || !target.activeInHierarchy) return false;
