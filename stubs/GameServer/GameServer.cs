@@ -122,9 +122,9 @@ public class GameServer : IDisposable
 				foreach (string id in (form["fb_friends"] ?? "").Split(','))
 					if (id.Trim().Length > 0) friendIds.Add(id.Trim());
 				var sb = new StringBuilder();
-				Rows(sb, "", players);
-				Rows(sb, "L", players.Where(p => p.country == player.country));
-				Rows(sb, "F", players.Where(p => p == player || friendIds.Contains(p.fbid) || friendIds.Contains(p.gcid)));
+				Rows(sb, "", player, players);
+				Rows(sb, "L", player, players.Where(p => p.country == player.country));
+				Rows(sb, "F", player, players.Where(p => p == player || friendIds.Contains(p.fbid) || friendIds.Contains(p.gcid)));
 				return sb.ToString();
 			case 4:
 				(int coins, int money) reward;
@@ -150,11 +150,12 @@ public class GameServer : IDisposable
 		int.TryParse(form["character"], out player.character);
 	}
 
-	// The rows of players with a score, best first, ranked, keyed as RequestLeaderboard reads them (prefix + field + index).
-	static void Rows(StringBuilder sb, string prefix, IEnumerable<Player> rows)
+	// The rows of players with a score and the asking player's own, best first, ranked, keyed as RequestLeaderboard reads
+	// them (prefix + field + index).
+	static void Rows(StringBuilder sb, string prefix, Player asking, IEnumerable<Player> rows)
 	{
 		int index = 0;
-		foreach (Player p in rows.Where(p => p.score > 0).OrderByDescending(p => p.score).ThenBy(p => p.pid))
+		foreach (Player p in rows.Where(p => p.score > 0 || p == asking).OrderByDescending(p => p.score).ThenBy(p => p.pid))
 		{
 			sb.Append(Pairs(prefix + "name" + index, p.name, prefix + "playerid" + index, p.pid, prefix + "characterid" + index, p.character,
 				prefix + "score" + index, p.score, prefix + "rank" + index, index + 1, prefix + "country" + index, p.country));

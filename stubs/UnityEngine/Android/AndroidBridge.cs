@@ -52,6 +52,7 @@ namespace UnityEngine
 				case UiModeManager + ".getCurrentModeType": return 1; // a phone (UI_MODE_TYPE_NORMAL)
 				case "net.agasper.unitynotification.UnityNotificationManager.SetNotification":
 					Notifications.Add(new Notification { id = Convert.ToInt32(args[0]), delayMs = Convert.ToInt64(args[1]), title = (string)args[2], message = (string)args[3] });
+					Debug.Log("[notification] " + args[0] + " in " + Convert.ToInt64(args[1]) / 60000 + " min: " + args[3]);
 					return null;
 				case "net.agasper.unitynotification.UnityNotificationManager.CancelNotification":
 					Notifications.RemoveAll(n => n.id == Convert.ToInt32(args[0]));
