@@ -82,13 +82,15 @@ public static class Host
 				InputFeed.SetAxis(arg, value);
 				break;
 			case "swipe":
-				if (!Swipe(arg)) { output.WriteLine("swipe up|down|left|right"); return true; }
+				if (!Swipe(arg)) { output.WriteLine("swipe up|down|left|right|tap"); return true; }
 				break;
 			case "click":
 			case "tap":
 				var target = arg == null ? null : FindPath(string.Join(" ", parts.Skip(1)));
 				if (target == null) { output.WriteLine("not found: " + arg); return true; }
-				if (!PointerFeed.Click(target)) output.WriteLine("not clickable now: " + arg);
+				bool pressed = PointerFeed.Press(target);   // a finger stays down one frame (the d-pad moves while held)
+				Frames(1);
+				if (!(PointerFeed.Release(target) | pressed)) output.WriteLine("not clickable now: " + arg);
 				break;
 			case "drag":
 				var from = arg == null ? null : FindPath(arg);
@@ -110,9 +112,9 @@ public static class Host
 				break;
 			case "hold":
 			case "release":
-				var pressed = arg == null ? null : MiniGameView.Find(arg);
-				if (pressed == null) { output.WriteLine("not found: " + arg); return true; }
-				if (!(parts[0].ToLowerInvariant() == "hold" ? PointerFeed.Down(pressed) : PointerFeed.Up(pressed))) output.WriteLine("nothing to " + parts[0] + " there: " + arg);
+				var held = arg == null ? null : FindPath(arg);
+				if (held == null) { output.WriteLine("not found: " + arg); return true; }
+				if (!(parts[0].ToLowerInvariant() == "hold" ? PointerFeed.Down(held) : PointerFeed.Up(held))) output.WriteLine("nothing to " + parts[0] + " there: " + arg);
 				break;
 			case "wait":
 				float seconds;
@@ -165,6 +167,7 @@ public static class Host
 			case "down": d = Vector2.down; break;
 			case "left": d = Vector2.left; break;
 			case "right": d = Vector2.right; break;
+			case "tap": d = Vector2.zero; break;   // a touch that does not move
 			default: return false;
 		}
 		Vector2 start = new Vector2(ScreenWidth / 2f, ScreenHeight / 2f);
