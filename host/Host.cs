@@ -114,7 +114,7 @@ public static class Host
 			case "release":
 				var held = arg == null ? null : FindPath(arg);
 				if (held == null) { output.WriteLine("not found: " + arg); return true; }
-				if (!(parts[0].ToLowerInvariant() == "hold" ? PointerFeed.Down(held) : PointerFeed.Up(held))) output.WriteLine("nothing to " + parts[0] + " there: " + arg);
+				if (!(parts[0].ToLowerInvariant() == "hold" ? PointerFeed.Press(held) : PointerFeed.Up(held))) output.WriteLine("nothing to " + parts[0] + " there: " + arg);
 				break;
 			case "wait":
 				float seconds;
