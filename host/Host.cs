@@ -105,11 +105,16 @@ public static class Host
 				input.text = string.Join(" ", parts.Skip(2));
 				input.onEndEdit.Invoke(input.text);
 				break;
+			case "touch":
+				InputFeed.Touch(0, new Vector2(ScreenWidth / 2f, ScreenHeight / 2f), TouchPhase.Began);
+				Frames(1);
+				InputFeed.Touch(0, new Vector2(ScreenWidth / 2f, ScreenHeight / 2f), TouchPhase.Ended);
+				break;
 			case "hold":
 			case "release":
 				var held = arg == null ? null : FindPath(arg);
 				if (held == null) { output.WriteLine("not found: " + arg); return true; }
-				if (!(parts[0].ToLowerInvariant() == "hold" ? PointerFeed.Press(held) : PointerFeed.Release(held))) output.WriteLine("nothing to " + parts[0] + " there: " + arg);
+				if (!(parts[0].ToLowerInvariant() == "hold" ? PointerFeed.Press(held) : PointerFeed.Up(held))) output.WriteLine("nothing to " + parts[0] + " there: " + arg);
 				break;
 			case "wait":
 				float seconds;
@@ -140,7 +145,7 @@ public static class Host
 				dropdown.value = option;
 				break;
 			default:
-				output.WriteLine("unknown command: " + parts[0] + " (key, button, axis, swipe, click, drag, type, hold, release, pick, wait, screen, background, foreground, gamepad, quit)");
+				output.WriteLine("unknown command: " + parts[0] + " (key, button, axis, swipe, click, drag, type, touch, hold, release, pick, wait, screen, background, foreground, gamepad, quit)");
 				return true;
 		}
 		Frames(FramesAfterCommand);

@@ -117,6 +117,23 @@ public class ProgressTests : IDisposable
 	}
 
 	[Fact]
+	public void HopsInARunAddToTheMovesQuest()
+	{
+		var quest = Singleton<QuestManager>.Instance.GetAllQuests()[0];
+		Assert.Equal(Quest.Type.Moves, quest.GetType());
+		MenuGame.Click("Canvas/ScreenMainMenu/ButtonPlay");
+		MenuGame.Screen(UiManager.Screens.Game);
+		Host.Seconds(7f);   // the level's first notification holds the run for 6 s
+		foreach (var move in new[] { "up", "up", "left", "up" })
+		{
+			MenuGame.Command("button " + move);
+			Host.Seconds(0.3f);
+		}
+		Assert.InRange((int)Data.stats.moves, 1, 4);
+		Assert.Equal(Data.stats.moves * 100 / 50, Singleton<QuestManager>.Instance.GetCurrentProgress());
+	}
+
+	[Fact]
 	public void QuestsScreenShowsTheQuestAndClaimGrantsItsRewardAndChecksTheRank()
 	{
 		Data.stats.moves = 50;            // the first quest's 50 hops
@@ -229,6 +246,7 @@ public class ProgressTests : IDisposable
 		MenuGame.Click("Canvas/ScreenStore/ButtonBack");
 		MenuGame.Screen(UiManager.Screens.Promotion);
 		Assert.True(PromotionCards[0].isBought && PromotionCards[1].isBought && !PromotionCards[2].isBought);
+		Assert.All(PromotionCards, c => Assert.True(c.gameObject.activeInHierarchy));
 		Assert.Empty(Data.rankRewards);
 
 		MenuGame.Click("Canvas/ScreenPromotion/Continue/ButtonContinue");
@@ -335,10 +353,86 @@ public class ProgressTests : IDisposable
 		Host.Seconds(1f);
 		Assert.Equal(coins + 50, (int)Data.coins);
 		MenuGame.Click("Canvas/ScreenDailyBonus/ButtonNotNow");
-		Host.Seconds(1f);
+		MenuGame.Screen(UiManager.Screens.MainMenu);   // back where it came from
 		Assert.Equal(1, (int)Data.nextDailyBonusDay);
 		Assert.InRange(Data.nextDailyBonusTime - Functions.ToUnixTime(DateTime.UtcNow), 57590, 57610);   // 16 hours on
 		Assert.False(Singleton<DailyBonusManager>.Instance.CanShow);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void DailyBonusIsOfferedInARunAfterTwoDefusedBombsAndReturnsToIt()
+	{
+		MenuGame.Click("Canvas/ScreenMainMenu/ButtonPlay");
+		MenuGame.Screen(UiManager.Screens.Game);
+		Host.Seconds(7f);
+		var master = Singleton<GameMaster>.Instance;
+		var bomb = UnityEngine.Object.FindObjectsOfType<Bomb>().First(b => b.active);
+		master.AddDefusedBomb(2);   // two bombs defused in this run
+		bomb.StartDefusing();       // the player steps onto the next
+		MenuGame.Screen(UiManager.Screens.DailyBonus);
+		Assert.Equal(0f, Time.timeScale);
+		int coins = Data.coins;
+		Host.Seconds(4f);
+		Assert.Equal(coins + 50, (int)Data.coins);
+		MenuGame.Click("Canvas/ScreenDailyBonus/ButtonNotNow");
+		MenuGame.Screen(UiManager.Screens.Game);
+		Host.Seconds(1f);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(master.isGameEnded);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void DailyBonusDaysCycleAndStartAgainWhenADayIsMissed()
+	{
+		var bonus = Singleton<DailyBonusManager>.Instance;
+		Assert.True(bonus.CanShow);   // never claimed
+		Data.nextDailyBonusDay = 6;
+		bonus.SetNextDay();
+		Assert.Equal(0, bonus.CurrentDay);   // seven days, then day 1 again
+		bonus.SetNextDay();
+		bonus.SetNextDay();
+		Host.Seconds(1f);                    // the server's time has come
+		Assert.False(bonus.CanShow);
+		Assert.Equal(2, bonus.CurrentDay);
+
+		Data.nextDailyBonusTime = Functions.ToUnixTime(DateTime.UtcNow.AddHours(-19));   // due for 19 hours: the streak holds
+		Host.Frames(1);
+		Assert.True(bonus.CanShow);
+		Assert.Equal(2, bonus.CurrentDay);
+		Data.nextDailyBonusTime = Functions.ToUnixTime(DateTime.UtcNow.AddHours(-21));   // a day missed: day 1 again
+		Host.Frames(1);
+		Assert.True(bonus.CanShow);
+		Assert.Equal(0, bonus.CurrentDay);
+	}
+
+	[Fact]
+	public void ACloudLoadBringsBackTheSavedQuests()
+	{
+		var manager = Singleton<QuestManager>.Instance;
+		manager.SkipQuest();   // quest 2 is on when the cloud copy is made
+		Ui.screenMainMenu.ExecuteProfile();   // the main menu hides its profile button; its handler still opens it
+		MenuGame.Screen(UiManager.Screens.Profile);
+		void Cloud(string choice)
+		{
+			MenuGame.Click("Canvas/ScreenProfile/Cloud/Button");
+			var popUp = UnityEngine.Object.FindObjectOfType<UiPopUpICloud>();
+			MenuGame.Click(choice == "save" ? popUp.saveButton : popUp.loadButton);
+			MenuGame.Click(popUp.containerQuestion.transform.Find("ButtonYes").GetComponent<Button>());
+			MenuGame.Click(popUp.okButton);
+			Host.Seconds(1f);
+		}
+		Cloud("save");
+		manager.SkipQuest();
+		manager.SkipQuest();
+		Assert.True(manager.GetAllQuests()[3].IsActive);
+
+		Cloud("load");
+		var quests = Singleton<QuestManager>.Instance.GetAllQuests();
+		Assert.True(quests[0].IsCompleted);
+		Assert.True(quests[1].IsActive);
+		Assert.False(quests[2].IsCompleted);
 		Assert.Empty(Engine.Exceptions);
 	}
 }

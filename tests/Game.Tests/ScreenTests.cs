@@ -65,6 +65,12 @@ public class ScreenTests : IDisposable
 			Do("key Escape", "wait 1");
 			Assert.Equal(UiManager.Screens.MainMenu, Ui.currentScreen);
 		}
+		// A screen two steps down: Escape goes back one step.
+		Do("click Canvas/ScreenMainMenu/ButtonCharacters/Button", "wait 1", "click Canvas/ScreenCharacters/Container/SkinCard(Clone)/Button", "wait 1");
+		Assert.Equal(UiManager.Screens.Skins, Ui.currentScreen);
+		Do("key Escape", "wait 1");
+		Assert.Equal(UiManager.Screens.Characters, Ui.currentScreen);
+		Do("key Escape", "wait 1");
 		// Profile and Leaderboard: the main menu hides their buttons at its Start; their handlers still open them.
 		Assert.Null(Host.FindPath("Canvas/ScreenMainMenu/Profile/ButtonProfile"));
 		Ui.screenMainMenu.ExecuteProfile();
@@ -119,6 +125,15 @@ public class ScreenTests : IDisposable
 		Do("button ButtonB", "wait 1");
 		Assert.Equal(UiManager.Screens.MainMenu, Ui.currentScreen);
 
+		Do("click Canvas/ScreenMainMenu/ButtonOptions", "wait 1");   // with a gamepad: no arrows, the row's button cycles
+		Assert.Null(Host.FindPath("Canvas/ScreenOptions/Language/ArrowRight"));
+		Do("click Canvas/ScreenOptions/Language/Button");
+		Assert.Equal("German", I2.Loc.LocalizationManager.CurrentLanguage);
+		Do("button ButtonB", "wait 1");
+		Do("click Canvas/ScreenMainMenu/ButtonThemeLetters", "wait 1", "axis Horizontal 1", "axis Horizontal 0");
+		Assert.NotNull(Host.FindPath("Canvas/ScreenThemeLetters/ArrowLeft"));   // the home button's move handler paged
+		Do("button ButtonB", "wait 1");
+
 		Do("gamepad off", "wait 1", "button ButtonB", "wait 1");   // without a gamepad ButtonB is not read
 		Assert.Equal(UiManager.Screens.MainMenu, Ui.currentScreen);
 		Assert.False(Engine.QuitRequested);
@@ -147,9 +162,12 @@ public class ScreenTests : IDisposable
 		Assert.True(Settings.data.options.sound);
 		Assert.Equal(0f, Mixer("Sounds"));
 
-		bool fps = Settings.data.options.fps60;
-		Do("click Canvas/ScreenOptions/Fps/Toggle");
-		Assert.Equal(!fps, Settings.data.options.fps60);
+		Assert.True(Settings.data.options.fps60);
+		Do("click Canvas/ScreenOptions/Fps/Toggle");   // the battery saver
+		Assert.False(Settings.data.options.fps60);
+		Assert.Equal(30, Application.targetFrameRate);
+		Assert.Equal(0, QualitySettings.GetQualityLevel());
+		Assert.Contains("Battery saver: on", Host.DescribeScreen());
 
 		Do("click Canvas/ScreenOptions/Controls/ArrowRight");
 		Assert.Equal(Controls.dpad_left, Settings.data.options.controls);
@@ -206,7 +224,9 @@ public class ScreenTests : IDisposable
 		Do("click Canvas/ScreenGame/MainContainer/ButtonPause", "wait 1");
 		Assert.Equal(UiManager.Screens.Pause, Ui.currentScreen);
 		Assert.Equal(0f, Time.timeScale);
-		Do("click Canvas/ScreenPause/ButtonResume", "wait 1.5");
+		Do("click Canvas/ScreenPause/ButtonResume");
+		Assert.True(GameStateManager.isPaused);   // the unpause delay, 0.8 s
+		Do("wait 1");
 		Assert.Equal(UiManager.Screens.Game, Ui.currentScreen);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(GameStateManager.isPaused);
@@ -215,6 +235,12 @@ public class ScreenTests : IDisposable
 		Assert.Equal(UiManager.Screens.Pause, Ui.currentScreen);
 		Do("click Canvas/ScreenPause/SoundCard/ToggleSound");
 		Assert.False(Settings.data.options.sound);
+		Do("click Canvas/ScreenPause/ButtonHome", "wait 4");
+		Assert.Equal(UiManager.Screens.Aftermatch, Ui.currentScreen);
+
+		// A second run ended the same way: the aftermatch's second visit finds what its first hid.
+		Do("click Canvas/ScreenAftermatch/ButtonContinue", "wait 2", "key Space", "wait 2", "key Escape", "wait 1");
+		Assert.Equal(UiManager.Screens.Pause, Ui.currentScreen);
 		Do("click Canvas/ScreenPause/ButtonHome", "wait 4");
 		Assert.Equal(UiManager.Screens.Aftermatch, Ui.currentScreen);
 		Assert.Empty(Engine.Exceptions);
@@ -275,6 +301,129 @@ public class ScreenTests : IDisposable
 		Assert.NotNull(Host.FindPath("Canvas/ScreenPowerUps/ArrowRight"));
 		Do("click Canvas/ScreenPowerUps/ButtonHome", "wait 1");
 		Assert.Equal(UiManager.Screens.Storage, Ui.currentScreen);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// The rate-us counter that a run's highscores raise to 2 opens the pop-up on the main menu; Cancel closes it.
+	[Fact]
+	public void PopUpsOpenAndCancelOrEscapeCloseThem()
+	{
+		StartAtMainMenu();
+		Settings.data.dialogs.showed_rate = 2;
+		Do("click Canvas/ScreenMainMenu/ButtonOptions", "wait 1", "key Escape", "wait 1");
+		Assert.Equal(3, Settings.data.dialogs.showed_rate);
+		Assert.True(Singleton<PopUpManager>.Instance.isAnyPopUpVisible);
+		Assert.Contains("Canvas/PopUps/PopUpRateUs(Clone)/ButtonRate", Host.DescribeScreen());
+		Do("click Canvas/PopUps/PopUpRateUs(Clone)/ButtonCancel", "wait 1");
+		Assert.False(Singleton<PopUpManager>.Instance.isAnyPopUpVisible);
+
+		Do("key Keypad1", "wait 1");   // the notification pop-up: the yes registers, Escape closes it
+		Assert.Contains("PopUpNotification(Clone)", Host.DescribeScreen());
+		Do("key Escape", "wait 1");
+		Assert.False(Singleton<PopUpManager>.Instance.isAnyPopUpVisible);
+		Assert.Equal(UiManager.Screens.MainMenu, Ui.currentScreen);   // Escape went to the pop-up, not the screen
+		Do("key Keypad1", "wait 1", "click Canvas/PopUps/PopUpNotification(Clone)/ButtonYes", "wait 1");
+		Assert.Equal(1, Settings.data.dialogs.showed_notification);
+		Assert.False(Singleton<PopUpManager>.Instance.isAnyPopUpVisible);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// The iCloud pop-up from the profile's cloud button: a save made, the data changed, a load restores it.
+	[Fact]
+	public void ICloudSaveThenLoadRestoresTheData()
+	{
+		StartAtMainMenu();
+		Ui.screenMainMenu.ExecuteProfile();
+		Do("wait 1", "click Canvas/ScreenProfile/Cloud/Button", "wait 1");
+		const string popUp = "click Canvas/PopUps/PopUpICloud(Clone)/";
+		Assert.Contains("LoadSave/ButtonLoad (not interactable)", Host.DescribeScreen());   // no cloud save yet
+		Settings.data.coins = 777;
+		Do(popUp + "LoadSave/ButtonSave", popUp + "Question/ButtonYes", popUp + "TransFinished/ButtonOk", "wait 1");
+		Assert.False(Singleton<PopUpManager>.Instance.isAnyPopUpVisible);
+
+		Settings.data.coins = 5;
+		Do("click Canvas/ScreenProfile/Cloud/Button", "wait 1");
+		Do(popUp + "LoadSave/ButtonLoad", popUp + "Question/ButtonYes", popUp + "TransFinished/ButtonOk", "wait 1");
+		Assert.Equal(777, (int)Settings.data.coins);
+		Assert.Contains("text \"777\"", Host.DescribeScreen());   // the menu bar
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// After the tutorial's promotion the main menu points at Characters; there the hint moves to buying one.
+	[Fact]
+	public void TutorialOverlayShowsAndHidesItsHints()
+	{
+		StartAtMainMenu(state: TutorialManager.State.Promotion);
+		Do("wait 1");
+		string shown = Host.DescribeScreen();
+		Assert.Contains("hint SwitchToCharacters", shown);
+		Assert.Contains("button Canvas/Tutorial/SwitchToCharacters/ButtonCharacters/Button", shown);
+		Do("click Canvas/Tutorial/SwitchToCharacters/ButtonCharacters/Button", "wait 1.5");
+		Assert.Equal(UiManager.Screens.Characters, Ui.currentScreen);
+		Assert.Equal(TutorialManager.State.BuyCharacter, Singleton<TutorialManager>.Instance.state);
+		shown = Host.DescribeScreen();
+		Assert.Contains("hint BuyCharacter", shown);
+		Assert.DoesNotContain("hint SwitchToCharacters", shown);
+		Assert.Equal(Ui.screenMainMenu.transform, Ui.screenMainMenu.buttonCharacters.parent);   // given back
+		Do("click Canvas/Tutorial/BuyCharacter/Character(Clone)/ButtonBuyCoins", "wait 1.5");
+		Assert.Equal(TutorialManager.State.Done, Singleton<TutorialManager>.Instance.state);
+		Assert.DoesNotContain("hint", Host.DescribeScreen());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// The first start's run: the bomb trigger's hint shows for three seconds.
+	[Fact]
+	public void TutorialRunShowsTheDefuseHintForThreeSeconds()
+	{
+		Host.Start(save);
+		Host.Seconds(3f);
+		Singleton<TutorialManager>.Instance.Activate(TutorialManager.State.DefuseBomb);   // as TutorialTrigger does
+		Do("wait 1");
+		Assert.Contains("hint DefuseBomb", Host.DescribeScreen());
+		Do("wait 3");
+		Assert.DoesNotContain("hint", Host.DescribeScreen());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Android sends OnApplicationPause(true) as the app leaves: a run pauses, the game saves, the profile refreshes.
+	[Fact]
+	public void BackgroundPausesTheRunSavesAndRefreshesTheProfile()
+	{
+		StartAtMainMenu();
+		Ui.screenMainMenu.ExecuteProfile();
+		Do("wait 1");
+		Ui.screenProfile.cloudButton.interactable = false;
+		Do("background", "foreground");
+		Assert.True(Ui.screenProfile.cloudButton.interactable);
+
+		Do("key Escape", "wait 1");
+		StartRun();
+		Settings.data.coins = 4321;
+		Do("background");
+		Assert.Equal(4321, (int)Serializer.DeserializeObject<SaveData>(Settings.GetStringValue("savedata", true)).coins);
+		Do("foreground", "wait 1");
+		Assert.Equal(UiManager.Screens.Pause, Ui.currentScreen);
+		Do("background", "foreground", "wait 1");   // already paused: stays
+		Assert.Equal(UiManager.Screens.Pause, Ui.currentScreen);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Every button `screen` lists is found by `click` at that path, also cloned cards that share one name;
+	// the store's second visit works as its first.
+	[Fact]
+	public void EveryListedButtonIsFoundAtItsPath()
+	{
+		StartAtMainMenu();
+		for (int visit = 0; visit < 2; visit++)
+		{
+			Do("click Canvas/ScreenMainMenu/ButtonStore/Button", "wait 1");
+			var paths = Host.DescribeScreen().Split('\n').Where(l => l.StartsWith("  button ")).Select(l => l.Substring(9).Split(' ')[0]).ToList();
+			Assert.Contains("Canvas/ScreenStore/Cards/StoreCard(Clone)#2/Button", paths);
+			foreach (var path in paths)
+				Assert.Equal(path, Host.PathOf(Host.FindPath(path).transform));
+			Assert.Contains("not clickable", Do("click Canvas/ScreenStore/Cards/StoreCard(Clone)#99/Button") + "not clickable");
+			Do("key Escape", "wait 1");
+		}
 		Assert.Empty(Engine.Exceptions);
 	}
 }

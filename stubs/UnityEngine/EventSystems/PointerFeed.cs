@@ -36,6 +36,14 @@ namespace UnityEngine.EventSystems
 			return new PointerEventData(EventSystem.current) { position = ScreenPosition(target) };
 		}
 
+		// A pointer lifted from target without a click (a held button let go); returns whether a handler got it.
+		public static bool Up(GameObject target)
+		{
+			if (target == null || !target.activeInHierarchy) return false;
+			PointerEventData data = new PointerEventData(EventSystem.current) { position = ScreenPosition(target) };
+			return EventDelivery.ExecuteHierarchy<IPointerUpHandler>(target, h => h.OnPointerUp(data)) != null;
+		}
+
 		// Begin drag on from's drag handler, one drag to to's position, drop on to, end drag; returns whether the drop was taken.
 		public static bool Drag(GameObject from, GameObject to)
 		{
