@@ -158,19 +158,22 @@ public class RunTests : IDisposable
 	[Fact]
 	public void TryOnACharacterCardStartsARunWithThatCharacter()
 	{
-		StartRun();
+		StartRun(rank: 10);
+		var characters = Data.characters;
+		characters[1].bought = 1;   // as the tutorial's purchase: the next character can be tried
 		Master.EndGame(true);
 		Host.Seconds(2f);
 		Cmd("click Canvas/ScreenAftermatch/ButtonContinue");
 		Host.Seconds(2f);
 		Ui.SwitchToScreen(UiManager.Screens.Characters, 0.3f);
 		Host.Seconds(1.5f);
-		var item = UnityEngine.Object.FindObjectsOfType<UiCharacterItem>().First(c => c.index == 2);
-		item.ExecuteButtonTry();
+		var item = UnityEngine.Object.FindObjectsOfType<UiCharacterItem>().First(c => c.buttonTry.activeInHierarchy);
+		Assert.True(UnityEngine.EventSystems.PointerFeed.Click(item.buttonTry));   // the cards share one path
 		Host.Seconds(2f);
 		Assert.Equal(UiManager.Screens.Game, Ui.currentScreen);
-		Assert.Equal(2, Singleton<CharacterPreferences>.Instance.tryingIndex);
-		Assert.Equal(Singleton<CharacterPreferences>.Instance.characterSettings[2].hearts, Master.health);
+		Assert.Equal(item.index, Singleton<CharacterPreferences>.Instance.tryingIndex);
+		Assert.True(Data.characters[item.index].tried);
+		Assert.Equal(Singleton<CharacterPreferences>.Instance.characterSettings[item.index].hearts, Master.health);
 		Assert.Equal(new Vector3(0.5f, 0f, 0f), Cell);
 		NoExceptions();
 	}
@@ -459,6 +462,65 @@ public class RunTests : IDisposable
 		NoExceptions();
 	}
 
+	// Waits until the player's health drops (at most seconds); returns whether it did.
+	bool HitWithin(float seconds)
+	{
+		int health = Master.health;
+		for (int i = 0; i < seconds * 30 && Master.health == health; i++)
+			Host.Frames(1);
+		return Master.health < health;
+	}
+
+	[Fact]
+	public void AGrenadiersGrenadeBlowsUpTheSquareThePlayerStandsIn()
+	{
+		StartRun(rank: 4);
+		var grenadier = Find(l => l.generatedGrenadier);
+		int health = Master.health;
+		Place(grenadier.transform.position.x + 3f, Mathf.RoundToInt(grenadier.transform.position.z));
+		bool squareUnderPlayer = false;
+		for (int i = 0; i < 240 && Master.health == health; i++)
+		{
+			squareUnderPlayer = UnityEngine.Object.FindObjectsOfType<ExplosionSquare>().Any(q => Vector3.Distance(q.transform.position, Cell) < 0.5f);
+			Host.Frames(1);
+		}
+		Assert.Equal(health - 1, Master.health);
+		Assert.True(squareUnderPlayer);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void ADronesSquareFiresAtThePlayerThenCoolsDown()
+	{
+		StartRun(rank: 4);
+		var drone = Find(l => l.generatedDrone).GetComponent<DronePilot>();
+		int health = Master.health;
+		Place(drone.explosionSquare.position.x, Mathf.RoundToInt(drone.explosionSquare.position.z));   // 1.5 s
+		Assert.Equal(health - 1, Master.health);
+		Host.Seconds(1.1f);   // the hit's immunity is over; the drone cools down 4.5 s
+		Assert.False(Master.player.immortal);
+		Assert.False(HitWithin(1f));
+		Assert.True(HitWithin(2f));
+		NoExceptions();
+	}
+
+	[Fact]
+	public void ATaserAimsThenFreezesThePlayer()
+	{
+		StartRun(rank: 4);
+		var taser = Find(l => l.generatedTaser);
+		Place(taser.transform.position.x + 2f, Mathf.RoundToInt(taser.transform.position.z));
+		for (int i = 0; i < 90 && !Master.player.frozen; i++)
+			Host.Frames(1);
+		Assert.True(Master.player.frozen);
+		Vector3 cell = Cell;
+		Cmd("button up");
+		Assert.Equal(cell, Cell);
+		Host.Seconds(2.5f);
+		Assert.False(Master.player.frozen);
+		NoExceptions();
+	}
+
 	[Fact]
 	public void TheFlashButtonStunsEveryUnitAndCoolsDown()
 	{
@@ -566,6 +628,23 @@ public class RunTests : IDisposable
 		NoExceptions();
 	}
 
+	[Fact]
+	public void ReviveAfterABombBlewGivesTheBombsMoreTime()
+	{
+		StartRun();
+		Data.money = 5;
+		var level = Bombs.bombList.Where(b => b.active).OrderBy(b => b.timer).ToList();
+		float before = level[1].timer;
+		Host.Seconds(level[0].timer + 2.5f);   // the first bomb blows
+		Assert.Equal(UiManager.Screens.Revive, Ui.currentScreen);
+		Assert.True(Ui.screenRevive.timeGO.activeSelf);
+		Cmd("click Canvas/ScreenRevive/ButtonRevive");
+		Host.Seconds(1f);
+		Assert.Equal(UiManager.Screens.Game, Ui.currentScreen);
+		Assert.True(level[1].timer > before - level[0].timer - 4f + 15f);
+		NoExceptions();
+	}
+
 	// ---- Checkpoint, aftermatch
 
 	// Stands before the gate, defuses the level's bombs (the gate timer starts), waits (past the timer when late), enters.
@@ -635,6 +714,19 @@ public class RunTests : IDisposable
 		Cmd("click Canvas/ScreenAftermatch/ButtonContinue");
 		Host.Seconds(2f);
 		Assert.Equal(UiManager.Screens.MainMenu, Ui.currentScreen);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void AfterARankUpTheAftermatchContinuesToThePromotion()
+	{
+		StartRun();
+		for (int i = 0; i < 3; i++) Master.AddDefusedBomb();
+		Master.EndGame(true);
+		Host.Seconds(2f);
+		Cmd("click Canvas/ScreenAftermatch/ButtonContinue");
+		Host.Seconds(2f);
+		Assert.Equal(UiManager.Screens.Promotion, Ui.currentScreen);
 		NoExceptions();
 	}
 
