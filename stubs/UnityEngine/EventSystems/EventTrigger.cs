@@ -1,4 +1,4 @@
-// Stands in for Unity's EventTrigger (UnityEngine.EventSystems): passes pointer down and up on to the calls a scene set.
+// Stands in for Unity's EventTrigger: sends pointer down and up to the calls the scene set for them.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -21,13 +21,14 @@ namespace UnityEngine.EventSystems
 
 		public List<Entry> triggers = new List<Entry>();
 
+		public void OnPointerDown(PointerEventData eventData) { Send(EventTriggerType.PointerDown, eventData); }
+
+		public void OnPointerUp(PointerEventData eventData) { Send(EventTriggerType.PointerUp, eventData); }
+
 		void Send(EventTriggerType id, BaseEventData data)
 		{
-			foreach (Entry entry in triggers.ToArray())
-				if (entry.eventID == id) entry.callback.Invoke(data);
+			foreach (Entry e in triggers.ToArray())
+				if (e.eventID == id) e.callback.Invoke(data);
 		}
-
-		public void OnPointerDown(PointerEventData eventData) { Send(EventTriggerType.PointerDown, eventData); }
-		public void OnPointerUp(PointerEventData eventData) { Send(EventTriggerType.PointerUp, eventData); }
 	}
 }

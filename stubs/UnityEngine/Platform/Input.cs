@@ -29,6 +29,7 @@ namespace UnityEngine
 		public static int touchCount { get { return InputFeed.touches.Count; } }
 		public static Touch GetTouch(int index) { return InputFeed.touches.Values.ElementAt(index); }
 
-		public static string[] GetJoystickNames() { return InputFeed.joysticks.ToArray(); }
+		// One name while InputFeed has a gamepad connected.
+		public static string[] GetJoystickNames() { return InputFeed.joystick ? new[] { "Gamepad" } : new string[0]; }
 	}
 }
