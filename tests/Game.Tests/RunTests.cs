@@ -5,14 +5,10 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 public class RunTests : IDisposable
 {
 	readonly string save = Path.Combine(Path.GetTempPath(), "bomb-hunters-test-" + Guid.NewGuid().ToString("N"));
-	readonly ITestOutputHelper log;
-
-	public RunTests(ITestOutputHelper log) { this.log = log; }
 
 	public void Dispose()
 	{
@@ -91,7 +87,6 @@ public class RunTests : IDisposable
 			}
 		}
 	}
-
 
 	// Puts the player on a cell as the game's respawn does (SetPlayerOnGround), without the respawn's immunity, and
 	// lets the camera follow (lines far from it are hidden).
@@ -344,6 +339,9 @@ public class RunTests : IDisposable
 		Assert.False(far.isVisible);
 		Assert.False(far.gameObject.activeSelf);
 		Assert.True(Ground.levelLines.First(l => l.level == 0).isVisible);
+		Place(0.5f, Mathf.RoundToInt(far.transform.position.z) - 10);   // the camera comes near: shown again
+		Assert.True(far.isVisible);
+		Assert.True(far.gameObject.activeSelf);
 		var old = Ground.levelLines.First(l => l.level == 0 && l.CompareTag("Line") && l.generatedCoins.Count > 0);
 		var coin = old.generatedCoins[0];
 		Ground.Generate();   // the first checkpoint's level: level 0 lines go
@@ -442,6 +440,20 @@ public class RunTests : IDisposable
 		var flash = Find(l => l.generatedFlash);   // laid beside a sniper while none was ever used
 		StandOn(flash);
 		Assert.Equal(1, (int)Data.flashCount);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void AFriendsBoxGivesCoinsOrAFlash()
+	{
+		StartRun();
+		Singleton<LeaderboardData>.Instance.fbFriends.Add(new LeaderboardData.SL_FBFriend { id = "42", name = "Friend" });   // as a signed-in player's friends
+		var box = Find(l => l.generatedFriends);
+		Assert.Contains(Data.visitedFriends, v => v.fbid == "42");
+		int coins = Master.coins, flashes = Data.flashCount;
+		Place(box.transform.position.x, Mathf.RoundToInt(box.transform.position.z) - 1);
+		Cmd("button up");
+		Assert.True(Master.coins == coins + 40 ^ Data.flashCount == flashes + 1);
 		NoExceptions();
 	}
 
