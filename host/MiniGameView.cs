@@ -18,7 +18,7 @@ public static class MiniGameView
 		if (game is UiMiniGameCutWire wire)
 		{
 			var wires = wire.wireContainer.Cast<Transform>().Where(w => w.gameObject.activeSelf).Reverse();
-			sb.AppendLine("  wires from the top: " + string.Join(", ", wires.Select(w => w.name + " " + ColourOf(w.GetChild(0).GetComponent<Image>().color)
+			sb.AppendLine("  wires, top first: " + string.Join(", ", wires.Select(w => w.name + " " + ColourOf(w.GetChild(0).GetComponent<Image>().color)
 				+ (w.GetComponent<CanvasGroup>().interactable ? "" : " (cut)"))));
 		}
 		else if (game is UiMiniGameDestroyChip chip)
@@ -26,7 +26,7 @@ public static class MiniGameView
 			Vector3 tip = chip.mainSpace.InverseTransformPoint(chip.sdTransform.position);
 			sb.AppendLine("  screwdriver at x " + F(tip.x) + (chip.sdAxisX.isRunning ? " moving" : " stopped"));
 			sb.AppendLine("  chips at x: " + string.Join(", ", chip.gridTransform.GetComponentsInChildren<UiSwitch>().Select(c =>
-				F(chip.mainSpace.InverseTransformPoint(c.transform.position).x) + " " + (c.switchImage.sprite == null ? "-" : c.switchImage.sprite.name))));
+				F(chip.mainSpace.InverseTransformPoint(c.transform.position).x) + " " + (c.switchImage.sprite == null ? "unlit" : c.switchImage.sprite.name))));
 		}
 		else if (game is UiMiniGameFuses fuses)
 		{
