@@ -143,6 +143,7 @@ public static partial class MenuScene
 	static Toggle Tab(string name, Transform parent, UnityEngine.Object target, string method)
 	{
 		var t = SceneKit.Add<Toggle>(name, parent);
+		t.group = Need<ToggleGroup>(parent.gameObject);   // the tabs of one bar: one is on
 		Wire(t.gameObject, target, method);
 		return t;
 	}
@@ -483,6 +484,8 @@ public static partial class MenuScene
 		s.controlsButton = Btn("ButtonControls", s.controlsCard.transform, s, "ExecuteButtonControlsRight");
 		s.controlsArrow1 = At(Btn("ArrowLeft", s.controlsCard.transform, s, "ExecuteButtonControlsLeft"), -130, 0).gameObject;
 		s.controlsArrow2 = At(Btn("ArrowRight", s.controlsCard.transform, s, "ExecuteButtonControlsRight"), 130, 0).gameObject;
+		s.dpadGO = SceneKit.UI("Dpad", s.controlsCard.transform);   // the d-pad's side shows with the d-pad only
+		s.dpadLabel = SceneKit.Add<Text>("Side", s.dpadGO.transform);
 		s.languageCard = Card<UiCard>("LanguageCard", t);
 		s.languageButton = Btn("ButtonLanguage", s.languageCard.transform, s, "ExecuteButtonLanguageRight");
 		s.languageArrow1 = At(Btn("ArrowLeft", s.languageCard.transform, s, "ExecuteButtonLanguageLeft"), -130, 0).gameObject;
@@ -711,6 +714,8 @@ public static partial class MenuScene
 		s.controlsButton = Btn("Button", s.controlsRT, s, "ExecuteButtonControlsRight");
 		s.controlsArrow1 = At(Btn("ArrowLeft", s.controlsRT, s, "ExecuteButtonControlsLeft"), -130, 0).gameObject;
 		s.controlsArrow2 = At(Btn("ArrowRight", s.controlsRT, s, "ExecuteButtonControlsRight"), 130, 0).gameObject;
+		s.dpadGO = SceneKit.UI("Dpad", s.controlsRT);   // the d-pad's side shows with the d-pad only
+		s.dpadLabel = SceneKit.Add<Text>("Side", s.dpadGO.transform);
 		s.languageRT = Row("Language");
 		s.languageButton = Btn("Button", s.languageRT, s, "ExecuteButtonLanguageRight");
 		s.languageArrow1 = At(Btn("ArrowLeft", s.languageRT, s, "ExecuteButtonLanguageLeft"), -130, 0).gameObject;
