@@ -426,4 +426,19 @@ public class ScreenTests : IDisposable
 		}
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	// Tabs show one choice: the store's clicked tab is the only one on. The d-pad's side (Right/Left) shows only with
+	// the d-pad, so a later language switch leaves no stale word on the joystick.
+	[Fact]
+	public void StoreTabsShowOneChoiceAndTheDpadSideHidesWithTheDpad()
+	{
+		StartAtMainMenu();
+		Do("click Canvas/ScreenMainMenu/ButtonStore/Button", "wait 1", "click Canvas/ScreenStore/Bar/Grid/ButtonGear", "wait 1");
+		Assert.True(Ui.screenStore.toggleGear.isOn);
+		Assert.False(Ui.screenStore.toggleCoins.isOn);
+		Do("key Escape", "wait 1", "click Canvas/ScreenMainMenu/ButtonOptions", "wait 1", "click Canvas/ScreenOptions/Controls/ArrowLeft");
+		Assert.Equal(Controls.joystick, Settings.data.options.controls);
+		Assert.False(Ui.screenOptions.dpadLabel.gameObject.activeInHierarchy);
+		Assert.DoesNotContain("\"Right\"", Host.DescribeScreen());
+	}
 }
