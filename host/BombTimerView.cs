@@ -1,6 +1,5 @@
 // `screen` during a run: the bomb timers shown on the game screen (UiBombTimer) with their look (normal, highscore,
 // gate), warning pulse, cross (disabled), defuse progress and the arrow that points at a bomb off screen.
-using System.Globalization;
 using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
@@ -17,8 +16,8 @@ public static class BombTimerView
 			if (bombs.bombTimerTransformList[i].gameObject.activeInHierarchy)
 			{
 				Vector3 at = bombs.bombList[i].mTransform.position;
-				sb.AppendLine("  timer " + Timer(bombs.bombTimerTransformList[i], bombs.bombTimerTextList[i].text) + " for the bomb at x "
-					+ at.x.ToString("0.#", CultureInfo.InvariantCulture) + " z " + Mathf.RoundToInt(at.z)
+				sb.AppendLine("  timer " + Timer(bombs.bombTimerTransformList[i], bombs.bombTimerTextList[i].text)
+					+ " for the bomb at x " + RunView.X(at.x) + " z " + Mathf.RoundToInt(at.z)
 					+ (bombs.bombProgress[i].fillAmount > 0f ? ", defused " + Mathf.RoundToInt(bombs.bombProgress[i].fillAmount * 100f) + "%" : ""));
 			}
 		if (game.gateTimerTransform.gameObject.activeInHierarchy)

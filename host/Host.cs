@@ -82,7 +82,8 @@ public static class Host
 				InputFeed.SetAxis(arg, value);
 				break;
 			case "swipe":
-				if (!Swipe(arg)) { output.WriteLine("swipe up|down|left|right|tap"); return true; }
+			case "touch":   // a touch that does not move: swipe tap
+				if (!Swipe(parts[0].ToLowerInvariant() == "touch" ? "tap" : arg)) { output.WriteLine("swipe up|down|left|right|tap"); return true; }
 				break;
 			case "click":
 			case "tap":
@@ -104,11 +105,6 @@ public static class Host
 				if (input == null) { output.WriteLine("type needs the path of an active input field"); return true; }
 				input.text = string.Join(" ", parts.Skip(2));
 				input.onEndEdit.Invoke(input.text);
-				break;
-			case "touch":
-				InputFeed.Touch(0, new Vector2(ScreenWidth / 2f, ScreenHeight / 2f), TouchPhase.Began);
-				Frames(1);
-				InputFeed.Touch(0, new Vector2(ScreenWidth / 2f, ScreenHeight / 2f), TouchPhase.Ended);
 				break;
 			case "hold":
 			case "release":
@@ -195,9 +191,12 @@ public static class Host
 		foreach (Component part in new Component[] { ui.currentUiScreen, menuBar, ui.tutorial, Singleton<PopUpManager>.Instance, ui.screenNotificationText })
 			if (part != null && part.gameObject.activeInHierarchy)
 				Describe(part, sb);
-		if (ui.currentScreen == UiManager.Screens.Game) RunView.Describe(sb);
-		if (ui.currentScreen == UiManager.Screens.Game) BombTimerView.Describe(sb);
-		MiniGameView.Describe(sb);
+		if (ui.currentScreen == UiManager.Screens.Game)
+		{
+			RunView.Describe(sb);
+			BombTimerView.Describe(sb);
+		}
+		if (ui.currentScreen == UiManager.Screens.MiniGames) MiniGameView.Describe(sb);
 		return sb.ToString();
 	}
 

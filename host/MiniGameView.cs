@@ -10,9 +10,8 @@ public static class MiniGameView
 {
 	public static void Describe(StringBuilder sb)
 	{
-		var ui = Singleton<UiManager>.Instance;
 		var game = Singleton<MiniGameManager>.IsNull ? null : Singleton<MiniGameManager>.Instance.currentMiniGame;
-		if (ui == null || ui.currentScreen != UiManager.Screens.MiniGames || game == null || !game.gameObject.activeInHierarchy)
+		if (game == null || !game.gameObject.activeInHierarchy)
 			return;
 		sb.AppendLine("  minigame " + game.minigameType + (game.isActive ? ", time left " + F(game.progressBar.fillAmount * game.timeMax) + " s" : ""));
 		if (game is UiMiniGameCutWire wire)

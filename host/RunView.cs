@@ -73,7 +73,7 @@ public static class RunView
 		return go.GetComponent<ExplosionSquare>() != null ? "blast" : null;
 	}
 
-	static string X(float x)
+	public static string X(float x)
 	{
 		return x.ToString("0.#", CultureInfo.InvariantCulture);
 	}

@@ -71,7 +71,7 @@ public static class SceneKit
 					value = Activator.CreateInstance(ft);
 				else if (IsBlankType(ft))
 				{
-					var child = c.transform is RectTransform ? UI(f.Name, c.transform) : Object(f.Name, c.transform);
+					var child = Object(f.Name, c.transform);   // a UI object under a UI object
 					if (ft == typeof(GameObject)) value = child;
 					else if (ft == typeof(Transform) || ft == typeof(RectTransform)) value = ft == typeof(RectTransform) ? child.GetComponent<RectTransform>() ?? child.AddComponent<RectTransform>() : child.transform;
 					else value = child.AddComponent(ft);

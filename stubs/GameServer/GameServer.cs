@@ -13,8 +13,8 @@ public class GameServer : IDisposable
 {
 	// Settings: the codes RedeemCode grants (code -> coins, money; read from RedeemCodes.txt beside the assembly), and the
 	// country given to new players (a real server would locate them by address).
-	public readonly Dictionary<string, (int coins, int money)> redeemCodes = new Dictionary<string, (int, int)>(StringComparer.OrdinalIgnoreCase);
-	public string country = "us";
+	readonly Dictionary<string, (int coins, int money)> redeemCodes = new Dictionary<string, (int, int)>(StringComparer.OrdinalIgnoreCase);
+	const string Country = "us";
 
 	public readonly int port;
 	readonly HttpListener listener = new HttpListener();
@@ -87,7 +87,7 @@ public class GameServer : IDisposable
 		{
 			if (player == null)
 			{
-				player = new Player { pid = players.Count + 1, secret = Guid.NewGuid().ToString("N"), country = country };
+				player = new Player { pid = players.Count + 1, secret = Guid.NewGuid().ToString("N"), country = Country };
 				player.name = "Hunter" + player.pid;
 				players.Add(player);
 				Update(player, form);

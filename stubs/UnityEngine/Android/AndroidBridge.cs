@@ -11,7 +11,7 @@ namespace UnityEngine
 		{
 			public int id;
 			public long delayMs;
-			public string title, message;
+			public string message;
 		}
 
 		// Only a test sets this: `pay` then answers OnPaySuccess instead of OnPayFail.
@@ -51,7 +51,7 @@ namespace UnityEngine
 				case Activity + ".getSystemService": return new AndroidJavaObject(UiModeManager);
 				case UiModeManager + ".getCurrentModeType": return 1; // a phone (UI_MODE_TYPE_NORMAL)
 				case "net.agasper.unitynotification.UnityNotificationManager.SetNotification":
-					Notifications.Add(new Notification { id = Convert.ToInt32(args[0]), delayMs = Convert.ToInt64(args[1]), title = (string)args[2], message = (string)args[3] });
+					Notifications.Add(new Notification { id = Convert.ToInt32(args[0]), delayMs = Convert.ToInt64(args[1]), message = (string)args[3] });
 					Debug.Log("[notification] " + args[0] + " in " + Convert.ToInt64(args[1]) / 60000 + " min: " + args[3]);
 					return null;
 				case "net.agasper.unitynotification.UnityNotificationManager.CancelNotification":

@@ -1,7 +1,7 @@
 // Stands in for Unity's EventSystems event data: BaseEventData, PointerEventData, AxisEventData and MoveDirection.
 namespace UnityEngine.EventSystems
 {
-	public enum MoveDirection { Left, Up, Right, Down, None }
+	public enum MoveDirection { Left, Up, Right, Down }
 
 	public partial class BaseEventData
 	{

@@ -34,11 +34,10 @@ namespace UnityEngine.EventSystems
 			moveHeld = held;
 		}
 
-		internal void SendMove(Vector2 move)
+		void SendMove(Vector2 move)
 		{
 			AxisEventData data = new AxisEventData(this);
-			if (move == Vector2.zero) data.moveDir = MoveDirection.None;
-			else if (Mathf.Abs(move.x) > Mathf.Abs(move.y)) data.moveDir = move.x > 0 ? MoveDirection.Right : MoveDirection.Left;
+			if (Mathf.Abs(move.x) > Mathf.Abs(move.y)) data.moveDir = move.x > 0 ? MoveDirection.Right : MoveDirection.Left;
 			else data.moveDir = move.y > 0 ? MoveDirection.Up : MoveDirection.Down;
 			EventDelivery.Execute<IMoveHandler>(selected, h => h.OnMove(data));
 		}

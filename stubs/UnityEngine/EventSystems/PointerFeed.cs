@@ -14,34 +14,28 @@ namespace UnityEngine.EventSystems
 		// Pointer down on target (a finger held on it), if a pointer could reach it; returns whether a handler got it.
 		public static bool Press(GameObject target)
 		{
-			if (!Reachable(target)) return false;
-			Selectable selectable = target.GetComponent<Selectable>();
-			if (selectable != null && !selectable.IsInteractable()) return false;
-			return EventDelivery.ExecuteHierarchy<IPointerDownHandler>(target, h => h.OnPointerDown(Data(target))) != null;
+			return Pressable(target) && EventDelivery.ExecuteHierarchy<IPointerDownHandler>(target, h => h.OnPointerDown(Data(target))) != null;
 		}
 
 		// Pointer up and click on target (the finger lifted); returns whether a handler got them.
 		public static bool Release(GameObject target)
 		{
-			if (!Reachable(target)) return false;
-			Selectable selectable = target.GetComponent<Selectable>();
-			if (selectable != null && !selectable.IsInteractable()) return false;
-			bool up = EventDelivery.ExecuteHierarchy<IPointerUpHandler>(target, h => h.OnPointerUp(Data(target))) != null;
+			if (!Pressable(target)) return false;
+			bool up = Up(target);
 			bool click = EventDelivery.ExecuteHierarchy<IPointerClickHandler>(target, h => h.OnPointerClick(Data(target))) != null;
 			return up || click;
-		}
-
-		static PointerEventData Data(GameObject target)
-		{
-			return new PointerEventData(EventSystem.current) { position = ScreenPosition(target) };
 		}
 
 		// A pointer lifted from target without a click (a held button let go); returns whether a handler got it.
 		public static bool Up(GameObject target)
 		{
 			if (target == null || !target.activeInHierarchy) return false;
-			PointerEventData data = new PointerEventData(EventSystem.current) { position = ScreenPosition(target) };
-			return EventDelivery.ExecuteHierarchy<IPointerUpHandler>(target, h => h.OnPointerUp(data)) != null;
+			return EventDelivery.ExecuteHierarchy<IPointerUpHandler>(target, h => h.OnPointerUp(Data(target))) != null;
+		}
+
+		static PointerEventData Data(GameObject target)
+		{
+			return new PointerEventData(EventSystem.current) { position = ScreenPosition(target) };
 		}
 
 		// Begin drag on from's drag handler, one drag to to's position, drop on to, end drag; returns whether the drop was taken.
@@ -53,7 +47,7 @@ namespace UnityEngine.EventSystems
 				foreach (Component c in t.GetComponents<Component>())
 					if (c is IDragHandler) { dragged = t.gameObject; break; }
 			if (dragged == null) return false;
-			PointerEventData data = new PointerEventData(EventSystem.current) { position = ScreenPosition(from) };
+			PointerEventData data = Data(from);
 			EventDelivery.Execute<IBeginDragHandler>(dragged, h => h.OnBeginDrag(data));
 			if (to != null) data.position = ScreenPosition(to);
 			EventDelivery.Execute<IDragHandler>(dragged, h => h.OnDrag(data));
@@ -69,6 +63,14 @@ namespace UnityEngine.EventSystems
 			Canvas canvas = go.GetComponentInParent<Canvas>();
 			GraphicRaycaster raycaster = canvas == null ? null : canvas.GetComponent<GraphicRaycaster>();
 			return raycaster != null && raycaster.enabled && !CanvasGroup.AnyAbove(go.transform, g => !g.blocksRaycasts);
+		}
+
+		// Reachable, and not a Selectable that is switched off.
+		static bool Pressable(GameObject go)
+		{
+			if (!Reachable(go)) return false;
+			Selectable selectable = go.GetComponent<Selectable>();
+			return selectable == null || selectable.IsInteractable();
 		}
 
 		static Vector2 ScreenPosition(GameObject go)

@@ -17,7 +17,7 @@ namespace UnityEngine
 	public static partial class Input
 	{
 		public static bool GetKeyDown(KeyCode key) { return InputFeed.keysDown.Contains(key); }
-		public static bool GetButton(string buttonName) { return InputFeed.buttonsHeld.Contains(buttonName); }
+		public static bool GetButton(string buttonName) { return InputFeed.buttonsDown.Contains(buttonName); }
 		public static bool GetButtonDown(string buttonName) { return InputFeed.buttonsDown.Contains(buttonName); }
 
 		public static float GetAxis(string axisName)

@@ -7,13 +7,11 @@ namespace UnityEngine
 {
 	public static class InputFeed
 	{
-		internal static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>();
-		internal static readonly HashSet<string> buttonsHeld = new HashSet<string>(), buttonsDown = new HashSet<string>();
+		internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
+		internal static readonly HashSet<string> buttonsDown = new HashSet<string>();
 		internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		internal static readonly SortedDictionary<int, Touch> touches = new SortedDictionary<int, Touch>();
 		internal static bool joystick;
-		static readonly HashSet<KeyCode> keysRelease = new HashSet<KeyCode>();
-		static readonly HashSet<string> buttonsRelease = new HashSet<string>();
 
 		static InputFeed()
 		{
@@ -21,22 +19,10 @@ namespace UnityEngine
 			Engine.Resetting += Clear;
 		}
 
-		// Down this Step, held, released at the end of the Step.
-		public static void PressKey(KeyCode key) { SetKey(key, true); keysRelease.Add(key); }
+		// Down and held for this Step, released at its end.
+		public static void PressKey(KeyCode key) { keysDown.Add(key); }
 
-		public static void SetKey(KeyCode key, bool held)
-		{
-			if (held && keysHeld.Add(key)) keysDown.Add(key);
-			if (!held) keysHeld.Remove(key);
-		}
-
-		public static void PressButton(string name) { SetButton(name, true); buttonsRelease.Add(name); }
-
-		public static void SetButton(string name, bool held)
-		{
-			if (held && buttonsHeld.Add(name)) buttonsDown.Add(name);
-			if (!held) buttonsHeld.Remove(name);
-		}
+		public static void PressButton(string name) { buttonsDown.Add(name); }
 
 		public static void SetAxis(string name, float value) { axes[name] = value; }
 
@@ -51,8 +37,7 @@ namespace UnityEngine
 
 		public static void Clear()
 		{
-			keysHeld.Clear(); keysDown.Clear(); keysRelease.Clear();
-			buttonsHeld.Clear(); buttonsDown.Clear(); buttonsRelease.Clear();
+			keysDown.Clear(); buttonsDown.Clear();
 			axes.Clear(); touches.Clear(); joystick = false;
 		}
 
@@ -60,10 +45,6 @@ namespace UnityEngine
 		{
 			keysDown.Clear();
 			buttonsDown.Clear();
-			foreach (var k in keysRelease) keysHeld.Remove(k);
-			foreach (var b in buttonsRelease) buttonsHeld.Remove(b);
-			keysRelease.Clear();
-			buttonsRelease.Clear();
 			foreach (var t in touches.Values.ToList())
 			{
 				if (t.phase == TouchPhase.Ended) touches.Remove(t.fingerId);
