@@ -59,7 +59,6 @@ namespace UnityEngine
 		// runs build with Awake/OnEnable deferred; afterwards they run for the new objects in creation order
 		public static void BuildScene(string sceneName, Action build)
 		{
-			string previous = ActiveScene;
 			ActiveScene = sceneName;
 			int first = objects.Count;
 			building++;

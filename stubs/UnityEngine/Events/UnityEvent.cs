@@ -7,7 +7,6 @@ using System.Runtime.ExceptionServices;
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
-	public delegate void UnityAction<T0>(T0 arg0);
 
 	// One call stored by the scene: a method of target by name, with an optional fixed argument.
 	[Serializable]
