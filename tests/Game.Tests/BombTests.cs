@@ -1,40 +1,21 @@
 // Bombs (step 6): defusing by standing on one, the highscore bomb, the timers on the game screen, explosions and
 // the BombMalfunction power-up, the EMP, the alert trigger, the tutorial's bomb and the daily bonus offered while defusing.
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class BombTests : IDisposable
+public class BombTests : GameTest
 {
-	readonly string save = Path.Combine(Path.GetTempPath(), "bomb-hunters-test-" + Guid.NewGuid().ToString("N"));
-
-	public void Dispose()
-	{
-		if (Directory.Exists(save))
-			Directory.Delete(save, true);
-	}
-
-	static UiManager Ui => Singleton<UiManager>.Instance;
-	static GameMaster Master => Singleton<GameMaster>.Instance;
-	static SaveData Data => Singleton<GameSettings>.Instance.data;
-	static BombManager Bombs => Singleton<BombManager>.Instance;
-	static Vector3 Cell => Bounce.instance.transform.position;
-
-	static void Do(string command) { Host.Command(command, TextWriter.Null); }
 
 	// A later start (tutorial done, every enemy met so no cards pause the run), then Play.
 	void StartRun(Action before = null)
 	{
-		Host.Start(save);
-		Host.Seconds(3f);
-		Singleton<TutorialManager>.Instance.state = TutorialManager.State.Done;
-		Data.gameNotifications.AddRange((GameNotificationManager.Type[])Enum.GetValues(typeof(GameNotificationManager.Type)));
-		before?.Invoke();
-		Engine.Quit();
-		Host.Start(save);
-		Host.Seconds(3f);
+		StartAtMainMenu(() =>
+		{
+			Data.gameNotifications.AddRange((GameNotificationManager.Type[])Enum.GetValues(typeof(GameNotificationManager.Type)));
+			before?.Invoke();
+		});
 		Do("click Canvas/ScreenMainMenu/ButtonPlay");
 		Host.Seconds(2f);
 		foreach (var bomb in Bombs.bombList.Where(b => b.active))   // time enough for a test
@@ -42,20 +23,6 @@ public class BombTests : IDisposable
 			bomb.timer = 60f;
 			bomb.isShortTimeAlertActive = false;
 			TimerOf(bomb).Reset();
-		}
-	}
-
-	static void Dpad(string arrow) { Do("click Canvas/ScreenGame/MainContainer/DpadRight/" + arrow); }
-
-	// Hops to the cell at x, z (x first) with the d-pad.
-	static void WalkTo(float x, int z)
-	{
-		for (int i = 0; i < 40; i++)
-		{
-			Vector3 c = Cell;
-			if (Mathf.Abs(c.x - x) > 0.1f) Dpad(c.x < x ? "Right" : "Left");
-			else if (Mathf.RoundToInt(c.z) != z) Dpad(Mathf.RoundToInt(c.z) < z ? "Up" : "Down");
-			else return;
 		}
 	}
 
@@ -144,15 +111,23 @@ public class BombTests : IDisposable
 	}
 
 	[Fact]
-	public void AnExplodingBombEndsTheRunThroughTheRevive()
+	public void AnExplodingBombEndsTheRunThroughTheReviveWhichGivesTheBombsMoreTime()
 	{
-		StartRun();
+		StartRun(() => Data.money = 5);
 		var bomb = Nearest();
+		var other = Bombs.bombList.First(b => b.active && b != bomb);
 		bomb.timer = 0.5f;
 		Host.Seconds(1f);
 		Assert.True(bomb.exploded);
 		Host.Seconds(3f);
 		Assert.Equal(UiManager.Screens.Revive, Ui.currentScreen);
+		Assert.True(Ui.screenRevive.timeGO.activeSelf);
+		float before = other.timer;
+		Do("click Canvas/ScreenRevive/ButtonRevive");   // no video: it asks money
+		Host.Seconds(1f);
+		Assert.Equal(UiManager.Screens.Game, Ui.currentScreen);
+		Assert.True(other.timer > before - 1.5f + 15f);
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]
@@ -170,17 +145,22 @@ public class BombTests : IDisposable
 	}
 
 	[Fact]
-	public void EmpCrossesEveryTimerAndTheGateTimerStarts()
+	public void EmpCrossesEveryTimerCoolsDownAndTheGateTimerStarts()
 	{
-		StartRun(() => Data.empCount = 1);
+		StartRun(() => Data.empCount = 2);
 		var bombs = Bombs.bombList.Where(b => b.active).ToList();
 		Do("click Canvas/ScreenGame/MainContainer/ButtonEmp");
+		Assert.True(Bombs.isAllBombsDefused);
 		Assert.All(bombs, b => Assert.True(b.isDisabledByEmp && TimerOf(b).cross.activeSelf));
+		Assert.Equal(1, (int)Data.empCount);
+		Master.UseEmp();   // cooling down
+		Assert.Equal(1, (int)Data.empCount);
 		Host.Seconds(0.5f);   // all are out: the gate opens and its timer shows
 		var gate = Ui.screenGame.gateTimerTransform;
 		Assert.True(gate.gameObject.activeSelf);
 		Assert.True(gate.GetComponent<UiBombTimer>().typeObjects[(int)UiBombTimer.Type.Gate].activeSelf);
 		Assert.Contains("for the gate", Host.DescribeScreen());
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]
@@ -201,8 +181,7 @@ public class BombTests : IDisposable
 	[Fact]
 	public void TheTutorialBombTriggerArmsTheBombsBeforeTheFirstBomb()
 	{
-		Host.Start(save);
-		Host.Seconds(3f);
+		Start();
 		Assert.All(Bombs.bombList, b => Assert.False(b.active));
 		for (int i = 0; i < 8 && Singleton<TutorialManager>.Instance.state != TutorialManager.State.DefuseBomb; i++)
 			Dpad("Up");
@@ -216,7 +195,7 @@ public class BombTests : IDisposable
 	}
 
 	[Fact]
-	public void TheDailyBonusIsOfferedWhileDefusingAfterTwoBombs()
+	public void TheDailyBonusIsOfferedWhileDefusingAfterTwoBombsAndReturnsToTheRun()
 	{
 		StartRun();
 		for (int n = 0; n < 3; n++)
@@ -232,5 +211,13 @@ public class BombTests : IDisposable
 		Host.Seconds(1f);
 		Assert.Equal(UiManager.Screens.DailyBonus, Ui.currentScreen);
 		Assert.Equal(0f, Time.timeScale);
+		int coins = Data.coins;
+		Host.Seconds(4f);
+		Assert.Equal(coins + 50, (int)Data.coins);   // the day's reward is claimed
+		Assert.Equal("", Do("click Canvas/ScreenDailyBonus/ButtonNotNow"));
+		Host.Seconds(1.5f);
+		Assert.Equal(UiManager.Screens.Game, Ui.currentScreen);   // back where it came from
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(Master.isGameEnded);
 	}
 }

@@ -2,37 +2,19 @@
 // touched away, and the game is played with the input a player gives (keys clicked, wires cut, fuses dragged,
 // meter buttons held, Submit pressed).
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class MiniGameTests : IDisposable
+public class MiniGameTests : GameTest
 {
-	readonly string save = Path.Combine(Path.GetTempPath(), "bomb-hunters-test-" + Guid.NewGuid().ToString("N"));
-
-	public void Dispose()
-	{
-		if (Directory.Exists(save))
-			Directory.Delete(save, true);
-	}
-
-	static UiManager Ui => Singleton<UiManager>.Instance;
-	static GameMaster Master => Singleton<GameMaster>.Instance;
 	static MiniGame Game => Singleton<MiniGameManager>.Instance.currentMiniGame;
 	const string Screen = "Canvas/ScreenMiniGames/";
-
-	static void Do(string command) { Host.Command(command, TextWriter.Null); }
 
 	// A later start (tutorial done) whose Play starts a run; the level's bombs get time enough for a test.
 	void StartRun()
 	{
-		Host.Start(save);
-		Host.Seconds(3f);
-		Singleton<TutorialManager>.Instance.state = TutorialManager.State.Done;
-		Engine.Quit();
-		Host.Start(save);
-		Host.Seconds(3f);
+		StartAtMainMenu();
 		Do("click Canvas/ScreenMainMenu/ButtonPlay");
 		Host.Seconds(1f);
 		foreach (var b in Singleton<BombManager>.Instance.bombList) b.timer = 500f;
@@ -360,8 +342,7 @@ public class MiniGameTests : IDisposable
 	[Fact]
 	public void TutorialSettingsComeFirstThenRandomOnesWithoutRepeats()
 	{
-		Host.Start(save);
-		Host.Seconds(3f);
+		Start();
 		var manager = Singleton<MiniGameManager>.Instance;
 		SL_MiniGames Played() { return Singleton<GameSettings>.Instance.data.miniGames; }
 		var minigames = new (Action generate, Func<int> played)[]

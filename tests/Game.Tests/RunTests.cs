@@ -6,68 +6,23 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class RunTests : IDisposable
+public class RunTests : GameTest
 {
-	readonly string save = Path.Combine(Path.GetTempPath(), "bomb-hunters-test-" + Guid.NewGuid().ToString("N"));
-
-	public void Dispose()
-	{
-		if (Directory.Exists(save))
-			Directory.Delete(save, true);
-	}
-
-	static UiManager Ui => Singleton<UiManager>.Instance;
-	static GameMaster Master => Singleton<GameMaster>.Instance;
 	static Bounce Bounce => Bounce.instance;
-	static Vector3 Cell => Bounce.transform.position;
-	static SaveData Data => Singleton<GameSettings>.Instance.data;
 	static GroundGeneration Ground => Singleton<GroundGeneration>.Instance;
-	static BombManager Bombs => Singleton<BombManager>.Instance;
-
-	// The tutorial's first game (a first start).
-	void StartTutorial()
-	{
-		Host.Start(save);
-		Host.Seconds(3f);
-	}
 
 	// A later start (tutorial done) with the given controls and rank, every enemy already met (no cards), then Play.
 	void StartRun(Controls controls = Controls.dpad_right, int rank = 0, bool met = true)
 	{
-		Host.Start(save);
-		Host.Seconds(3f);
-		Singleton<TutorialManager>.Instance.state = TutorialManager.State.Done;
-		Data.options.controls = controls;
-		Data.rank = rank;
-		if (met)
-			Data.gameNotifications.AddRange((GameNotificationManager.Type[])Enum.GetValues(typeof(GameNotificationManager.Type)));
-		Engine.Quit();
-		Host.Start(save);
-		Host.Seconds(3f);
-		Cmd("click " + Host.PathOf(Ui.screenMainMenu.transform) + "/ButtonPlay");
-		Host.Seconds(2f);
-	}
-
-	string Cmd(string line)
-	{
-		var w = new StringWriter();
-		Host.Command(line, w);
-		return w.ToString();
-	}
-
-	void Dpad(string arrow) { Cmd("click Canvas/ScreenGame/MainContainer/DpadRight/" + arrow); }
-
-	// Hops cell by cell (x first, then z) to the cell at x, z with the d-pad; stops when a hop is refused.
-	void WalkTo(float x, int z)
-	{
-		for (int i = 0; i < 40; i++)
+		StartAtMainMenu(() =>
 		{
-			Vector3 c = Cell;
-			if (Mathf.Abs(c.x - x) > 0.1f) Dpad(c.x < x ? "Right" : "Left");
-			else if (Mathf.RoundToInt(c.z) != z) Dpad(Mathf.RoundToInt(c.z) < z ? "Up" : "Down");
-			else return;
-			if (Cell == c) return;
-		}
+			Data.options.controls = controls;
+			Data.rank = rank;
+			if (met)
+				Data.gameNotifications.AddRange((GameNotificationManager.Type[])Enum.GetValues(typeof(GameNotificationManager.Type)));
+		});
+		Do("click " + Host.PathOf(Ui.screenMainMenu.transform) + "/ButtonPlay");
+		Host.Seconds(2f);
 	}
 
 	// Stands on each active bomb of the level until it is defused.
@@ -81,7 +36,7 @@ public class RunTests : IDisposable
 				Host.Seconds(0.5f);
 				if (Ui.currentScreen == UiManager.Screens.DailyBonus)   // shown while defusing, once two bombs are defused
 				{
-					Cmd("click Canvas/ScreenDailyBonus/ButtonNotNow");
+					Do("click Canvas/ScreenDailyBonus/ButtonNotNow");
 					Host.Seconds(1.5f);
 				}
 			}
@@ -151,32 +106,9 @@ public class RunTests : IDisposable
 	}
 
 	[Fact]
-	public void TryOnACharacterCardStartsARunWithThatCharacter()
-	{
-		StartRun(rank: 10);
-		var characters = Data.characters;
-		characters[1].bought = 1;   // as the tutorial's purchase: the next character can be tried
-		Master.EndGame(true);
-		Host.Seconds(2f);
-		Cmd("click Canvas/ScreenAftermatch/ButtonContinue");
-		Host.Seconds(2f);
-		Ui.SwitchToScreen(UiManager.Screens.Characters, 0.3f);
-		Host.Seconds(1.5f);
-		var item = UnityEngine.Object.FindObjectsOfType<UiCharacterItem>().First(c => c.buttonTry.activeInHierarchy);
-		Assert.True(UnityEngine.EventSystems.PointerFeed.Click(item.buttonTry));   // the cards share one path
-		Host.Seconds(2f);
-		Assert.Equal(UiManager.Screens.Game, Ui.currentScreen);
-		Assert.Equal(item.index, Singleton<CharacterPreferences>.Instance.tryingIndex);
-		Assert.True(Data.characters[item.index].tried);
-		Assert.Equal(Singleton<CharacterPreferences>.Instance.characterSettings[item.index].hearts, Master.health);
-		Assert.Equal(new Vector3(0.5f, 0f, 0f), Cell);
-		NoExceptions();
-	}
-
-	[Fact]
 	public void TheTutorialGamePlaysToThePromotion()
 	{
-		StartTutorial();
+		Start();
 		WalkTo(0.5f, 4);
 		DefuseAll();
 		WalkTo(Cell.x, Mathf.RoundToInt(Ground.levelLines.First(l => l.CompareTag("Line_CP")).transform.position.z) + 2);
@@ -192,9 +124,9 @@ public class RunTests : IDisposable
 	{
 		StartRun(Controls.dpad_left);
 		int moves = Data.stats.moves;
-		Cmd("click Canvas/ScreenGame/MainContainer/DpadLeft/Up");
+		Do("click Canvas/ScreenGame/MainContainer/DpadLeft/Up");
 		Host.Seconds(0.5f);
-		Cmd("click Canvas/ScreenGame/MainContainer/DpadLeft/Left");
+		Do("click Canvas/ScreenGame/MainContainer/DpadLeft/Left");
 		Host.Seconds(0.5f);
 		Assert.Equal(new Vector3(-0.5f, 0f, 1f), Cell);
 		Assert.Equal(moves + 2, Data.stats.moves);
@@ -206,10 +138,10 @@ public class RunTests : IDisposable
 	public void SwipesPickTheDirectionAndATapHopsUp()
 	{
 		StartRun(Controls.swipe);
-		Cmd("swipe up");
-		Cmd("swipe right");
-		Cmd("swipe tap");
-		Cmd("swipe down");
+		Do("swipe up");
+		Do("swipe right");
+		Do("swipe tap");
+		Do("swipe down");
 		Host.Seconds(0.5f);
 		Assert.Equal(new Vector3(1.5f, 0f, 1f), Cell);
 		NoExceptions();
@@ -219,8 +151,8 @@ public class RunTests : IDisposable
 	public void KeysGamepadAxesAndTheJoystickMove()
 	{
 		StartRun(Controls.joystick);
-		Cmd("button up");
-		Cmd("button right");
+		Do("button up");
+		Do("button right");
 		Host.Seconds(0.5f);
 		Assert.Equal(new Vector3(1.5f, 0f, 1f), Cell);
 		// the on-screen joystick (CN Controls' axes), no gamepad connected
@@ -231,7 +163,7 @@ public class RunTests : IDisposable
 		Assert.Equal(new Vector3(0.5f, 0f, 1f), Cell);
 		// a gamepad's stick under the d-pad controls
 		Data.options.controls = Controls.dpad_right;
-		Cmd("gamepad on");
+		Do("gamepad on");
 		InputFeed.SetAxis("Vertical", -1f);
 		Host.Frames(3);
 		InputFeed.SetAxis("Vertical", 0f);
@@ -244,20 +176,20 @@ public class RunTests : IDisposable
 	public void ObstaclesAndTheBordersRefuseAMove()
 	{
 		StartRun();
-		Cmd("button down");   // z > 0 only
+		Do("button down");   // z > 0 only
 		Host.Seconds(0.5f);
 		Assert.Equal(new Vector3(0.5f, 0f, 0f), Cell);
 		var tree = Ground.levelLines.SelectMany(l => l.GetComponentsInChildren<Transform>()).First(t => t.CompareTag("Obstacle") && t.position.x > 0f && t.position.x < 7f && t.position.z > 0f);
 		Place(tree.position.x - 1f, Mathf.RoundToInt(tree.position.z));
 		int moves = Data.stats.moves;
-		Cmd("button right");
+		Do("button right");
 		Host.Seconds(0.5f);
 		Assert.Equal(tree.position.x - 1f, Cell.x);
 		Assert.Equal(moves, Data.stats.moves);
 		Place(-6.5f, 1);
-		Cmd("button left");
+		Do("button left");
 		Host.Seconds(0.5f);
-		Cmd("button left");
+		Do("button left");
 		Host.Seconds(0.5f);
 		Assert.Equal(-7.5f, Cell.x);   // x within -7 .. 7 moves on, no further
 		NoExceptions();
@@ -277,7 +209,7 @@ public class RunTests : IDisposable
 		// hop when no barrel is near the cell ahead
 		for (int i = 0; i < 100 && UnityEngine.Object.FindObjectsOfType<Collider>().Any(c => c.CompareTag("MovingBridge") && Mathf.Abs(c.transform.position.z - z) < 0.5f && Mathf.Abs(c.transform.position.x - x) < 2f); i++)
 			Host.Frames(1);
-		Cmd("button up");
+		Do("button up");
 		Assert.Equal(health - 1, Master.health);
 		Host.Seconds(2.5f);
 		Assert.Equal(new Vector3(x, 0f, z - 1), Cell);
@@ -300,7 +232,7 @@ public class RunTests : IDisposable
 		}
 		Assert.NotNull(barrel);
 		int health = Master.health;
-		Cmd("button up");
+		Do("button up");
 		Host.Seconds(0.5f);
 		Assert.True(Bounce.onBridge);
 		Assert.Equal(health, Master.health);
@@ -318,12 +250,12 @@ public class RunTests : IDisposable
 		StartRun();
 		int gate = Mathf.RoundToInt(Ground.levelLines.First(l => l.level == 0 && l.CompareTag("Line_CP")).subLines.First(s => s.type == SubLineType.Checkpoint).position.z);
 		Place(0.5f, gate - 1);
-		Cmd("button up");
+		Do("button up");
 		Host.Seconds(0.5f);
 		Assert.Equal(gate - 1, Mathf.RoundToInt(Cell.z));
 		foreach (var bomb in Bombs.bombList.Where(b => b.active)) bomb.Defuse();
 		Host.Seconds(1f);
-		Cmd("button up");
+		Do("button up");
 		Host.Seconds(0.5f);
 		Assert.Equal(gate, Mathf.RoundToInt(Cell.z));
 		NoExceptions();
@@ -402,7 +334,7 @@ public class RunTests : IDisposable
 		Place(coin.transform.position.x + 2f * side, Mathf.RoundToInt(coin.transform.position.z));
 		for (int i = 0; i < 90 && !coin.activeInHierarchy; i++)
 			Host.Frames(1);
-		Cmd(side < 0 ? "button right" : "button left");   // lands one cell from the coin
+		Do(side < 0 ? "button right" : "button left");   // lands one cell from the coin
 		Assert.False(coin.GetComponent<Collectable>().isActive);
 		NoExceptions();
 	}
@@ -452,7 +384,7 @@ public class RunTests : IDisposable
 		Assert.Contains(Data.visitedFriends, v => v.fbid == "42");
 		int coins = Master.coins, flashes = Data.flashCount;
 		Place(box.transform.position.x, Mathf.RoundToInt(box.transform.position.z) - 1);
-		Cmd("button up");
+		Do("button up");
 		Assert.True(Master.coins == coins + 40 ^ Data.flashCount == flashes + 1);
 		NoExceptions();
 	}
@@ -526,7 +458,7 @@ public class RunTests : IDisposable
 			Host.Frames(1);
 		Assert.True(Master.player.frozen);
 		Vector3 cell = Cell;
-		Cmd("button up");
+		Do("button up");
 		Assert.Equal(cell, Cell);
 		Host.Seconds(2.5f);
 		Assert.False(Master.player.frozen);
@@ -542,28 +474,13 @@ public class RunTests : IDisposable
 			Master.NextGame();
 		Data.flashCount = 2;
 		Ui.screenGame.UpdateConsumablesUI();
-		Cmd("click Canvas/ScreenGame/MainContainer/ButtonFlash");
+		Do("click Canvas/ScreenGame/MainContainer/ButtonFlash");
 		var units = Ground.levelLines.Where(l => l.level == Master.level).SelectMany(l => l.generatedSnipers).Select(g => g.GetComponent<BaseUnit>()).ToList();
 		Assert.NotEmpty(units);
 		Assert.All(units, u => Assert.True(u.isStunned));
 		Assert.Equal(1, (int)Data.flashCount);
 		Master.UseFlash();   // cooling down
 		Assert.Equal(1, (int)Data.flashCount);
-		NoExceptions();
-	}
-
-	[Fact]
-	public void TheEmpButtonDisablesTheBombsAndCoolsDown()
-	{
-		StartRun();
-		Data.empCount = 2;
-		Ui.screenGame.UpdateConsumablesUI();
-		Cmd("click Canvas/ScreenGame/MainContainer/ButtonEmp");
-		Assert.True(Bombs.isAllBombsDefused);
-		Assert.All(Bombs.bombList.Where(b => b.active), b => Assert.True(b.isDisabledByEmp));
-		Assert.Equal(1, (int)Data.empCount);
-		Master.UseEmp();
-		Assert.Equal(1, (int)Data.empCount);
 		NoExceptions();
 	}
 
@@ -601,7 +518,7 @@ public class RunTests : IDisposable
 		Data.money = 5;
 		Die();
 		Assert.Equal(UiManager.Screens.Revive, Ui.currentScreen);
-		Cmd("click Canvas/ScreenRevive/ButtonRevive");   // no video: it asks money
+		Do("click Canvas/ScreenRevive/ButtonRevive");   // no video: it asks money
 		Host.Seconds(1f);
 		Assert.Equal(UiManager.Screens.Game, Ui.currentScreen);
 		Assert.Equal(1, Master.health);
@@ -616,13 +533,13 @@ public class RunTests : IDisposable
 		StartRun();
 		Data.money = 0;
 		Die();
-		Cmd("click Canvas/ScreenRevive/ButtonRevive");
+		Do("click Canvas/ScreenRevive/ButtonRevive");
 		Host.Seconds(1f);
 		Assert.Equal(UiManager.Screens.Store, Ui.currentScreen);
 		Assert.True(Master.pauseSaveTimer);
 		Ui.SwitchToScreen(UiManager.Screens.Revive, 0.3f);
 		Host.Seconds(1f);
-		Cmd("click Canvas/ScreenRevive/ButtonHome");
+		Do("click Canvas/ScreenRevive/ButtonHome");
 		Host.Seconds(2f);
 		Assert.True(Master.isGameEnded);
 		Assert.Equal(UiManager.Screens.Aftermatch, Ui.currentScreen);
@@ -640,23 +557,6 @@ public class RunTests : IDisposable
 		NoExceptions();
 	}
 
-	[Fact]
-	public void ReviveAfterABombBlewGivesTheBombsMoreTime()
-	{
-		StartRun();
-		Data.money = 5;
-		var level = Bombs.bombList.Where(b => b.active).OrderBy(b => b.timer).ToList();
-		float before = level[1].timer;
-		Host.Seconds(level[0].timer + 2.5f);   // the first bomb blows
-		Assert.Equal(UiManager.Screens.Revive, Ui.currentScreen);
-		Assert.True(Ui.screenRevive.timeGO.activeSelf);
-		Cmd("click Canvas/ScreenRevive/ButtonRevive");
-		Host.Seconds(1f);
-		Assert.Equal(UiManager.Screens.Game, Ui.currentScreen);
-		Assert.True(level[1].timer > before - level[0].timer - 4f + 15f);
-		NoExceptions();
-	}
-
 	// ---- Checkpoint, aftermatch
 
 	// Stands before the gate, defuses the level's bombs (the gate timer starts), waits (past the timer when late), enters.
@@ -666,7 +566,7 @@ public class RunTests : IDisposable
 		Place(0.5f, gate - 1);
 		foreach (var bomb in Bombs.bombList.Where(b => b.active && b.level == Master.level)) bomb.Defuse();
 		Host.Seconds(late ? 12f : 0.5f);
-		Cmd("button up");
+		Do("button up");
 		Host.Seconds(2.5f);
 	}
 
@@ -680,7 +580,7 @@ public class RunTests : IDisposable
 		Assert.Equal(saved + 7, (int)Data.coins);
 		Assert.Equal(UiManager.Screens.HQ, Ui.currentScreen);
 		Host.Seconds(3f);   // Continue fades in
-		Cmd("click " + Host.PathOf(Ui.screenHQ.GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.name == "ButtonContinue").transform));
+		Do("click " + Host.PathOf(Ui.screenHQ.GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.name == "ButtonContinue").transform));
 		Host.Seconds(2f);
 		Assert.Equal(UiManager.Screens.Game, Ui.currentScreen);
 		Assert.Equal(1, Master.level);
@@ -723,7 +623,7 @@ public class RunTests : IDisposable
 		string screen = Host.DescribeScreen();
 		Assert.Contains("\"9\"", screen);
 		Assert.Contains("\"3\"", screen);
-		Cmd("click Canvas/ScreenAftermatch/ButtonContinue");
+		Do("click Canvas/ScreenAftermatch/ButtonContinue");
 		Host.Seconds(2f);
 		Assert.Equal(UiManager.Screens.MainMenu, Ui.currentScreen);
 		NoExceptions();
@@ -736,7 +636,7 @@ public class RunTests : IDisposable
 		for (int i = 0; i < 3; i++) Master.AddDefusedBomb();
 		Master.EndGame(true);
 		Host.Seconds(2f);
-		Cmd("click Canvas/ScreenAftermatch/ButtonContinue");
+		Do("click Canvas/ScreenAftermatch/ButtonContinue");
 		Host.Seconds(2f);
 		Assert.Equal(UiManager.Screens.Promotion, Ui.currentScreen);
 		NoExceptions();
@@ -753,10 +653,10 @@ public class RunTests : IDisposable
 		Assert.True(card.animationContainer.activeSelf);
 		Assert.True(GameStateManager.isPaused);
 		Assert.Contains(GameNotificationManager.Type.Cars, Data.gameNotifications);
-		Cmd("swipe tap");   // too early: the card stays 3 s
+		Do("swipe tap");   // too early: the card stays 3 s
 		Assert.True(GameStateManager.isPaused);
 		Host.Seconds(3f);
-		Cmd("swipe tap");
+		Do("swipe tap");
 		Host.Seconds(1.5f);
 		Assert.False(GameStateManager.isPaused);
 		Assert.Equal(1f, Time.timeScale);
@@ -784,7 +684,7 @@ public class RunTests : IDisposable
 		StartRun();
 		var camera = Master.gameCamera.transform;
 		Vector3 start = camera.position;
-		for (int i = 0; i < 3; i++) Cmd("button up");
+		for (int i = 0; i < 3; i++) Do("button up");
 		Host.Seconds(2f);
 		Assert.True(camera.position.z > start.z + 2f);
 		Vector3 still = camera.localPosition;

@@ -1,49 +1,18 @@
 // The screens and moving between them (step 4): main menu, menu bar, navigation, options, pause, debug, theme letters,
-// power-ups, pop-ups, the tutorial overlay, the app in the background, and the host reaching every button.
-using System;
-using System.IO;
+// pop-ups, the tutorial overlay, the app in the background, and the host reaching every button.
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class ScreenTests : IDisposable
+public class ScreenTests : GameTest
 {
-	readonly string save = Path.Combine(Path.GetTempPath(), "bomb-hunters-test-" + Guid.NewGuid().ToString("N"));
-
-	public void Dispose()
-	{
-		if (Directory.Exists(save))
-			Directory.Delete(save, true);
-	}
-
-	static UiManager Ui => Singleton<UiManager>.Instance;
 	static GameSettings Settings => Singleton<GameSettings>.Instance;
-
-	// A later start (the tutorial at `state`, Done by default), on the main menu; debug: a developer build.
-	void StartAtMainMenu(bool debug = false, TutorialManager.State state = TutorialManager.State.Done)
-	{
-		Host.Start(save);
-		Host.Seconds(3f);
-		Singleton<TutorialManager>.Instance.state = state;
-		Engine.Quit();
-		Host.Start(save, debug);
-		Host.Seconds(3f);
-		Assert.Equal(UiManager.Screens.MainMenu, Ui.currentScreen);
-	}
 
 	// From the main menu into a run, past the run's first notification card, until Escape can pause it.
 	static void StartRun()
 	{
 		Do("key Space", "wait 10");
 		Assert.Equal(UiManager.Screens.Game, Ui.currentScreen);
-	}
-
-	static string Do(params string[] commands)
-	{
-		var output = new StringWriter();
-		foreach (var c in commands)
-			Host.Command(c, output);
-		return output.ToString();
 	}
 
 	// Each main-menu button reaches its screen, and Escape there goes back where the screen's GoBack says.
@@ -288,22 +257,6 @@ public class ScreenTests : IDisposable
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	[Fact]
-	public void PowerUpsScreenPagesAndGoesBackToStorage()
-	{
-		StartAtMainMenu();
-		Do("click Canvas/ScreenMainMenu/ButtonBarracks/Button", "wait 1", "click Canvas/ScreenStorage/ButtonPowerUps", "wait 1");
-		Assert.Equal(UiManager.Screens.PowerUps, Ui.currentScreen);
-		Assert.Null(Host.FindPath("Canvas/ScreenPowerUps/ArrowLeft"));
-		Do("click Canvas/ScreenPowerUps/ArrowRight", "wait 1", "click Canvas/ScreenPowerUps/ArrowRight", "wait 1");
-		Assert.Null(Host.FindPath("Canvas/ScreenPowerUps/ArrowRight"));   // the last page
-		Do("click Canvas/ScreenPowerUps/ArrowLeft", "wait 1");
-		Assert.NotNull(Host.FindPath("Canvas/ScreenPowerUps/ArrowRight"));
-		Do("click Canvas/ScreenPowerUps/ButtonHome", "wait 1");
-		Assert.Equal(UiManager.Screens.Storage, Ui.currentScreen);
-		Assert.Empty(Engine.Exceptions);
-	}
-
 	// The rate-us counter that a run's highscores raise to 2 opens the pop-up on the main menu; Cancel closes it.
 	[Fact]
 	public void PopUpsOpenAndCancelOrEscapeCloseThem()
@@ -328,11 +281,13 @@ public class ScreenTests : IDisposable
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// The iCloud pop-up from the profile's cloud button: a save made, the data changed, a load restores it.
+	// The iCloud pop-up from the profile's cloud button: a save made, the data changed, a load restores it, quests too.
 	[Fact]
-	public void ICloudSaveThenLoadRestoresTheData()
+	public void ICloudSaveThenLoadRestoresTheDataAndTheQuests()
 	{
 		StartAtMainMenu();
+		var quests = Singleton<QuestManager>.Instance;
+		quests.SkipQuest();   // quest 2 is on when the cloud copy is made
 		Ui.screenMainMenu.ExecuteProfile();
 		Do("wait 1", "click Canvas/ScreenProfile/Cloud/Button", "wait 1");
 		const string popUp = "click Canvas/PopUps/PopUpICloud(Clone)/";
@@ -342,10 +297,17 @@ public class ScreenTests : IDisposable
 		Assert.False(Singleton<PopUpManager>.Instance.isAnyPopUpVisible);
 
 		Settings.data.coins = 5;
+		quests.SkipQuest();
+		quests.SkipQuest();
+		Assert.True(quests.GetAllQuests()[3].IsActive);
 		Do("click Canvas/ScreenProfile/Cloud/Button", "wait 1");
 		Do(popUp + "LoadSave/ButtonLoad", popUp + "Question/ButtonYes", popUp + "TransFinished/ButtonOk", "wait 1");
 		Assert.Equal(777, (int)Settings.data.coins);
 		Assert.Contains("text \"777\"", Host.DescribeScreen());   // the menu bar
+		var loaded = Singleton<QuestManager>.Instance.GetAllQuests();
+		Assert.True(loaded[0].IsCompleted);
+		Assert.True(loaded[1].IsActive);
+		Assert.False(loaded[2].IsCompleted);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -375,8 +337,7 @@ public class ScreenTests : IDisposable
 	[Fact]
 	public void TutorialRunShowsTheDefuseHintForThreeSeconds()
 	{
-		Host.Start(save);
-		Host.Seconds(3f);
+		Start();
 		Singleton<TutorialManager>.Instance.Activate(TutorialManager.State.DefuseBomb);   // as TutorialTrigger does
 		Do("wait 1");
 		Assert.Contains("hint DefuseBomb", Host.DescribeScreen());

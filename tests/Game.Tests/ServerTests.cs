@@ -9,38 +9,9 @@ using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
-public class ServerTests : IDisposable
+public class ServerTests : GameTest
 {
-	string save = Path.Combine(Path.GetTempPath(), "bomb-hunters-test-" + Guid.NewGuid().ToString("N"));
-	readonly GameServer server = new GameServer();
-
-	public void Dispose()
-	{
-		server.Dispose();
-		if (Directory.Exists(save))
-			Directory.Delete(save, true);
-	}
-
-	// Starts the game against this test's server stand-in and lets it run until the first screen is up.
-	void Start()
-	{
-		Host.ServerPort = server.port;
-		Host.Start(save);
-		Host.Seconds(3f);
-	}
-
-	// As Start, on a save past the tutorial: the main menu is up.
-	void StartAtMainMenu()
-	{
-		Start();
-		Singleton<TutorialManager>.Instance.state = TutorialManager.State.Done;
-		Engine.Quit();
-		Start();
-		Assert.Equal(UiManager.Screens.MainMenu, Ui.currentScreen);
-	}
-
-	static UiManager Ui => Singleton<UiManager>.Instance;
-	static SaveData Data => Singleton<GameSettings>.Instance.data;
+	public ServerTests() : base(withServer: true) { }
 
 	static void Do(string command)
 	{

@@ -1,25 +1,21 @@
 // Spending: characters, skins, the store (billing answers unpaid; the receipt checks refuse), and the price rule.
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class ShopTests : IDisposable
+public class ShopTests : GameTest
 {
-	readonly MenuGame game = new MenuGame();
-	static SaveData Data => MenuGame.Data;
-	static UiManager Ui => MenuGame.Ui;
-
-	public void Dispose() { game.Dispose(); }
+	// Each test on a fresh save past the tutorial, on the main menu, with its own server stand-in.
+	public ShopTests() : base(withServer: true) { StartPastTheTutorial(); }
 
 	static UiCharacterItem Character(int index) => Ui.screenCharacters.characterList[index].GetComponent<UiCharacterItem>();
 
 	void OpenCharacters()
 	{
-		MenuGame.Click("Canvas/ScreenMainMenu/ButtonCharacters/Button");
-		MenuGame.Screen(UiManager.Screens.Characters);
+		Click("Canvas/ScreenMainMenu/ButtonCharacters/Button");
+		WaitForScreen(UiManager.Screens.Characters);
 	}
 
 	[Fact]
@@ -28,22 +24,22 @@ public class ShopTests : IDisposable
 		Data.coins = 600;
 		Data.money = 0;
 		OpenCharacters();
-		MenuGame.Click(Character(1).buttonBuyCoins.GetComponent<Button>());   // 500 coins
+		Click(Character(1).buttonBuyCoins.GetComponent<Button>());   // 500 coins
 		Assert.Equal(100, (int)Data.coins);
 		Assert.Equal(1, (int)Data.characterEquipped);
 		Assert.Equal(CharacterPreferences.StateType.Equipped, Character(1).State);
 
 		// The next one, a rank early, costs 10 money: none, so the store opens on its money tab.
 		Assert.Equal(CharacterPreferences.StateType.EarlyAccess, Character(2).State);
-		MenuGame.Click(Character(2).buttonBuyMoney.GetComponent<Button>());
-		MenuGame.Screen(UiManager.Screens.Store);
+		Click(Character(2).buttonBuyMoney.GetComponent<Button>());
+		WaitForScreen(UiManager.Screens.Store);
 		Assert.Equal(UiScreenStore.ScreenType.money, Ui.screenStore.shouldSwitchToScreen);
 		Assert.Equal(1, (int)Data.characterEquipped);
 
 		Data.money = 10;
-		MenuGame.Click("Canvas/ScreenStore/ButtonBack");
-		MenuGame.Screen(UiManager.Screens.Characters);
-		MenuGame.Click(Character(2).buttonBuyMoney.GetComponent<Button>());
+		Click("Canvas/ScreenStore/ButtonBack");
+		WaitForScreen(UiManager.Screens.Characters);
+		Click(Character(2).buttonBuyMoney.GetComponent<Button>());
 		Assert.Equal(0, (int)Data.money);
 		Assert.Equal(2, (int)Data.characterEquipped);
 		Assert.Equal(CharacterPreferences.StateType.Bought, Character(1).State);
@@ -58,12 +54,14 @@ public class ShopTests : IDisposable
 		Data.rank = 2;
 		OpenCharacters();
 		Assert.True(Character(3).buttonTry.activeInHierarchy);
-		MenuGame.Click(Character(3).buttonTry.GetComponent<Button>());
-		MenuGame.Screen(UiManager.Screens.Game);
+		Click(Character(3).buttonTry.GetComponent<Button>());
+		WaitForScreen(UiManager.Screens.Game);
 		Assert.Equal(3, Singleton<CharacterPreferences>.Instance.tryingIndex);
 		Assert.Equal(Singleton<CharacterPreferences>.Instance.characterSettings[3].hearts, Singleton<CharacterPreferences>.Instance.currentMaxHealth);
+		Assert.Equal(Singleton<CharacterPreferences>.Instance.currentMaxHealth, Master.health);
 		Assert.True(Data.characters[3].tried);
 		Assert.Equal(0, (int)Data.characters[3].bought);
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]
@@ -72,21 +70,21 @@ public class ShopTests : IDisposable
 		OpenCharacters();
 		var grid = Ui.screenCharacters.grid;
 		Assert.Contains((RectTransform)Character(0).transform, grid.GetRTItems());
-		MenuGame.Click("Canvas/ScreenCharacters/ArrowRight");
+		Click("Canvas/ScreenCharacters/ArrowRight");
 		Assert.Contains((RectTransform)Character(4).transform, grid.GetRTItems());
-		MenuGame.Command("swipe left");
+		Do("swipe left");
 		Host.Seconds(1f);
 		Assert.Contains((RectTransform)Character(8).transform, grid.GetRTItems());
 		var skinCard = grid.GetRTItems().Last();
 		Assert.NotNull(skinCard.GetComponent<UiCard>());
 		Assert.Null(skinCard.GetComponent<UiCharacterItem>());   // the skin card, after the ten characters
-		MenuGame.Command("swipe right");
+		Do("swipe right");
 		Host.Seconds(1f);
 		Assert.Contains((RectTransform)Character(4).transform, grid.GetRTItems());
-		MenuGame.Click("Canvas/ScreenCharacters/ArrowRight");
+		Click("Canvas/ScreenCharacters/ArrowRight");
 
-		MenuGame.Click(skinCard.Find("Button").GetComponent<Button>());
-		MenuGame.Screen(UiManager.Screens.Skins);
+		Click(skinCard.Find("Button").GetComponent<Button>());
+		WaitForScreen(UiManager.Screens.Skins);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -95,20 +93,20 @@ public class ShopTests : IDisposable
 	{
 		Data.skins[2].isBought = 1;   // Pilot, bought in an earlier session
 		OpenCharacters();
-		MenuGame.Click("Canvas/ScreenCharacters/ArrowRight");
-		MenuGame.Click("Canvas/ScreenCharacters/ArrowRight");
-		MenuGame.Click(Ui.screenCharacters.grid.GetRTItems().Last().Find("Button").GetComponent<Button>());
-		MenuGame.Screen(UiManager.Screens.Skins);
+		Click("Canvas/ScreenCharacters/ArrowRight");
+		Click("Canvas/ScreenCharacters/ArrowRight");
+		Click(Ui.screenCharacters.grid.GetRTItems().Last().Find("Button").GetComponent<Button>());
+		WaitForScreen(UiManager.Screens.Skins);
 		var card = Ui.screenSkins.GetComponentsInChildren<UiSkinCard>().Single();
 		Assert.True(card.equipGO.activeSelf);
-		MenuGame.Click(card.transform.Find("Button").GetComponent<Button>());
+		Click(card.transform.Find("Button").GetComponent<Button>());
 		Assert.Equal((int)SkinPreferences.SkinType.Pilot, Singleton<SkinPreferences>.Instance.GetEquippedSkin());
 		Assert.True(card.equippedGO.activeSelf);
 
-		MenuGame.Click("Canvas/ScreenSkins/ButtonBack");
-		MenuGame.Screen(UiManager.Screens.Characters);
+		Click("Canvas/ScreenSkins/ButtonBack");
+		WaitForScreen(UiManager.Screens.Characters);
 		Assert.Equal(CharacterPreferences.StateType.UnEquipped, Character(0).State);
-		MenuGame.Click(Character(0).buttonEquip.GetComponent<Button>());
+		Click(Character(0).buttonEquip.GetComponent<Button>());
 		Assert.False(Singleton<SkinPreferences>.Instance.IsSkinEquipped());
 		Assert.Equal(CharacterPreferences.StateType.Equipped, Character(0).State);
 	}
@@ -118,18 +116,18 @@ public class ShopTests : IDisposable
 	{
 		Data.selectedSkinIAP = "skin1";   // the skin the store offered when it was last reachable
 		OpenCharacters();
-		MenuGame.Click("Canvas/ScreenCharacters/ArrowRight");
-		MenuGame.Click("Canvas/ScreenCharacters/ArrowRight");
-		MenuGame.Click(Ui.screenCharacters.grid.GetRTItems().Last().Find("Button").GetComponent<Button>());
-		MenuGame.Screen(UiManager.Screens.Skins);
+		Click("Canvas/ScreenCharacters/ArrowRight");
+		Click("Canvas/ScreenCharacters/ArrowRight");
+		Click(Ui.screenCharacters.grid.GetRTItems().Last().Find("Button").GetComponent<Button>());
+		WaitForScreen(UiManager.Screens.Skins);
 		var card = Ui.screenSkins.GetComponentsInChildren<UiSkinCard>().Single();
 		Assert.True(card.getGO.activeSelf);
-		MenuGame.Click(card.transform.Find("Button").GetComponent<Button>());
-		MenuGame.Screen(UiManager.Screens.Store);
+		Click(card.transform.Find("Button").GetComponent<Button>());
+		WaitForScreen(UiManager.Screens.Store);
 		Assert.Equal(UiScreenStore.ScreenType.skin, Ui.screenStore.shouldSwitchToScreen);
 
 		var offer = Ui.screenStore.GetComponentsInChildren<UiStoreCard>().Single(c => c.type == CompleteProject.Purchaser.Type.Skin);
-		MenuGame.Click(offer.button);
+		Click(offer.button);
 		Host.Seconds(0.5f);
 		Assert.All(Data.skins, s => Assert.Equal(0, (int)s.isBought));
 		Assert.Empty(Engine.Exceptions);
@@ -140,25 +138,25 @@ public class ShopTests : IDisposable
 	[Fact]
 	public void StoreTabsAndSwipesShowTheCards()
 	{
-		MenuGame.Click("Canvas/ScreenMainMenu/ButtonStore/Button");
-		MenuGame.Screen(UiManager.Screens.Store);
+		Click("Canvas/ScreenMainMenu/ButtonStore/Button");
+		WaitForScreen(UiManager.Screens.Store);
 		var grid = Ui.screenStore.grid;
 		Assert.Contains((RectTransform)StoreCard("iap1").transform, grid.GetRTItems());
-		MenuGame.Click("Canvas/ScreenStore/Bar/Grid/ButtonMoney");
+		Click("Canvas/ScreenStore/Bar/Grid/ButtonMoney");
 		Host.Seconds(1f);
 		Assert.Contains((RectTransform)StoreCard("iap5").transform, grid.GetRTItems());
 		Assert.True(Ui.screenStore.toggleMoney.isOn);
-		MenuGame.Command("swipe left");   // the store pages by swipes and the move keys (its arrows stay hidden)
+		Do("swipe left");   // the store pages by swipes and the move keys (its arrows stay hidden)
 		Host.Seconds(1f);
 		Assert.Contains((RectTransform)StoreCard("flash1").transform, grid.GetRTItems());
-		MenuGame.Command("swipe right");
+		Do("swipe right");
 		Host.Seconds(1f);
 		Assert.Contains((RectTransform)StoreCard("iap5").transform, grid.GetRTItems());
-		MenuGame.Click("Canvas/ScreenStore/Bar/Grid/ButtonGear");
+		Click("Canvas/ScreenStore/Bar/Grid/ButtonGear");
 		Host.Seconds(1f);
 		Assert.Contains((RectTransform)StoreCard("iap9").transform, grid.GetRTItems());
-		MenuGame.Click("Canvas/ScreenStore/ButtonHome");
-		MenuGame.Screen(UiManager.Screens.MainMenu);
+		Click("Canvas/ScreenStore/ButtonHome");
+		WaitForScreen(UiManager.Screens.MainMenu);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -167,14 +165,14 @@ public class ShopTests : IDisposable
 	{
 		Data.money = 15;
 		int flashes = Data.flashCount, emps = Data.empCount;
-		MenuGame.Click("Canvas/ScreenMainMenu/ButtonStore/Button");
-		MenuGame.Screen(UiManager.Screens.Store);
-		MenuGame.Click("Canvas/ScreenStore/Bar/Grid/ButtonGear");
+		Click("Canvas/ScreenMainMenu/ButtonStore/Button");
+		WaitForScreen(UiManager.Screens.Store);
+		Click("Canvas/ScreenStore/Bar/Grid/ButtonGear");
 		Host.Seconds(1f);
-		MenuGame.Click(StoreCard("flash1").button);
+		Click(StoreCard("flash1").button);
 		Assert.Equal(5, (int)Data.money);
 		Assert.Equal(flashes + 5, (int)Data.flashCount);
-		MenuGame.Click(StoreCard("emp1").button);
+		Click(StoreCard("emp1").button);
 		Assert.Equal(5, (int)Data.money);
 		Assert.Equal(emps, (int)Data.empCount);
 		Host.Seconds(1f);
@@ -185,10 +183,10 @@ public class ShopTests : IDisposable
 	public void InAppPacksGoToBillingWhichAnswersUnpaidAndNothingIsGranted()
 	{
 		int coins = Data.coins, money = Data.money;
-		MenuGame.Click("Canvas/ScreenMainMenu/ButtonStore/Button");
-		MenuGame.Screen(UiManager.Screens.Store);
+		Click("Canvas/ScreenMainMenu/ButtonStore/Button");
+		WaitForScreen(UiManager.Screens.Store);
 		foreach (var key in new[] { "iap1", "iap5", "iap9" })
-			MenuGame.Click(StoreCard(key).button);
+			Click(StoreCard(key).button);
 		Host.Seconds(1f);
 		Assert.Equal(coins, (int)Data.coins);
 		Assert.Equal(money, (int)Data.money);
@@ -201,32 +199,30 @@ public class ShopTests : IDisposable
 	{
 		int coins = Data.coins, money = Data.money;
 		AndroidBridge.PayAnswersPaid = true;   // only this test's own call: billing answers paid
-		MenuGame.Click("Canvas/ScreenMainMenu/ButtonStore/Button");
-		MenuGame.Screen(UiManager.Screens.Store);
-		MenuGame.Click(StoreCard("iap1").button);
+		Click("Canvas/ScreenMainMenu/ButtonStore/Button");
+		WaitForScreen(UiManager.Screens.Store);
+		Click(StoreCard("iap1").button);
 		Host.Seconds(1f);
 		Assert.Equal(coins, (int)Data.coins);
 		Assert.Equal(money, (int)Data.money);
 		Assert.Equal(0, (int)Data.usdSpent);
 	}
 
-	static GameMaster Master => Singleton<GameMaster>.Instance;
-
 	// Starts a run from the main menu and lets it reach its checkpoint's HQ, as the checkpoint's gate does.
 	static void RunToHQ(int runCoins, int hits)
 	{
-		MenuGame.Click("Canvas/ScreenMainMenu/ButtonPlay");
-		MenuGame.Screen(UiManager.Screens.Game);
+		Click("Canvas/ScreenMainMenu/ButtonPlay");
+		WaitForScreen(UiManager.Screens.Game);
 		Host.Seconds(1f);
 		Master.AddCoin(runCoins);               // coins picked up
 		Master.RemoveArmor(hits, DeathType.car);  // a car's hits
 		Master.CheckpointReached(false);
-		MenuGame.Screen(UiManager.Screens.HQ);
+		WaitForScreen(UiManager.Screens.HQ);
 		Host.Seconds(2.5f);                      // the cards are in and Continue shows
 	}
 
 	[Fact]
-	public void HQSubsHealDoubleTheCoinsAndSellAnEmpAndContinueStartsTheNextLevel()
+	public void HQSubsHealDoubleTheCoinsAndSellAnEmp()
 	{
 		Data.coins = 1000;
 		RunToHQ(10, 1);
@@ -234,20 +230,15 @@ public class ShopTests : IDisposable
 		int max = Singleton<CharacterPreferences>.Instance.currentMaxHealth;
 		Assert.Equal(max - 1, Master.health);
 
-		MenuGame.Click("Canvas/ScreenHQ/SubHeal/ButtonCoins");   // 50 a heart
+		Click("Canvas/ScreenHQ/SubHeal/ButtonCoins");   // 50 a heart
 		Assert.Equal(max, Master.health);
 		Assert.Equal(1010 - 50 * max, (int)Data.coins);
-		MenuGame.Click("Canvas/ScreenHQ/SubDoubleCoins/ButtonCoins");   // 100 for the run's coins again
+		Click("Canvas/ScreenHQ/SubDoubleCoins/ButtonCoins");   // 100 for the run's coins again
 		Assert.Equal(1010 - 50 * max - 100 + 10, (int)Data.coins);
 		int emps = Data.empCount;
-		MenuGame.Click("Canvas/ScreenHQ/SubEmpBomb/ButtonCoins");   // 150
+		Click("Canvas/ScreenHQ/SubEmpBomb/ButtonCoins");   // 150
 		Assert.Equal(emps + 1, (int)Data.empCount);
 		Assert.Equal(1010 - 50 * max - 100 + 10 - 150, (int)Data.coins);
-
-		int level = Master.level;
-		MenuGame.Click("Canvas/ScreenHQ/Continue/ButtonContinue");
-		MenuGame.Screen(UiManager.Screens.Game);
-		Assert.Equal(level + 1, Master.level);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -256,11 +247,11 @@ public class ShopTests : IDisposable
 	{
 		Data.coins = 0;
 		RunToHQ(1, 1);
-		MenuGame.Click("Canvas/ScreenHQ/SubHeal/ButtonCoins");
-		MenuGame.Screen(UiManager.Screens.Store);
+		Click("Canvas/ScreenHQ/SubHeal/ButtonCoins");
+		WaitForScreen(UiManager.Screens.Store);
 		Assert.Equal(UiScreenStore.ScreenType.coins, Ui.screenStore.shouldSwitchToScreen);
-		MenuGame.Click("Canvas/ScreenStore/ButtonBack");
-		MenuGame.Screen(UiManager.Screens.HQ);
+		Click("Canvas/ScreenStore/ButtonBack");
+		WaitForScreen(UiManager.Screens.HQ);
 		Assert.Contains("Canvas/ScreenHQ/SubHeal/ButtonCoins", Host.DescribeScreen());
 		Assert.Equal(1, (int)Data.coins);
 		Assert.Empty(Engine.Exceptions);
@@ -279,9 +270,9 @@ public class ShopTests : IDisposable
 		Assert.False(hq.subEmpBomb.gameObject.activeSelf);
 
 		int flashes = Data.flashCount;
-		MenuGame.Click("Canvas/ScreenHQ/SubFlash/ButtonCoins");   // 100
+		Click("Canvas/ScreenHQ/SubFlash/ButtonCoins");   // 100
 		Assert.Equal(flashes + 1, (int)Data.flashCount);
-		MenuGame.Click(hq.subCharacter.buttonBuyCoins.GetComponent<Button>());   // 500 less 30 %
+		Click(hq.subCharacter.buttonBuyCoins.GetComponent<Button>());   // 500 less 30 %
 		Assert.Equal(1000 - 100 - 350, (int)Data.coins);
 		Assert.Equal(1, (int)Data.characterEquipped);
 		Assert.Equal(Singleton<CharacterPreferences>.Instance.characterSettings[1].hearts, Master.health);
@@ -292,7 +283,7 @@ public class ShopTests : IDisposable
 			Assert.True(hq.subFreeMoney.buyButtonCoins.activeSelf);
 			Assert.False(hq.subFreeMoney.buyButtonVideo.activeSelf);
 			int money = Data.money;
-			MenuGame.Click("Canvas/ScreenHQ/SubFreeMoney/ButtonCoins");
+			Click("Canvas/ScreenHQ/SubFreeMoney/ButtonCoins");
 			Assert.Equal(money + 1, (int)Data.money);
 		}
 		Assert.Empty(Engine.Exceptions);
@@ -300,11 +291,11 @@ public class ShopTests : IDisposable
 
 	static void RunToAftermatch()
 	{
-		MenuGame.Click("Canvas/ScreenMainMenu/ButtonPlay");
-		MenuGame.Screen(UiManager.Screens.Game);
+		Click("Canvas/ScreenMainMenu/ButtonPlay");
+		WaitForScreen(UiManager.Screens.Game);
 		Host.Seconds(1f);
 		Master.EndGame(true);   // the run ends
-		MenuGame.Screen(UiManager.Screens.Aftermatch);
+		WaitForScreen(UiManager.Screens.Aftermatch);
 	}
 
 	[Fact]
@@ -317,19 +308,19 @@ public class ShopTests : IDisposable
 		Assert.Equal(CompleteProject.Purchaser.Type.ConvertGear, offer.type);
 		Assert.Contains((RectTransform)offer.transform, Ui.screenAftermatch.grid.GetRTItems());
 		int gear = offer.key == "flash1" ? Data.flashCount : Data.empCount;
-		MenuGame.Click(offer.button);
+		Click(offer.button);
 		Assert.Equal(0, (int)Data.money);
 		Assert.Equal(gear + 5, offer.key == "flash1" ? (int)Data.flashCount : (int)Data.empCount);
 
-		MenuGame.Click("Canvas/ScreenAftermatch/ButtonContinue");
-		MenuGame.Screen(UiManager.Screens.MainMenu);
+		Click("Canvas/ScreenAftermatch/ButtonContinue");
+		WaitForScreen(UiManager.Screens.MainMenu);
 		Assert.Equal(CompleteProject.Purchaser.Type.Money, Data.afterscreenStore.type);
 		Assert.Equal(1, Data.afterscreenStore.showCountConvertGear);
 
 		RunToAftermatch();
 		Assert.Single(Ui.screenAftermatch.GetComponentsInChildren<UiStoreCard>());
-		MenuGame.Click("Canvas/ScreenAftermatch/ButtonStore");
-		MenuGame.Screen(UiManager.Screens.Store);
+		Click("Canvas/ScreenAftermatch/ButtonStore");
+		WaitForScreen(UiManager.Screens.Store);
 		Assert.True(Ui.screenStore.toggleCoins.isOn);
 		Assert.Empty(Engine.Exceptions);
 	}

@@ -1,28 +1,9 @@
 // The start: Loader -> Menu -> the tutorial game on a first start; the saved game and the main menu on a later one.
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class StartTests : IDisposable
+public class StartTests : GameTest
 {
-	readonly string save = Path.Combine(Path.GetTempPath(), "bomb-hunters-test-" + Guid.NewGuid().ToString("N"));
-
-	public void Dispose()
-	{
-		if (Directory.Exists(save))
-			Directory.Delete(save, true);
-	}
-
-	// Starts the game on the save folder as the host does and lets it run until the first screen is up.
-	void Start()
-	{
-		Host.Start(save);
-		Host.Seconds(3f);
-	}
-
-	static UiManager Ui => Singleton<UiManager>.Instance;
-
 	[Fact]
 	public void FirstStartRunsIntoTheTutorialGame()
 	{
@@ -37,16 +18,13 @@ public class StartTests : IDisposable
 	[Fact]
 	public void LaterStartShowsTheMainMenu()
 	{
-		Start();
-		Singleton<TutorialManager>.Instance.state = TutorialManager.State.Done;   // as after the tutorial's promotion
-		Engine.Quit();
-		Start();
+		StartAtMainMenu();
 		Assert.False(Singleton<GameSettings>.Instance.firstGameStart);
 		Assert.Equal(UiManager.Screens.MainMenu, Ui.currentScreen);
 		Assert.Contains("button", Host.DescribeScreen());
 		Assert.Empty(Engine.Exceptions);
 
-		Host.Command("key Escape", TextWriter.Null);   // back on the main menu: the activity's exitGame quits
+		Do("key Escape");   // back on the main menu: the activity's exitGame quits
 		Host.Seconds(2f);
 		Assert.True(Engine.QuitRequested);
 	}
