@@ -1,5 +1,5 @@
-// What the test classes share: a fresh save folder (deleted after the test), the game started on it as the host does,
-// a later start on the main menu, and the host's commands.
+// What the test classes share: a fresh save folder (deleted after the test) and, when asked, the test's own server stand-in;
+// the game started on it as the host does, a later start on the main menu, the host's commands, clicks, the d-pad walk.
 using System;
 using System.IO;
 using UnityEngine;

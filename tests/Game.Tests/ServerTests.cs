@@ -13,6 +13,7 @@ public class ServerTests : GameTest
 {
 	public ServerTests() : base(withServer: true) { }
 
+	// Runs a host command, which must print nothing (no refusal).
 	static void Do(string command)
 	{
 		var output = new StringWriter();

@@ -12,7 +12,7 @@ public class ShopTests : GameTest
 
 	static UiCharacterItem Character(int index) => Ui.screenCharacters.characterList[index].GetComponent<UiCharacterItem>();
 
-	void OpenCharacters()
+	static void OpenCharacters()
 	{
 		Click("Canvas/ScreenMainMenu/ButtonCharacters/Button");
 		WaitForScreen(UiManager.Screens.Characters);
@@ -88,16 +88,22 @@ public class ShopTests : GameTest
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	[Fact]
-	public void AnOwnedSkinIsEquippedAndTheCharactersEquipTakesItOff()
+	// Through the skin card after the characters to Skins; its one card.
+	static UiSkinCard OpenSkins()
 	{
-		Data.skins[2].isBought = 1;   // Pilot, bought in an earlier session
 		OpenCharacters();
 		Click("Canvas/ScreenCharacters/ArrowRight");
 		Click("Canvas/ScreenCharacters/ArrowRight");
 		Click(Ui.screenCharacters.grid.GetRTItems().Last().Find("Button").GetComponent<Button>());
 		WaitForScreen(UiManager.Screens.Skins);
-		var card = Ui.screenSkins.GetComponentsInChildren<UiSkinCard>().Single();
+		return Ui.screenSkins.GetComponentsInChildren<UiSkinCard>().Single();
+	}
+
+	[Fact]
+	public void AnOwnedSkinIsEquippedAndTheCharactersEquipTakesItOff()
+	{
+		Data.skins[2].isBought = 1;   // Pilot, bought in an earlier session
+		var card = OpenSkins();
 		Assert.True(card.equipGO.activeSelf);
 		Click(card.transform.Find("Button").GetComponent<Button>());
 		Assert.Equal((int)SkinPreferences.SkinType.Pilot, Singleton<SkinPreferences>.Instance.GetEquippedSkin());
@@ -115,12 +121,7 @@ public class ShopTests : GameTest
 	public void ASkinForSaleLeadsToTheStoresSkinTabAndToBillingWhichAnswersUnpaid()
 	{
 		Data.selectedSkinIAP = "skin1";   // the skin the store offered when it was last reachable
-		OpenCharacters();
-		Click("Canvas/ScreenCharacters/ArrowRight");
-		Click("Canvas/ScreenCharacters/ArrowRight");
-		Click(Ui.screenCharacters.grid.GetRTItems().Last().Find("Button").GetComponent<Button>());
-		WaitForScreen(UiManager.Screens.Skins);
-		var card = Ui.screenSkins.GetComponentsInChildren<UiSkinCard>().Single();
+		var card = OpenSkins();
 		Assert.True(card.getGO.activeSelf);
 		Click(card.transform.Find("Button").GetComponent<Button>());
 		WaitForScreen(UiManager.Screens.Store);
