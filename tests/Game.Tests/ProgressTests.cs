@@ -53,23 +53,6 @@ public class ProgressTests : GameTest
 	}
 
 	[Fact]
-	public void HopsInARunAddToTheMovesQuest()
-	{
-		var quest = Singleton<QuestManager>.Instance.GetAllQuests()[0];
-		Assert.Equal(Quest.Type.Moves, quest.GetType());
-		Click("Canvas/ScreenMainMenu/ButtonPlay");
-		WaitForScreen(UiManager.Screens.Game);
-		Host.Seconds(7f);   // the level's first notification holds the run for 6 s
-		foreach (var move in new[] { "up", "up", "left", "up" })
-		{
-			Do("button " + move);
-			Host.Seconds(0.3f);
-		}
-		Assert.InRange((int)Data.stats.moves, 1, 4);
-		Assert.Equal(Data.stats.moves * 100 / 50, Singleton<QuestManager>.Instance.GetCurrentProgress());
-	}
-
-	[Fact]
 	public void QuestsScreenShowsTheQuestAndClaimGrantsItsRewardAndChecksTheRank()
 	{
 		Data.stats.moves = 50;            // the first quest's 50 hops

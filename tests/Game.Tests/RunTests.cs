@@ -120,7 +120,7 @@ public class RunTests : GameTest
 	// ---- Moving
 
 	[Fact]
-	public void DpadArrowsHopOneCellEachAndCountTheMoves()
+	public void DpadArrowsHopOneCellEachAndCountTheMovesForTheQuest()
 	{
 		StartRun(Controls.dpad_left);
 		int moves = Data.stats.moves;
@@ -130,6 +130,7 @@ public class RunTests : GameTest
 		Host.Seconds(0.5f);
 		Assert.Equal(new Vector3(-0.5f, 0f, 1f), Cell);
 		Assert.Equal(moves + 2, Data.stats.moves);
+		Assert.Equal(Data.stats.moves * 100 / 50, Singleton<QuestManager>.Instance.GetCurrentProgress());   // the first quest: 50 hops
 		Assert.False(GameObject.Find("Canvas/ScreenGame/MainContainer/DpadRight") != null);
 		NoExceptions();
 	}
