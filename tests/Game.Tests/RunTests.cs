@@ -1,7 +1,6 @@
 // The run (step 5): starting, moving, the ground, pickups, enemies, injuries, revive, checkpoint and aftermatch,
 // played through the host's Game scene with the stand-in's input and frames.
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
