@@ -116,7 +116,7 @@ public static class GameScene
 		var ground = SceneKit.Add<GroundGeneration>("Ground");
 		master.levelObject = ground.gameObject;
 		ground.playerPosition = bounce.transform;
-		ground.ac = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
+		ground.ac = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 0f));   // bomb time: most of the 18 s bonus for the nearest bombs
 		ground.levels = Levels();
 		var lines = new GameLines(pools, prefabs.Barrel("Barrel"));
 		ground.initLines = new List<GameObject> { lines.Init(0), lines.Init(1) };

@@ -55,7 +55,7 @@ public class RunTests : GameTest
 	// The z of the first row of a kind ahead of the player whose row behind is grass; more levels are laid until one has it.
 	int RowAhead(SubLineType kind)
 	{
-		for (int tries = 0; tries < 6; tries++, Ground.Generate())
+		for (int tries = 0; tries < 12; tries++, Ground.Generate())
 		{
 			var rows = Ground.levelLines.SelectMany(l => l.subLines).OrderBy(s => s.position.z).ToList();
 			for (int i = 1; i < rows.Count; i++)
@@ -68,7 +68,7 @@ public class RunTests : GameTest
 	// The first of a line's generated objects (pickups still to collect, units); more levels are laid until one has it.
 	static GameObject Find(Func<Line, System.Collections.Generic.List<GameObject>> list)
 	{
-		for (int tries = 0; tries < 6; tries++, Ground.Generate())
+		for (int tries = 0; tries < 12; tries++, Ground.Generate())
 			foreach (var go in Ground.levelLines.SelectMany(list))
 				if (go.GetComponent<Collectable>() == null || go.GetComponent<Collectable>().isActive)
 					return go;
