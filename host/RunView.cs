@@ -56,7 +56,7 @@ public static class RunView
 		var bomb = go.GetComponent<BaseBomb>();
 		if (bomb != null)
 			return bomb.wasDefused ? "bomb(defused)" : bomb.exploded ? "bomb(exploded)"
-				: "bomb(" + Mathf.CeilToInt(bomb.timer) + "s" + (bomb.isDisabledByEmp ? ",emp" : "") + ")";
+				: (bomb is BombBonus ? "minigame bomb " + ((BombBonus)bomb).miniGameType + "(" : "bomb(") + Mathf.CeilToInt(bomb.timer) + "s" + (bomb.isDisabledByEmp ? ",emp" : "") + ")";
 		var item = go.GetComponent<Collectable>();
 		if (item != null)
 			return !item.isActive ? null : item is CollectableLetter ? "letter'" + item.letter + "'" : go.tag.ToLowerInvariant();
