@@ -109,16 +109,21 @@ namespace UnityEngine
 
 		public static void Quit()
 		{
-			foreach (MonoBehaviour mb in behaviours.ToArray())
-				if (mb.isActiveAndEnabled && !IsPrefabPart(mb.gameObject)) Messages.Send(mb, "OnApplicationQuit", null);
+			SendToScene("OnApplicationQuit", null);
 			QuitRequested = true;
 		}
 
 		// The app goes to the background (true) or comes back (false), as Android sends it.
 		public static void Pause(bool paused)
 		{
+			SendToScene("OnApplicationPause", paused);
+		}
+
+		// An application message to every active behaviour of the scenes (not to prefabs).
+		static void SendToScene(string method, object arg)
+		{
 			foreach (MonoBehaviour mb in behaviours.ToArray())
-				if (mb.isActiveAndEnabled && !IsPrefabPart(mb.gameObject)) Messages.Send(mb, "OnApplicationPause", paused);
+				if (mb.isActiveAndEnabled && !IsPrefabPart(mb.gameObject)) Messages.Send(mb, method, arg);
 		}
 
 		internal static void Report(Exception e)
