@@ -2,6 +2,7 @@
 // player to six ahead, each with its kind and the x of what stands on it (read from the scene's objects).
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 
@@ -19,22 +20,22 @@ public static class RunView
 			+ ", coins " + master.coins + ", defused " + master.defusedBombs + " (run " + master.totalDefusedBombs + "), level " + master.level
 			+ (master.player.death ? ", dead" : "") + (master.player.immortal ? ", immune" : "") + (master.player.frozen ? ", frozen" : ""));
 
-		var rows = new Dictionary<int, List<string>>();
+		var rows = new Dictionary<int, List<(float x, string what)>>();
 		for (int z = pz - 2; z <= pz + 6; z++)
-			rows[z] = new List<string>();
-		rows[pz].Add("PLAYER@" + X(p.x));
+			rows[z] = new List<(float, string)>();
+		rows[pz].Add((p.x, "PLAYER"));
 		foreach (var col in Object.FindObjectsOfType<Collider>())
 		{
 			string what = Thing(col);
 			int z = Mathf.RoundToInt(col.transform.position.z);
 			if (what != null && rows.ContainsKey(z))
-				rows[z].Add(what + "@" + X(col.transform.position.x));
+				rows[z].Add((col.transform.position.x, what));
 		}
 		foreach (var unit in Object.FindObjectsOfType<BaseUnit>())
 		{
 			int z = Mathf.RoundToInt(unit.transform.position.z);
 			if (rows.ContainsKey(z))
-				rows[z].Add(unit.GetType().Name.Replace("Unit", "").Replace("Pilot", "").ToLowerInvariant() + "@" + X(unit.transform.position.x));
+				rows[z].Add((unit.transform.position.x, unit.GetType().Name.Replace("Unit", "").Replace("Pilot", "").ToLowerInvariant()));
 		}
 		for (int z = pz + 6; z >= pz - 2; z--)
 		{
@@ -44,8 +45,8 @@ public static class RunView
 					foreach (var sub in line.subLines)
 						if (Mathf.RoundToInt(sub.position.z) == z)
 							kind = sub.type.ToString().ToLowerInvariant();
-			rows[z].Sort((a, b) => XOf(a).CompareTo(XOf(b)));
-			sb.AppendLine("  z " + z.ToString().PadLeft(3) + " " + kind.PadRight(10) + " " + string.Join(" ", rows[z]));
+			rows[z].Sort((a, b) => a.x.CompareTo(b.x));
+			sb.AppendLine("  z " + z.ToString().PadLeft(3) + " " + kind.PadRight(10) + " " + string.Join(" ", rows[z].Select(e => e.what + "@" + X(e.x))));
 		}
 	}
 
@@ -76,12 +77,5 @@ public static class RunView
 	public static string X(float x)
 	{
 		return x.ToString("0.#", CultureInfo.InvariantCulture);
-	}
-
-	static float XOf(string entry)
-	{
-		float x;
-		float.TryParse(entry.Substring(entry.LastIndexOf('@') + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out x);
-		return x;
 	}
 }
