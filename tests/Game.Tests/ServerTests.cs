@@ -13,6 +13,8 @@ public class ServerTests : GameTest
 {
 	public ServerTests() : base(withServer: true) { }
 
+	const string NicknameField = "Canvas/ScreenProfile/Profile/Input";
+
 	// Runs a host command, which must print nothing (no refusal).
 	static void Do(string command)
 	{
@@ -53,14 +55,13 @@ public class ServerTests : GameTest
 	{
 		StartAtMainMenu();
 		OpenProfile();
-		const string field = "Canvas/ScreenProfile/Profile/Input";
 
-		Do("type " + field + " Bomber");
+		Do("type " + NicknameField + " Bomber");
 		Assert.Equal("Nickname changed", Notification);
 		Assert.Equal("Bomber", Data.playerName);
 		Assert.Equal(PlayerNameType.own, Data.playerNameType);
 
-		Do("type " + field + " Bad;Name");
+		Do("type " + NicknameField + " Bad;Name");
 		Assert.Equal("Nickname has wrong characters", Notification);
 		Assert.Equal("Bomber", Data.playerName);
 		Assert.Equal("Bomber", Ui.screenProfile.profileInputField.text);   // the field shows the kept name again
@@ -151,18 +152,17 @@ public class ServerTests : GameTest
 		Directory.Delete(save, true);
 		StartAtMainMenu();   // player 2, Hunter2
 		OpenProfile();
-		const string field = "Canvas/ScreenProfile/Profile/Input";
 
-		Do("type " + field + " hunter1");   // the server: taken
+		Do("type " + NicknameField + " hunter1");   // the server: taken
 		Assert.Equal("Nickname already taken", Notification);
 		Assert.Equal("Hunter2", Data.playerName);
 		Assert.Equal("Hunter2", Ui.screenProfile.profileInputField.text);
 
 		Host.Seconds(3f);                   // the notification has gone
-		Do("type " + field);                // empty: refused before asking, with nothing to say
+		Do("type " + NicknameField);                // empty: refused before asking, with nothing to say
 		Assert.Equal("", Notification);
 		Assert.Equal("Hunter2", Ui.screenProfile.profileInputField.text);
-		Do("type " + field + " Hunter2");   // unchanged: likewise
+		Do("type " + NicknameField + " Hunter2");   // unchanged: likewise
 		Assert.Equal("", Notification);
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -172,14 +172,13 @@ public class ServerTests : GameTest
 	{
 		StartAtMainMenu();
 		OpenProfile();
-		const string field = "Canvas/ScreenProfile/Profile/Input";
 		WWW.HostMap.Remove("game-server.example");   // offline: an empty reply
-		Do("type " + field + " Bomber");
+		Do("type " + NicknameField + " Bomber");
 		Assert.Equal("", Notification);
 		Assert.Equal("Hunter1", Ui.screenProfile.profileInputField.text);
 
 		WWW.HostMap["game-server.example"] = "127.0.0.1:" + server.port;
-		Do("type " + field + " Bomber");
+		Do("type " + NicknameField + " Bomber");
 		Assert.Equal("Nickname changed", Notification);
 		Assert.Equal("Bomber", Data.playerName);
 	}
