@@ -14,13 +14,14 @@ public class GameLines
 	}
 
 	// Regular lines (GroundGeneration.lines). The tutorial's first level uses line 52 (the bomb trigger's row, then
-	// grass with spawns) once, then line 25; both are plain grass. Later lines bring roads, then water.
+	// grass with spawns) once, then line 25; both are plain grass. Line 52 is the tutorial's own: its minLevel keeps it
+	// out of the random choice. Later lines bring roads, then water (and a bridge over it).
 	public GameObject Regular(int i)
 	{
-		if (i == 52) return Line("Line_Tutorial", "Line", 0, "Tg", i);
+		if (i == 52) return Line("Line_Tutorial", "Line", int.MaxValue, "Tg", i);
 		if (i == 25) return Line("Line_Grass", "Line", 0, "gG", i);
-		string[] kinds = { "g", "R", "gR", "RR", "W", "gW", "RgR", "WW" };
-		int[] minLevels = { 0, 0, 0, 1, 1, 2, 2, 3 };
+		string[] kinds = { "g", "R", "gR", "RR", "W", "gW", "RgR", "WW", "gB" };
+		int[] minLevels = { 0, 0, 0, 1, 1, 2, 2, 3, 1 };
 		int k = i % kinds.Length;
 		return Line("Line_" + kinds[k] + "_" + i, "Line", minLevels[k], kinds[k], i);
 	}
@@ -46,7 +47,7 @@ public class GameLines
 	}
 
 	// rows: G grass, g grass with trees at the sides, T grass with the tutorial's bomb trigger (no spawns), R road,
-	// W water, C checkpoint gate. Row r lies at local z = r.
+	// W water, B water with a bridge across it, C checkpoint gate. Row r lies at local z = r.
 	GameObject Line(string name, string tag, int minLevel, string rows, int seed)
 	{
 		var go = SceneKit.Prefab(name);
@@ -64,13 +65,14 @@ public class GameLines
 		for (int r = 0; r < rows.Length; r++)
 		{
 			char kind = rows[r];
-			string rowName = kind == 'W' ? "Acid_0" + r : kind == 'R' ? "Road_" + r : kind == 'C' ? "checkpoint" : "Grass_" + r;
+			bool water = kind == 'W' || kind == 'B';
+			string rowName = water ? "Acid_0" + r : kind == 'R' ? "Road_" + r : kind == 'C' ? "checkpoint" : "Grass_" + r;
 			var row = SceneKit.Object(rowName, go.transform);
 			row.transform.localPosition = new Vector3(0f, 0f, r);
 			GameScene.Trigger(row, new Vector3(2f * 8f, 1f, 0.9f), new Vector3(0f, -0.5f, 0f));
 			var material = row.AddComponent<MaterialManager>();
 			material.mat = row.AddComponent<MeshRenderer>();
-			(kind == 'W' ? line.waterMaterialList : line.mainMaterialList).Add(material);
+			(water ? line.waterMaterialList : line.mainMaterialList).Add(material);
 			switch (kind)
 			{
 				case 'g':
@@ -89,6 +91,14 @@ public class GameLines
 				case 'W':
 					row.tag = "Water";
 					Generation(row, ObjectGenerationType.Barrel, new[] { barrel }, (seed + r) % 2 == 1, 6f, 10f);
+					break;
+				case 'B':
+					row.tag = "Water";
+					var bridge = SceneKit.Object("Bridge", row.transform);
+					bridge.tag = "Bridge";
+					bridge.transform.localPosition = new Vector3(2.5f - seed % 5, 0f, 0f);
+					GameScene.Trigger(bridge, new Vector3(0.9f, 1f, 0.9f), new Vector3(0f, -0.5f, 0f));
+					bridge.AddComponent<MeshRenderer>();
 					break;
 				case 'C':
 					row.tag = "Checkpoint";

@@ -183,7 +183,9 @@ public static class GameScene
 		pools.grenadierPrefab = prefabs.Grenadier(pools.grenadePrefab);
 		pools.droneUnitPrefab = prefabs.Drone();
 		pools.taserUnitPrefab = prefabs.Taser();
-		pools.carPrefabs = new[] { prefabs.Car("Car_Red"), prefabs.Car("Car_Blue"), prefabs.Car("Car_Truck") };
+		var caravan = prefabs.Car("Car_Caravan");
+		caravan.transform.GetChild(0).gameObject.AddComponent<Caravan>();   // drops pickups on its line as it drives
+		pools.carPrefabs = new[] { prefabs.Car("Car_Red"), prefabs.Car("Car_Blue"), prefabs.Car("Car_Truck"), caravan };
 		return pools;
 	}
 }

@@ -8,7 +8,8 @@ using Xunit;
 public class BombTests : GameTest
 {
 
-	// A later start (tutorial done, every enemy met so no cards pause the run), then Play.
+	// A later start (tutorial done, every enemy met so no cards pause the run), then Play; the cars on the bombs' roads
+	// pass through the player.
 	void StartRun(Action before = null)
 	{
 		StartAtMainMenu(() =>
@@ -18,6 +19,8 @@ public class BombTests : GameTest
 		});
 		Do("click Canvas/ScreenMainMenu/ButtonPlay");
 		Host.Seconds(2f);
+		foreach (var car in UnityEngine.Object.FindObjectsOfType<Collider>().Where(c => c.CompareTag("Car")))
+			car.enabled = false;
 		foreach (var bomb in Bombs.bombList.Where(b => b.active))   // time enough for a test
 		{
 			bomb.timer = 60f;

@@ -52,14 +52,16 @@ public class RunTests : GameTest
 		Host.Seconds(1.5f);
 	}
 
-	// The z of the first row of a kind ahead of the player whose row behind is grass; more levels are laid until one has it.
-	int RowAhead(SubLineType kind)
+	// The z of the first row of a kind ahead of the player whose row behind is grass, on a line with a bridge or
+	// without; more levels are laid until one has it.
+	int RowAhead(SubLineType kind, bool bridge = false)
 	{
 		for (int tries = 0; tries < 12; tries++, Ground.Generate())
 		{
 			var rows = Ground.levelLines.SelectMany(l => l.subLines).OrderBy(s => s.position.z).ToList();
 			for (int i = 1; i < rows.Count; i++)
-				if (rows[i].type == kind && rows[i - 1].type == SubLineType.Grass && rows[i].position.z > Cell.z)
+				if (rows[i].type == kind && rows[i - 1].type == SubLineType.Grass && rows[i].position.z > Cell.z
+					&& rows[i].parentTransform.gameObject.GetComponentsInChildren<Transform>(true).Any(t => t.CompareTag("Bridge")) == bridge)
 					return Mathf.RoundToInt(rows[i].position.z);
 		}
 		throw new Exception("no " + kind + " row");
@@ -68,7 +70,7 @@ public class RunTests : GameTest
 	// The first of a line's generated objects (pickups still to collect, units); more levels are laid until one has it.
 	static GameObject Find(Func<Line, System.Collections.Generic.List<GameObject>> list)
 	{
-		for (int tries = 0; tries < 12; tries++, Ground.Generate())
+		for (int tries = 0; tries < 20; tries++, Ground.Generate())
 			foreach (var go in Ground.levelLines.SelectMany(list))
 				if (go.GetComponent<Collectable>() == null || go.GetComponent<Collectable>().isActive)
 					return go;
@@ -215,6 +217,15 @@ public class RunTests : GameTest
 		Assert.Equal(new Vector3(x, 0f, z - 1), Cell);
 		Assert.True(Master.player.canMove);
 		Assert.True(Master.player.immortal);
+		// a bridge carries the player over the water: the landing is ground to respawn on
+		z = RowAhead(SubLineType.Water, bridge: true);
+		var bridge = Ground.levelLines.SelectMany(l => l.gameObject.GetComponentsInChildren<Transform>(true)).First(t => t.CompareTag("Bridge") && Mathf.RoundToInt(t.position.z) == z);
+		Place(bridge.position.x, z - 1);
+		Do("button up");
+		Host.Seconds(0.5f);
+		Assert.Equal(new Vector3(bridge.position.x, 0f, z), Cell);
+		Assert.Equal(Cell, Bounce.lastGroundPosition);
+		Assert.Equal(health - 1, Master.health);
 		NoExceptions();
 	}
 
@@ -281,6 +292,35 @@ public class RunTests : GameTest
 		Host.Frames(2);
 		Assert.True(old == null);
 		Assert.True(coin != null && !coin.activeSelf);   // back in its pool
+		NoExceptions();
+	}
+
+	[Fact]
+	public void TheTutorialsRowStaysOutOfLaterLevels()
+	{
+		StartRun();
+		for (int i = 0; i < 40; i++)
+		{
+			Ground.Generate();
+			Assert.DoesNotContain(Ground.levelLines, l => l.GetComponentInChildren<TutorialTrigger>(true) != null);
+		}
+	}
+
+	[Fact]
+	public void ACaravanDropsPickupsOnItsLine()
+	{
+		StartRun();
+		Caravan caravan = null;
+		for (int tries = 0; tries < 12 && caravan == null; tries++, Ground.Generate())
+		{
+			Place(0.5f, Mathf.RoundToInt(Ground.levelLines.First(l => l.level == tries).transform.position.z));   // the camera shows the level's lines
+			caravan = UnityEngine.Object.FindObjectsOfType<Caravan>().FirstOrDefault(c => c.ln != null);
+		}
+		Assert.NotNull(caravan);
+		var line = caravan.ln;
+		for (int i = 0; i < 600 && line.generatedCoins.Concat(line.generatedTimes).Concat(line.generatedMagnets).All(p => !p.activeSelf || Mathf.Abs(p.transform.position.x) != 3f); i++)
+			Host.Frames(1);
+		Assert.Contains(line.generatedCoins.Concat(line.generatedTimes).Concat(line.generatedMagnets), p => p.GetComponent<Collectable>().isActive && Mathf.RoundToInt(p.transform.position.z) == Mathf.RoundToInt(caravan.transform.position.z));
 		NoExceptions();
 	}
 
@@ -403,6 +443,23 @@ public class RunTests : GameTest
 			Host.Seconds(0.2f);
 		}
 		Assert.Equal(health - 1, Master.health);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void ATurnedSnipersLineOfFireCoversOnlyTheCellsAlongIt()
+	{
+		StartRun(rank: 2);
+		var sniper = Find(l => l.generatedSnipers).GetComponent<Sniper>();
+		foreach (var other in UnityEngine.Object.FindObjectsOfType<Sniper>().Where(u => u != sniper))
+			other.gameObject.SetActive(false);
+		sniper.directions = new[] { 60f, 60f, 60f };
+		sniper.sniper.localRotation = Quaternion.Euler(0f, 60f, 0f);
+		Vector3 s = sniper.transform.position;
+		Place(s.x + 3f, Mathf.RoundToInt(s.z));   // across the sniper's row: beside the line of fire
+		Assert.False(HitWithin(3f));
+		Place(s.x + 1f, Mathf.RoundToInt(s.z));   // on it
+		Assert.True(HitWithin(3f));
 		NoExceptions();
 	}
 
@@ -650,9 +707,15 @@ public class RunTests : GameTest
 		StartRun(met: false);
 		Host.Seconds(1.5f);
 		var card = Ui.screenGame.uiGameNotification;
+		if (!card.animationContainer.activeSelf)   // the first road started may lie on the next level (the camera starts at 0)
+		{
+			Master.NextGame();
+			Host.Seconds(2.5f);
+		}
 		Assert.True(card.animationContainer.activeSelf);
 		Assert.True(GameStateManager.isPaused);
 		Assert.Contains(GameNotificationManager.Type.Cars, Data.gameNotifications);
+		Assert.Contains("text \"Watch out for", Host.DescribeScreen());
 		Do("swipe tap");   // too early: the card stays 3 s
 		Assert.True(GameStateManager.isPaused);
 		Host.Seconds(3f);
@@ -660,6 +723,7 @@ public class RunTests : GameTest
 		Host.Seconds(1.5f);
 		Assert.False(GameStateManager.isPaused);
 		Assert.Equal(1f, Time.timeScale);
+		Assert.DoesNotContain("Watch out", Host.DescribeScreen());   // faded out with the card
 		NoExceptions();
 	}
 
