@@ -207,16 +207,27 @@ public static class Host
 				if (hint.gameObject.activeSelf)
 					sb.AppendLine("  hint " + hint.name);
 		foreach (var text in part.GetComponentsInChildren<Text>())
-			if (!string.IsNullOrEmpty(text.text))
+			if (!string.IsNullOrEmpty(text.text) && Shown(text))
 				sb.AppendLine("  text \"" + text.text.Replace("\n", " ") + "\"");
 		foreach (var button in part.GetComponentsInChildren<Button>())
-			sb.AppendLine("  button " + PathOf(button.transform) + (button.interactable ? "" : " (not interactable)"));
+			if (Shown(button))
+				sb.AppendLine("  button " + PathOf(button.transform) + (button.interactable ? "" : " (not interactable)")
+					+ (PointerFeed.Reachable(button.gameObject) ? "" : " (not clickable)"));
 		foreach (var input in part.GetComponentsInChildren<InputField>())
 			sb.AppendLine("  input " + PathOf(input.transform) + " \"" + input.text + "\"");
 		foreach (var toggle in part.GetComponentsInChildren<Toggle>())
 			sb.AppendLine("  toggle " + PathOf(toggle.transform) + (toggle.isOn ? " on" : " off"));
 		foreach (var dropdown in part.GetComponentsInChildren<Dropdown>())
 			sb.AppendLine("  dropdown " + PathOf(dropdown.transform) + " " + dropdown.value + " of " + dropdown.options.Count);
+	}
+
+	// Not faded out: no CanvasGroup on it or above it at alpha 0.
+	static bool Shown(Component c)
+	{
+		for (Transform t = c.transform; t != null; t = t.parent)
+			if (t.GetComponent<CanvasGroup>() is CanvasGroup g && g.alpha <= 0f)
+				return false;
+		return true;
 	}
 
 	// The path `click` takes: names from the root down; "Name#2" is the second active child of that name

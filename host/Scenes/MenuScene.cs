@@ -243,7 +243,8 @@ public static partial class MenuScene
 		return b.gameObject;
 	}
 
-	// A UiSub's main button and its buy buttons, all wired to ExecuteBuyButton.
+	// A UiSub's main button and its buy buttons, all wired to ExecuteBuyButton; the code turns on the buy button a
+	// card's currency needs.
 	static void BuyButtons(UiSub sub)
 	{
 		var t = sub.transform;
@@ -252,6 +253,26 @@ public static partial class MenuScene
 		sub.buyButtonMoney = PriceButton("ButtonMoney", t, sub, "ExecuteBuyButton");
 		sub.buyButtonFree = PriceButton("ButtonFree", t, sub, "ExecuteBuyButton");
 		sub.buyButtonVideo = PriceButton("ButtonVideo", t, sub, "ExecuteBuyButton");
+		foreach (var b in new[] { sub.buyButtonCoins, sub.buyButtonMoney, sub.buyButtonFree, sub.buyButtonVideo })
+			b.SetActive(false);
+	}
+
+	// Stretches a UI object over its parent.
+	static GameObject Stretch(GameObject go)
+	{
+		var rt = (RectTransform)go.transform;
+		rt.anchorMin = Vector2.zero;
+		rt.anchorMax = Vector2.one;
+		rt.sizeDelta = Vector2.zero;
+		return go;
+	}
+
+	// An overlay's full-screen background: the first child of parent, it takes the pointer from what lies under it.
+	static GameObject Backdrop(Transform parent)
+	{
+		var go = Stretch(SceneKit.Add<Image>("Background", parent).gameObject);
+		go.transform.SetAsFirstSibling();
+		return go;
 	}
 
 	// A store button: moved between by the move keys, its moves disabled while it is not interactable.
@@ -367,6 +388,7 @@ public static partial class MenuScene
 
 		var notification = SceneKit.Add<UiGameNotification>("GameNotification", t);
 		notification.fader = Fader("Fader", notification.transform);
+		notification.notifText = SceneKit.Add<Text>("Text", notification.fader.transform);   // fades out with the card
 		notification.weaknessTweenPlayer = SceneKit.Add<TweenPlayer>("Weakness", notification.transform);
 		notification.sprites = Sprites(Enum.GetValues(typeof(GameNotificationManager.Type)).Length);
 		notification.themeSprites = Sprites(Enum.GetValues(typeof(ThemeType)).Length);
@@ -593,7 +615,9 @@ public static partial class MenuScene
 		s.grid = Grid(t);
 		s.continueButtonFader = Fader("Continue", t);
 		s.firstFocused = Btn("ButtonContinue", s.continueButtonFader.transform, s, "ExecuteButtonContinue").gameObject;
-		s.subPowerUps = new[] { PowerUpCard("PowerUp1", t), PowerUpCard("PowerUp2", t), PowerUpCard("PowerUp3", t) };
+		s.cardMixAnimator = SceneKit.Add<Animator>("CardMix", t);   // mixes the cards; the tutorial's hint lifts it
+		var mix = s.cardMixAnimator.transform;
+		s.subPowerUps = new[] { PowerUpCard("PowerUp1", mix), PowerUpCard("PowerUp2", mix), PowerUpCard("PowerUp3", mix) };
 		s.tplayerMedal = SceneKit.Add<TweenPlayer>("Medal", t);
 		s.medal = s.tplayerMedal.transform;
 		s.title = SceneKit.Add<TweenPlayer>("Title", t);
@@ -971,21 +995,26 @@ public static partial class MenuScene
 	static UiTutorial Tutorial(Transform c)
 	{
 		var tut = SceneKit.Add<UiTutorial>("Tutorial", c);
-		var t = tut.transform;
+		var t = Stretch(tut.gameObject).transform;
 		tut.tweenAlpha = FadeIn(tut.gameObject);
 		tut.GetComponent<CanvasGroup>().blocksRaycasts = false;
 		tut.animatorTouchSlide = SceneKit.Add<Animator>("TouchSlide", t);
 		tut.animatorTouchSlide.gameObject.SetActive(false);
-		tut.tutorialPromotion = SceneKit.UI("Promotion", t);
+		// The hints: each over a background that takes the pointer; the tutorial lifts what it points at above it.
+		tut.tutorialPromotion = Hint("Promotion", t);
 		Alpha(SceneKit.UI("HandParent", tut.tutorialPromotion.transform));
-		tut.tutorialPromotion.SetActive(false);
-		tut.tutorialDefuseBomb = SceneKit.UI("DefuseBomb", t);
-		tut.tutorialDefuseBomb.SetActive(false);
-		tut.tutorialSwitchToCharacters = SceneKit.UI("SwitchToCharacters", t);
-		tut.tutorialSwitchToCharacters.SetActive(false);
-		tut.tutorialBuyCharacter = SceneKit.UI("BuyCharacter", t);
-		tut.tutorialBuyCharacter.SetActive(false);
+		tut.tutorialDefuseBomb = Hint("DefuseBomb", t);
+		tut.tutorialSwitchToCharacters = Hint("SwitchToCharacters", t);
+		tut.tutorialBuyCharacter = Hint("BuyCharacter", t);
 		return tut;
+	}
+
+	static GameObject Hint(string name, Transform parent)
+	{
+		var hint = Stretch(SceneKit.UI(name, parent));
+		Backdrop(hint.transform);
+		hint.SetActive(false);
+		return hint;
 	}
 
 	static T PopUp<T>(string name) where T : UiPopUp
@@ -1000,11 +1029,8 @@ public static partial class MenuScene
 	static PopUpManager PopUps(Transform c)
 	{
 		var pm = SceneKit.Add<PopUpManager>("PopUps", c);
-		pm.background = SceneKit.UI("Background", pm.transform);
+		pm.background = Backdrop(Stretch(pm.gameObject).transform);
 		Alpha(pm.background);
-		var rate = PopUp<UiPopUpRateUs>("PopUpRateUs");
-		rate.button = Btn("ButtonRate", rate.transform, rate, "ExecuteRateUs");
-		pm.prefabRateUs = rate.gameObject;
 		var note = PopUp<UiPopUpNotification>("PopUpNotification");
 		note.button = Btn("ButtonYes", note.transform, note, "ExecuteYes");
 		pm.prefabNotification = note.gameObject;

@@ -91,6 +91,18 @@ public abstract class GameTest : IDisposable
 		}
 	}
 
+	// After a run the main menu points at Characters while a character is newly affordable, its hint over all else: a
+	// player follows it, then comes back.
+	protected static void FollowTheCharactersHint()
+	{
+		if (Host.FindPath("Canvas/Tutorial/SwitchToCharacters") == null)
+			return;
+		Click("Canvas/Tutorial/SwitchToCharacters/ButtonCharacters/Button");
+		WaitForScreen(UiManager.Screens.Characters);
+		Do("key Escape");
+		WaitForScreen(UiManager.Screens.MainMenu);
+	}
+
 	// Runs frames until screen is up and takes input (at most 10 s).
 	protected static void WaitForScreen(UiManager.Screens screen)
 	{

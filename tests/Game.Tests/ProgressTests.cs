@@ -149,17 +149,17 @@ public class ProgressTests : GameTest
 		Promote();
 		// Rank 1: a free sniper slowdown level, then 100 coins for 200 coins, then a money-coins level for 2 money.
 		Assert.Contains("\"Snipers are 10% slower.\"", Host.DescribeScreen());
-		Click("Canvas/ScreenPromotion/PowerUp1/ButtonFree");
+		Click("Canvas/ScreenPromotion/CardMix/PowerUp1/ButtonFree");
 		Assert.Equal(1, Singleton<PowerUpManager>.Instance.GetPowerUpData(PowerUp.SniperSlowdown).index);
 		Assert.Contains("\"Snipers are 20% slower.\"", Host.DescribeScreen());
 		Host.Seconds(1f);
 		int coins = Data.coins;
-		Click("Canvas/ScreenPromotion/PowerUp2/ButtonCoins");
+		Click("Canvas/ScreenPromotion/CardMix/PowerUp2/ButtonCoins");
 		Assert.Equal(coins - 200 + 100, (int)Data.coins);
 		Host.Seconds(1f);
 
 		// Not enough money for the last card: to the store's money tab, and back to the same cards.
-		Click("Canvas/ScreenPromotion/PowerUp3/ButtonMoney");
+		Click("Canvas/ScreenPromotion/CardMix/PowerUp3/ButtonMoney");
 		WaitForScreen(UiManager.Screens.Store);
 		Assert.Equal(UiScreenStore.ScreenType.money, Ui.screenStore.shouldSwitchToScreen);
 		Click("Canvas/ScreenStore/ButtonBack");

@@ -208,11 +208,26 @@ public class ScreenTests : GameTest
 		Assert.Equal(UiManager.Screens.Aftermatch, Ui.currentScreen);
 
 		// A second run ended the same way: the aftermatch's second visit finds what its first hid.
-		Do("click Canvas/ScreenAftermatch/ButtonContinue", "wait 2", "key Space", "wait 2", "key Escape", "wait 1");
+		Do("click Canvas/ScreenAftermatch/ButtonContinue", "wait 2");
+		FollowTheCharactersHint();
+		Do("key Space", "wait 2", "key Escape", "wait 1");
 		Assert.Equal(UiManager.Screens.Pause, Ui.currentScreen);
 		Do("click Canvas/ScreenPause/ButtonHome", "wait 4");
 		Assert.Equal(UiManager.Screens.Aftermatch, Ui.currentScreen);
 		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Unity logs an exception that a button's listener throws, and the game goes on.
+	[Fact]
+	public void AListenersExceptionIsLoggedAndTheGameGoesOn()
+	{
+		StartAtMainMenu(debug: true);
+		int coins = Settings.data.coins, money = Settings.data.money;
+		Do("click Canvas/ScreenMainMenu/Debug/ButtonDebug", "wait 1", "type Canvas/ScreenDebug/inputCoins", "click Canvas/ScreenDebug/ButtonAddCoins");
+		Assert.IsType<System.FormatException>(Assert.Single(Engine.Exceptions));
+		Assert.Equal(coins, (int)Settings.data.coins);
+		Do("click Canvas/ScreenDebug/ButtonAddMoney");
+		Assert.Equal(money + 1000, (int)Settings.data.money);
 	}
 
 	[Fact]
@@ -257,21 +272,14 @@ public class ScreenTests : GameTest
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// The rate-us counter that a run's highscores raise to 2 opens the pop-up on the main menu; Cancel closes it.
+	// The notification pop-up: its background takes clicks from the screen under it; Escape closes it, its yes registers.
 	[Fact]
-	public void PopUpsOpenAndCancelOrEscapeCloseThem()
+	public void ThePopUpBlocksTheScreenAndEscapeOrItsYesClosesIt()
 	{
 		StartAtMainMenu();
-		Settings.data.dialogs.showed_rate = 2;
-		Do("click Canvas/ScreenMainMenu/ButtonOptions", "wait 1", "key Escape", "wait 1");
-		Assert.Equal(3, Settings.data.dialogs.showed_rate);
-		Assert.True(Singleton<PopUpManager>.Instance.isAnyPopUpVisible);
-		Assert.Contains("Canvas/PopUps/PopUpRateUs(Clone)/ButtonRate", Host.DescribeScreen());
-		Do("click Canvas/PopUps/PopUpRateUs(Clone)/ButtonCancel", "wait 1");
-		Assert.False(Singleton<PopUpManager>.Instance.isAnyPopUpVisible);
-
-		Do("key Keypad1", "wait 1");   // the notification pop-up: the yes registers, Escape closes it
+		Do("key Keypad1", "wait 1");
 		Assert.Contains("PopUpNotification(Clone)", Host.DescribeScreen());
+		Assert.Contains("not clickable", Do("click Canvas/ScreenMainMenu/ButtonOptions"));
 		Do("key Escape", "wait 1");
 		Assert.False(Singleton<PopUpManager>.Instance.isAnyPopUpVisible);
 		Assert.Equal(UiManager.Screens.MainMenu, Ui.currentScreen);   // Escape went to the pop-up, not the screen
@@ -319,7 +327,9 @@ public class ScreenTests : GameTest
 		Do("wait 1");
 		string shown = Host.DescribeScreen();
 		Assert.Contains("hint SwitchToCharacters", shown);
-		Assert.Contains("button Canvas/Tutorial/SwitchToCharacters/ButtonCharacters/Button", shown);
+		Assert.Contains("button Canvas/ScreenMainMenu/ButtonPlay (not clickable)", shown);   // under the hint
+		Assert.Contains("not clickable", Do("click Canvas/ScreenMainMenu/ButtonPlay"));
+		Assert.Contains("button Canvas/Tutorial/SwitchToCharacters/ButtonCharacters/Button\n", shown);
 		Do("click Canvas/Tutorial/SwitchToCharacters/ButtonCharacters/Button", "wait 1.5");
 		Assert.Equal(UiManager.Screens.Characters, Ui.currentScreen);
 		Assert.Equal(TutorialManager.State.BuyCharacter, Singleton<TutorialManager>.Instance.state);

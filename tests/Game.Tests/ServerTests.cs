@@ -115,6 +115,7 @@ public class ServerTests : GameTest
 		Directory.Delete(saveOfPlayer1, true);
 		Do("click Canvas/ScreenAftermatch/ButtonContinue");
 		Host.Seconds(1f);
+		FollowTheCharactersHint();
 
 		Ui.screenMainMenu.ExecuteButtonLeaderboard();   // the handler of the tile the main menu hides
 		Host.Seconds(1f);

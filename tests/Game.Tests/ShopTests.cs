@@ -292,6 +292,7 @@ public class ShopTests : GameTest
 
 	static void RunToAftermatch()
 	{
+		FollowTheCharactersHint();
 		Click("Canvas/ScreenMainMenu/ButtonPlay");
 		WaitForScreen(UiManager.Screens.Game);
 		Host.Seconds(1f);

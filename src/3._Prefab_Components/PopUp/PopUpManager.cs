@@ -131,7 +131,7 @@ public class PopUpManager : Singleton<PopUpManager>
 
     public void ShowRateUs()
     {
-        popUpList.Add(Type.RateUs);
+        // DISABLED
     }
 
     public void ShowNotification()

@@ -56,13 +56,46 @@ namespace UnityEngine.EventSystems
 			return dropped;
 		}
 
-		// Active, under a canvas whose object has an enabled GraphicRaycaster, and no CanvasGroup above blocks raycasts.
-		static bool Reachable(GameObject go)
+		// Active, under a canvas whose object has an enabled GraphicRaycaster, no CanvasGroup above blocks raycasts, and
+		// no graphic drawn over it takes the pointer first.
+		public static bool Reachable(GameObject go)
 		{
 			if (go == null || !go.activeInHierarchy) return false;
 			Canvas canvas = go.GetComponentInParent<Canvas>();
 			GraphicRaycaster raycaster = canvas == null ? null : canvas.GetComponent<GraphicRaycaster>();
-			return raycaster != null && raycaster.enabled && !CanvasGroup.AnyAbove(go.transform, g => !g.blocksRaycasts);
+			return raycaster != null && raycaster.enabled && !CanvasGroup.AnyAbove(go.transform, g => !g.blocksRaycasts) && !Covered(go.transform, canvas);
+		}
+
+		// Whether a graphic drawn after t (later in the canvas, outside t's own children) that raycasts reach spans the
+		// whole canvas, as an overlay's background does. The scenes lay nothing else out, so only such a graphic is known
+		// to lie over t.
+		static bool Covered(Transform t, Canvas canvas)
+		{
+			bool after = false;
+			foreach (Transform o in canvas.GetComponentsInChildren<Transform>())
+			{
+				if (o == t) after = true;
+				else if (after && !Within(o, t) && o.GetComponent<Graphic>() != null && Spans(o as RectTransform, (RectTransform)canvas.transform)
+					&& !CanvasGroup.AnyAbove(o, g => !g.blocksRaycasts))
+					return true;
+			}
+			return false;
+		}
+
+		static bool Within(Transform o, Transform t)
+		{
+			for (; o != null; o = o.parent)
+				if (o == t) return true;
+			return false;
+		}
+
+		static bool Spans(RectTransform r, RectTransform canvas)
+		{
+			if (r == null) return false;
+			Rect a = r.rect, c = canvas.rect;
+			Vector3 min = canvas.InverseTransformPoint(r.TransformPoint(new Vector3(a.xMin, a.yMin, 0f)));
+			Vector3 max = canvas.InverseTransformPoint(r.TransformPoint(new Vector3(a.xMax, a.yMax, 0f)));
+			return min.x <= c.xMin + 1f && min.y <= c.yMin + 1f && max.x >= c.xMax - 1f && max.y >= c.yMax - 1f;
 		}
 
 		// Reachable, and not a Selectable that is switched off.

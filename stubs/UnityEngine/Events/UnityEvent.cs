@@ -1,8 +1,8 @@
-// Stands in for Unity's UnityEvents (UnityEngine.Events): runtime listeners plus persistent calls set by a scene.
+// Stands in for Unity's UnityEvents (UnityEngine.Events): runtime listeners plus persistent calls set by a scene. An
+// exception thrown by a listener is logged, as Unity does, and the other listeners and the game go on.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 
 namespace UnityEngine.Events
 {
@@ -23,7 +23,7 @@ namespace UnityEngine.Events
 			MethodInfo m = Messages.Pick(target.GetType(), methodName, arg);
 			if (m == null) { Debug.LogError("UnityEvent: no method " + methodName + " on " + target); return; }
 			try { m.Invoke(target, m.GetParameters().Length == 0 ? null : new[] { arg }); }
-			catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+			catch (TargetInvocationException e) { Engine.Report(e.InnerException ?? e); }
 		}
 	}
 
@@ -54,7 +54,10 @@ namespace UnityEngine.Events
 		public void Invoke()
 		{
 			InvokePersistent(null, false);
-			if (listeners != null) foreach (UnityAction a in listeners.ToArray()) a();
+			if (listeners != null)
+				foreach (UnityAction a in listeners.ToArray())
+					try { a(); }
+					catch (Exception e) { Engine.Report(e); }
 		}
 	}
 
