@@ -185,10 +185,9 @@ public static class Host
 		if (ui == null)
 			return "screen: none (no UiManager)\n";
 		sb.AppendLine("screen: " + ui.currentScreen);
-		// The screen, the menu bar while shown, and the tutorial, pop-ups and on-screen notification shown over it (the
-		// tutorial lifts the buttons it points at out of the screen).
-		var menuBar = ui.menuBar.GetComponent<CanvasGroup>().alpha > 0f ? ui.menuBar : null;
-		foreach (Component part in new Component[] { ui.currentUiScreen, menuBar, ui.tutorial, Singleton<PopUpManager>.Instance, ui.screenNotificationText })
+		// The screen, the menu bar, and the tutorial, pop-ups and on-screen notification shown over it (the tutorial
+		// lifts the buttons it points at out of the screen); a faded-out part lists nothing.
+		foreach (Component part in new Component[] { ui.currentUiScreen, ui.menuBar, ui.tutorial, Singleton<PopUpManager>.Instance, ui.screenNotificationText })
 			if (part != null && part.gameObject.activeInHierarchy)
 				Describe(part, sb);
 		if (ui.currentScreen == UiManager.Screens.Game)
