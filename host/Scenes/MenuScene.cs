@@ -701,7 +701,7 @@ public static partial class MenuScene
 		var quests = new List<UiQuestCard>();
 		for (int i = 0; i < 2; i++)
 		{
-			var q = Card<UiQuestCard>("Quest" + (i + 1), s.uiQuestCards.transform);
+			var q = Make<UiQuestCard>("Quest" + (i + 1), s.uiQuestCards.transform);   // shown at its start: activation resets it
 			q.gameObject.AddComponent<TweenPlayer>();
 			BuyButtons(q);
 			quests.Add(SceneKit.Blank(q));
@@ -967,12 +967,16 @@ public static partial class MenuScene
 		bar.coinsPlayer = bar.coinsButton.gameObject.AddComponent<TweenPlayer>();
 		bar.coinsText = SceneKit.Add<Text>("Coins", bar.coinsButton.transform);
 		bar.coinsTweenText = SceneKit.Add<Text>("CoinsTween", bar.coinsButton.transform);
+		bar.coinsPlayer.target = bar.coinsTweenText.gameObject;
+		GroupAlpha(bar.coinsPlayer.target).to = 0f;   // the change shows, then fades out
 		bar.coinsColor = Color.yellow;
 		bar.moneyButton = At(Btn("ButtonMoney", t, bar, "ExecuteButtonStoreMoney"), 750, 480);
 		bar.moneyButton.gameObject.AddComponent<UiMoveDisabler>().button = bar.moneyButton;
 		bar.moneyPlayer = bar.moneyButton.gameObject.AddComponent<TweenPlayer>();
 		bar.moneyText = SceneKit.Add<Text>("Money", bar.moneyButton.transform);
 		bar.moneyTweenText = SceneKit.Add<Text>("MoneyTween", bar.moneyButton.transform);
+		bar.moneyPlayer.target = bar.moneyTweenText.gameObject;
+		GroupAlpha(bar.moneyPlayer.target).to = 0f;
 		bar.moneyColor = Color.white;
 		return SceneKit.Blank(bar);
 	}

@@ -64,6 +64,7 @@ public class ProgressTests : GameTest
 		string screen = Host.DescribeScreen();
 		Assert.Contains("\"100%\"", screen);
 		Assert.Contains("\"+100\"", screen);
+		Assert.Contains("\"Make moves in total\"", screen);   // the quest's card shows on the first visit
 
 		Click("Canvas/ScreenQuests/ProgressCard/RewardCard/ButtonClaim");
 		Assert.Equal(coins + 100, (int)Data.coins);
@@ -83,7 +84,12 @@ public class ProgressTests : GameTest
 		Data.coins = 1000;
 		Click("Canvas/ScreenMainMenu/ButtonQuests/Button");
 		WaitForScreen(UiManager.Screens.Quests);
+		Assert.Contains("button Canvas/ScreenQuests/QuestCards/Quest2/ButtonCoins\n", Host.DescribeScreen());
 		Click("Canvas/ScreenQuests/QuestCards/Quest2/ButtonCoins");
+		string change = "\"-" + Functions.GetCurrencyFormat(quest.QuestAttributes.skipPrice) + "\"";
+		Assert.Contains(change, Host.DescribeScreen());   // the menu bar's coin change, until it fades out
+		Host.Seconds(3f);
+		Assert.DoesNotContain(change, Host.DescribeScreen());
 		Assert.True(quest.IsCompleted);
 		Assert.False(quest.IsActive);
 		Assert.Equal(1000 - quest.QuestAttributes.skipPrice, (int)Data.coins);
