@@ -698,15 +698,16 @@ public static partial class MenuScene
 		s.uiQuestRewardCard.rewardMoney = s.uiQuestRewardCard.transform.Find("RewardMoney").gameObject;
 		SceneKit.Blank(s.uiQuestRewardCard);
 		s.uiQuestCards = Card<UiCard>("QuestCards", t);
-		var quests = new List<UiQuestCard>();
-		for (int i = 0; i < 2; i++)
+		var behind = Card<UiQuestCard>("Quest1", s.uiQuestCards.transform);   // hidden at its start, comes to the front
+		var front = Make<UiQuestCard>("Quest2", s.uiQuestCards.transform);
+		GroupAlpha(front.gameObject).to = 0f;   // shown at its start, leaves when its quest is claimed or skipped
+		s.questCards = new[] { behind, front };
+		foreach (var q in s.questCards)
 		{
-			var q = Make<UiQuestCard>("Quest" + (i + 1), s.uiQuestCards.transform);   // shown at its start: activation resets it
 			q.gameObject.AddComponent<TweenPlayer>();
 			BuyButtons(q);
-			quests.Add(SceneKit.Blank(q));
+			SceneKit.Blank(q);
 		}
-		s.questCards = quests.ToArray();
 		var stack = new List<Transform>();
 		for (int i = 0; i < 3; i++)
 		{

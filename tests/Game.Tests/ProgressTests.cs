@@ -89,7 +89,10 @@ public class ProgressTests : GameTest
 		string change = "\"-" + Functions.GetCurrencyFormat(quest.QuestAttributes.skipPrice) + "\"";
 		Assert.Contains(change, Host.DescribeScreen());   // the menu bar's coin change, until it fades out
 		Host.Seconds(3f);
-		Assert.DoesNotContain(change, Host.DescribeScreen());
+		string screen = Host.DescribeScreen();
+		Assert.DoesNotContain(change, screen);
+		Assert.DoesNotContain("\"" + quest.QuestAttributes.titleLocalized + "\"", screen);   // the skipped quest's card left
+		Assert.Contains("\"" + Singleton<QuestManager>.Instance.GetAllQuests()[1].QuestAttributes.titleLocalized + "\"", screen);
 		Assert.True(quest.IsCompleted);
 		Assert.False(quest.IsActive);
 		Assert.Equal(1000 - quest.QuestAttributes.skipPrice, (int)Data.coins);
