@@ -80,7 +80,8 @@ public class ProgressTests : GameTest
 	[Fact]
 	public void SkipCompletesTheQuestWithoutRewardForItsPrice()
 	{
-		var quest = Singleton<QuestManager>.Instance.GetAllQuests()[0];
+		var quests = Singleton<QuestManager>.Instance.GetAllQuests();
+		var quest = quests[0];
 		Data.coins = 1000;
 		Click("Canvas/ScreenMainMenu/ButtonQuests/Button");
 		WaitForScreen(UiManager.Screens.Quests);
@@ -92,11 +93,11 @@ public class ProgressTests : GameTest
 		string screen = Host.DescribeScreen();
 		Assert.DoesNotContain(change, screen);
 		Assert.DoesNotContain("\"" + quest.QuestAttributes.titleLocalized + "\"", screen);   // the skipped quest's card left
-		Assert.Contains("\"" + Singleton<QuestManager>.Instance.GetAllQuests()[1].QuestAttributes.titleLocalized + "\"", screen);
+		Assert.Contains("\"" + quests[1].QuestAttributes.titleLocalized + "\"", screen);
 		Assert.True(quest.IsCompleted);
 		Assert.False(quest.IsActive);
 		Assert.Equal(1000 - quest.QuestAttributes.skipPrice, (int)Data.coins);
-		Assert.True(Singleton<QuestManager>.Instance.GetAllQuests()[1].IsActive);
+		Assert.True(quests[1].IsActive);
 	}
 
 	[Fact]
