@@ -8,7 +8,8 @@ namespace UnityEngine
 {
 	public partial class WWW : CustomYieldInstruction
 	{
-		// Host/test API: a URL host -> the "host:port" that answers for it, e.g. "game-server.example" -> "127.0.0.1:5055".
+		// Host/test API: a URL host -> the "host:port" that answers for it, e.g. "game-server.example" -> "127.0.0.1:5055"
+		// (a local stand-in, reached over plain http whatever the URL's scheme).
 		public static readonly Dictionary<string, string> HostMap = new Dictionary<string, string>();
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
@@ -23,7 +24,7 @@ namespace UnityEngine
 			var uri = new Uri(url);
 			string authority;
 			if (HostMap.TryGetValue(uri.Host, out authority))
-				uri = new Uri(uri.Scheme + "://" + authority + uri.PathAndQuery);
+				uri = new Uri("http://" + authority + uri.PathAndQuery);
 			else if (uri.Host.EndsWith(".example", StringComparison.OrdinalIgnoreCase)) return;
 			try
 			{

@@ -9,7 +9,7 @@ public class DatabaseHandler : Singleton<DatabaseHandler>
 {
 
 	// PHP addr
-	private string playerDataRequestAddr = "http://game-server.example/database_main.php";
+	private string playerDataRequestAddr = "https://game-server.example/database_main.php";
 
     private float previousleaderboardData = 61f;
 
