@@ -76,6 +76,7 @@ public class ServerTests : GameTest
 		OpenProfile();
 		const string field = "Canvas/ScreenProfile/RedeemCode/Input";
 
+		Data.usedRedeemCodes = null;   // a save without the list: the first code starts it
 		Do("type " + field + " bombhunters");
 		Assert.Equal("Code redeemed", Notification);
 		Assert.Equal(coins + 500, (int)Data.coins);

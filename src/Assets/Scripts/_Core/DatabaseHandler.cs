@@ -245,6 +245,8 @@ public class DatabaseHandler : Singleton<DatabaseHandler>
 
                 bool valid = false;
 
+                if(GameSettings.Instance.data.usedRedeemCodes == null)
+                    GameSettings.Instance.data.usedRedeemCodes = new List<string>();
                 if(GameSettings.Instance.data.usedRedeemCodes != null)
                 {
                     if(dict.ContainsKey("rewardCoins"))
