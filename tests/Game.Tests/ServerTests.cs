@@ -271,6 +271,7 @@ public class ServerTests : GameTest
 		StartAtMainMenu();
 		OpenProfile();
 		var profile = Ui.screenProfile;
+		Data.playerGCID = "g1";   // signed in to Google Play once: a failed sign-in keeps the id
 		foreach (string row in new[] { "Facebook", "Friends", "Achievements", "Leaderboards", "Email" })
 		{
 			Do("click Canvas/ScreenProfile/" + row + "/Button");
@@ -279,6 +280,7 @@ public class ServerTests : GameTest
 		}
 		Assert.False(Facebook.Unity.FB.IsLoggedIn);
 		Assert.False(Singleton<SocialManager>.Instance.isSignedIn);
+		Assert.Equal("g1", Data.playerGCID);
 		Assert.Equal("Log in", profile.facebookButtonText.text);
 		Assert.True(profile.facebookButtonObject.activeSelf);
 		Assert.False(profile.facebookProfileObject.activeSelf);

@@ -56,6 +56,8 @@ public class SocialManager : Singleton<SocialManager>
         {
             Debug.Log("Authenticate-succes:" + success);
             isSignedIn = success;
+            if (!success)
+                return;
 
             // Get basic player info, must do it here after authentication
             Singleton<GameSettings>.Instance.data.playerGCID = Social.localUser.id;
