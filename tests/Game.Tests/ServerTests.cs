@@ -189,9 +189,12 @@ public class ServerTests : GameTest
 	public void LootManagerReadsTheServerTime()
 	{
 		Start();
-		Data.nextFreeLootTime = 1;   // a free loot taken: the next one waits a day from the server's time
+		WWW.HostMap.Remove("servertime.example");   // a free loot taken offline: the next one waits for the server's time
+		Singleton<LootManager>.Instance.GetFree();
+		Host.Seconds(1f);
+		Assert.Equal(1, Data.nextFreeLootTime);
 		Engine.Quit();
-		Start();
+		Start();   // online: a day from the server's time
 		long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 		Assert.InRange(Data.nextFreeLootTime, now + 86400 - 30, now + 86400);
 	}

@@ -100,7 +100,7 @@ public class LootManager : Singleton<LootManager> {
 		string result = loadServerTime.text;
 		long.TryParse (result, out serverTime);
 		diffTime = Functions.ConvertFromUnixTimestamp(serverTime) - DateTime.Now;
-		if (save) {
+		if (save && serverTime != 0) {
 			Singleton<GameSettings>.Instance.data.nextFreeLootTime = serverTime + 60 * 60 * 24;
 		}
 		yield return null;
