@@ -470,7 +470,7 @@ public class GameSettings : Singleton<GameSettings>
         int currentTimeInSeconds;
         DateTime dt = DateTime.UtcNow;
         DateTime t = new DateTime(1970, 1, 1);
-        currentTimeInSeconds = (int)(dt - t.ToLocalTime()).TotalSeconds;
+        currentTimeInSeconds = (int)(dt - t).TotalSeconds;
         return currentTimeInSeconds;
     }
 
