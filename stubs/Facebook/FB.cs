@@ -10,6 +10,7 @@ namespace Facebook.Unity
 	public interface ILoginResult
 	{
 		string Error { get; }
+		bool Cancelled { get; }
 	}
 
 	public interface IGraphResult
@@ -22,6 +23,7 @@ namespace Facebook.Unity
 	class FailedResult : ILoginResult, IGraphResult
 	{
 		public string Error { get; set; }
+		public bool Cancelled { get { return false; } }
 		public Texture2D Texture { get { return null; } }
 		public IDictionary<string, object> ResultDictionary { get { return null; } }
 	}

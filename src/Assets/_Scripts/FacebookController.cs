@@ -76,7 +76,7 @@ public class FacebookController : Singleton<FacebookController>
 
     void LoginCallBack(ILoginResult result)
     {
-        if (result.Error == null)
+        if (result.Error == null && !result.Cancelled)
         {
             Analytics.Instance.logFacebookEvent();
 
@@ -227,7 +227,7 @@ public class FacebookController : Singleton<FacebookController>
 
             friend.id = id;
             friend.name = name;
-            friend.profilePicture = Sprite.Create(result.Texture, new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f));
+            friend.profilePicture = result.Texture != null ? Sprite.Create(result.Texture, new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f)) : null;
             Singleton<LeaderboardData>.Instance.fbFriends.Add(friend);
 
             if (Singleton<LeaderboardData>.Instance.fbFriends.Count == fbcount && fbcount > 0)
