@@ -23,7 +23,7 @@ public class LootManager : Singleton<LootManager> {
 
 
 	void Update() {
-		if (serverTime != 0 && diffTime.Milliseconds != 0 && Singleton<GameSettings>.Instance.data.nextFreeLootTime > 1) {
+		if (serverTime != 0 && diffTime != TimeSpan.Zero && Singleton<GameSettings>.Instance.data.nextFreeLootTime > 1) {
 			remaingTime = Functions.ConvertFromUnixTimestamp (Singleton<GameSettings>.Instance.data.nextFreeLootTime) - (DateTime.Now + diffTime);
 		}
 		remaingTimeMixReward = Singleton<GameSettings>.Instance.data.nextLootRewardMixTime - DateTime.UtcNow;
@@ -43,7 +43,7 @@ public class LootManager : Singleton<LootManager> {
 		if (IsFreeLoot()) {
 			return "FREE NOW";
 		} else {
-			if (serverTime != 0 && diffTime.Milliseconds != 0 && remaingTime.TotalSeconds > 0 && rankRewards.Count > 0) {
+			if (serverTime != 0 && diffTime != TimeSpan.Zero && remaingTime.TotalSeconds > 0 && rankRewards.Count > 0) {
 				return Functions.GetTimeFormat(remaingTime);
 			} else {
 				return string.Empty;
