@@ -123,6 +123,7 @@ public class DailyBonusManager : Singleton<DailyBonusManager> {
                 WWW www = new WWW("http://game-time.example/time_in_sec.php");
                 yield return www;
                 string s = www.text;
+                www.Dispose();
                 long time;
                 Int64.TryParse(s, out time);
                 this.serverTime = time;

@@ -19,6 +19,7 @@ public class Notifications : MonoBehaviour
         {
             for (int i = 0; i < 10; i++)
                 unity3dNotificationManager.CallStatic("CancelNotification", new object[] { i });
+            unity3dNotificationManager.Dispose();
         }
     }
 
@@ -47,6 +48,7 @@ public class Notifications : MonoBehaviour
                 0,
                 unityClass
             });
+            unity3dNotificationManager.Dispose();
         }
     }
 }

@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-	public partial class AndroidJavaObject
+	public partial class AndroidJavaObject : IDisposable
 	{
 		internal readonly string javaName;
 
@@ -12,6 +12,9 @@ namespace UnityEngine
 		public void Call(string methodName, params object[] args) { AndroidBridge.Call(javaName, methodName, args); }
 
 		public T Call<T>(string methodName, params object[] args) { return (T)AndroidBridge.Call(javaName, methodName, args); }
+
+		// No Java reference is held here: nothing to release.
+		public void Dispose() { }
 	}
 
 	public partial class AndroidJavaClass : AndroidJavaObject

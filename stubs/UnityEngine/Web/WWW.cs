@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public partial class WWW : CustomYieldInstruction
+	public partial class WWW : CustomYieldInstruction, IDisposable
 	{
 		// Host/test API: a URL host -> the "host:port" that answers for it, e.g. "game-server.example" -> "127.0.0.1:5055"
 		// (a local stand-in, reached over plain http whatever the URL's scheme).
@@ -35,6 +35,9 @@ namespace UnityEngine
 			}
 			catch (Exception e) when (e is HttpRequestException || e is TaskCanceledException) { }
 		}
+
+		// The request has completed in the constructor: nothing is held to release.
+		public void Dispose() { }
 	}
 
 	public partial class WWWForm

@@ -54,6 +54,12 @@ public class BuildPreferences : Singleton<BuildPreferences>
 				AndroidJavaClass configurationClass = new AndroidJavaClass("android.content.res.Configuration");
 
 				int UI_MODE_TYPE_TELEVISION = configurationClass.GetStatic<int>("UI_MODE_TYPE_TELEVISION");
+				configurationClass.Dispose();
+				uiModeManager.Dispose();
+				UI_MODE_SERVICE.Dispose();
+				contextClass.Dispose();
+				currentActivity.Dispose();
+				unityPlayer.Dispose();
 
 
 				if (UI_MODE_TYPE_TELEVISION == UI_MODE_TYPE_MASK)

@@ -98,6 +98,7 @@ public class LootManager : Singleton<LootManager> {
 		var loadServerTime = new WWW ("http://servertime.example/time_in_sec.php");
 		yield return loadServerTime;
 		string result = loadServerTime.text;
+		loadServerTime.Dispose ();
 		long.TryParse (result, out serverTime);
 		diffTime = Functions.ConvertFromUnixTimestamp(serverTime) - DateTime.Now;
 		if (save && serverTime != 0) {
