@@ -285,6 +285,8 @@ public class ScreenTests : GameTest
 		Assert.Equal(UiManager.Screens.MainMenu, Ui.currentScreen);   // Escape went to the pop-up, not the screen
 		Do("key Keypad1", "wait 1", "click Canvas/PopUps/PopUpNotification(Clone)/ButtonYes", "wait 1");
 		Assert.Equal(1, Settings.data.dialogs.showed_notification);
+		var events = Analytics.Instance.googleAnalytics.hits.Where(h => h.StartsWith("event PopupEvent/")).Select(h => h.Split('/')[1]);
+		Assert.Equal(new[] { "Notification-No", "Notification-Yes" }, events);   // Escape declined, the yes accepted only
 		Assert.False(Singleton<PopUpManager>.Instance.isAnyPopUpVisible);
 		Assert.Empty(Engine.Exceptions);
 	}

@@ -56,7 +56,7 @@ public class PopUpManager : Singleton<PopUpManager>
         }
     }
 
-    public void ClosePopUp()
+    public void ClosePopUp(bool accepted = false)
     {
         Controller.ClearFocus();
         if (currentPopUp != null)
@@ -64,7 +64,7 @@ public class PopUpManager : Singleton<PopUpManager>
             currentPopUp.GetComponent<UiPopUp>().Close();
         }
 
-        switch (popupState)
+        switch (accepted ? Type.None : popupState)
         {
             case Type.Notification:
                 Analytics.Instance.logPopupEvent("Notification-No");

@@ -10,7 +10,7 @@ public class UiPopUpNotification : UiPopUp
     {
         Analytics.Instance.logPopupEvent("Notification-Yes");
         Functions.RegisterForNotifications();
-        Singleton<PopUpManager>.Instance.ClosePopUp();
+        Singleton<PopUpManager>.Instance.ClosePopUp(true);
         Singleton<AudioManager>.Instance.PlayUiClick();
     }
 

@@ -10,7 +10,7 @@ public class UiPopUpRateUs : UiPopUp
     {
         Analytics.Instance.logPopupEvent("RateUs-Yes");
         Functions.RateGame();
-        Singleton<PopUpManager>.Instance.ClosePopUp();
+        Singleton<PopUpManager>.Instance.ClosePopUp(true);
         Singleton<AudioManager>.Instance.PlayUiClick();
     }
 
