@@ -49,6 +49,11 @@ public class ScreenTests : GameTest
 		Ui.screenMainMenu.ExecuteButtonLeaderboard();
 		Do("wait 1");
 		Assert.Equal(UiManager.Screens.Leaderboards, Ui.currentScreen);
+		// Rows led by a skin's ID (100 and up) that this version lacks, then a character it does not know: default heads.
+		LeaderboardData.Instance.leaderboard.InsertRange(0, new[] { new LeaderboardData.LeaderboardRecord { name = "Skin", characterID = 100 },
+			new LeaderboardData.LeaderboardRecord { name = "New", characterID = 50 } });
+		Do("click Canvas/ScreenLeaderboards/ToggleGlobal");
+		Assert.Empty(Engine.Exceptions);
 		Do("key Escape", "wait 1");
 		Assert.Equal(UiManager.Screens.MainMenu, Ui.currentScreen);
 

@@ -183,7 +183,7 @@ public class UiScreenLeaderboards : UiScreen
                     uiLine.character.sprite = heads[records[i].characterID];
                 }
                 else {
-                    uiLine.character.sprite = heads[records[0].characterID];
+                    uiLine.character.sprite = heads[0];
                 }
             }
 
