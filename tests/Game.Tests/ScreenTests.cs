@@ -360,6 +360,10 @@ public class ScreenTests : GameTest
 		Assert.Contains("hint DefuseBomb", Host.DescribeScreen());
 		Do("wait 3");
 		Assert.DoesNotContain("hint", Host.DescribeScreen());
+		// Shown again: the old hint's hide, cut short for the new one, leaves the new one shown.
+		Singleton<TutorialManager>.Instance.Activate(TutorialManager.State.DefuseBomb);
+		Do("wait 1");
+		Assert.Contains("hint DefuseBomb", Host.DescribeScreen());
 		Assert.Empty(Engine.Exceptions);
 	}
 

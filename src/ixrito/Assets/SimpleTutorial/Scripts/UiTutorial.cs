@@ -165,26 +165,30 @@ public class UiTutorial : MonoBehaviour
                 break;
             case TutorialManager.State.DefuseBomb:
                 tweenAlpha.PlayReverse();
-                yield return new WaitForSeconds(0.4F);
+                if (!instant)
+                    yield return new WaitForSeconds(0.4F);
                 tutorialDefuseBomb.gameObject.SetActive(false);
                 break;
             case TutorialManager.State.Promotion:
                 Singleton<UiManager>.Instance.screenPromotion.cardMixAnimator.transform.SetParent(Singleton<UiManager>.Instance.screenPromotion.transform);
                 Singleton<UiManager>.Instance.screenPromotion.cardMixAnimator.transform.SetSiblingIndex(1);
                 tweenAlpha.PlayReverse();
-                yield return new WaitForSeconds(0.4F);
+                if (!instant)
+                    yield return new WaitForSeconds(0.4F);
                 tutorialPromotion.SetActive(false);
                 break;
             case TutorialManager.State.SwitchToCharacters:
                 buttonCharacters.transform.SetParent(Singleton<UiManager>.Instance.screenMainMenu.transform);
                 tweenAlpha.PlayReverse();
-                yield return new WaitForSeconds(0.4F);
+                if (!instant)
+                    yield return new WaitForSeconds(0.4F);
                 tutorialSwitchToCharacters.SetActive(false);
                 break;
             case TutorialManager.State.BuyCharacter:
                 characterCard.transform.SetParent(Singleton<UiManager>.Instance.screenCharacters.container.transform);
                 tweenAlpha.PlayReverse();
-                yield return new WaitForSeconds(0.4F);
+                if (!instant)
+                    yield return new WaitForSeconds(0.4F);
                 tutorialBuyCharacter.SetActive(false);
                 break;
         }
