@@ -113,6 +113,7 @@ public class MiniGameTests : GameTest
 		var reward = Ui.screenMiniGames.miniGameCodeLock.settings.rewards[0];
 		Assert.Equal(MiniGame.RewardType.Coins, reward.type);
 		Assert.Equal(coins + reward.value, Master.coins);
+		Assert.Single(Ui.screenMiniGames.rewards, r => r.gameObject.activeSelf);   // one entry, for the one reward granted
 		Claim(bomb);
 		Assert.Equal(1, Master.defusedBombs);
 		Assert.Empty(Engine.Exceptions);

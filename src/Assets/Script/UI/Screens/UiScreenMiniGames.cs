@@ -176,6 +176,10 @@ public class UiScreenMiniGames : UiScreen
 		containerReward.SetActive(true);
 		Controller.SelectedGameObject = rewardClaimButtonGO;
 		placeholderGrid.Clear();
+		for (int i = 0; i < rewards.Length; i++)
+		{
+			rewards[i].gameObject.SetActive(false);
+		}
 		MiniGame.Reward[] miniGameReward = GetMiniGameReward();
 		for (int i = 0; i < miniGameReward.Length; i++)
 		{
