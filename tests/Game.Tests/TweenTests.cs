@@ -58,6 +58,26 @@ public class TweenTests
 		Assert.Equal(Vector3.one, other.transform.localScale);
 	}
 
+	[Fact]
+	public void TransformTweenMovesItsTargetTransform()
+	{
+		Engine.Reset();
+		GameObject go = new GameObject("Tween");
+		Transform target = new GameObject("Target").transform, to = new GameObject("To").transform;
+		to.position = new Vector3(4f, 2f, 0f);
+		to.localScale = new Vector3(2f, 2f, 2f);
+		TweenTransform tween = go.AddComponent<TweenTransform>();
+		tween.currentTransform = target;
+		tween.to = to;
+
+		tween.PlayForward();
+		Frames.Run(1f);
+
+		Assert.Equal(to.position, target.position);
+		Assert.Equal(to.localScale, target.localScale);
+		Assert.Equal(Vector3.zero, go.transform.position);   // the carrier stays
+	}
+
 	static TweenScale NewScale(string name, Transform parent, int group)
 	{
 		GameObject go = new GameObject(name);

@@ -24,7 +24,7 @@ public class TweenTransform : Tween
         {
             if (mTrans == null)
             {
-                mTrans = transform;
+                mTrans = currentTransform;
                 mPos = mTrans.position;
                 mRot = mTrans.rotation;
                 mScale = mTrans.localScale;
