@@ -17,6 +17,9 @@ public class UiPlaceholderGridTests
 		RectTransform a = Frames.Rect("A", canvas), b = Frames.Rect("B", canvas);
 		grid.Add(a);
 		grid.Add(b);
+		UiPlaceholder single = canvas.gameObject.AddComponent<UiPlaceholder>();   // one object's placeholder, scaled in 2D
+		single.currentObject = Frames.Rect("C", canvas);
+		single.portraitScale = new Vector2(0.5f, 0.5f);
 
 		grid.RepositionAll();
 		Assert.Equal(new Vector2(-200, 0), a.anchoredPosition);
@@ -29,6 +32,7 @@ public class UiPlaceholderGridTests
 		Assert.Equal(new Vector2(0, 200), a.anchoredPosition);
 		Assert.Equal(new Vector2(0, -200), b.anchoredPosition);
 		Assert.Equal(new Vector3(0.5f, 0.5f, 1f), b.localScale);
+		Assert.Equal(new Vector3(0.5f, 0.5f, 1f), single.currentObject.localScale);   // its depth scale kept
 	}
 
 	static RectTransform Place(RectTransform parent, float x, float y)

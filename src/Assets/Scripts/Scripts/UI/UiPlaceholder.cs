@@ -59,7 +59,7 @@ public class UiPlaceholder : DeviceOrientation
 	{
 		if (changeScale == true && currentObject != null)
 		{
-			currentObject.transform.localScale = scale;
+			currentObject.transform.localScale = new Vector3(scale.x, scale.y, currentObject.transform.localScale.z);
 		}
 	}
 }
