@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class SwitchObjectGeneration : MonoBehaviour {
+public class Switch : MonoBehaviour {
 
     public ObjectGeneration first;
     public ObjectGeneration second;
