@@ -8,6 +8,7 @@ public class OverscanController : MonoBehaviour
 	public float STEP = 0.05f;
 
 	private OverscanManager manager;
+	private bool tilted;
 
 	void Start()
 	{
@@ -26,6 +27,12 @@ public class OverscanController : MonoBehaviour
                 float horizontalLeft = Input.GetAxis("Horizontal");
                 float verticalUp = Input.GetAxis("Vertical");
                 float verticalDown = Input.GetAxis("Vertical");
+                bool wasTilted = tilted;   // one step for each tilt of the stick
+                tilted = Mathf.Abs(horizontalRight) > 0.3f || Mathf.Abs(verticalUp) > 0.3f;
+                if (wasTilted)
+                {
+                    horizontalRight = horizontalLeft = verticalUp = verticalDown = 0f;
+                }
                 if (horizontalRight > 0.3f || horizontalLeft > 0.3f)
                 {
                     if (manager.percentWidth + STEP <= 1)
