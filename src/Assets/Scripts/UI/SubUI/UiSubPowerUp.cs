@@ -453,7 +453,7 @@ public class UiSubPowerUp : UiSub
 
     public void SetUnknown()
     {
-        AnimationPowerUpsStart();
+        AnimationPowerUpsUnknown();
         EnableButton();
 
         infoGameObject.SetActive(true);
