@@ -366,7 +366,6 @@ public class UiScreenMainMenu : UiScreen
 				if (Singleton<CharacterPreferences>.Instance.State(i) == CharacterPreferences.StateType.Unlocked)
 				{
 					Singleton<GameSettings>.Instance.data.characters[i].isNotified = true;
-					break;
 				}
 			}
 		}
