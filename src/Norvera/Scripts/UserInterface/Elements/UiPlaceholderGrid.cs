@@ -68,7 +68,7 @@ public class UiPlaceholderGrid : DeviceOrientation
                 {
                     itemsRT[i].anchorMax = placeholders[i].anchorMax;
                     itemsRT[i].anchorMin = placeholders[i].anchorMin;
-                    itemsRT[i].anchoredPosition = placeholders[i].anchoredPosition;
+                    itemsRT[i].anchoredPosition = placeholders[i].anchoredPosition + offset;
                 }
             }
         }
