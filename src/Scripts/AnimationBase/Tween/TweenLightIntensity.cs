@@ -39,5 +39,9 @@ public class TweenLightIntensity : Tween
             currentLight = currentTransform.GetComponent<Light>();
             from = to = value;
         }
+        if (currentLight == null)
+        {
+            currentLight = currentTransform.GetComponent<Light>();
+        }
     }
 }
