@@ -60,7 +60,8 @@ public class UiScreenOptions : UiScreen
         grid.Clear(true);
         if (emptyGameObject == null)
         {
-            emptyGameObject = Instantiate(new GameObject(), transform) as GameObject;
+            emptyGameObject = new GameObject();
+            emptyGameObject.transform.SetParent(transform, false);
             emptyGameObject.AddComponent<RectTransform>();
             UiCard card = emptyGameObject.AddComponent<UiCard>();
             card.tAlpha = emptyGameObject.AddComponent<TweenAlpha>();
