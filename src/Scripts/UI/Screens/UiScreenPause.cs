@@ -299,7 +299,7 @@ public class UiScreenPause : UiScreen
     {
         Singleton<GameSettings>.Instance.data.options.sound = toggleSound.isOn;
         SetSoundVisual();
-        Singleton<AudioManager>.Instance.SetSounds();
+        Singleton<AudioManager>.Instance.MuteSounds();   // muted while paused; ScreenDeactivation applies the setting
     }
 
     public void ExecuteButtonMusic()
