@@ -267,6 +267,7 @@ public class UiScreenPowerUps : UiScreen
                             case 4:
                             case 6:
                             case 8:
+                            case 10:
                                 {
                                     ExecuteButtonArrowLeft();
                                 }
