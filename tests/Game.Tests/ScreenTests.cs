@@ -360,7 +360,7 @@ public class ScreenTests : GameTest
 		Assert.Contains("hint DefuseBomb", Host.DescribeScreen());
 		Do("wait 3");
 		Assert.DoesNotContain("hint", Host.DescribeScreen());
-		// Shown again: the old hint's hide, cut short for the new one, leaves the new one shown.
+		// Activated again: Activate starts the old hint's hide and Show cuts it short (instant); the new hint stays.
 		Singleton<TutorialManager>.Instance.Activate(TutorialManager.State.DefuseBomb);
 		Do("wait 1");
 		Assert.Contains("hint DefuseBomb", Host.DescribeScreen());
