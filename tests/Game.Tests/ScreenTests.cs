@@ -49,6 +49,11 @@ public class ScreenTests : GameTest
 		Ui.screenMainMenu.ExecuteButtonLeaderboard();
 		Do("wait 1");
 		Assert.Equal(UiManager.Screens.Leaderboards, Ui.currentScreen);
+		// Rows led by a skin's ID (100 and up) that this version lacks, then a character it does not know: default heads.
+		LeaderboardData.Instance.leaderboard.InsertRange(0, new[] { new LeaderboardData.LeaderboardRecord { name = "Skin", characterID = 100 },
+			new LeaderboardData.LeaderboardRecord { name = "New", characterID = 50 } });
+		Do("click Canvas/ScreenLeaderboards/ToggleGlobal");
+		Assert.Empty(Engine.Exceptions);
 		Do("key Escape", "wait 1");
 		Assert.Equal(UiManager.Screens.MainMenu, Ui.currentScreen);
 
@@ -285,6 +290,8 @@ public class ScreenTests : GameTest
 		Assert.Equal(UiManager.Screens.MainMenu, Ui.currentScreen);   // Escape went to the pop-up, not the screen
 		Do("key Keypad1", "wait 1", "click Canvas/PopUps/PopUpNotification(Clone)/ButtonYes", "wait 1");
 		Assert.Equal(1, Settings.data.dialogs.showed_notification);
+		var events = Analytics.Instance.googleAnalytics.hits.Where(h => h.StartsWith("event PopupEvent/")).Select(h => h.Split('/')[1]);
+		Assert.Equal(new[] { "Notification-No", "Notification-Yes" }, events);   // Escape declined, the yes accepted only
 		Assert.False(Singleton<PopUpManager>.Instance.isAnyPopUpVisible);
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -353,6 +360,10 @@ public class ScreenTests : GameTest
 		Assert.Contains("hint DefuseBomb", Host.DescribeScreen());
 		Do("wait 3");
 		Assert.DoesNotContain("hint", Host.DescribeScreen());
+		// Activated again: Activate starts the old hint's hide and Show cuts it short (instant); the new hint stays.
+		Singleton<TutorialManager>.Instance.Activate(TutorialManager.State.DefuseBomb);
+		Do("wait 1");
+		Assert.Contains("hint DefuseBomb", Host.DescribeScreen());
 		Assert.Empty(Engine.Exceptions);
 	}
 
