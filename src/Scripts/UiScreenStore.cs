@@ -879,18 +879,19 @@ public class UiScreenStore : UiScreen
                 skinFullCard.transform.localPosition = Vector3.zero;
                 this.skinRT.Add(skinFullCard.GetComponent<RectTransform>());
 
-                this.skinRT[1].GetComponent<UiStoreCard>().Init();
-                this.skinRT[1].GetComponent<UiStoreCard>().InitSkinFull(purchaser.iapList[i].key, purchaser.iapList[i].visualSettings, purchaser.iapList[i].rewardFlash, purchaser.iapList[i].rewardEMP, purchaser.iapList[i].rewardCoins, purchaser.iapList[i].rewardMoney, purchaser.iapList[i].skinType);
+                var index = this.skinRT.Count - 1;
+                this.skinRT[index].GetComponent<UiStoreCard>().Init();
+                this.skinRT[index].GetComponent<UiStoreCard>().InitSkinFull(purchaser.iapList[i].key, purchaser.iapList[i].visualSettings, purchaser.iapList[i].rewardFlash, purchaser.iapList[i].rewardEMP, purchaser.iapList[i].rewardCoins, purchaser.iapList[i].rewardMoney, purchaser.iapList[i].skinType);
                 if (this.shouldSwitchToScreen == ScreenType.skin)
                 {
-                    this.skinRT[1].GetComponent<UiStoreCard>().BaseInit();
-                    this.skinRT[1].GetComponent<UiStoreCard>().Show(0.1f, true);
+                    this.skinRT[index].GetComponent<UiStoreCard>().BaseInit();
+                    this.skinRT[index].GetComponent<UiStoreCard>().Show(0.1f, true);
                 }
 
-                this.skinRT[1].GetComponent<UiStoreCard>().onMoveFocusEvent = OnMoveFocusEvent;
+                this.skinRT[index].GetComponent<UiStoreCard>().onMoveFocusEvent = OnMoveFocusEvent;
 
                 purchaser.onChangeCountdownEvent +=
-                    this.skinRT[1].GetComponent<UiStoreCard>().OnChangeCountdownEvent;
+                    this.skinRT[index].GetComponent<UiStoreCard>().OnChangeCountdownEvent;
             }
         }
 
