@@ -12,6 +12,7 @@ public class ThemeLetters : Singleton<ThemeLetters>
 
     [HideInInspector]
     public int selectedIndex = -1;
+    private int selectedTheme;   // the theme of selectedIndex: the first one not completed
 
     [HideInInspector]
     public char lastCollected = ' ';
@@ -144,13 +145,13 @@ public class ThemeLetters : Singleton<ThemeLetters>
     {
         if (selectedIndex != -1)
         {
-            for (int i = 0; i < themeLettersList[completedThemes].Length; i++)
+            for (int i = 0; i < themeLettersList[selectedTheme].Length; i++)
             {
-                if (themeLettersList[completedThemes][i].Equals(c))
+                if (themeLettersList[selectedTheme][i].Equals(c))
                 {
-                    if (!Data.themeLetters[completedThemes].collected[i])
+                    if (!Data.themeLetters[selectedTheme].collected[i])
                     {
-                        Data.themeLetters[completedThemes].collected[i] = true;
+                        Data.themeLetters[selectedTheme].collected[i] = true;
                         break;
                     }
                 }
@@ -163,7 +164,7 @@ public class ThemeLetters : Singleton<ThemeLetters>
     public char GetCharacter()
     {
         if (selectedIndex != -1)
-            return themeLettersList[completedThemes][selectedIndex];
+            return themeLettersList[selectedTheme][selectedIndex];
         else
             return '*';
     }
@@ -184,6 +185,7 @@ public class ThemeLetters : Singleton<ThemeLetters>
                         list.Add(j);
                     }
                 }
+                selectedTheme = i;
                 selectedIndex = list[Random.Range(0, list.Count)];
                 break;
             }
