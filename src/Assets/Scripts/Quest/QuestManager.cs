@@ -110,6 +110,7 @@ public class QuestManager : Singleton<QuestManager>
                 {
                     if (n_counter > 0) n_content += " " + ScriptLocalization.Get("AND").ToLower();
                     n_content += " " + quests[i].QuestAttributes.rewardCoins.ToString() + " " + ScriptLocalization.Get("COINS").ToLower();
+                    n_counter++;
                 }
                 if (quests[i].QuestAttributes.rewardMoney > 0)
                 {
@@ -313,12 +314,12 @@ public class QuestManager : Singleton<QuestManager>
         {
             Debug.Log("konec");
             quests[5].IsActive = true;
-            SetValue(quests[5].GetType(), 0);
 
             for (int i = 5; i < quests.Count; i++)
             {
                 quests[i].IsCompleted = false;
             }
+            SetValue(quests[5].GetType(), 0);
         }
         return null;
     }
