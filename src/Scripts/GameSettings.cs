@@ -418,6 +418,7 @@ public class GameSettings : Singleton<GameSettings>
                 data.skins.Add(tempSkins);
 
             }
+            currentAppVersion = GameSettings.APP_VERSION;   // built from the current skins: none to add below
         }   
         
         
