@@ -269,6 +269,7 @@ public class PowerUpManager : Singleton<PowerUpManager>
         count += MoreTimeCoinsSettings.Count - 1;
         count += MagnetSettings.Count - 1;
         count += GrenadierSlowdownSettings.Count - 1;
+        count += SniperShorterRangeSettings.Count - 1;
 
         if (FuseTimeBonusSettings.Count > 0)
         {

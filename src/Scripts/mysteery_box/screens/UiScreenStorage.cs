@@ -211,7 +211,8 @@ public class UiScreenStorage : UiScreen{
 
         StartCoroutine(IE_MoveToCard(sub, 1f));
 
-        allPowerUpCardDescription.text = "Unlocked " + PowerUpManager.Instance.GetBoughtPowerUpsCount() + " / " + PowerUpManager.Instance.GetAllPowerUpsCount();
+        allPowerUpCardDescription.text = string.Format(ScriptLocalization.Get("UNLOCKED_VAR"), PowerUpManager.Instance.GetBoughtPowerUpsCount(),
+            PowerUpManager.Instance.GetAllPowerUpsCount());
     }
 
     private IEnumerator IE_MoveToCard(UiSubPowerUp subPowerUp, float enableButtonForTime) {
