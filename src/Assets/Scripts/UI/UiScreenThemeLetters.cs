@@ -96,7 +96,8 @@ public class UiScreenThemeLetters : UiScreen {
             } else if (containerIndex < containers.Length) {
                 GameObject letter = letterPrefab;
                 if (letters[i].ToString().Contains(" ")) {
-                    GameObject clone = Instantiate((new GameObject()), containers[containerIndex]);
+                    GameObject clone = new GameObject();
+                    clone.transform.SetParent(containers[containerIndex], false);
                     clone.AddComponent<RectTransform>();
                     clone.GetComponent<RectTransform>().sizeDelta = new Vector2(30, 30);
                     clone.transform.localScale = Vector3.one;

@@ -83,14 +83,12 @@ public class UiSkinCard : UiCard
     {
         Singleton<SkinPreferences>.Instance.Equip(type);
         if (onEquipEvent != null) onEquipEvent();
-        Singleton<AudioManager>.Instance.PlayUiClick();
     }
 
     void GetToStore()
     {
         Singleton<UiManager>.Instance.screenStore.shouldSwitchToScreen = UiScreenStore.ScreenType.skin;
         Singleton<UiManager>.Instance.SwitchToScreen(UiManager.Screens.Store, 0.3f);
-        Singleton<AudioManager>.Instance.PlayUiClick();
     }
 
     void OnChangeCountdownEvent(TimeSpan time)

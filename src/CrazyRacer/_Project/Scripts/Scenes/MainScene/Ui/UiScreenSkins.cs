@@ -53,7 +53,7 @@ public class UiScreenSkins : UiScreen
                 cards[cards.Count - 1].transform.FindChild("Button").GetComponent<UiMoveHandler>().onMoveGameObjectEvent = OnMoveFocusHandler;
                 cards[cards.Count - 1].onEquipEvent += OnEquip;
                 cards[cards.Count - 1].Activate(_skinType);
-                cards[cards.Count - 1].Show(shDelay * i, true);
+                cards[cards.Count - 1].Show(shDelay * (cards.Count - 1), true);
             }
         }
 
