@@ -49,6 +49,11 @@ public class ProgressTests : GameTest
 		Assert.Equal(music, Data.options.music);
 		Assert.Equal(TutorialManager.State.Done, Singleton<TutorialManager>.Instance.state);
 		Assert.Equal(Data.skins.Count, Singleton<SkinPreferences>.Instance.settings.Count);
+
+		Data.appVersion = 3;   // an older save whose skin list is lost: rebuilt from the current skins, each once
+		Data.skins.Clear();
+		Restart();
+		Assert.Equal(Singleton<SkinPreferences>.Instance.settings.Count, Data.skins.Count);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -118,6 +123,25 @@ public class ProgressTests : GameTest
 		Host.Frames(1);
 		Assert.True(quests[5].IsActive);
 		Assert.Equal(0, quests[5].unlockTime);
+	}
+
+	[Fact]
+	public void AfterTheLastQuestTheCycleStartsAgainAtTheSixthWithItsCountFromZero()
+	{
+		var manager = Singleton<QuestManager>.Instance;
+		var quests = manager.GetAllQuests();
+		foreach (var q in quests)
+		{
+			q.IsCompleted = q != quests[^1];   // all done but the last, which is open
+			q.IsActive = q == quests[^1];
+			q.unlockTime = 0;
+		}
+		Data.stats.metSnipers = 3;   // the sixth quest's snipers, met in the first cycle
+		manager.SkipQuest();
+		Assert.True(quests[5].IsActive);
+		Assert.Equal(0, (int)Data.stats.metSnipers);
+		manager.CheckAll();
+		Assert.False(quests[5].IsCompleted);
 	}
 
 	[Fact]
@@ -276,6 +300,19 @@ public class ProgressTests : GameTest
 		Assert.Equal(0, shown);   // a dot for each letter of the new theme: none collected yet
 		Assert.Contains("ArrowLeft", Host.DescribeScreen());   // the completed theme before it
 		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void WithEveryThemeUnlockedTheLettersStillFillTheFirstTheme()
+	{
+		var letters = Singleton<ThemeLetters>.Instance;
+		Singleton<GameSettings>.Instance.unlockedAllTheme = true;   // the developer setting: three level styles from the start
+		letters.LoadAll();   // as the start loads them
+		Assert.Equal(2, letters.completedThemes);
+		int count = letters.words[0].Replace(" ", "").Length;
+		for (int i = 0; i < count; i++)
+			letters.Collect(letters.GetCharacter());
+		Assert.True(Data.themeLetters[0].completed);
 	}
 
 	[Fact]

@@ -131,6 +131,14 @@ public class ShopTests : GameTest
 		Click(offer.button);
 		Host.Seconds(0.5f);
 		Assert.All(Data.skins, s => Assert.Equal(0, (int)s.isBought));
+
+		Data.selectedSkinIAP = "";   // then only the full skin is offered: its card alone
+		Data.selectedSkinFullIAP = "skin2";
+		Click("Canvas/ScreenStore/ButtonBack");
+		WaitForScreen(UiManager.Screens.Skins);
+		Click(Ui.screenSkins.GetComponentsInChildren<UiSkinCard>().Single().transform.Find("Button").GetComponent<Button>());
+		WaitForScreen(UiManager.Screens.Store);
+		Assert.Equal("skin2", Ui.screenStore.GetComponentsInChildren<UiStoreCard>().Single(c => c.type == CompleteProject.Purchaser.Type.SkinFull).key);
 		Assert.Empty(Engine.Exceptions);
 	}
 
