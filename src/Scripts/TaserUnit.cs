@@ -68,7 +68,7 @@ public class TaserUnit : BaseUnit {
 
 		base.Update ();
 
-		if(isStunned == false && GameStateManager.isPaused == false) {
+		if(isStunned == false && GameStateManager.isPaused == false && paused == false) {
 
 			if(IsPlayerInZone()) {
 				if(mIsPlayerInZone == false) {

@@ -90,7 +90,7 @@ public class DronePilot : BaseUnit
         }
         lastExplosionSquarePosition = explosionSquare.position;
 
-        if (Vector3.Distance(explosionSquare.position, player.transform.position) < 1F && !isFiring && !isStunned)
+        if (Vector3.Distance(explosionSquare.position, player.transform.position) < 1F && !isFiring && !isStunned && !paused)
         {
            Fire(); 
         }
@@ -121,7 +121,7 @@ public class DronePilot : BaseUnit
         lightning.Stop();
         yield return new WaitForSeconds(3F);
         isFiring = false;
-        droneMoveAnimator.enabled = true;
+        droneMoveAnimator.enabled = !isStunned;
     }
 
     public void Pause()
