@@ -501,7 +501,13 @@ public class RunTests : GameTest
 		Host.Seconds(1.1f);   // the hit's immunity is over; the drone cools down 4.5 s
 		Assert.False(Master.player.immortal);
 		Assert.False(HitWithin(1f));
-		Assert.True(HitWithin(2f));
+		drone.Pause();   // as the level's units are paused under a card: it holds its fire
+		Assert.False(HitWithin(3f));
+		drone.Unpause();
+		Assert.True(HitWithin(1f));
+		drone.Stun(10f);   // stunned (a flash) while it cools down: it stays still until the stun ends
+		Host.Seconds(5f);
+		Assert.False(drone.droneMoveAnimator.enabled);
 		NoExceptions();
 	}
 
@@ -510,7 +516,10 @@ public class RunTests : GameTest
 	{
 		StartRun(rank: 4);
 		var taser = Find(l => l.generatedTaser);
-		Place(taser.transform.position.x + 2f, Mathf.RoundToInt(taser.transform.position.z));
+		taser.GetComponent<TaserUnit>().Pause();   // as the level's units are paused under a card: it holds its fire
+		Place(taser.transform.position.x + 2f, Mathf.RoundToInt(taser.transform.position.z));   // 1.5 s
+		Assert.False(Master.player.frozen);
+		taser.GetComponent<TaserUnit>().Unpause();
 		for (int i = 0; i < 90 && !Master.player.frozen; i++)
 			Host.Frames(1);
 		Assert.True(Master.player.frozen);
