@@ -680,12 +680,17 @@ public class RunTests : GameTest
 	public void TheAftermatchShowsTheRunAndSavesTheHighscore()
 	{
 		StartRun();
+		Singleton<QuestManager>.Instance.GetAllQuests().First(q => q.GetType() == Quest.Type.SaveOrBuyMoney).IsActive = true;
+		int money = Data.money, saved = Data.stats.saveOrBuyMoney;
 		Master.AddCoin(9);
+		Master.AddMoney(2);   // a minigame's reward
 		Master.AddDefusedBomb(3);
 		Master.EndGame(true);
 		Host.Seconds(2f);
 		Assert.Equal(UiManager.Screens.Aftermatch, Ui.currentScreen);
 		Assert.Equal(3, (int)Data.highscore);
+		Assert.Equal(money + 2, (int)Data.money);
+		Assert.Equal(saved + 2, Data.stats.saveOrBuyMoney);   // saved once
 		string screen = Host.DescribeScreen();
 		Assert.Contains("\"9\"", screen);
 		Assert.Contains("\"3\"", screen);

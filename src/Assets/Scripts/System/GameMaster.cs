@@ -178,7 +178,7 @@ public class GameMaster : Singleton<GameMaster> {
 		GameStateManager.isPaused = false;
 		Singleton<BombManager>.Instance.SortBombsUi();
 
-		int ran = UnityEngine.Random.Range(0, 4);
+		int ran = UnityEngine.Random.Range(0, 6);
 		
 		if (ran == 0) {
 			Singleton<AudioManager>.Instance.PlayCharacterSound(AudioManager.CharacterSoundType.ReadyForAction, 1f, true, true);
@@ -506,7 +506,6 @@ public class GameMaster : Singleton<GameMaster> {
     {
 		money += value;
 		totalMoney += value;
-		Singleton<QuestManager>.Instance.IncreaseValue(Quest.Type.SaveOrBuyMoney, value);
 	}
 
 	public void AddDefusedBomb(int value = 1) {
