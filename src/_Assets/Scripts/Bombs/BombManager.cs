@@ -504,6 +504,9 @@ public class BombManager : Singleton<BombManager>
         bombTimerTextList.Clear();
         bombTimerRTList.Clear();
         bombList.Clear();
+        bombGoList.Clear();
+        arrowList.Clear();
+        bombProgress.Clear();
     }
 
     public void DefuseAllBombs()
