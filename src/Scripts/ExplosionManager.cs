@@ -15,10 +15,11 @@ public class ExplosionManager : Singleton<ExplosionManager>
         explosions.Clear();
     }
 
-    // The cells' centres lie on the half unit (x at n + 0.5, z at n): a coordinate snapped to that grid.
-    public float GetGridValue(float value)
+    // The cells' centres lie on the half unit (x at n + 0.5, z at n): a coordinate snapped to its cell's centre
+    // (offset 0.5 for x, 0 for z).
+    public float GetGridValue(float value, float offset = 0f)
     {
-        return Mathf.Round(value * 2f) / 2f;
+        return Mathf.Round(value + offset) - offset;
     }
 
     public bool CanCreateExplosion(Vector3 position)
@@ -60,6 +61,6 @@ public class ExplosionManager : Singleton<ExplosionManager>
 
     private bool SameCell(Vector3 a, Vector3 b)
     {
-        return GetGridValue(a.x) == GetGridValue(b.x) && GetGridValue(a.z) == GetGridValue(b.z);
+        return GetGridValue(a.x, 0.5f) == GetGridValue(b.x, 0.5f) && GetGridValue(a.z) == GetGridValue(b.z);
     }
 }

@@ -128,7 +128,7 @@ public class Grenadier : BaseUnit {
 			bool playerIsInsideExplosion = false;
 			for(int i = 0; i < grenades.Count; i++) {
 
-				if(eManager.GetGridValue(grenades[i].position.x) == eManager.GetGridValue(playerTransform.position.x) 
+				if(eManager.GetGridValue(grenades[i].position.x, 0.5f) == eManager.GetGridValue(playerTransform.position.x, 0.5f) 
 					&& eManager.GetGridValue(grenades[i].position.z) == eManager.GetGridValue(playerTransform.position.z)) {
 
 					playerIsInsideExplosion = true;
@@ -204,7 +204,7 @@ public class Grenadier : BaseUnit {
 		
 		if(ExplosionManager.Instance.CanCreateExplosion(grenadePosition)) {
 			ExplosionManager.Instance.GenerateBombToPosition(grenadePosition);
-			grenades.Add(new GrenadeItem(playerTransform.position));
+			grenades.Add(new GrenadeItem(grenadePosition));
 			currentShells--;
 
 			if(currentShells <= 0) {

@@ -42,13 +42,13 @@ public class ExplosionSquare : MonoBehaviour
                     Singleton<GameMaster>.Instance.player.SetInjure(Bounce.Direction.DOWN, InjureType.explosion, false);
                 }
 
-                if (burntGroundObjest == null)
+                if (burntGroundObjest == null || burntGroundObjest.transform.parent != explosion.transform)
                 {
                     burntGroundObjest = explosion.transform.FindChild("BurntGround").gameObject;
                 }
                 burntGroundObjest.SetActive(showDecals);
 
-                if (lightObject == null)
+                if (lightObject == null || lightObject.transform.parent != explosion.transform)
                 {
                     lightObject = explosion.transform.FindChild("Light").gameObject;
                 }
