@@ -548,7 +548,7 @@ public class GroundGeneration : Singleton<GroundGeneration>
 
 		if (magnets > 0)
 		{
-			if (currentMagnets < levels[currentLevelMaxCount].coins && line.spawns.Count > 0)
+			if (currentMagnets < levels[currentLevelMaxCount].magnets && line.spawns.Count > 0)
 			{
 				int count = 0;
 				do

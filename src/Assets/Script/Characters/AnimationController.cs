@@ -240,7 +240,7 @@ public class AnimationController : MonoBehaviour {
 		if (value >= 360)
 			value = value - 360;
 		
-		if (value < 5 && value >= 0)
+		if (value < 5 || value > 355)
 			return Bounce.Direction.DOWN;
 
 		if (value < 95 && value > 85)

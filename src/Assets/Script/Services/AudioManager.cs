@@ -211,7 +211,7 @@ public class AudioManager : Singleton<AudioManager> {
     /// </summary>
     public void PlayOneShotSound(AudioSource aSource, SoundType type, float atTime = 0, float volume = 0)
     {
-        if ((int)type < sounds.Length)
+        if ((int)type >= 0 && (int)type < sounds.Length)
         {
             if (sounds[(int)type] != null)
             {
@@ -235,7 +235,7 @@ public class AudioManager : Singleton<AudioManager> {
 
     public void PlayUiOneShotSound(SoundType type, float atTime = 0, float volume = 0)
     {
-        if ((int)type < sounds.Length)
+        if ((int)type >= 0 && (int)type < sounds.Length)
         {
             if (sounds[(int)type] != null)
             {
@@ -259,7 +259,7 @@ public class AudioManager : Singleton<AudioManager> {
 
     public void PlayOneShotSound(SoundType type, float atTime = 0, float volume = 0)
     {
-        if ((int)type < sounds.Length)
+        if ((int)type >= 0 && (int)type < sounds.Length)
         {
             if (sounds[(int)type] != null)
             {
@@ -284,7 +284,7 @@ public class AudioManager : Singleton<AudioManager> {
         public void PlaySound(SoundType type, bool loop = false, float atTime = 0, float volume = 0)
     {
         soundAudioSource.Stop();
-        if ((int)type < sounds.Length)
+        if ((int)type >= 0 && (int)type < sounds.Length)
         {
             if (sounds[(int)type] != null)
             {
@@ -340,6 +340,7 @@ public class AudioManager : Singleton<AudioManager> {
         
         if (!voiceoverAudioSource.isPlaying )
         {
+            timeBetweenVoice = 0;
             StartCoroutine(IE_PlayCharacterSound(type, waiting));
         }
         else
@@ -355,7 +356,7 @@ public class AudioManager : Singleton<AudioManager> {
 
         timeBetweenVoice = 0;
 
-        if ((int)type < characterSounds.Length)
+        if ((int)type >= 0 && (int)type < characterSounds.Length)
         {
             if (characterSounds[(int)type] != null)
             {

@@ -148,7 +148,8 @@ public class Player : MonoBehaviour
         {
             BaseBomb bomb = col.GetComponent<BaseBomb>();
             bomb.StopDefusing();
-            defusingBomb = null;
+            if (defusingBomb == bomb)
+                defusingBomb = null;
             bomb.onDefuseEvent -= OnDefuseBomb;
             bomb.onExplodeEvent -= OnExplodeBomb;
         }
@@ -534,7 +535,8 @@ public class Player : MonoBehaviour
         animationController.Hit ((Bounce.Direction)animation);
 
         Singleton<GameMaster>.Instance.cameraShake.Shake(0.5f, new Vector3(0.15f, 0.15f, 0));
-        StartCoroutine(IE_StopStars(time));
+        StopCoroutine("IE_StopStars");
+        StartCoroutine("IE_StopStars", time);
 
         if (defusingBomb != null)
         {

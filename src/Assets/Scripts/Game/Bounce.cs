@@ -148,7 +148,7 @@ public class Bounce : MonoBehaviour
     public void DebugChangeLevelTheme()
     {
         levelStyle++;
-        if (levelStyle == 5) levelStyle = 0;
+        if (levelStyle == 4) levelStyle = 0;
 
         foreach (Line line in Singleton<GroundGeneration>.Instance.levelLines)
         {

@@ -102,6 +102,7 @@ public class Pool
 		for (int i = 0; i < usedObjects.Count; i++)
 		{
 				usedObjects[i] = false;
+				releaseObjectForTime[i] = 0;
 				pool[i].SetActive(false);
 		}
 	}

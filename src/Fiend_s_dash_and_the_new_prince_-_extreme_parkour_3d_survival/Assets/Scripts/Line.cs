@@ -151,6 +151,14 @@ public class Line:UnityEngine.MonoBehaviour
 				{
 					generatedTaser[num2].SetActive(mIsVisible);
 				}
+				for (int num4=0; num4<generatedEMP.Count; num4++)
+				{
+					generatedEMP[num4].SetActive(mIsVisible);
+				}
+				for (int num5=0; num5<generatedFlash.Count; num5++)
+				{
+					generatedFlash[num5].SetActive(mIsVisible);
+				}
 				for (int num3=0; num3<objectGenerationList.Count; num3++)
 				{
 					objectGenerationList[num3].isVisible=mIsVisible;
