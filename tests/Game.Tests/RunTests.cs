@@ -77,9 +77,11 @@ public class RunTests : GameTest
 		throw new Exception("none generated");
 	}
 
-	// Stands on an object's cell; the camera follows and shows its line.
+	// Stands on an object's cell; the camera follows and shows its line. A pickup just laid first takes its line's
+	// visibility, as one does before a player can reach it.
 	void StandOn(GameObject go)
 	{
+		Host.Frames(1);
 		Place(go.transform.position.x, Mathf.RoundToInt(go.transform.position.z));
 		for (int i = 0; i < 90 && !go.activeInHierarchy; i++)
 			Host.Frames(1);
