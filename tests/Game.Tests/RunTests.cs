@@ -77,9 +77,11 @@ public class RunTests : GameTest
 		throw new Exception("none generated");
 	}
 
-	// Stands on an object's cell; the camera follows and shows its line.
+	// Stands on an object's cell; the camera follows and shows its line. A pickup just laid first takes its line's
+	// visibility, as one does before a player can reach it.
 	void StandOn(GameObject go)
 	{
+		Host.Frames(1);
 		Place(go.transform.position.x, Mathf.RoundToInt(go.transform.position.z));
 		for (int i = 0; i < 90 && !go.activeInHierarchy; i++)
 			Host.Frames(1);
@@ -501,7 +503,13 @@ public class RunTests : GameTest
 		Host.Seconds(1.1f);   // the hit's immunity is over; the drone cools down 4.5 s
 		Assert.False(Master.player.immortal);
 		Assert.False(HitWithin(1f));
-		Assert.True(HitWithin(2f));
+		drone.Pause();   // as the level's units are paused under a card: it holds its fire
+		Assert.False(HitWithin(3f));
+		drone.Unpause();
+		Assert.True(HitWithin(1f));
+		drone.Stun(10f);   // stunned (a flash) while it cools down: it stays still until the stun ends
+		Host.Seconds(5f);
+		Assert.False(drone.droneMoveAnimator.enabled);
 		NoExceptions();
 	}
 
@@ -510,7 +518,10 @@ public class RunTests : GameTest
 	{
 		StartRun(rank: 4);
 		var taser = Find(l => l.generatedTaser);
-		Place(taser.transform.position.x + 2f, Mathf.RoundToInt(taser.transform.position.z));
+		taser.GetComponent<TaserUnit>().Pause();   // as the level's units are paused under a card: it holds its fire
+		Place(taser.transform.position.x + 2f, Mathf.RoundToInt(taser.transform.position.z));   // 1.5 s
+		Assert.False(Master.player.frozen);
+		taser.GetComponent<TaserUnit>().Unpause();
 		for (int i = 0; i < 90 && !Master.player.frozen; i++)
 			Host.Frames(1);
 		Assert.True(Master.player.frozen);
@@ -671,12 +682,17 @@ public class RunTests : GameTest
 	public void TheAftermatchShowsTheRunAndSavesTheHighscore()
 	{
 		StartRun();
+		Singleton<QuestManager>.Instance.GetAllQuests().First(q => q.GetType() == Quest.Type.SaveOrBuyMoney).IsActive = true;
+		int money = Data.money, saved = Data.stats.saveOrBuyMoney;
 		Master.AddCoin(9);
+		Master.AddMoney(2);   // a minigame's reward
 		Master.AddDefusedBomb(3);
 		Master.EndGame(true);
 		Host.Seconds(2f);
 		Assert.Equal(UiManager.Screens.Aftermatch, Ui.currentScreen);
 		Assert.Equal(3, (int)Data.highscore);
+		Assert.Equal(money + 2, (int)Data.money);
+		Assert.Equal(saved + 2, Data.stats.saveOrBuyMoney);   // saved once
 		string screen = Host.DescribeScreen();
 		Assert.Contains("\"9\"", screen);
 		Assert.Contains("\"3\"", screen);
