@@ -89,11 +89,11 @@ public class Line:UnityEngine.MonoBehaviour
 	{
 		spawnsAvailability=new System.Collections.Generic.List<bool>();
 		sniperSpawnsAvailability=new System.Collections.Generic.List<bool>();
-		foreach (UnityEngine.GameObject current in spawns)
+		foreach (UnityEngine.GameObject spawn in spawns)
 		{
 			spawnsAvailability.Add(true);
 		}
-		foreach (UnityEngine.GameObject current2 in sniperSpawns)
+		foreach (UnityEngine.GameObject sniperSpawn in sniperSpawns)
 		{
 			sniperSpawnsAvailability.Add(true);
 		}
@@ -123,45 +123,45 @@ public class Line:UnityEngine.MonoBehaviour
 				{
 					generatedTimes[i].SetActive(mIsVisible);
 				}
-				for (int j=0; j<generatedSnipers.Count; j++)
+				for (int i=0; i<generatedSnipers.Count; i++)
 				{
-					generatedSnipers[j].SetActive(mIsVisible);
+					generatedSnipers[i].SetActive(mIsVisible);
 				}
-				for (int k=0; k<generatedGrenadier.Count; k++)
+				for (int i=0; i<generatedGrenadier.Count; i++)
 				{
-					generatedGrenadier[k].SetActive(mIsVisible);
+					generatedGrenadier[i].SetActive(mIsVisible);
 				}
-				for (int l=0; l<generatedFriends.Count; l++)
+				for (int i=0; i<generatedFriends.Count; i++)
 				{
-					generatedFriends[l].SetActive(mIsVisible);
+					generatedFriends[i].SetActive(mIsVisible);
 				}
-				for (int m=0; m<generatedMagnets.Count; m++)
+				for (int i=0; i<generatedMagnets.Count; i++)
 				{
-					generatedMagnets[m].SetActive(mIsVisible);
+					generatedMagnets[i].SetActive(mIsVisible);
 				}
-				for (int n=0; n<generatedLetters.Count; n++)
+				for (int i=0; i<generatedLetters.Count; i++)
 				{
-					generatedLetters[n].SetActive(mIsVisible);
+					generatedLetters[i].SetActive(mIsVisible);
 				}
-				for (int num=0; num<generatedDrone.Count; num++)
+				for (int i=0; i<generatedDrone.Count; i++)
 				{
-					generatedDrone[num].SetActive(mIsVisible);
+					generatedDrone[i].SetActive(mIsVisible);
 				}
-				for (int num2=0; num2<generatedTaser.Count; num2++)
+				for (int i=0; i<generatedTaser.Count; i++)
 				{
-					generatedTaser[num2].SetActive(mIsVisible);
+					generatedTaser[i].SetActive(mIsVisible);
 				}
-				for (int num4=0; num4<generatedEMP.Count; num4++)
+				for (int i=0; i<generatedEMP.Count; i++)
 				{
-					generatedEMP[num4].SetActive(mIsVisible);
+					generatedEMP[i].SetActive(mIsVisible);
 				}
-				for (int num5=0; num5<generatedFlash.Count; num5++)
+				for (int i=0; i<generatedFlash.Count; i++)
 				{
-					generatedFlash[num5].SetActive(mIsVisible);
+					generatedFlash[i].SetActive(mIsVisible);
 				}
-				for (int num3=0; num3<objectGenerationList.Count; num3++)
+				for (int i=0; i<objectGenerationList.Count; i++)
 				{
-					objectGenerationList[num3].isVisible=mIsVisible;
+					objectGenerationList[i].isVisible=mIsVisible;
 				}
 			}
 		}
@@ -246,46 +246,46 @@ public class Line:UnityEngine.MonoBehaviour
 		{
 			Singleton<BombManager>.Instance.RemoveBomb(generatedBombs[i]);
 		}
-		for (int j=0; j<generatedSnipers.Count; j++)
+		for (int i=0; i<generatedSnipers.Count; i++)
 		{
-			Singleton<ObjectPoolManager>.Instance.sniperPool.Release(generatedSnipers[j]);
+			Singleton<ObjectPoolManager>.Instance.sniperPool.Release(generatedSnipers[i]);
 		}
-		for (int k=0; k<generatedGrenadier.Count; k++)
+		for (int i=0; i<generatedGrenadier.Count; i++)
 		{
-			Singleton<ObjectPoolManager>.Instance.grenadierPool.Release(generatedGrenadier[k]);
+			Singleton<ObjectPoolManager>.Instance.grenadierPool.Release(generatedGrenadier[i]);
 		}
-		for (int l=0; l<generatedDrone.Count; l++)
+		for (int i=0; i<generatedDrone.Count; i++)
 		{
-			Singleton<ObjectPoolManager>.Instance.droneUnitPool.Release(generatedDrone[l]);
+			Singleton<ObjectPoolManager>.Instance.droneUnitPool.Release(generatedDrone[i]);
 		}
-		for (int m=0; m<generatedTaser.Count; m++)
+		for (int i=0; i<generatedTaser.Count; i++)
 		{
-			Singleton<ObjectPoolManager>.Instance.taserUnitPool.Release(generatedTaser[m]);
+			Singleton<ObjectPoolManager>.Instance.taserUnitPool.Release(generatedTaser[i]);
 		}
-		for (int n=0; n<generatedFriends.Count; n++)
+		for (int i=0; i<generatedFriends.Count; i++)
 		{
-			Singleton<ObjectPoolManager>.Instance.fbBoxPool.Release(generatedFriends[n]);
+			Singleton<ObjectPoolManager>.Instance.fbBoxPool.Release(generatedFriends[i]);
 			Singleton<UiManager>.Instance.screenGame.DeactivateFriendArrow();
 		}
-		for (int num=0; num<generatedMagnets.Count; num++)
+		for (int i=0; i<generatedMagnets.Count; i++)
 		{
-			Singleton<ObjectPoolManager>.Instance.magnetPool.Release(generatedMagnets[num]);
+			Singleton<ObjectPoolManager>.Instance.magnetPool.Release(generatedMagnets[i]);
 		}
-		for (int num2=0; num2<generatedEMP.Count; num2++)
+		for (int i=0; i<generatedEMP.Count; i++)
 		{
-			Singleton<ObjectPoolManager>.Instance.empPool.Release(generatedEMP[num2]);
+			Singleton<ObjectPoolManager>.Instance.empPool.Release(generatedEMP[i]);
 		}
-		for (int num3=0; num3<generatedFlash.Count; num3++)
+		for (int i=0; i<generatedFlash.Count; i++)
 		{
-			Singleton<ObjectPoolManager>.Instance.flashPool.Release(generatedFlash[num3]);
+			Singleton<ObjectPoolManager>.Instance.flashPool.Release(generatedFlash[i]);
 		}
-		for (int num4=0; num4<generatedLetters.Count; num4++)
+		for (int i=0; i<generatedLetters.Count; i++)
 		{
-			Singleton<ObjectPoolManager>.Instance.letterPool.Release(generatedLetters[num4]);
+			Singleton<ObjectPoolManager>.Instance.letterPool.Release(generatedLetters[i]);
 		}
-		for (int num5=0; num5<objectGenerationList.Count; num5++)
+		for (int i=0; i<objectGenerationList.Count; i++)
 		{
-			objectGenerationList[num5].ReleaseAllCars();
+			objectGenerationList[i].ReleaseAllCars();
 		}
 	}
 	public void SwitchMaterial(UnityEngine.Material mat,UnityEngine.Material matPlanar,UnityEngine.Material matWater)
@@ -294,26 +294,26 @@ public class Line:UnityEngine.MonoBehaviour
 		{
 			UnityEngine.MonoBehaviour.print("ChangeGroundMaterial:"+mat.name);
 		}
-		foreach (MaterialManager current in planarMaterialList)
+		foreach (MaterialManager materialManager in planarMaterialList)
 		{
-			current.SwitchMaterial(matPlanar);
+			materialManager.SwitchMaterial(matPlanar);
 		}
-		foreach (MaterialManager current2 in mainMaterialList)
+		foreach (MaterialManager materialManager in mainMaterialList)
 		{
-			current2.SwitchMaterial(mat);
+			materialManager.SwitchMaterial(mat);
 		}
-		foreach (MaterialManager current3 in waterMaterialList)
+		foreach (MaterialManager materialManager in waterMaterialList)
 		{
-			current3.SwitchMaterial(matWater);
+			materialManager.SwitchMaterial(matWater);
 		}
 		materialObjects=mat;
 	}
 	[UnityEngine.ContextMenu("Generate Material Managers")]
 	public void GenerateMaterialManagers()
 	{
-		UnityEngine.Shader shader=UnityEngine.Shader.Find("Mobile/Diffuse with Shadow pass");
-		UnityEngine.Shader shader2=UnityEngine.Shader.Find("Mobile/Diffuse");
-		UnityEngine.Shader shader3=UnityEngine.Shader.Find("WaterWithShadow");
+		UnityEngine.Shader planarShader=UnityEngine.Shader.Find("Mobile/Diffuse with Shadow pass");
+		UnityEngine.Shader mainShader=UnityEngine.Shader.Find("Mobile/Diffuse");
+		UnityEngine.Shader waterShader=UnityEngine.Shader.Find("WaterWithShadow");
 		planarMaterialList.Clear();
 		mainMaterialList.Clear();
 		waterMaterialList.Clear();
@@ -325,19 +325,19 @@ public class Line:UnityEngine.MonoBehaviour
 			if (component!=null)
 			{
 				component.mat=child.GetComponent<UnityEngine.MeshRenderer>();
-				if (component.mat.sharedMaterial.shader==shader)
+				if (component.mat.sharedMaterial.shader==planarShader)
 				{
 					planarMaterialList.Add(component);
 				}
 				else
 				{
-					if (component.mat.sharedMaterial.shader==shader2)
+					if (component.mat.sharedMaterial.shader==mainShader)
 					{
 						mainMaterialList.Add(component);
 					}
 					else
 					{
-						if (component.mat.sharedMaterial.shader==shader3)
+						if (component.mat.sharedMaterial.shader==waterShader)
 						{
 							waterMaterialList.Add(component);
 						}

@@ -8,9 +8,7 @@ public class MeshFix : UnityEngine.MonoBehaviour
 	{
 		UnityEngine.Mesh sharedMesh=mesh.mesh;
 		UnityEngine.Bounds bounds=sharedMesh.bounds;
-		UnityEngine.Bounds bounds2=sharedMesh.bounds;
-		UnityEngine.Vector3 size=bounds2.size;
-		bounds.size=new UnityEngine.Vector3(size.x*(float)multiplier,sharedMesh.bounds.size.y*(float)multiplier,sharedMesh.bounds.size.z);
+		bounds.size=new UnityEngine.Vector3(sharedMesh.bounds.size.x*(float)multiplier,sharedMesh.bounds.size.y*(float)multiplier,sharedMesh.bounds.size.z);
 		sharedMesh.bounds=bounds;
 	}
 	[UnityEngine.ContextMenu("SetMeshFilter")]
