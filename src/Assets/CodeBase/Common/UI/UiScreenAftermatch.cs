@@ -86,7 +86,7 @@ public class UiScreenAftermatch : UiScreen
                     {
                         if(purchaser.iapList[i].visualSettings.type == Purchaser.Type.Coins && purchaser.iapList[i].visualSettings.cardNumber == inAppIndex)
                         {
-                            inApp = (GameObject) Instantiate(purchaser.iapList[i].visualSettings.uiPrefab, transform);
+                            inApp = Instantiate(purchaser.iapList[i].visualSettings.uiPrefab, transform);
                             inApp.transform.localScale = Vector3.one;
                             inApp.transform.localPosition = Vector3.zero;
                             inApp.GetComponent<UiStoreCard>().Init();
@@ -103,7 +103,7 @@ public class UiScreenAftermatch : UiScreen
                     {
                         if (purchaser.iapList[i].visualSettings.type == Purchaser.Type.Money && purchaser.iapList[i].visualSettings.cardNumber == inAppIndex)
                         {
-                            inApp = (GameObject)Instantiate(purchaser.iapList[i].visualSettings.uiPrefab, transform);
+                            inApp = Instantiate(purchaser.iapList[i].visualSettings.uiPrefab, transform);
                             inApp.transform.localScale = Vector3.one;
                             inApp.transform.localPosition = Vector3.zero;
                             inApp.GetComponent<UiStoreCard>().Init();
@@ -120,7 +120,7 @@ public class UiScreenAftermatch : UiScreen
                     {
                         if (purchaser.consumablesList[i].visualSettings.type == Purchaser.Type.ConvertGear && purchaser.consumablesList[i].visualSettings.cardNumber == inAppIndex)
                         {
-                            inApp = (GameObject)Instantiate(purchaser.consumablesList[i].visualSettings.uiPrefab, transform);
+                            inApp = Instantiate(purchaser.consumablesList[i].visualSettings.uiPrefab, transform);
                             inApp.transform.localScale = Vector3.one;
                             inApp.transform.localPosition = Vector3.zero;
                             inApp.GetComponent<UiStoreCard>().Init();
@@ -137,7 +137,7 @@ public class UiScreenAftermatch : UiScreen
                     {
                         if (purchaser.iapList[i].visualSettings.type == Purchaser.Type.InAppGear && purchaser.iapList[i].visualSettings.cardNumber == inAppIndex)
                         {
-                            inApp = (GameObject)Instantiate(purchaser.iapList[i].visualSettings.uiPrefab, transform);
+                            inApp = Instantiate(purchaser.iapList[i].visualSettings.uiPrefab, transform);
                             inApp.transform.localScale = Vector3.one;
                             inApp.transform.localPosition = Vector3.zero;
                             inApp.GetComponent<UiStoreCard>().Init();
@@ -260,8 +260,7 @@ public class UiScreenAftermatch : UiScreen
         int myRecordID = -1;
         for (int i = 0; i < leaderboards.Count; i++)
         {
-            LeaderboardData.LeaderboardRecord record = leaderboards[i];
-            if (record.yourScore)
+            if (leaderboards[i].yourScore)
             {
                 myRecordID = i;
             }
@@ -293,8 +292,7 @@ public class UiScreenAftermatch : UiScreen
                     else
                     {
                         bool codeHasSkin = false;
-                        LeaderboardData.LeaderboardRecord record = leaderboards[i];
-                        if (record.characterID >= 100)
+                        if (leaderboards[i].characterID >= 100)
                         {
                             SkinPreferences.Settings settings = SkinPreferences.Instance.GetSettings(leaderboards[i].characterID);
                             if (settings != null)
@@ -308,8 +306,7 @@ public class UiScreenAftermatch : UiScreen
                         
                         if (!codeHasSkin)
                         {
-                            LeaderboardData.LeaderboardRecord record1 = leaderboards[i];
-                            if (record1.characterID < UiManager.Instance.screenLeaderboards.heads.Length)
+                            if (leaderboards[i].characterID < UiManager.Instance.screenLeaderboards.heads.Length)
                             {
                                 leaderboardLines[i].character.sprite = UiManager.Instance.screenLeaderboards.heads[leaderboards[i].characterID];
                                 leaderboardLines[i].profilePicture.enabled = false;
@@ -341,8 +338,7 @@ public class UiScreenAftermatch : UiScreen
                 else
                 {
                     bool codeHasSkin = false;
-                    LeaderboardData.LeaderboardRecord record = leaderboards[myRecordID];
-                    if (record.characterID >= 100)
+                    if (leaderboards[myRecordID].characterID >= 100)
                     {
                         SkinPreferences.Settings settings = SkinPreferences.Instance.GetSettings(leaderboards[myRecordID].characterID);
                         if (settings != null)
@@ -356,8 +352,7 @@ public class UiScreenAftermatch : UiScreen
 
                     if (!codeHasSkin)
                     {
-                        LeaderboardData.LeaderboardRecord record1 = leaderboards[myRecordID];
-                        if (record1.characterID < UiManager.Instance.screenLeaderboards.heads.Length)
+                        if (leaderboards[myRecordID].characterID < UiManager.Instance.screenLeaderboards.heads.Length)
                         {
                             leaderboardLines[3].character.sprite = UiManager.Instance.screenLeaderboards.heads[leaderboards[myRecordID].characterID];
                             leaderboardLines[3].profilePicture.enabled = false;
