@@ -98,7 +98,7 @@ public class UiQuestRewardCard : MonoBehaviour
     {
         Singleton<UiManager>.Instance.screenQuests.NextCard(false);
 
-        List<Quest> quest = Singleton<QuestManager>.Instance.GetAllQuests();
+        List<Quest> quests = Singleton<QuestManager>.Instance.GetAllQuests();
         int lastRank = Singleton<RankPreferences>.Instance.currentRank;
         Singleton<RankPreferences>.Instance.Check(false);
         
