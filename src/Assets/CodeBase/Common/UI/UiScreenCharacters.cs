@@ -383,30 +383,29 @@ public class UiScreenCharacters : UiScreen
 
     private void OnMoveFocusHandler(AxisEventData data, GameObject go)
     {
-        int num = 0;
+        int cardIndex = 0;
 
         for(int i = 0; i < cards.Count; i++)
         {
             if (cards[i].gameObject == go)
             {
-                num = i;
+                cardIndex = i;
             }
         }
 
-        Functions.ScreenOrientationType screenOrientationType = Functions.GetScreenOrientation();
-        switch (screenOrientationType)
+        switch (Functions.GetScreenOrientation())
         {
             case Functions.ScreenOrientationType.Landscape:
                 if (data.moveDir == MoveDirection.Right)
                 {
-                    if (num == 3 || num == 7)
+                    if (cardIndex == 3 || cardIndex == 7)
                     {
                         ExecuteButtonArrowRight();
                     }
                 }
                 else if (data.moveDir == MoveDirection.Left)
                 {
-                    if (num == 4 || num == 8)
+                    if (cardIndex == 4 || cardIndex == 8)
                     {
                         ExecuteButtonArrowLeft();
                     }
@@ -415,14 +414,14 @@ public class UiScreenCharacters : UiScreen
             case Functions.ScreenOrientationType.Portrait:
                 if (data.moveDir == MoveDirection.Right)
                 {
-                    if ((num - 1) % 2 == 0)
+                    if ((cardIndex - 1) % 2 == 0)
                     {
                         ExecuteButtonArrowRight();
                     }
                 }
                 else if (data.moveDir == MoveDirection.Left)
                 {
-                    if (num % 2 == 0)
+                    if (cardIndex % 2 == 0)
                     {
                         ExecuteButtonArrowLeft();
                     }
