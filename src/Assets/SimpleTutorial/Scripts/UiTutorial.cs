@@ -137,8 +137,7 @@ public class UiTutorial : MonoBehaviour
 
         hiding = true;
 
-        TutorialManager.State currentState = this.state;
-        switch(currentState)
+        switch(this.state)
         {
             case TutorialManager.State.SlideHorizontal:
             case TutorialManager.State.SlideVertical:
