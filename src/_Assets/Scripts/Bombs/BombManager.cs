@@ -291,7 +291,7 @@ public class BombManager : Singleton<BombManager>
             if (bombList[i] != null && bombList[i].active && !bombList[i].isShortTimeAlertActive && bombList[i].type == BaseBomb.Type.Normal)
             {
                 bombList[i].isShortTimeAlertActive = true;
-                (bombTimerTransformList[i].GetComponent<UiBombTimer>()).PlayWarning();
+                bombTimerTransformList[i].GetComponent<UiBombTimer>().PlayWarning();
             }
         }
     }
@@ -304,7 +304,7 @@ public class BombManager : Singleton<BombManager>
             if (bombList[i] != null && bombList[i].active && bombList[i].timer >= 10 && bombList[i].isShortTimeAlertActive && bombList[i].type == BaseBomb.Type.Normal)
             {
                 bombList[i].isShortTimeAlertActive = false;
-                (bombTimerTransformList[i].GetComponent<UiBombTimer>()).Reset();
+                bombTimerTransformList[i].GetComponent<UiBombTimer>().Reset();
             }
         }
     }
@@ -421,7 +421,7 @@ public class BombManager : Singleton<BombManager>
 
             t.localScale = Vector3.one;
             t.localPosition = Vector3.zero;
-            (t.GetComponent<UiBombTimer>()).Init(UiBombTimer.Type.Normal, true);
+            t.GetComponent<UiBombTimer>().Init(UiBombTimer.Type.Normal, true);
             go.SetActive(false);
         }
         //mini game bonus bomb
@@ -440,7 +440,7 @@ public class BombManager : Singleton<BombManager>
 
             t.localScale = Vector3.one;
             t.localPosition = Vector3.zero;
-            (t.GetComponent<UiBombTimer>()).Init(UiBombTimer.Type.Normal, true);
+            t.GetComponent<UiBombTimer>().Init(UiBombTimer.Type.Normal, true);
             go.SetActive(false);
         }
     }
