@@ -45,11 +45,11 @@ public class UiScreenPowerUps : UiScreen
                 print(Singleton<PowerUpManager>.Instance.IsPowerUpExist((PowerUp)i, 0) + " " + ((PowerUp)i));
                 if (Singleton<PowerUpManager>.Instance.IsPowerUpExist((PowerUp)i, 0))
                 {
-                    GameObject obj = Instantiate(prefab, container);
-                    obj.transform.localScale = Vector3.one;
-                    obj.transform.localPosition = Vector3.one;
-                    powerUps.Add(obj.GetComponent<UiSubPowerUp>());
-                    powerUpsRT.Add(obj.GetComponent<RectTransform>());
+                    GameObject card = Instantiate(prefab, container);
+                    card.transform.localScale = Vector3.one;
+                    card.transform.localPosition = Vector3.one;
+                    powerUps.Add(card.GetComponent<UiSubPowerUp>());
+                    powerUpsRT.Add(card.GetComponent<RectTransform>());
 
                     powerUps[powerUps.Count - 1].onMoveFocusEvent = OnMoveFocusEvent;
                 }
@@ -66,22 +66,22 @@ public class UiScreenPowerUps : UiScreen
             }
         }
 
-        int[] array = powerupList.ToArray();
-        Array.Sort(array, (a, b) =>
+        int[] powerUpIds = powerupList.ToArray();
+        Array.Sort(powerUpIds, (a, b) =>
         {
             SL_PowerUps data_a = Singleton<PowerUpManager>.Instance.GetPowerUpData((PowerUp)a);
             return data_a.index.CompareTo(Singleton<PowerUpManager>.Instance.GetPowerUpData((PowerUp)b).index);
         });
 
-        for (int j = 0; j < array.Length; j++)
+        for (int j = 0; j < powerUpIds.Length; j++)
         {
-            print("powerup:" + (PowerUp)array[j] + " level:" + Singleton<PowerUpManager>.Instance.GetPowerUpData((PowerUp)array[j]).index);
+            print("powerup:" + (PowerUp)powerUpIds[j] + " level:" + Singleton<PowerUpManager>.Instance.GetPowerUpData((PowerUp)powerUpIds[j]).index);
         }
 
         int v = 0;
-        for (int i = array.Length - 1; i >= 0; i--)
+        for (int i = powerUpIds.Length - 1; i >= 0; i--)
         {
-            powerUps[v].InitPowerUp((PowerUp)array[i], Singleton<PowerUpManager>.Instance.GetPowerUpData((PowerUp)array[i]).index, Singleton<PowerUpManager>.Instance.GetList((PowerUp)array[i]).Count - 1);
+            powerUps[v].InitPowerUp((PowerUp)powerUpIds[i], Singleton<PowerUpManager>.Instance.GetPowerUpData((PowerUp)powerUpIds[i]).index, Singleton<PowerUpManager>.Instance.GetList((PowerUp)powerUpIds[i]).Count - 1);
 
             powerUps[v].SetRewardVisible();
                 
