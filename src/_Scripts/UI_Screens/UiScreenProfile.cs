@@ -226,7 +226,7 @@ public class UiScreenProfile : UiScreen
         profileInputField.text = Singleton<GameSettings>.Instance.data.playerName;
     }
     private bool canSend = true;
-    private bool canSend2 = true;
+    private bool canSendRedeemCode = true;
     public void OnInputEndEdit()
     {
         if (canSend)
@@ -257,13 +257,13 @@ public class UiScreenProfile : UiScreen
 
     public void OnRedeemInputEndEdit()
     {
-        if (canSend2 && redeemCodeInputField.text.Length > 0)
+        if (canSendRedeemCode && redeemCodeInputField.text.Length > 0)
         {
-            canSend2 = false;
+            canSendRedeemCode = false;
             StartCoroutine(Singleton<DatabaseHandler>.Instance.IE_RedeemCode(
                 redeemCodeInputField.text,
                 delegate (DatabaseHandler.RedeemStatus status) {
-                    canSend2 = true;
+                    canSendRedeemCode = true;
                     switch (status)
                     {
                         case DatabaseHandler.RedeemStatus.OK:
