@@ -639,7 +639,7 @@ public static partial class MenuScene
 		s.flashButtonRight = Btn("FlashRight", t, s, "ExecuteFlash", 1);
 		s.qualityDropdown = SceneKit.Add<Dropdown>("Quality", t);
 		s.qualityDropdown.onValueChanged.AddPersistent(s, "OnQualityChanged");
-		s.debugValueChanger = new UIDebugValueChanger[0];
+		s.debugValueChanger = new UiDebugValueChanger[0];
 		return Done(s);
 	}
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class UIDebugValueChanger : MonoBehaviour 
+public class UiDebugValueChanger : MonoBehaviour 
 {
 	public enum Type
 	{

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public class UiScreenDebug : UiScreen
 {
-    public UIDebugValueChanger[] debugValueChanger;
+    public UiDebugValueChanger[] debugValueChanger;
     public InputField inputCoins;
     public InputField inputMoney;
     public Dropdown qualityDropdown;
