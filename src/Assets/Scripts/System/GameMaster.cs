@@ -262,8 +262,7 @@ public class GameMaster : Singleton<GameMaster> {
         usedLastSave = true;
         player.CharacterReset();
         if (isBombSaveTimer) {
-            BombManager bmMn = Singleton<BombManager>.Instance;
-            foreach (var bomb in bmMn.bombList) {
+            foreach (var bomb in Singleton<BombManager>.Instance.bombList) {
                 bomb.Suspend(20f);
             }
         } else {
@@ -533,8 +532,7 @@ public class GameMaster : Singleton<GameMaster> {
 		if (health <= 0)
 		{
 			player.SetDeath(dtype);
-            SaveData sd = Singleton<GameSettings>.Instance.data;
-            if ((--sd.empDeathsToReset) <= 0)
+            if (--Singleton<GameSettings>.Instance.data.empDeathsToReset <= 0)
             {
                 Singleton<GameSettings>.Instance.data.empDeathsToReset = UnityEngine.Random.Range(3, 8);
                 Singleton<HQPreferences>.Instance.empIndex++;
@@ -544,8 +542,7 @@ public class GameMaster : Singleton<GameMaster> {
                 }
             }
 
-            SaveData sd2 = Singleton<GameSettings>.Instance.data;
-            if ((--sd2.flashDeathsToReset) <= 0)
+            if (--Singleton<GameSettings>.Instance.data.flashDeathsToReset <= 0)
             {
                 Singleton<GameSettings>.Instance.data.flashDeathsToReset = UnityEngine.Random.Range(3, 8);
                 Singleton<HQPreferences>.Instance.flashIndex++;
