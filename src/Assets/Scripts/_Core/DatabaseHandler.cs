@@ -176,8 +176,6 @@ public class DatabaseHandler : Singleton<DatabaseHandler>
 		WWWForm form = new WWWForm ();
 		AddRequiredData (ref form, (int)RequestType.RequestLeaderboard);
 
-		GameSettings gs = GameSettings.Instance;
-
 		string fbFriends = string.Empty;
 		foreach ( LeaderboardData.SL_FBFriend friend in LeaderboardData.Instance.fbFriends) {
 			fbFriends += friend.id + ", ";
