@@ -287,17 +287,17 @@ public class UiScreenPromotion : UiScreen
 
 	public void ExecuteButtonContinue()
 	{
-		bool isAllBought = false;
+		bool isAnyNotBought = false;
 		for( int i = 0; i < subPowerUps.Length; ++i )
 		{
 			if( subPowerUps[i].isBought == false )
 			{
 				StartCoroutine( IE_AnimationStoreCards() );
-				isAllBought = true;
+				isAnyNotBought = true;
 				break;
 			}
 		}
-		if( isAllBought == false )
+		if( isAnyNotBought == false )
 		{
 			QuitFromScreen();
 		}
