@@ -1,5 +1,4 @@
 using System;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
@@ -34,25 +33,11 @@ public class UiMenuBar : MonoBehaviour
     {
         add
         {
-            EventHandler handler = this.onClickStore;
-            EventHandler eventHandler;
-			do
-			{
-				eventHandler = handler;
-				handler = Interlocked.CompareExchange<EventHandler>(ref this.onClickStore, (EventHandler)Delegate.Combine(eventHandler, value), handler);
-			}
-			while (handler != eventHandler);
+            this.onClickStore += value;
         }
         remove
         {
-            EventHandler handler = this.onClickStore;
-            EventHandler eventHandler;
-			do
-			{
-				eventHandler = handler;
-				handler = Interlocked.CompareExchange<EventHandler>(ref this.onClickStore, (EventHandler)Delegate.Remove(eventHandler, value), handler);
-			}
-			while (handler != eventHandler);
+            this.onClickStore -= value;
         }
     }
     void Start()
