@@ -47,8 +47,8 @@ public class UiScreenThemeLetters : UiScreen {
             lockGO.SetActive(true);
         }
 
-        arrowLeftGO.SetActive((themeIndex) != 0);
-        arrowRightGO.SetActive((themeIndex) < Singleton<ThemeLetters>.Instance.words.Count - 1);
+        arrowLeftGO.SetActive(themeIndex != 0);
+        arrowRightGO.SetActive(themeIndex < Singleton<ThemeLetters>.Instance.words.Count - 1);
 
         if (themeIndex < renderSprites.Length) {
             render.sprite = renderSprites[themeIndex];
@@ -71,16 +71,16 @@ public class UiScreenThemeLetters : UiScreen {
     }
 
     public void ExecuteArrowLeft() {
-        if ((currentTheme) > 0) {
-            Switch((currentTheme) - 1);
+        if (currentTheme > 0) {
+            Switch(currentTheme - 1);
 
             Singleton<AudioManager>.Instance.PlayUiClick();
         }
     }
 
     public void ExecuteArrowRight() {
-        if ((currentTheme) + 1 < Singleton<ThemeLetters>.Instance.words.Count) {
-            Switch((currentTheme) + 1);
+        if (currentTheme + 1 < Singleton<ThemeLetters>.Instance.words.Count) {
+            Switch(currentTheme + 1);
 
             Singleton<AudioManager>.Instance.PlayUiClick();
         }
@@ -94,20 +94,19 @@ public class UiScreenThemeLetters : UiScreen {
             if (letters[i].ToString().Contains("#")) {
                 containerIndex++;
             } else if (containerIndex < containers.Length) {
-                GameObject letter = letterPrefab;
                 if (letters[i].ToString().Contains(" ")) {
                     GameObject clone = new GameObject();
                     clone.transform.SetParent(containers[containerIndex], false);
                     clone.AddComponent<RectTransform>();
                     clone.GetComponent<RectTransform>().sizeDelta = new Vector2(30, 30);
                     clone.transform.localScale = Vector3.one;
-                    clone.transform.transform.localPosition = Vector3.zero;
+                    clone.transform.localPosition = Vector3.zero;
 
                     letterList.Add(clone);
                 } else {
-                    GameObject clone = Instantiate(letter, containers[containerIndex]);
+                    GameObject clone = Instantiate(letterPrefab, containers[containerIndex]);
                     clone.transform.localScale = Vector3.one;
-                    clone.transform.transform.localPosition = Vector3.zero;
+                    clone.transform.localPosition = Vector3.zero;
                     clone.GetComponent<RectTransform>().sizeDelta = new Vector2(70, 70);
                     letterList.Add(clone);
 
