@@ -35,7 +35,7 @@ public class UiMiniGameFuses : MiniGame
             fusesOriginPosition = new Vector2[fuses.Length];
             for (int i = 0; i < fuses.Length; i++)
             {
-                fusesOriginPosition[i] = new Vector2(fuses[i].transform.localPosition.x, fuses[i].transform.localPosition.y); ;
+                fusesOriginPosition[i] = new Vector2(fuses[i].transform.localPosition.x, fuses[i].transform.localPosition.y);
             }
         }
         else
