@@ -247,9 +247,9 @@ public class UiMiniGameVoltageStabilization : MiniGame
 
         public bool isBadVoltage { get { return outOfRangeTime >= 0.1f; } }
 
-        public void SetIncreasing(bool i)
+        public void SetIncreasing(bool value)
         {
-            increasing = i;
+            increasing = value;
         }
     }
 }
