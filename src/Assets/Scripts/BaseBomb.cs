@@ -142,10 +142,10 @@ public abstract class BaseBomb : MonoBehaviour
 
 	public void RecalculateDefuseTime()
 	{
-		PowerUpManager instance = Singleton<PowerUpManager>.Instance;
-		if (instance != null)
+		PowerUpManager powerUpManager = Singleton<PowerUpManager>.Instance;
+		if (powerUpManager != null)
 		{
-			defusingTimer = Random.Range(instance.GetPowerUpValue(PowerUp.FasterDefus) - instance.GetPowerUpRange(PowerUp.FasterDefus) / 2f, instance.GetPowerUpValue(PowerUp.FasterDefus) + instance.GetPowerUpRange(PowerUp.FasterDefus) / 2f);
+			defusingTimer = Random.Range(powerUpManager.GetPowerUpValue(PowerUp.FasterDefus) - powerUpManager.GetPowerUpRange(PowerUp.FasterDefus) / 2f, powerUpManager.GetPowerUpValue(PowerUp.FasterDefus) + powerUpManager.GetPowerUpRange(PowerUp.FasterDefus) / 2f);
 		}
 		else
 		{
@@ -208,9 +208,9 @@ public abstract class BaseBomb : MonoBehaviour
 
 	protected void CreateHighscoreFlag()
 	{
-		GameObject gameObject = Object.Instantiate(highscoreFlag, line.transform);
-		gameObject.transform.position = highscoreFlag.transform.position;
-		gameObject.transform.localScale = highscoreFlag.transform.lossyScale;
+		GameObject flag = Object.Instantiate(highscoreFlag, line.transform);
+		flag.transform.position = highscoreFlag.transform.position;
+		flag.transform.localScale = highscoreFlag.transform.lossyScale;
 		highscoreFlag.SetActive(false);
 	}
 }

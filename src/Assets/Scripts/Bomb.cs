@@ -74,10 +74,10 @@ public class Bomb : BaseBomb
 		{
 			return;
 		}
-		Vector3 vector = mainCamera.ViewportToWorldPoint(new Vector3(0.95f, 0.93f, 1f));
+		Vector3 screenCorner = mainCamera.ViewportToWorldPoint(new Vector3(0.95f, 0.93f, 1f));
 		gotoScreenCornerSpeed += Time.deltaTime * 2.8f;
-		meshTransform.position = Vector3.MoveTowards(meshTransform.position, vector, gotoScreenCornerSpeed);
-		if (Vector3.Distance(meshTransform.position, vector) < 0.1f)
+		meshTransform.position = Vector3.MoveTowards(meshTransform.position, screenCorner, gotoScreenCornerSpeed);
+		if (Vector3.Distance(meshTransform.position, screenCorner) < 0.1f)
 		{
 			gotoScreenCorner = false;
 			base.gameObject.SetActive(false);
@@ -129,8 +129,8 @@ public class Bomb : BaseBomb
 	{
 		if (active && !wasDefused)
 		{
-			int num = Random.Range(0, 15);
-			if (num == 0)
+			int randomSound = Random.Range(0, 15);
+			if (randomSound == 0)
 			{
 				Singleton<AudioManager>.Instance.PlayCharacterSound(AudioManager.CharacterSoundType.Defusing, 0.5f, acceptPause: false, acceptTimer: true);
 			}
@@ -139,10 +139,10 @@ public class Bomb : BaseBomb
 			Singleton<AudioManager>.Instance.canPlayDefusingSound = true;
 			if (timer <= 7f)
 			{
-				PowerUpManager instance = Singleton<PowerUpManager>.Instance;
-				if (instance != null && defusingTimer == defusingTimerCONST)
+				PowerUpManager powerUpManager = Singleton<PowerUpManager>.Instance;
+				if (powerUpManager != null && defusingTimer == defusingTimerCONST)
 				{
-					defusingTimer = Random.Range(instance.GetPowerUpValue(PowerUp.FasterDefus) - instance.GetPowerUpRange(PowerUp.FasterDefus) / 2f, instance.GetPowerUpValue(PowerUp.FasterDefus));
+					defusingTimer = Random.Range(powerUpManager.GetPowerUpValue(PowerUp.FasterDefus) - powerUpManager.GetPowerUpRange(PowerUp.FasterDefus) / 2f, powerUpManager.GetPowerUpValue(PowerUp.FasterDefus));
 					defusingTimerCONST = defusingTimer;
 				}
 			}
@@ -163,7 +163,7 @@ public class Bomb : BaseBomb
 
 	public override void Defuse(float delay = 0f)
 	{
-		bool num = isHighscoreBomb;
+		bool wasHighscoreBomb = isHighscoreBomb;
 		base.Defuse(delay);
 		if (!wasDefused)
 		{
@@ -176,16 +176,16 @@ public class Bomb : BaseBomb
 			StopDefusing();
 			Singleton<BombManager>.Instance.HideBombInfo(this);
 			gotoScreenCornerForTime = 1.3f;
-			if (num)
+			if (wasHighscoreBomb)
 			{
 				if (!Singleton<TutorialManager>.Instance.activated)
 				{
-					int num2 = Random.Range(0, 2);
-					if (num2 == 0)
+					int randomSound = Random.Range(0, 2);
+					if (randomSound == 0)
 					{
 						Singleton<AudioManager>.Instance.PlayCharacterSound(AudioManager.CharacterSoundType.Highscore, 0.5f, acceptPause: false, acceptTimer: true);
 					}
-					else if (num2 == 1)
+					else if (randomSound == 1)
 					{
 						Singleton<AudioManager>.Instance.PlayCharacterSound(AudioManager.CharacterSoundType.Highscore2, 0.5f, acceptPause: false, acceptTimer: true);
 					}
@@ -193,24 +193,24 @@ public class Bomb : BaseBomb
 			}
 			else if (timer <= 5f)
 			{
-				int num3 = Random.Range(0, 4);
-				if (num3 == 0)
+				int randomSound = Random.Range(0, 4);
+				if (randomSound == 0)
 				{
 					Singleton<AudioManager>.Instance.PlayCharacterSound(AudioManager.CharacterSoundType.Close, 1f, acceptPause: false, acceptTimer: true);
 				}
-				else if (num3 == 1)
+				else if (randomSound == 1)
 				{
 					Singleton<AudioManager>.Instance.PlayCharacterSound(AudioManager.CharacterSoundType.Poh, 1f, acceptPause: false, acceptTimer: true);
 				}
-				else if (num3 == 2)
+				else if (randomSound == 2)
 				{
 					Singleton<AudioManager>.Instance.PlayCharacterSound(AudioManager.CharacterSoundType.Poh2, 1f, acceptPause: false, acceptTimer: true);
 				}
 			}
 			else if (timer >= 10f)
 			{
-				int num4 = Random.Range(0, 5);
-				if (num4 == 0)
+				int randomSound = Random.Range(0, 5);
+				if (randomSound == 0)
 				{
 					Singleton<AudioManager>.Instance.PlayCharacterSound(AudioManager.CharacterSoundType.Easy, 1f, acceptPause: false, acceptTimer: true);
 				}

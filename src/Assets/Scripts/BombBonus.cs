@@ -67,10 +67,10 @@ public class BombBonus : BaseBomb
 		{
 			return;
 		}
-		Vector3 vector = mainCamera.ViewportToWorldPoint(new Vector3(0.95f, 0.93f, 1f));
+		Vector3 screenCorner = mainCamera.ViewportToWorldPoint(new Vector3(0.95f, 0.93f, 1f));
 		gotoScreenCornerSpeed += Time.deltaTime * 2.8f;
-		meshTransform.position = Vector3.MoveTowards(meshTransform.position, vector, gotoScreenCornerSpeed);
-		if (Vector3.Distance(meshTransform.position, vector) < 0.1f)
+		meshTransform.position = Vector3.MoveTowards(meshTransform.position, screenCorner, gotoScreenCornerSpeed);
+		if (Vector3.Distance(meshTransform.position, screenCorner) < 0.1f)
 		{
 			gotoScreenCorner = false;
 			base.gameObject.SetActive(false);
