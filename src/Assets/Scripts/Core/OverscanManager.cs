@@ -60,7 +60,7 @@ public class OverscanManager : Singleton<OverscanManager>
 	{
 		get
 		{
-			return (float) referenceResolutionX / (float) percentWidth;
+			return (float) referenceResolutionX / percentWidth;
 		}
 	}
 
@@ -69,7 +69,7 @@ public class OverscanManager : Singleton<OverscanManager>
 	{
 		get
 		{
-			return (float) referenceResolutionY / (float) percentHeight;
+			return (float) referenceResolutionY / percentHeight;
 		}
 	}
 

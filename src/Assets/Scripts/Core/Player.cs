@@ -58,15 +58,15 @@ public class Player : MonoBehaviour
         GameObject skinInstance;
         if (Singleton<CharacterPreferences>.Instance.tryingIndex >= 0)
         {
-            skinInstance = (GameObject) Instantiate(playerModel[Singleton<CharacterPreferences>.Instance.tryingIndex], transform, false);
+            skinInstance = Instantiate(playerModel[Singleton<CharacterPreferences>.Instance.tryingIndex], transform, false);
         }
         else if (Singleton<SkinPreferences>.Instance.IsSkinEquipped())
         {
-            skinInstance = (GameObject) Instantiate(playerSkinModel[Singleton<SkinPreferences>.Instance.GetEquippedSkin()].model, transform, false);
+            skinInstance = Instantiate(playerSkinModel[Singleton<SkinPreferences>.Instance.GetEquippedSkin()].model, transform, false);
         }
         else
         {
-            skinInstance = (GameObject) Instantiate(playerModel[(int) Singleton<GameSettings>.Instance.data.characterEquipped], transform, false);
+            skinInstance = Instantiate(playerModel[(int) Singleton<GameSettings>.Instance.data.characterEquipped], transform, false);
         }
 		animationController.pyrotechnist = skinInstance.GetComponent<Animator>();            
     }
@@ -444,15 +444,15 @@ public class Player : MonoBehaviour
         GameObject skinInstance;
         if (Singleton<CharacterPreferences>.Instance.tryingIndex >= 0)
         {
-            skinInstance = (GameObject) Instantiate(playerModel[Singleton<CharacterPreferences>.Instance.tryingIndex], transform, false);
+            skinInstance = Instantiate(playerModel[Singleton<CharacterPreferences>.Instance.tryingIndex], transform, false);
         }
         else if (Singleton<SkinPreferences>.Instance.IsSkinEquipped())
         {
-            skinInstance = (GameObject) Instantiate(playerSkinModel[Singleton<SkinPreferences>.Instance.GetEquippedSkin()].model, transform, false);
+            skinInstance = Instantiate(playerSkinModel[Singleton<SkinPreferences>.Instance.GetEquippedSkin()].model, transform, false);
         }
         else
         {
-            skinInstance = (GameObject) Instantiate(playerModel[(int) Singleton<GameSettings>.Instance.data.characterEquipped], transform, false);
+            skinInstance = Instantiate(playerModel[(int) Singleton<GameSettings>.Instance.data.characterEquipped], transform, false);
         }
 		animationController.pyrotechnist = skinInstance.GetComponent<Animator>();   
     }
@@ -486,7 +486,7 @@ public class Player : MonoBehaviour
     {
         if (empBombAnimationObject == null)
         {
-            empBombAnimationObject = (GameObject) Instantiate(empBombAnimationPrefab);
+            empBombAnimationObject = Instantiate(empBombAnimationPrefab);
         }
         empBombAnimationObject.transform.position = transform.position;
         empBombAnimationObject.SetActive(true);

@@ -47,7 +47,7 @@ public class Reward3DPlayer : MonoBehaviour
 
 				case 2:
 					if (timeGO == null)
-						timeGO = Instantiate(timePrefab, this.transform) as GameObject;
+						timeGO = Instantiate(timePrefab, this.transform);
 
 					g = timeGO;
 					show = time;
