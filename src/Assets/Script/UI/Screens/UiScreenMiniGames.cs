@@ -90,16 +90,15 @@ public class UiScreenMiniGames : UiScreen
 		case MiniGameType.CodeLock:
 		{
 			hintCodeLock.SetActive(true);
-			string str = Singleton<MiniGameManager>.Instance.currentMiniGame.GetComponent<UiMiniGameCodeLock>().code.ToString();
-			hintCodeLockText.text = str;
-			int j;
-			for (j = 0; j < hintCodeLockButtonText.Length; j++)
+			string code = Singleton<MiniGameManager>.Instance.currentMiniGame.GetComponent<UiMiniGameCodeLock>().code.ToString();
+			hintCodeLockText.text = code;
+			for (int j = 0; j < hintCodeLockButtonText.Length; j++)
 			{
 				hintCodeLockButtonText[j].SetActive(false);
 			}
-			for (j = 0; j < str.Length; j++)
+			for (int j = 0; j < code.Length; j++)
 			{
-				hintCodeLockButtonText[j].transform.GetChild(0).GetComponent<Text>().text = str.Substring(j, 1);
+				hintCodeLockButtonText[j].transform.GetChild(0).GetComponent<Text>().text = code.Substring(j, 1);
 				hintCodeLockButtonText[j].SetActive(true);
 			}
 			miniGameCodeLock.gameObject.SetActive(true);
@@ -203,11 +202,8 @@ public class UiScreenMiniGames : UiScreen
 				rewards[i].gameObject.SetActive(true);
 				rewards[i].Init(UiReward.RewardType.Time, miniGameReward[i].value);
 				placeholderGrid.Add(rewards[i].GetComponent<RectTransform>());
-				BombManager singleton = Singleton<BombManager>.Instance;
-				var enumerator = singleton.bombList.GetEnumerator();
-				while (enumerator.MoveNext())
+				foreach (BaseBomb baseBomb in Singleton<BombManager>.Instance.bombList)
 				{
-					var baseBomb = enumerator.Current;
 					baseBomb.Suspend(miniGameReward[i].value);
 				}
 				Singleton<GameMaster>.Instance.SuspendGateTimer(miniGameReward[i].value);
