@@ -82,12 +82,12 @@ public class UiScreenMainMenu : UiScreen
 			Singleton<UiManager>.Instance.tutorial.Show(TutorialManager.State.SwitchToCharacters);
 			isSwitchToCharacterHint = true;
 		}
-		int num = 0;
+		int unlockedCount = 0;
 		for (int i = 0; i < Singleton<CharacterPreferences>.Instance.characterSettings.Count; i++)
 		{
 			if (Singleton<CharacterPreferences>.Instance.State(i) == CharacterPreferences.StateType.Unlocked)
 			{
-				num++;
+				unlockedCount++;
 				CharacterPreferences.CharacterSettings characterSettings = Singleton<CharacterPreferences>.Instance.characterSettings[i];
 				if (!Singleton<GameSettings>.Instance.data.characters[i].isNotified)
 				{
@@ -102,16 +102,16 @@ public class UiScreenMainMenu : UiScreen
 				}
 			}
 		}
-		if (num > 0)
+		if (unlockedCount > 0)
 		{
 			characterNotif.SetActive(true);
-			if (num == 1)
+			if (unlockedCount == 1)
 			{
 				characterNotifText.text = "!";
 			}
 			else
 			{
-				characterNotifText.text = num.ToString();
+				characterNotifText.text = unlockedCount.ToString();
 			}
 		}
 		else
@@ -209,18 +209,18 @@ public class UiScreenMainMenu : UiScreen
 		case TutorialManager.State.SwitchToCharacters:
 		case TutorialManager.State.BuyCharacter:
 		{
-			Button component3 = buttonCharacters.transform.GetChild(0).GetComponent<Button>();
-			Controller.ChangeNavigationMode(component3, Navigation.Mode.None);
-			Controller.SelectedGameObject = component3.gameObject;
+			Button charactersButton = buttonCharacters.transform.GetChild(0).GetComponent<Button>();
+			Controller.ChangeNavigationMode(charactersButton, Navigation.Mode.None);
+			Controller.SelectedGameObject = charactersButton.gameObject;
 			Controller.ReSelectGameObject(1f);
 			break;
 		}
 		default:
 			if (isSwitchToCharacterHint)
 			{
-				Button component2 = buttonCharacters.transform.GetChild(0).GetComponent<Button>();
-				Controller.ChangeNavigationMode(component2, Navigation.Mode.None);
-				Controller.SelectedGameObject = component2.gameObject;
+				Button charactersButton = buttonCharacters.transform.GetChild(0).GetComponent<Button>();
+				Controller.ChangeNavigationMode(charactersButton, Navigation.Mode.None);
+				Controller.SelectedGameObject = charactersButton.gameObject;
 				Controller.ReSelectGameObject(1f);
 			}
 			else
