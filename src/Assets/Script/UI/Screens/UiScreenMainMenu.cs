@@ -137,22 +137,22 @@ public class UiScreenMainMenu : UiScreen
 		questProgressBar.SetActive(true);
 		canShowQuestNotification = false;
 		questTimer.text = string.Empty;
-		for (int j = 0; j < allQuests.Count; j++)
+		for (int i = 0; i < allQuests.Count; i++)
 		{
-			if (allQuests[j].IsActive)
+			if (allQuests[i].IsActive)
 			{
 				idle = false;
-				questName.text = allQuests[j].QuestAttributes.titleLocalized;
+				questName.text = allQuests[i].QuestAttributes.titleLocalized;
 				break;
 			}
 		}
 		if (idle)
 		{
-			for (int k = 0; k < allQuests.Count; k++)
+			for (int i = 0; i < allQuests.Count; i++)
 			{
-				if (!allQuests[k].IsUnlocked)
+				if (!allQuests[i].IsUnlocked)
 				{
-					waitingForQuest = allQuests[k];
+					waitingForQuest = allQuests[i];
 					questProgressBar.SetActive(false);
 					questName.text = string.Empty;
 					break;
@@ -166,19 +166,19 @@ public class UiScreenMainMenu : UiScreen
 			}
 		}
 		questProgressPercent.text = Singleton<QuestManager>.Instance.GetCurrentProgress() + "%";
-		for (int l = 0; l < allQuests.Count; l++)
+		for (int i = 0; i < allQuests.Count; i++)
 		{
-			if (allQuests[l].IsActive && allQuests[l].IsCompleted)
+			if (allQuests[i].IsActive && allQuests[i].IsCompleted)
 			{
 				canShowQuestNotification = true;
 				break;
 			}
 		}
 		questProgress.fillAmount = Singleton<QuestManager>.Instance.GetCurrentProgress() / 100f;
-		for (int m = 0; m < cards.Length; m++)
+		for (int i = 0; i < cards.Length; i++)
 		{
-			cards[m].BaseInit();
-			cards[m].Show(0.1f * (float)m);
+			cards[i].BaseInit();
+			cards[i].Show(0.1f * i);
 		}
 		if (Singleton<GameSettings>.Instance.data.dialogs.showed_rate == 2)
 		{
@@ -186,12 +186,12 @@ public class UiScreenMainMenu : UiScreen
 			Singleton<PopUpManager>.Instance.ShowRateUs();
 		}
 		skinImage.enabled = false;
-		for (int n = 0; n < Singleton<GameSettings>.Instance.data.skins.Count; n++)
+		for (int i = 0; i < Singleton<GameSettings>.Instance.data.skins.Count; i++)
 		{
-			if (Singleton<GameSettings>.Instance.data.skins[n].isEquipped == 1)
+			if (Singleton<GameSettings>.Instance.data.skins[i].isEquipped == 1)
 			{
 				skinImage.enabled = true;
-				skinImage.sprite = Singleton<SkinPreferences>.Instance.GetSettings(Singleton<GameSettings>.Instance.data.skins[n].type).render;
+				skinImage.sprite = Singleton<SkinPreferences>.Instance.GetSettings(Singleton<GameSettings>.Instance.data.skins[i].type).render;
 				break;
 			}
 		}
@@ -251,11 +251,11 @@ public class UiScreenMainMenu : UiScreen
 
 				questTimer.text = string.Empty;
 				questProgressBar.SetActive(true);
-				for (int j = 0; j < allQuests.Count; j++)
+				for (int i = 0; i < allQuests.Count; i++)
 				{
-					if (allQuests[j].IsActive)
+					if (allQuests[i].IsActive)
 					{
-						questName.text = allQuests[j].QuestAttributes.titleLocalized;
+						questName.text = allQuests[i].QuestAttributes.titleLocalized;
 						break;
 					}
 				}
@@ -293,7 +293,7 @@ public class UiScreenMainMenu : UiScreen
 					{
 						notificationIndex = 0;
 					}
-					if (!(tweenForReset[notificationIndex] != null) || !tweenForReset[notificationIndex].gameObject.activeInHierarchy)
+					if (tweenForReset[notificationIndex] == null || !tweenForReset[notificationIndex].gameObject.activeInHierarchy)
 					{
 						continue;
 					}
