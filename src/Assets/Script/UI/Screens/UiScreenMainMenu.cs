@@ -74,7 +74,6 @@ public class UiScreenMainMenu : UiScreen
 		barracksNotif.SetActive(false);
 		barracksFree.SetActive(false);
 		debugObject.SetActive(Singleton<GameSettings>.Instance.debug);
-		RankPreferences singleton = Singleton<RankPreferences>.Instance;
 		highscoreText.text = Singleton<GameSettings>.Instance.data.highscore.ToString();
 		isSwitchToCharacterHint = false;
 		if (shouldShowCharacterTutorial && Singleton<TutorialManager>.Instance.state == TutorialManager.State.Done && (Singleton<UiManager>.Instance.previousScreen == UiManager.Screens.Promotion || Singleton<UiManager>.Instance.previousScreen == UiManager.Screens.Aftermatch))
@@ -130,7 +129,6 @@ public class UiScreenMainMenu : UiScreen
 			break;
 		}
 		Singleton<QuestManager>.Instance.CheckAll();
-		Mathf.Clamp(Singleton<QuestManager>.Instance.GetCountUnlockedQuest(), 0, 5);
 		var allQuests = Singleton<QuestManager>.Instance.GetAllQuests();
 		var idle = true;
 		waitingForQuest = null;
@@ -244,7 +242,6 @@ public class UiScreenMainMenu : UiScreen
 			else
 			{
 				waitingForQuest = null;
-				Mathf.Clamp(Singleton<QuestManager>.Instance.GetCountUnlockedQuest(), 0, 5);
 				questProgressPercent.text = Singleton<QuestManager>.Instance.GetCurrentProgress() + "%";
 				questProgress.fillAmount = Singleton<QuestManager>.Instance.GetCurrentProgress() / 100f;
 				var allQuests = Singleton<QuestManager>.Instance.GetAllQuests();
