@@ -104,7 +104,7 @@ public class UiScreenLeaderboards : UiScreen
 
     UiLeaderboardLine AddLeaderboardLine()
     {
-        var line = (GameObject)Instantiate(leaderboardLinePrefab, this.scrollContent);
+        var line = Instantiate(leaderboardLinePrefab, this.scrollContent);
         line.transform.localPosition = Vector3.zero;
         line.transform.localScale = Vector3.one;
         var uiLine = line.GetComponent<UiLeaderboardLine>();
@@ -134,8 +134,7 @@ public class UiScreenLeaderboards : UiScreen
             else
             {
                 uiLine = AddLeaderboardLine();
-                var record1 = records[i];
-                if (record1.yourScore)
+                if (records[i].yourScore)
                 {
                     uiLine.background.SetActive(true);
                     myLineTransform = uiLine.transform;
