@@ -899,10 +899,10 @@ public class UiScreenStore : UiScreen
             Singleton<BuildPreferences>.Instance.platformSettingsType ==
             BuildPreferences.PlatformSettingsType.tvOS)
         {
-            var skinCard = Instantiate(this.restorePrefab, this.cardContainer);
-            skinCard.transform.localScale = Vector3.one;
-            skinCard.transform.localPosition = Vector3.zero;
-            this.skinRT.Add(skinCard.GetComponent<RectTransform>());
+            var restoreCard = Instantiate(this.restorePrefab, this.cardContainer);
+            restoreCard.transform.localScale = Vector3.one;
+            restoreCard.transform.localPosition = Vector3.zero;
+            this.skinRT.Add(restoreCard.GetComponent<RectTransform>());
 
             this.skinRT[this.skinRT.Count - 1].GetComponent<UiStoreCard>().Init();
             this.skinRT[this.skinRT.Count - 1].GetComponent<UiStoreCard>().InitRestorePurchases();
@@ -1022,13 +1022,13 @@ public class UiScreenStore : UiScreen
 
             if (currentList != null)
             {
-                var currentCurd = 0;
+                var currentCardIndex = 0;
                 for (var i = 0; i < currentList.Count; i++)
                 {
                     var currentCard = currentList[i].GetComponent<UiCard>();
                     if (currentCard == card)
                     {
-                        currentCurd = i;
+                        currentCardIndex = i;
                         break;
                     }
                 }
@@ -1039,28 +1039,28 @@ public class UiScreenStore : UiScreen
                     {
                         if (currentList.Count == 3)
                         {
-                            if (currentCurd == 2)
+                            if (currentCardIndex == 2)
                             {
                                 ExecuteButtonRight();
                             }
                         }
                         else if (currentList.Count == 2)
                         {
-                            if (currentCurd == 1)
+                            if (currentCardIndex == 1)
                             {
                                 ExecuteButtonRight();
                             }
                         }
                         else if (currentList.Count == 1)
                         {
-                            if (currentCurd == 0)
+                            if (currentCardIndex == 0)
                             {
                                 ExecuteButtonRight();
                             }
                         }
                         else
                         {
-                            if (currentCurd == 3)
+                            if (currentCardIndex == 3)
                             {
                                 ExecuteButtonRight();
                             }
@@ -1070,14 +1070,14 @@ public class UiScreenStore : UiScreen
                     {
                         if (currentList.Count == 1)
                         {
-                            if (currentCurd == 0)
+                            if (currentCardIndex == 0)
                             {
                                 ExecuteButtonLeft();
                             }
                         }
                         else
                         {
-                            if (currentCurd == 0)
+                            if (currentCardIndex == 0)
                             {
                                 ExecuteButtonLeft();
                             }
@@ -1090,21 +1090,21 @@ public class UiScreenStore : UiScreen
                     {
                         if (currentList.Count == 3)
                         {
-                            if (currentCurd == 1 || currentCurd == 2)
+                            if (currentCardIndex == 1 || currentCardIndex == 2)
                             {
                                 ExecuteButtonRight();
                             }
                         }
                         else if (currentList.Count == 1)
                         {
-                            if (currentCurd == 0)
+                            if (currentCardIndex == 0)
                             {
                                 ExecuteButtonRight();
                             }
                         }
                         else
                         {
-                            if (currentCurd == 1 || currentCurd == 3)
+                            if (currentCardIndex == 1 || currentCardIndex == 3)
                             {
                                 ExecuteButtonRight();
                             }
@@ -1112,7 +1112,7 @@ public class UiScreenStore : UiScreen
                     }
                     else if (data.moveDir == MoveDirection.Left)
                     {
-                        if (currentCurd == 0 || currentCurd == 2)
+                        if (currentCardIndex == 0 || currentCardIndex == 2)
                         {
                             ExecuteButtonLeft();
                         }
