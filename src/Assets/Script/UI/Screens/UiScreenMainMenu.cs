@@ -74,7 +74,6 @@ public class UiScreenMainMenu : UiScreen
 		barracksNotif.SetActive(false);
 		barracksFree.SetActive(false);
 		debugObject.SetActive(Singleton<GameSettings>.Instance.debug);
-		RankPreferences singleton = Singleton<RankPreferences>.Instance;
 		highscoreText.text = Singleton<GameSettings>.Instance.data.highscore.ToString();
 		isSwitchToCharacterHint = false;
 		if (shouldShowCharacterTutorial && Singleton<TutorialManager>.Instance.state == TutorialManager.State.Done && (Singleton<UiManager>.Instance.previousScreen == UiManager.Screens.Promotion || Singleton<UiManager>.Instance.previousScreen == UiManager.Screens.Aftermatch))
@@ -82,12 +81,12 @@ public class UiScreenMainMenu : UiScreen
 			Singleton<UiManager>.Instance.tutorial.Show(TutorialManager.State.SwitchToCharacters);
 			isSwitchToCharacterHint = true;
 		}
-		int num = 0;
+		int unlockedCount = 0;
 		for (int i = 0; i < Singleton<CharacterPreferences>.Instance.characterSettings.Count; i++)
 		{
 			if (Singleton<CharacterPreferences>.Instance.State(i) == CharacterPreferences.StateType.Unlocked)
 			{
-				num++;
+				unlockedCount++;
 				CharacterPreferences.CharacterSettings characterSettings = Singleton<CharacterPreferences>.Instance.characterSettings[i];
 				if (!Singleton<GameSettings>.Instance.data.characters[i].isNotified)
 				{
@@ -102,16 +101,16 @@ public class UiScreenMainMenu : UiScreen
 				}
 			}
 		}
-		if (num > 0)
+		if (unlockedCount > 0)
 		{
 			characterNotif.SetActive(true);
-			if (num == 1)
+			if (unlockedCount == 1)
 			{
 				characterNotifText.text = "!";
 			}
 			else
 			{
-				characterNotifText.text = num.ToString();
+				characterNotifText.text = unlockedCount.ToString();
 			}
 		}
 		else
@@ -130,29 +129,28 @@ public class UiScreenMainMenu : UiScreen
 			break;
 		}
 		Singleton<QuestManager>.Instance.CheckAll();
-		Mathf.Clamp(Singleton<QuestManager>.Instance.GetCountUnlockedQuest(), 0, 5);
 		var allQuests = Singleton<QuestManager>.Instance.GetAllQuests();
 		var idle = true;
 		waitingForQuest = null;
 		questProgressBar.SetActive(true);
 		canShowQuestNotification = false;
 		questTimer.text = string.Empty;
-		for (int j = 0; j < allQuests.Count; j++)
+		for (int i = 0; i < allQuests.Count; i++)
 		{
-			if (allQuests[j].IsActive)
+			if (allQuests[i].IsActive)
 			{
 				idle = false;
-				questName.text = allQuests[j].QuestAttributes.titleLocalized;
+				questName.text = allQuests[i].QuestAttributes.titleLocalized;
 				break;
 			}
 		}
 		if (idle)
 		{
-			for (int k = 0; k < allQuests.Count; k++)
+			for (int i = 0; i < allQuests.Count; i++)
 			{
-				if (!allQuests[k].IsUnlocked)
+				if (!allQuests[i].IsUnlocked)
 				{
-					waitingForQuest = allQuests[k];
+					waitingForQuest = allQuests[i];
 					questProgressBar.SetActive(false);
 					questName.text = string.Empty;
 					break;
@@ -166,19 +164,19 @@ public class UiScreenMainMenu : UiScreen
 			}
 		}
 		questProgressPercent.text = Singleton<QuestManager>.Instance.GetCurrentProgress() + "%";
-		for (int l = 0; l < allQuests.Count; l++)
+		for (int i = 0; i < allQuests.Count; i++)
 		{
-			if (allQuests[l].IsActive && allQuests[l].IsCompleted)
+			if (allQuests[i].IsActive && allQuests[i].IsCompleted)
 			{
 				canShowQuestNotification = true;
 				break;
 			}
 		}
 		questProgress.fillAmount = Singleton<QuestManager>.Instance.GetCurrentProgress() / 100f;
-		for (int m = 0; m < cards.Length; m++)
+		for (int i = 0; i < cards.Length; i++)
 		{
-			cards[m].BaseInit();
-			cards[m].Show(0.1f * (float)m);
+			cards[i].BaseInit();
+			cards[i].Show(0.1f * i);
 		}
 		if (Singleton<GameSettings>.Instance.data.dialogs.showed_rate == 2)
 		{
@@ -186,12 +184,12 @@ public class UiScreenMainMenu : UiScreen
 			Singleton<PopUpManager>.Instance.ShowRateUs();
 		}
 		skinImage.enabled = false;
-		for (int n = 0; n < Singleton<GameSettings>.Instance.data.skins.Count; n++)
+		for (int i = 0; i < Singleton<GameSettings>.Instance.data.skins.Count; i++)
 		{
-			if (Singleton<GameSettings>.Instance.data.skins[n].isEquipped == 1)
+			if (Singleton<GameSettings>.Instance.data.skins[i].isEquipped == 1)
 			{
 				skinImage.enabled = true;
-				skinImage.sprite = Singleton<SkinPreferences>.Instance.GetSettings(Singleton<GameSettings>.Instance.data.skins[n].type).render;
+				skinImage.sprite = Singleton<SkinPreferences>.Instance.GetSettings(Singleton<GameSettings>.Instance.data.skins[i].type).render;
 				break;
 			}
 		}
@@ -209,18 +207,18 @@ public class UiScreenMainMenu : UiScreen
 		case TutorialManager.State.SwitchToCharacters:
 		case TutorialManager.State.BuyCharacter:
 		{
-			Button component3 = buttonCharacters.transform.GetChild(0).GetComponent<Button>();
-			Controller.ChangeNavigationMode(component3, Navigation.Mode.None);
-			Controller.SelectedGameObject = component3.gameObject;
+			Button charactersButton = buttonCharacters.transform.GetChild(0).GetComponent<Button>();
+			Controller.ChangeNavigationMode(charactersButton, Navigation.Mode.None);
+			Controller.SelectedGameObject = charactersButton.gameObject;
 			Controller.ReSelectGameObject(1f);
 			break;
 		}
 		default:
 			if (isSwitchToCharacterHint)
 			{
-				Button component2 = buttonCharacters.transform.GetChild(0).GetComponent<Button>();
-				Controller.ChangeNavigationMode(component2, Navigation.Mode.None);
-				Controller.SelectedGameObject = component2.gameObject;
+				Button charactersButton = buttonCharacters.transform.GetChild(0).GetComponent<Button>();
+				Controller.ChangeNavigationMode(charactersButton, Navigation.Mode.None);
+				Controller.SelectedGameObject = charactersButton.gameObject;
 				Controller.ReSelectGameObject(1f);
 			}
 			else
@@ -244,18 +242,17 @@ public class UiScreenMainMenu : UiScreen
 			else
 			{
 				waitingForQuest = null;
-				Mathf.Clamp(Singleton<QuestManager>.Instance.GetCountUnlockedQuest(), 0, 5);
 				questProgressPercent.text = Singleton<QuestManager>.Instance.GetCurrentProgress() + "%";
 				questProgress.fillAmount = Singleton<QuestManager>.Instance.GetCurrentProgress() / 100f;
 				var allQuests = Singleton<QuestManager>.Instance.GetAllQuests();
 
 				questTimer.text = string.Empty;
 				questProgressBar.SetActive(true);
-				for (int j = 0; j < allQuests.Count; j++)
+				for (int i = 0; i < allQuests.Count; i++)
 				{
-					if (allQuests[j].IsActive)
+					if (allQuests[i].IsActive)
 					{
-						questName.text = allQuests[j].QuestAttributes.titleLocalized;
+						questName.text = allQuests[i].QuestAttributes.titleLocalized;
 						break;
 					}
 				}
@@ -293,7 +290,7 @@ public class UiScreenMainMenu : UiScreen
 					{
 						notificationIndex = 0;
 					}
-					if (!(tweenForReset[notificationIndex] != null) || !tweenForReset[notificationIndex].gameObject.activeInHierarchy)
+					if (tweenForReset[notificationIndex] == null || !tweenForReset[notificationIndex].gameObject.activeInHierarchy)
 					{
 						continue;
 					}
