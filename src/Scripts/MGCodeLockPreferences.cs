@@ -27,7 +27,7 @@ public class MGCodeLockPreferences : Singleton<MGCodeLockPreferences>
         {
             if (settings[i].tutorial)
             {
-                if ((int)Singleton<GameSettings>.Instance.data.miniGames.tutorialPlayedCodeLock == tutorialCounter)
+                if (Singleton<GameSettings>.Instance.data.miniGames.tutorialPlayedCodeLock == tutorialCounter)
                 {
                     Singleton<GameSettings>.Instance.data.miniGames.tutorialPlayedCodeLock++;
                     Singleton<MiniGameManager>.Instance.currentDifficulty = i;

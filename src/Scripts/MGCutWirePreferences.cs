@@ -25,7 +25,7 @@ public class MGCutWirePreferences : Singleton<MGCutWirePreferences>
         {
             if (settings[i].tutorial)
             {
-                if ((int)Singleton<GameSettings>.Instance.data.miniGames.tutorialPlayedCutWire == tutorialCounter)
+                if (Singleton<GameSettings>.Instance.data.miniGames.tutorialPlayedCutWire == tutorialCounter)
                 {
                     Singleton<GameSettings>.Instance.data.miniGames.tutorialPlayedCutWire++;
                     Singleton<MiniGameManager>.Instance.currentDifficulty = i;
