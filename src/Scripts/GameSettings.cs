@@ -268,11 +268,11 @@ public class GameSettings : Singleton<GameSettings>
             data.flashDeathsToReset = UnityEngine.Random.Range(3, 8);
             data.empDeathsToReset = UnityEngine.Random.Range(3, 8);
 
-            Array array = Enum.GetValues(typeof(PowerUp));
+            Array powerUpValues = Enum.GetValues(typeof(PowerUp));
             data.powerups = new SL_PowerUps[11];
             for (int i = 0; i < data.powerups.Length; i++)
             {
-                data.powerups[i].powerup = (PowerUp)array.GetValue(i);
+                data.powerups[i].powerup = (PowerUp)powerUpValues.GetValue(i);
                 data.powerups[i].index = 0;                
             }
 
