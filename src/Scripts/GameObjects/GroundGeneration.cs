@@ -389,11 +389,11 @@ public class GroundGeneration : Singleton<GroundGeneration>
 			Bomb bScript = bomb.GetComponent<Bomb>();
 			bScript.Init();
 			bScript.line = line;
-			if ((int)Singleton<TutorialManager>.Instance.state < 5 && currentLevel == 0)
+			if (Singleton<TutorialManager>.Instance.state < TutorialManager.State.Promotion && currentLevel == 0)
 			{
 				timeBonus += 25.0f;
 			}
-			if ((int)Singleton<TutorialManager>.Instance.state < 7 && currentLevel == 1)
+			if (Singleton<TutorialManager>.Instance.state < TutorialManager.State.SwitchToCharacters && currentLevel == 1)
 			{
 				timeBonus += 15.0f;
 			}
@@ -825,7 +825,7 @@ public class GroundGeneration : Singleton<GroundGeneration>
                     if (tr.GetChild(j).name.Contains("checkpoint"))
 					{
                         int ext = 5;
-						if ((int)Singleton<TutorialManager>.Instance.state < 5 && this.currentLevel <= 1)
+						if (Singleton<TutorialManager>.Instance.state < TutorialManager.State.Promotion && this.currentLevel <= 1)
 						{
 							ext += 25;
 						}
