@@ -167,10 +167,10 @@ public class GroundGeneration : Singleton<GroundGeneration>
 			if (l.currentTransform != null)
 			{
 				float z = l.currentTransform.position.z;
-				float p3 = z + l.height;
-				float p1 = cameraTransform.position.z - 10 + 28;
-				float p2 = cameraTransform.position.z + 14 + 32;
-				if ((p3 <= p2 && p3 >= p1) || (z <= p2 && z >= p1))
+				float lineEnd = z + l.height;
+				float visibleFrom = cameraTransform.position.z - 10 + 28;
+				float visibleTo = cameraTransform.position.z + 14 + 32;
+				if ((lineEnd <= visibleTo && lineEnd >= visibleFrom) || (z <= visibleTo && z >= visibleFrom))
 				{
 					l.isVisible = true;
 				}
@@ -259,7 +259,7 @@ public class GroundGeneration : Singleton<GroundGeneration>
 		{
 			minigame = 1;
 		}
-		Line line1;
+		Line randomLine;
 		for (int i = 0; i <= levels[currentLevelMaxCount].height; i++)
 		{
 			if (i == 0)
@@ -271,9 +271,9 @@ public class GroundGeneration : Singleton<GroundGeneration>
 			do
 			{
 				rand = UnityEngine.Random.Range(0, lines.Count);
-                line1 = lines[rand].GetComponent<Line>();
+                randomLine = lines[rand].GetComponent<Line>();
 
-				if (line1.minLevel > currentLevel)
+				if (randomLine.minLevel > currentLevel)
 				{
 					rand = lastLineID;
 				}
@@ -347,8 +347,8 @@ public class GroundGeneration : Singleton<GroundGeneration>
 	{
 		lastLineID = idLine;
 
-		GameObject obj = Instantiate<GameObject>(listLines[idLine]);
-		Line line = obj.GetComponent<Line>();
+		GameObject lineObject = Instantiate<GameObject>(listLines[idLine]);
+		Line line = lineObject.GetComponent<Line>();
 		if (levelStyleRandom == 0)
 		{
 			line.SwitchMaterial(levelGreenMat_main, levelGreenMat_planar, levelGreenMat_water);
@@ -368,10 +368,10 @@ public class GroundGeneration : Singleton<GroundGeneration>
             line.ID = idLine;
 		line.destroyLater = destroyLater;
 		line.level = level;
-		levelLineObjects.Add(obj);
+		levelLineObjects.Add(lineObject);
 		levelLines.Add(line);
-		obj.transform.position = position;
-		obj.transform.SetParent(transform);
+		lineObject.transform.position = position;
+		lineObject.transform.SetParent(transform);
 		position = new Vector3(position.x, position.y, position.z + line.height);
 
 		int r;
@@ -563,15 +563,15 @@ public class GroundGeneration : Singleton<GroundGeneration>
 					if (count < 50)
 					{
 						line.spawnsAvailability[r] = false;
-						GameObject coin = Singleton<ObjectPoolManager>.Instance.magnetPool.Get();
-						coin.transform.position = line.spawns[r].transform.position;
-						coin.SetActive(true);
-						Collectable item = coin.GetComponent<Collectable>();
+						GameObject magnet = Singleton<ObjectPoolManager>.Instance.magnetPool.Get();
+						magnet.transform.position = line.spawns[r].transform.position;
+						magnet.SetActive(true);
+						Collectable item = magnet.GetComponent<Collectable>();
 						item.Activate();
 						item.line = line;
 						currentMagnets++;
 						magnets--;
-						line.generatedMagnets.Add(coin);
+						line.generatedMagnets.Add(magnet);
 					}
 
 					count++;
@@ -693,8 +693,8 @@ public class GroundGeneration : Singleton<GroundGeneration>
 						{
 							GameObject sniper = Singleton<ObjectPoolManager>.Instance.sniperPool.Get();
 							sniper.SetActive(true);
-							Sniper sniperSniper = sniper.GetComponent<Sniper>();
-							sniperSniper.Init(line.level);
+							Sniper sniperUnit = sniper.GetComponent<Sniper>();
+							sniperUnit.Init(line.level);
 							sniper.transform.position = line.sniperSpawns[r].transform.position;
 							currentSnipers++;
 							snipers--;
@@ -729,14 +729,14 @@ public class GroundGeneration : Singleton<GroundGeneration>
 						{
 							GameObject grenadier = Singleton<ObjectPoolManager>.Instance.grenadierPool.Get();
 							grenadier.SetActive(true);
-							Grenadier grenadierGrenadier = grenadier.GetComponent<Grenadier>();
+							Grenadier grenadierUnit = grenadier.GetComponent<Grenadier>();
 							if (line.sniperSpawns[r].transform.position.z < lastCheckpoint + 5)
 							{
-								grenadierGrenadier.Init(line.level, true);
+								grenadierUnit.Init(line.level, true);
 							}
 							else
 							{
-								grenadierGrenadier.Init(line.level, false);
+								grenadierUnit.Init(line.level, false);
 							}
 							grenadier.transform.position = line.sniperSpawns[r].transform.position;
 							currentSnipers++;
@@ -748,8 +748,8 @@ public class GroundGeneration : Singleton<GroundGeneration>
 						{
 							GameObject sniper = Singleton<ObjectPoolManager>.Instance.sniperPool.Get();
 							sniper.SetActive(true);
-							Sniper sniperSniper = sniper.GetComponent<Sniper>();
-							sniperSniper.Init(line.level);
+							Sniper sniperUnit = sniper.GetComponent<Sniper>();
+							sniperUnit.Init(line.level);
 							sniper.transform.position = line.sniperSpawns[r].transform.position;
 							currentSnipers++;
 							snipers--;
