@@ -21,8 +21,7 @@ public class TweenAlpha : Tween
 		{
 			if (currentImage != null)
 			{
-				Color mColor = currentImage.color;
-				return mColor.a;
+				return currentImage.color.a;
 			}
 			else if (currentText != null)
 			{
