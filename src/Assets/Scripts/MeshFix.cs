@@ -6,10 +6,10 @@ public class MeshFix : UnityEngine.MonoBehaviour
 
 	private void Start()
 	{
-		UnityEngine.Mesh sharedMesh=mesh.mesh;
-		UnityEngine.Bounds bounds=sharedMesh.bounds;
-		bounds.size=new UnityEngine.Vector3(sharedMesh.bounds.size.x*(float)multiplier,sharedMesh.bounds.size.y*(float)multiplier,sharedMesh.bounds.size.z);
-		sharedMesh.bounds=bounds;
+		UnityEngine.Mesh instancedMesh=mesh.mesh;
+		UnityEngine.Bounds bounds=instancedMesh.bounds;
+		bounds.size=new UnityEngine.Vector3(instancedMesh.bounds.size.x*(float)multiplier,instancedMesh.bounds.size.y*(float)multiplier,instancedMesh.bounds.size.z);
+		instancedMesh.bounds=bounds;
 	}
 	[UnityEngine.ContextMenu("SetMeshFilter")]
 	public void SetMeshFilter()

@@ -104,7 +104,6 @@ public class UiScreenCharacters : UiScreen
             charactersRT[i].GetComponent<UiCharacterItem>().Activate(i);
 			cards.Add(charactersRT[i]);
 
-			CharacterPreferences.StateType state = charactersRT[i].GetComponent<UiCharacterItem>().State;
             charactersRT[i].GetComponent<UiCharacterItem>().onMoveFocusEvent = OnMoveFocusHandler;
         }
         cards.Add(skinRT);   // the skin card follows the characters (page 3)

@@ -251,7 +251,7 @@ public class UiScreenQuests : UiScreen
         }
 
         _quests = QuestManager.Instance.GetAllQuests();
-        bool _allActive = true;
+        bool _noneActive = true;
 
         for (int i = 0; i < _quests.Count; ++i)
         {
@@ -261,12 +261,12 @@ public class UiScreenQuests : UiScreen
                 uiQuestRewardCard.Init(_quest);
                 questCards[0].Init(_quest, i == _quests.Count - 1);
                 questCards[0].EnableButton();
-                _allActive = false;
+                _noneActive = false;
                 break;
             }
         }
 
-        if (_allActive)
+        if (_noneActive)
         {
             for (int i = 0; i < _quests.Count; ++i)
             {
